@@ -1,0 +1,149 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+public class BundleAsset : AssetBase
+{
+	public AssetBundle AssetBundle_0
+	{
+		get
+		{
+			return base.Object_0 as AssetBundle;
+		}
+		set
+		{
+			base.Object_0 = value;
+		}
+	}
+
+	/// <summary>
+	/// True only when the bundle file exists on disk and Boolean_6 is false.
+	/// </summary>
+	public override bool Boolean_5
+	{
+		get
+		{
+			return File.Exists(this.String_3) && !base.Boolean_6;
+		}
+	}
+
+	public void GetName()
+	{
+		if (string.IsNullOrEmpty(this.String_1))
+		{
+			this.String_0 = string.Empty;
+			Debug.LogError("Name is Erro!!!!!");
+		}
+		else
+		{
+			this.String_0 = Path.GetFileNameWithoutExtension(this.String_1);
+			// Path.GetFileNameWithoutExtension does not split on backslashes where they are not
+			// separators, so a leftover directory is cut here.
+			int num = this.String_0.LastIndexOf('\\');
+			if (num != -1)
+			{
+				this.String_0 = this.String_0.Substring(num + 1);
+			}
+			if (this.String_0.Contains(this.string_0))
+			{
+				this.String_0 = this.String_0.Replace(this.string_0, string.Empty);
+			}
+		}
+	}
+
+	public void GetPathName()
+	{
+		this.String_1 = this.String_1.Replace('\\', '/');
+		this.stringBuilder_0.Length = 0;
+		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, AssetManager.string_2, this.String_1);
+		// String_5 is DownLoadManager.string_0 followed by string_3/string_2/relative path.
+		this.String_5 = DownLoadManager.string_0 + this.stringBuilder_0.ToString();
+		this.String_5 = this.String_5.Replace(Path.DirectorySeparatorChar, '/');
+		this.stringBuilder_0.Length = 0;
+		// Int32_0 is zero-padded to four digits, for example 7 becomes "0007".
+		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, this.Int32_0.ToString("D4"), this.String_1);
+		this.String_4 = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
+		// StringBuilder.Replace changes the builder itself, so String_3 is String_4's relative
+		// path with string_0 removed.
+		this.stringBuilder_0 = this.stringBuilder_0.Replace(this.string_0, string.Empty);
+		this.String_3 = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
+		this.String_3 = this.String_3.Replace('/', Path.DirectorySeparatorChar);
+		// When AssetManager.bool_0 is set, String_3 points under Application.dataPath instead of
+		// persistent data.
+		if (AssetManager.bool_0)
+		{
+			string str = this.String_1.Replace(this.string_0, string.Empty).Replace("Assets", string.Empty);
+			this.String_3 = Application.dataPath + str;
+		}
+		this.Uri_0 = new Uri(this.String_3);
+	}
+
+	public override void Init()
+	{
+		this.GetName();
+		this.GetPathName();
+	}
+
+	public override bool Load()
+	{
+		bool result;
+		if (this.Boolean_4)
+		{
+			result = true;
+		}
+		else
+		{
+			try
+			{
+				// A null result returns false and leaves the file alone. Only an exception deletes
+				// the local file.
+				this.AssetBundle_0 = AssetBundle.CreateFromFile(this.String_3);
+				result = this.AssetBundle_0 != null;
+			}
+			catch (Exception)
+			{
+				Debug.Log(this.String_0 + "asset May be some erro,need delete file");
+				this.DeleteLocalFile();
+				result = false;
+			}
+		}
+		return result;
+	}
+
+	public override object LoadAsset()
+	{
+		// Loads the asset named after the bundle file, so AssetBundle_0 must already be loaded.
+		return this.AssetBundle_0.Load(this.String_0);
+	}
+
+	public override object LoadAsset(string assetName)
+	{
+		object result;
+		try
+		{
+			result = this.AssetBundle_0.Load(assetName);
+		}
+		catch (NullReferenceException)
+		{
+			Debug.Log(assetName + "asset May be some erro,need delete file");
+			this.DeleteLocalFile();
+			result = null;
+		}
+		return result;
+	}
+
+	public override void UnLoad(bool unloadAllLoadedObjects)
+	{
+		AssetBundle assetBundle = this.AssetBundle_0;
+		if (assetBundle != null)
+		{
+			assetBundle.Unload(unloadAllLoadedObjects);
+			// Both references are cleared and unused assets are unloaded so the freed bundle's
+			// memory can be reclaimed.
+			UnityEngine.Object.Destroy(assetBundle);
+			this.AssetBundle_0 = null;
+			this.Object_0 = null;
+			Resources.UnloadUnusedAssets();
+		}
+	}
+}

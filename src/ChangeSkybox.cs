@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class ChangeSkybox : MonoBehaviour
+{
+    public PerformanceManager.PerformanceLevel NeedLevel = PerformanceManager.PerformanceLevel.Low;
+    public Color32 color = Color.blue;
+
+    /// <summary>
+    /// Below NeedLevel, the Skybox is removed and this object's camera clears to color instead.
+    /// Without a Skybox, nothing changes.
+    /// </summary>
+    void Start()
+    {
+        if ( NeedLevel>PerformanceManager.Prop_0.GetCurrentPerFormanceLevel())
+        {
+            Skybox skybox = this.GetComponent<Skybox>();
+            if(skybox != null)
+            {                
+                Destroy(skybox);
+                this.camera.backgroundColor = color;
+            }
+        }
+    }
+
+}

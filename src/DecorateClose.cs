@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class DecorateClose : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start ()
+	{
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
+		if(levelManager != null)
+		{
+			if(levelManager.LevelData.animType == LevelhData.LevelAnimType.Sneak)
+			{
+				// Sneak levels hide this decoration and all its children for the whole level;
+				// nothing here turns it back on.
+				gameObject.SetActiveRecursively(false);
+			}
+		}
+	}
+}

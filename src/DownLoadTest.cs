@@ -1,0 +1,9 @@
+using Kernel.FSM;
+using UnityEngine;
+using Kernel.Utility;
+
+/// <summary>
+/// Has no members, so adding it to an object does nothing.
+/// </summary>
+public class DownLoadTest : MonoBehaviour {
+	}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The animal runs to a random node of its level and is destroyed once it is inside that node.
+/// </summary>
+public class Flee : FSMState<Animal>
+{
+    private bool isHitReacting;
+    private bool hasExited;
+
+    public Flee(Animal animal)
+    {
+        this.Prop_0 = animal;
+    }
+
+    private void CollisionEvent(Animal self, Animal other, VectorXZ direction)
+    {
+    }
+
+    public override void Enter(int fromState)
+    {
+        this.isHitReacting = false;
+        Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(this.Prop_0.Int32_0, 0);
+        // Integer Range excludes Length, so every node can be chosen. An empty node list throws
+        // here.
+        Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
+        // Boolean_0 pairs mode 2 with WoundWalk, and otherwise mode 0 with Run. Keep these pairs
+        // matched.
+        if (this.Prop_0.Boolean_0)
+        {
+            // If AnimGo fails with the node, it retries with 0 in the node's place.
+            if (!this.Prop_0.AnimGo(this.Prop_0.Int32_0, 2, node))
+            {
+                this.Prop_0.AnimGo(this.Prop_0.Int32_0, 2, 0);
+            }
+        }
+        else if (!this.Prop_0.AnimGo(this.Prop_0.Int32_0, 0, node))
+        {
+            this.Prop_0.AnimGo(this.Prop_0.Int32_0, 0, 0);
+        }
+        Adjustor[] adjustors = new Adjustor[3];
+        adjustors[0] = null;
+        ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List_0);
+        objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
+        adjustors[1] = objectAdjustor;
+        adjustors[2] = null;
+        this.Prop_0.SetAdjustor(adjustors);
+        this.Prop_0.Boolean_1 = true;
+        // Coming from state 5, the crossfade is shorter and Single_9 is taken from Single_13.
+        if (fromState == 5)
+        {
+            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
+            this.Prop_0.Single_9 = this.Prop_0.Single_13;
+        }
+        else
+        {
+            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+        }
+        // Reset so the exit check in Update fires once for this flee.
+        this.hasExited = false;
+    }
+
+    public override void Enter(int fromState, params object[] args)
+    {
+        // args[0] must be a boxed int. Mode 1 only reapplies movement and animation and keeps the
+        // current target. Any other mode needs args[1] to be a VectorXZ.
+        int mode = (int) args[0];
+        if (mode == 1)
+        {
+            if (this.Prop_0.Boolean_0)
+            {
+                this.Prop_0.SettingMovePar(2);
+            }
+            else
+            {
+                this.Prop_0.SettingMovePar(0);
+            }
+            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+        }
+        else
+        {
+            this.isHitReacting = false;
+            VectorXZ direction = (VectorXZ)args[1];
+            Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(this.Prop_0.Int32_0, 0);
+            Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
+            this.Prop_0.AnimGo(this.Prop_0.Int32_0, 0, node, direction);
+            Adjustor[] adjustors = new Adjustor[3];
+            adjustors[0] = null;
+            ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List_0);
+            objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
+            adjustors[1] = objectAdjustor;
+            adjustors[2] = null;
+            this.Prop_0.SetAdjustor(adjustors);
+            this.Prop_0.Boolean_1 = true;
+            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+            this.hasExited = false;
+        }
+    }
+
+    public override void Exit(int toState)
+    {
+        this.Prop_0.Boolean_7 = true;
+    }
+
+    private bool isFront()
+    {
+        Vector3 position = SingletonUnity<PlayerCamera>.Prop_0.transform.position;
+        // True when the animal faces away from the camera.
+        return (Vector3.Dot(this.Prop_0.Vector3_1 - position, this.Prop_0.transform.forward) > 0f);
+    }
+
+    public override void Notify(int message, params object[] args)
+    {
+        if (message == 1)
+        {
+            this.isHitReacting = true;
+            // A running animal with Boolean_0 set switches to mode 2 movement as well as the
+            // wounded animation.
+            if (this.Prop_0.AnimationType_0 != AnimationType.Run)
+            {
+                this.Prop_0.PlayAnim(AnimationType.WoundedWalkHitReact);
+            }
+            else if (this.Prop_0.Boolean_0)
+            {
+                this.Prop_0.PlayAnim(AnimationType.RunHitToWounded);
+                this.Prop_0.SettingMovePar(2);
+            }
+            else
+            {
+                this.Prop_0.PlayAnim(AnimationType.RunToHitReactToRun);
+            }
+        }
+        else if (message == 2)
+        {
+            this.SetState(10);
+        }
+    }
+
+    private IEnumerator NotifyOtherIdleFlee()
+    {
+        yield return new WaitForSeconds(3.5f);
+        if (this.Prop_0.Boolean_6 && !this.Prop_0.Boolean_4)
+        {
+            this.Prop_0.Flee(0, VectorXZ.VectorXZ_1);
+        }
+    }
+
+    public override void Update()
+    {
+        // SetState does not leave Update, so the checks below still run this frame.
+        if ((this.Prop_0.Boolean_10 && (this.Prop_0.Single_9 == 0f)) || this.Prop_0.Boolean_7)
+        {
+            this.SetState(0);
+        }
+        // Returns to the looping clip at 80% of the hit reaction, with a 0.2 crossfade.
+        if (this.isHitReacting && (this.Prop_0.AnimationState_0.normalizedTime > 0.8f))
+        {
+            if (this.Prop_0.Boolean_0)
+            {
+                this.Prop_0.PlayAnim(AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
+            }
+            else
+            {
+                this.Prop_0.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.2f);
+            }
+            this.isHitReacting = false;
+        }
+        // hasExited makes the exit message and the destruction happen only once.
+        if (((this.Prop_0.Node_0 != null) && this.Prop_0.Node_0.ContainInside((VectorXZ)this.Prop_0.Vector3_1, 0.6f)) && !this.hasExited)
+        {
+            this.hasExited = true;
+            // The node is cleared and the exit announced before the animal is destroyed.
+            this.Prop_0.SetNode(null);
+            Messager.onAnimalExited(this.Prop_0);
+            Singleton<AnimalFactroy>.Prop_0.DestroyAnimal(this.Prop_0);
+        }
+    }
+}

@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// State for an animal that has just been hit. It either turns to face the player before charging,
+/// or plays a wound or flee reaction and then hands over to the return state.
+/// </summary>
+public class Hit : FSMState<Animal>
+{
+    private bool turnToHunter;
+    public Hit(Animal animal)
+    {
+        _owner = animal;
+    }
+    public override void Enter(int fromState)
+    {
+        // _index drives a two-phase sequence in Update: 0 means turning, 1 means idling before the
+        // charge.
+        _index = 0;
+        if (_owner.AttackPlayer)
+        {
+            turnToHunter = true;
+            _currentQuaternion = _owner.transform.rotation;
+            // Direction from the animal to the player camera. The animal's own Vector3_1 is the
+            // origin of this vector.
+            Vector3 forward = SingletonUnity<PlayerCamera>.Prop_0.transform.position - _owner.Vector3_1;
+            _targetQuaternion = Quaternion.LookRotation(forward, Vector3.up);
+            // Turn time in seconds is the angle divided by 180 with a floor of 0.5. A 90 degree
+            // turn gives 0.5 s and a 180 degree turn gives 1 s.
+            float angle = Mathf.Max(Quaternion.Angle(_currentQuaternion, _targetQuaternion) / 180f, 0.5f);
+            if (Vector3.Cross(_owner.transform.forward, forward).y >= 0)
+            {
+                _owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+            }
+            else
+            {
+                _owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+            }
+            // Stretches the turn clip to fill the turn time. A 1.2 s clip with a 0.5 s turn plays
+            // at speed 2.4.
+            float speed = _owner.GetAnimLength() / angle;
+            _owner.SetPlayAnimSpeed(speed);
+
+            _currentTime = 0f;
+            _turnToTime = angle;
+        }
+        else
+        {
+            if (_owner.Boolean_0)
+            {
+                _owner.PlayAnim(AnimationType.HitToWound);
+            }
+            else
+            {
+                _owner.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
+            }
+            turnToHunter = false;
+        }
+    }
+
+    private Quaternion _targetQuaternion = Quaternion.identity;
+    private Quaternion _currentQuaternion = Quaternion.identity;
+    private float _currentTime = 0;
+    private float _turnToTime = 0;
+
+    private float _idleWaitTime = 0;
+    private int _index = 0;
+
+    /// <summary>
+    /// True only when no animal in the shared list has Boolean_3 set. An empty list also gives
+    /// true.
+    /// </summary>
+    public bool IsStartAttacking()
+    {
+        List<Animal> animals = ListedUnity<Animal>.List_0;
+        for (int i = 0; i < animals.Count; i++)
+        {
+            if (animals[i].Boolean_3)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    public override void Notify(int code, params object[] param)
+    {
+        switch (code)
+        {
+            case (int)AnimalStatusCommand.BeAttack:
+                this.SetState((int)AnimalState.ANIMAL_STATE_ATTACK);
+                break;
+        }
+    }
+
+    public override void Update()
+    {
+        if (turnToHunter)
+        {
+            if (_index == 0)
+            {
+                _currentTime += Time.deltaTime;
+                if (_currentTime >= _turnToTime)
+                {
+                    _owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
+                    // The wait is 80 percent of the idle clip, so a 2 s clip waits 1.6 s before
+                    // the first attack check.
+                    _idleWaitTime = _owner.GetAnimLength() * 0.8f;
+                    _index = 1;
+                }
+            }
+            else if (_index == 1)
+            {
+                _idleWaitTime -= Time.deltaTime;
+                if (_idleWaitTime <= 0f)
+                {
+                    if (IsStartAttacking())
+                    {
+                        SetState((int)AnimalState.ANIMAL_STATE_RUN);
+                    }
+                    else
+                    {
+                        // Another animal is still blocking the charge, so the check is retried
+                        // after a random 0.5 to 1 s.
+                        _idleWaitTime = UnityEngine.Random.Range(0.5f, 1f);
+                    }
+                }
+            }
+            // The turn is driven by elapsed time, not by the animation. The clamp holds the
+            // rotation at the target while _index is 1 and _currentTime stops growing.
+            _owner.transform.rotation = Quaternion.Slerp(_currentQuaternion, _targetQuaternion, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(_currentTime / _turnToTime)));
+            _owner.UpdateGround();
+        }
+        else
+        {
+            // Leaves once the hit clip is 80 percent played, so the return does not wait for the
+            // tail of the clip.
+            if (_owner.AnimationState_0.normalizedTime > 0.8f)
+            {
+                this.SetState((int)AnimalState.ANIMAL_STATE_RETURN);
+            }
+        }
+
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Confirmation dialog whose title comes from args[1]. It plays a sound when shown.
+/// </summary>
+public class ImportTimeOkDialog : UiDialog
+{
+	public GameObject gameObject_0;
+
+	internal void Start()
+	{
+		// On the lowest performance level (below 1), gameObject_0 and all its children are hidden.
+		if ((int)Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < 1)
+		{
+			this.gameObject_0.SetActiveRecursively(false);
+		}
+	}
+
+    public override void InitDialog(Action<object> onYes, Action<object> onNo, params object[] args)
+    {
+        base.InitDialog(onYes, onNo, args);
+        LabelTitlel.text = (string)args[1];
+        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_26);
+      
+    }
+
+	public override void ClickYes()
+	{
+        base.ClickYes();
+	}
+}

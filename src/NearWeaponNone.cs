@@ -1,0 +1,10 @@
+/// <summary>
+/// Idle state with no entry action, reached when the successful counter ends.
+/// </summary>
+public class NearWeaponNone : FSMState<NearWeapon>
+{
+    public NearWeaponNone(NearWeapon nearWeapon)
+    {
+        this.Prop_0 = nearWeapon;
+    }
+}

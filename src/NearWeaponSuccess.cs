@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class NearWeaponSuccess : FSMState<NearWeapon>
+{
+    private float succTime = 0f;
+    private float bloodFxTime = 0f;
+
+    public NearWeaponSuccess(NearWeapon nearWeapon)
+    {
+        this.Prop_0 = nearWeapon;
+    }
+
+    public override void Enter(int stateId)
+    {
+        // The blood effect fires 0.15 s after entry, once per entry.
+        bloodFxTime = 0.15f;
+        succTime = Prop_0.animation["SuccessfulCounter"].length;
+        Prop_0.animation.Play("SuccessfulCounter");
+    }
+
+    public void PlayBloodFx()
+    {
+        // Skipped on the Low performance level. The pooled effect is returned after 1.5 s.
+        if(Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
+        {
+            string fxpath = "FX/AnimalBloodEffect";
+            GameObject fxObj = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(fxpath);
+            
+            if(null != fxObj)
+            {
+                fxObj.SetActiveRecursively(true);
+                RecyleObject(1.5f, fxObj , fxpath);
+            }            
+        }
+    }
+
+    void RecyleObject(float lifeTime, GameObject obj, string path)
+    {
+        SingletonUnity<PoolManager>.Prop_0.Destory(obj, path, lifeTime);
+    }
+
+
+    public override void Update()
+    {
+        // When the clip finishes, the attack ends, the weapon is hidden and the camera returns to
+        // play before switching to state 3.
+        if (!Prop_0.animation.isPlaying)
+        {
+            SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.FinishAttackState();
+            SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ShowNearWeapon(false);
+            SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.Play);
+            SetState(3);
+        }
+
+        bloodFxTime -= Time.deltaTime;
+        if (bloodFxTime <= 0f)
+        {
+            PlayBloodFx();
+            // MaxValue keeps the effect from firing again until Enter resets the timer.
+            bloodFxTime = float.MaxValue;
+        }
+    }
+}

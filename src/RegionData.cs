@@ -1,0 +1,11 @@
+using System.Reflection;
+
+/// <summary>
+/// Type and field names are kept as written in the built code.
+/// </summary>
+[ObfuscationAttribute(Exclude = true)]
+public class RegionData
+{
+    public string RegionName;
+    public string Tips;
+}

@@ -1,0 +1,323 @@
+using UnityEngine;
+/// <summary>
+/// Ray tests run against a CPU-skinned world-space copy of the SkinnedMeshRenderer mesh, and the UV
+/// at a hit is looked up in mMapTexture to name the body region.
+/// </summary>
+public class SkinnedCollisionHelper : MonoBehaviour
+{
+	[System.Serializable]
+	public class Reigon
+	{
+		public string nameBody = "Empty";
+
+		public Color ColorMask = Color.black;
+
+		public Reigon(string _nameBody, Color _ColorMask)
+		{
+			nameBody = _nameBody;
+			ColorMask = _ColorMask;
+		}
+
+		public Reigon()
+		{
+		}
+	}
+
+	public struct HitInfo
+	{
+		public Vector3 m_Point;
+
+		public Vector3 m_Normal;
+
+		public Vector2 texCoord;
+
+		public float m_Distance;
+	}
+
+	public Texture2D mMapTexture;
+
+	private BoneWeight[] _boneWeights;
+
+	private int _subMeshCount;
+
+	private int[][] _trianlge;
+
+	private Matrix4x4[] _bindposes;
+
+	private Mesh _mesh;
+
+	private SkinnedMeshRenderer _smr;
+
+	private MeshCollider _meshCollider;
+
+	private Transform[] _bounds;
+
+	private Vector2[] _uvs;
+
+	private Vector3[] _skinnVertices;
+
+	private Vector3[] _vertices;
+
+	[SerializeField]
+	private System.Collections.Generic.List<Reigon> m_ListReigon = new System.Collections.Generic.List<Reigon>();
+
+	private int m_UpdateFrame = -1;
+
+	private System.Collections.Generic.List<HitInfo> m_HitInfo = new System.Collections.Generic.List<HitInfo>();
+
+	private void Awake()
+	{
+		InitRegionData();
+	}
+
+	/// <summary>
+	/// Returns the index of the nearest colour by squared RGB distance, ignoring alpha, and -1 only
+	/// when the list is empty. For example, pixel (0.9, 0.1, 0) against (1, 0, 0) scores 0.01 +
+	/// 0.01 = 0.02.
+	/// </summary>
+	private int FindRegionByColorMask(Color color, System.Collections.Generic.List<Reigon> lis)
+	{
+		int result = -1;
+		float num = float.MaxValue;
+		Vector3 zero = Vector3.zero;
+		for (int i = 0; i < lis.Count; i++)
+		{
+			zero.x = lis[i].ColorMask.r - color.r;
+			zero.y = lis[i].ColorMask.g - color.g;
+			zero.z = lis[i].ColorMask.b - color.b;
+			if (zero.sqrMagnitude < num)
+			{
+				num = zero.sqrMagnitude;
+				result = i;
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// mMapTexture must be CPU-readable for GetPixelBilinear. Bilinear samples at region borders
+	/// blend colours, and the nearest-colour match snaps them back to one region.
+	/// </summary>
+	public string FindRegionByTextureCoordinate(Vector2 texCoord)
+	{
+		Color pixelBilinear = mMapTexture.GetPixelBilinear(texCoord.x, texCoord.y);
+		int num = FindRegionByColorMask(pixelBilinear, m_ListReigon);
+		if (num != -1)
+		{
+			return m_ListReigon[num].nameBody;
+		}
+		return "Body";
+	}
+
+	/// <summary>
+	/// Skins every vertex on each call and returns the world position of the first vertex, in mesh
+	/// order, whose UV maps to the named region.
+	/// </summary>
+	public bool FindRegionPos(string RegnoName, out Vector3 force)
+	{
+		UpdateSkine();
+		force = Vector3.zero;
+		for (int i = 0; i < _skinnVertices.Length; i++)
+		{
+			if (FindRegionByTextureCoordinate(_uvs[i]) == RegnoName)
+			{
+				force = _skinnVertices[i];
+				return true;
+			}
+		}
+		return false;
+	}
+
+	private void InitMeshInfo()
+	{
+		Mesh sharedMesh = _smr.sharedMesh;
+		_vertices = sharedMesh.vertices;
+		_bindposes = sharedMesh.bindposes;
+		_boneWeights = sharedMesh.boneWeights;
+		_bounds = _smr.bones;
+		_subMeshCount = sharedMesh.subMeshCount;
+		_trianlge = new int[_subMeshCount][];
+		for (int i = 0; i < _subMeshCount; i++)
+		{
+			_trianlge[i] = sharedMesh.GetTriangles(i);
+		}
+		_uvs = sharedMesh.uv;
+		// Output buffer for UpdateSkine, one slot per source vertex, reused every frame.
+		_skinnVertices = new Vector3[_vertices.Length];
+	}
+
+	private void InitRegionData()
+	{
+		// A list set in the inspector is kept, and the defaults below are used only when it is
+		// empty.
+		if (m_ListReigon.Count != 0)
+		{
+			return;
+		}
+		m_ListReigon.Clear();
+		// Objects whose name contains "XNF_XNF" use organ regions, and all others use external
+		// body parts.
+		if (gameObject.name.Contains("XNF_XNF"))
+		{
+			m_ListReigon.Add(new Reigon("Lung", new Color(0f, 0f, 1f)));
+			m_ListReigon.Add(new Reigon("Heart", new Color(1f, 0f, 0f)));
+			m_ListReigon.Add(new Reigon("Brain", new Color(0f, 1f, 0f)));
+		}
+		else
+		{
+			m_ListReigon.Add(new Reigon("Leg", new Color(0f, 1f, 1f)));
+			m_ListReigon.Add(new Reigon("Head", new Color(0f, 1f, 0f)));
+			m_ListReigon.Add(new Reigon("Body", new Color(1f, 0f, 0f)));
+			m_ListReigon.Add(new Reigon("Antler", new Color(1f, 0f, 1f)));
+			m_ListReigon.Add(new Reigon("Neck", new Color(1f, 1f, 0f)));
+			m_ListReigon.Add(new Reigon("Tail", new Color(0f, 0f, 1f)));
+		}
+	}
+
+	/// <summary>
+	/// Appends every triangle hit to list, unsorted by distance. The list is not cleared, so the
+	/// result is true whenever list was non-empty on entry. Returns false until Start has found the
+	/// renderer.
+	/// </summary>
+	public bool RayCast(Ray ray, ref System.Collections.Generic.List<HitInfo> list)
+	{
+		if (_smr == null)
+		{
+			return false;
+		}
+		// Skins at most once per frame, however many rays are cast.
+		if (m_UpdateFrame != Time.frameCount)
+		{
+			UpdateSkine();
+		}
+		Vector3 origin = ray.origin;
+		Vector3 direction = ray.direction;
+		for (int i = 0; i < _subMeshCount; i++)
+		{
+			int num = _trianlge[i].Length;
+			for (int j = 0; j < num; j += 3)
+			{
+				int num2 = _trianlge[i][j];
+				int num3 = _trianlge[i][j + 1];
+				int num4 = _trianlge[i][j + 2];
+				Vector3 vector = _skinnVertices[num2];
+				Vector3 vector2 = _skinnVertices[num3];
+				Vector3 vector3 = _skinnVertices[num4];
+				Vector3 lhs = vector2 - vector;
+				Vector3 rhs = vector3 - vector;
+				Vector3 vector4 = Vector3.Cross(lhs, rhs);
+				// A zero cross product means a degenerate triangle with no plane to hit.
+				if (vector4.x == 0f && vector4.y == 0f && vector4.z == 0f)
+				{
+					continue;
+				}
+				// Only triangles whose unnormalised normal faces against the ray are tested.
+				float num5 = Vector3.Dot(direction, vector4);
+				if (!(num5 < 0f))
+				{
+					continue;
+				}
+				Vector3 lhs2;
+				Vector3 vector5 = Vector3.Cross(direction, rhs);
+				float num6 = Vector3.Dot(lhs, vector5);
+				if (num6 > 0f)
+				{
+					lhs2 = origin - vector;
+				}
+				else
+				{
+					lhs2 = vector - origin;
+					num6 -= num6;
+				}
+				// Rejects a ray nearly parallel to the triangle plane, where dividing by the
+				// determinant would blow up.
+				if (num6 < 0.00001f)
+				{
+					continue;
+				}
+				float num7 = Vector3.Dot(lhs2, vector5);
+				// Barycentric bounds are checked before dividing: u in [0, det], v >= 0, and u + v
+				// <= det.
+				if (!(num7 < 0f) && !(num7 > num6))
+				{
+					Vector3 vector6 = Vector3.Cross(lhs2, lhs);
+					float num8 = Vector3.Dot(direction, vector6);
+					if (!(num8 < 0f) && !(num8 + num7 > num6))
+					{
+						// After scaling by 1/det, num9 is the distance along direction, and num7
+						// and num8 are the weights of the second and third vertices.
+						float num9 = Vector3.Dot(rhs, vector6);
+						float num10 = 1f / num6;
+						num9 *= num10;
+						num7 *= num10;
+						num8 *= num10;
+						Vector3 vector7 = origin + num9 * direction;
+						HitInfo item = default(HitInfo);
+						item.m_Distance = Vector3.Distance(vector7, origin);
+						// The normal is left unnormalised, so its length is twice the triangle
+						// area.
+						item.m_Normal = vector4;
+						item.m_Point = vector7;
+						// For example, weights 0.25 and 0.5 give uv0 + 0.25*(uv1 - uv0) + 0.5*(uv2
+						// - uv0).
+						item.texCoord.x = _uvs[num2].x + (_uvs[num3].x - _uvs[num2].x) * num7 + (_uvs[num4].x - _uvs[num2].x) * num8;
+						item.texCoord.y = _uvs[num2].y + (_uvs[num3].y - _uvs[num2].y) * num7 + (_uvs[num4].y - _uvs[num2].y) * num8;
+						list.Add(item);
+					}
+				}
+			}
+		}
+		if (list.Count == 0)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	private void Start()
+	{
+		// Start runs after Awake, so region data exists before the mesh data is read.
+		_smr = GetComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
+		_meshCollider = GetComponent(typeof(MeshCollider)) as MeshCollider;
+		InitMeshInfo();
+	}
+
+	/// <summary>
+	/// Linear blend skinning: each vertex is the weighted sum of boneMatrix * bindpose * vertex
+	/// over up to four bones. Weights at or below 1e-5 are skipped.
+	/// </summary>
+	private void UpdateSkine()
+	{
+		for (int i = 0; i < _vertices.Length; i++)
+		{
+			_skinnVertices[i] = new Vector3(0f, 0f, 0f);
+			BoneWeight boneWeight = _boneWeights[i];
+			Vector3 position;
+			if (Mathf.Abs(boneWeight.weight0) > 0.00001f)
+			{
+				position = _bindposes[boneWeight.boneIndex0].MultiplyPoint3x4(_vertices[i]);
+				Vector3 vector = _bounds[boneWeight.boneIndex0].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += vector * boneWeight.weight0;
+			}
+			if (Mathf.Abs(boneWeight.weight1) > 0.00001f)
+			{
+				position = _bindposes[boneWeight.boneIndex1].MultiplyPoint3x4(_vertices[i]);
+				Vector3 vector2 = _bounds[boneWeight.boneIndex1].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += vector2 * boneWeight.weight1;
+			}
+			if (Mathf.Abs(boneWeight.weight2) > 0.00001f)
+			{
+				position = _bindposes[boneWeight.boneIndex2].MultiplyPoint3x4(_vertices[i]);
+				Vector3 vector3 = _bounds[boneWeight.boneIndex2].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += vector3 * boneWeight.weight2;
+			}
+			if (Mathf.Abs(boneWeight.weight3) > 0.00001f)
+			{
+				position = _bindposes[boneWeight.boneIndex3].MultiplyPoint3x4(_vertices[i]);
+				Vector3 vector4 = _bounds[boneWeight.boneIndex3].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += vector4 * boneWeight.weight3;
+			}
+		}
+		m_UpdateFrame = Time.frameCount;
+	}
+}

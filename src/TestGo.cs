@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class TestGo : MonoBehaviour
+{
+    /// <summary>
+    /// Picks the current Desert level-mode mission, sets the scene name, then goes through the
+    /// "Empty" scene, which presumably loads it.
+    /// </summary>
+    public void Go()
+    {
+        LevelData _leve =
+            SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.GetCurrentMissionByMode(
+                "Desert",
+                LevelData.MissionMode.LevelMode);
+        SingletonDontDestoryUnity<GameManger>.Prop_0.SetLevel(_leve);
+
+        SingletonDontDestoryUnity<GameManger>.Prop_0.ScenceName = "desert_day1";
+        Application.LoadLevel("Empty");
+    }
+
+    /// <summary>
+    /// Start this instance.
+    /// </summary>
+    private void Start()
+    {
+        string file = Application.dataPath + @"/DownLoadFiles/rifle_ar27.unity3d";
+        Debug.Log(file);
+        // Loads the bundle straight from the data folder; a missing file leaves _bundle null and
+        // the next line throws.
+        AssetBundle _bundle = AssetBundle.CreateFromFile(file);
+        Debug.Log(_bundle.Load("rifle_ar27"));
+        Instantiate(_bundle.Load("rifle_ar27"), Vector3.zero, Quaternion.identity);
+    }
+
+    /// <summary>
+    /// Update this instance.
+    /// </summary>
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class UILoadControl : MonoBehaviour
+{
+    public PerformanceManager.PerformanceLevel NeedLevel = PerformanceManager.PerformanceLevel.Medium;
+    private GameObject mGameObject = null;
+
+    void Awake()
+    {
+		// A UI Root is created only when the in-game UI does not exist yet. Only that instance is
+		// destroyed in OnDestroy.
+		if(SingletonUnity<GameInUIManager>.IsCreated == false)
+		{
+			mGameObject = GameObject.Instantiate(Resources.Load("UI Root")) as GameObject;
+		}
+        LoadScrits();
+    }
+
+    public void LoadScrits()
+    {
+        GameObject go = null;
+        if(go==null){
+			go = GameObject.Instantiate(Resources.Load("GameScripts")) as GameObject;
+		}
+		// Components are added only if missing, so calling this again does not duplicate them.
+		if(this.gameObject.GetComponent<ViewManager>()==null){
+			base.gameObject.AddComponent<ViewManager>();
+		}
+		InfraredManager infrared = base.gameObject.GetComponent<InfraredManager>();
+		if(infrared==null){
+			infrared = base.gameObject.AddComponent<InfraredManager>();
+		}
+		infrared.mCurrentShader = InfraredManager.ShaderType.Environment;
+    }
+
+    void OnDestroy()
+    {
+        if (mGameObject != null)
+        {
+            GameObject.Destroy(mGameObject);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class UIPlayerLevelUp : MonoBehaviour
+{
+	public UILabel ShowInfo;
+
+	public UILabel ShowRewardInfo;
+
+	public void ClickoK()
+	{
+		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+	}
+
+	public void CloseDialog()
+	{
+		NGUITools.SetActive(base.gameObject, false);
+	}
+
+	/// <summary>
+	/// Activated before Play so the animation can run, and closed by itself through ClickoK after
+	/// 2.5 seconds.
+	/// </summary>
+	public void OpenDialog()
+	{
+		NGUITools.SetActive(base.gameObject, true);
+		base.animation.Play();
+		this.ShowInfo.text = PlayerDataManager.GetPlayerLevel().ToString();
+		this.ShowRewardInfo.text = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
+		SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_25);
+		base.Invoke("ClickoK", 2.5f);
+	}
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class UIWidgetControl : MonoBehaviour
+{
+    private UIWidget widget;
+    public int width = 0x500;
+    public int height = 720;
+    private float referenceWidth = 1280f;
+
+    private void Awake()
+    {
+        this.widget = base.GetComponent<UIWidget>();
+        if (this.widget != null)
+        {
+            // Screen width scaled to a fixed 720-pixel height; 16:9 gives 1280 and 4:3 gives 960,
+            // which line 20 then scales by width/1280.
+            float num = (((float) Screen.width) / ((float) Screen.height)) * 720f;
+            int num2 = Mathf.FloorToInt(num * (((float) this.width) / this.referenceWidth));
+            if (num2 != this.widget.width)
+            {
+                this.widget.width = num2;
+                this.widget.height = this.height;
+            }
+        }
+    }
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,201 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Alert state. Idles for a random time, then holds the Vigilance pose and lets it finish.
+/// Non-attackers then go to state 3. Attackers turn toward the camera and poll for an attack.
+/// </summary>
+public class Vigilance : FSMState<Animal>
+{
+    private float waitTimer;
+    private float attackCheckTimer;
+    private float extraTimer;
+    private float turnElapsed;
+    private float turnDuration;
+    private float[] waitRanges;
+    private float[] pauseRanges;
+    private int step;
+    private Quaternion startRotation;
+    private Quaternion targetRotation;
+
+    public Vigilance(Animal animal)
+    {
+        this.waitRanges = new float[] { 0.8f, 1.2f, 1.5f, 2f, 2.5f, 3.2f };
+        this.pauseRanges = new float[] { 0.01f, 0.3f, 0.5f, 0.8f, 1f, 1.3f };
+        this.startRotation = Quaternion.identity;
+        this.targetRotation = Quaternion.identity;
+        base.Prop_0 = animal;
+    }
+
+    public override void Enter(int previousState)
+    {
+        this.attackCheckTimer = 0f;
+        if (base.Prop_0.AnimationState_0 != null)
+        {
+            base.Prop_0.AnimationState_0.wrapMode = WrapMode.Once;
+        }
+        // Int Random.Range excludes its maximum, so the index is 0, 2 or 4. That picks a wait of
+        // 0.8–1.2, 1.5–2 or 2.5–3.2 s.
+        int index = UnityEngine.Random.Range(0, 3) * 2;
+        this.waitTimer = UnityEngine.Random.Range(this.waitRanges[index], this.waitRanges[index + 1]);
+        this.step = 0;
+        // After Stun the idle is skipped. Step 1 finds a zero timer on its first update and plays
+        // the pose at a random 0.7–1.8 speed straight away.
+        if (((Animal.AnimalState) previousState) == Animal.AnimalState.Stun)
+        {
+            this.waitTimer = 0f;
+            base.Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
+            this.step = 1;
+        }
+    }
+
+    public override void Notify(int message, params object[] args)
+    {
+        switch (message)
+        {
+            case 1:
+                base.SetState(4, new object[0]);
+                break;
+
+            case 2:
+                base.SetState(10, new object[0]);
+                break;
+        }
+    }
+
+    public override void Update()
+    {
+        switch (this.step)
+        {
+            case 0:
+                this.waitTimer -= Time.deltaTime;
+                if (!base.Prop_0.IsAnimDone())
+                {
+                    if (this.waitTimer <= 0f)
+                    {
+                        base.Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever, 0.33f);
+                        // Speed 0.01 nearly freezes the pose during the pause. Step 1 restores a
+                        // normal speed when the pause ends.
+                        base.Prop_0.SetPlayAnimSpeed(0.01f);
+                        this.step = 1;
+                        Prop_0.SetPlayAnimSpeed(0.01f);
+                        int index = UnityEngine.Random.Range(0, 3) * 2;
+                        // Pause pairs are 0.01–0.3, 0.5–0.8 or 1–1.3 s.
+                        this.waitTimer = UnityEngine.Random.Range(this.pauseRanges[index], this.pauseRanges[index + 1]);
+                    }
+                    break;
+                }
+                // The current clip has finished. Switch now if time is up, otherwise restart
+                // looping Idle1.
+                if (this.waitTimer <= 0f)
+                {
+                    base.Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
+                    base.Prop_0.SetPlayAnimSpeed(0.01f);
+                    this.step = 1;
+                    int i = UnityEngine.Random.Range(0, 3) * 2;
+                    this.waitTimer = UnityEngine.Random.Range(this.pauseRanges[i], this.pauseRanges[i + 1]);
+                    break;
+                }
+                base.Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                break;
+
+            case 1:
+                this.waitTimer -= Time.deltaTime;
+                if (this.waitTimer <= 0f)
+                {
+                    base.Prop_0.SetPlayAnimSpeed(UnityEngine.Random.Range((float) 0.7f, (float) 1.8f));
+                    this.step = 2;
+                }
+                break;
+
+            case 2:
+                if (base.Prop_0.IsAnimDone())
+                {
+                    // Non-attackers leave through state 3 on the next update. Attackers begin the
+                    // turn at step 4.
+                    if (!base.Prop_0.AttackPlayer)
+                    {
+                        this.step = 3;
+                    }
+                    else
+                    {
+                        base.Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                        this.step = 4;
+                    }
+                }
+                break;
+
+            case 3:
+                base.SetState(3, new object[0]);
+                break;
+
+            case 4:
+            {
+                this.startRotation = base.Prop_0.transform.rotation;
+                Vector3 rhs = SingletonUnity<PlayerCamera>.Prop_0.transform.position - base.Prop_0.Vector3_1;
+                this.targetRotation = Quaternion.LookRotation(rhs, Vector3.up);
+                float num = Quaternion.Angle(this.startRotation, this.targetRotation);
+                float num2 = 0f;
+                // Turns of 20° or less get zero duration and no turn animation, and step 5 moves
+                // on to step 6 on its first update.
+                if (num > 20f)
+                {
+                    // Quaternion.Angle is at most 180°, so angle/90 never exceeds 2 and the clamp
+                    // always yields 2 s.
+                    num2 = Mathf.Clamp((float) (num / 90f), (float) 2f, (float) 3f);
+                    // In Unity's left-handed frame, a non-negative y of forward × target direction
+                    // means the target is to the right.
+                    if (Vector3.Cross(base.Prop_0.transform.forward, rhs).y >= 0f)
+                    {
+                        base.Prop_0.PlayAnim(AnimationType.TurnRight, WrapMode.Loop, 0.3f);
+                    }
+                    else
+                    {
+                        base.Prop_0.PlayAnim(AnimationType.TurnLeft, WrapMode.Loop, 0.3f);
+                    }
+                }
+                this.turnElapsed = 0f;
+                this.turnDuration = num2;
+                this.step = 5;
+                break;
+            }
+            case 5:
+            {
+                this.turnElapsed += Time.deltaTime;
+                float num3 = 0f;
+                if (this.turnElapsed > this.turnDuration)
+                {
+                    base.Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);
+                    this.waitTimer = UnityEngine.Random.Range((float) 0.3f, (float) 1f);
+                    // A zero check timer lets the first attack check run as soon as the 0.3–1 s
+                    // wait ends.
+                    this.attackCheckTimer = 0f;
+                    this.step = 6;
+                    // Clamping makes the ratio exactly 1 on the last frame of the turn.
+                    this.turnElapsed = this.turnDuration;
+                }
+                if (this.turnDuration > 0f)
+                {
+                    num3 = this.turnElapsed / this.turnDuration;
+                }
+                base.Prop_0.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerpTo(0f, 1f, num3));
+                base.Prop_0.UpdateGround();
+                break;
+            }
+            case 6:
+                this.waitTimer -= Time.deltaTime;
+                this.attackCheckTimer -= Time.deltaTime;
+                if ((this.waitTimer <= 0f) && (this.attackCheckTimer <= 0f))
+                {
+                    // Attack eligibility is polled every 0.1–0.25 s once the wait is over, not
+                    // every frame.
+                    this.attackCheckTimer = UnityEngine.Random.Range((float) 0.1f, (float) 0.25f);
+                    if (Animal.isCanStartAttack(base.Prop_0))
+                    {
+                        base.SetState(6, new object[0]);
+                    }
+                }
+                break;
+        }
+    }
+}

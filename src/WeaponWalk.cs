@@ -1,0 +1,99 @@
+using UnityEngine;
+using Dxx.Extention;
+using Dxx.Util;
+using StateMachine;
+
+
+/// <summary>
+/// 走路状态
+/// </summary>
+public class WeaponWalk : FSMState<Weapon>
+{
+    private float stepTime;
+    
+    /// <summary>
+    /// Phases: 0 is the ending lead-out, 1 is the start/loop, and 3 means the walk is left. -1 is
+    /// the value before Enter.
+    /// </summary>
+    private int walkPhase = -1;
+
+    public WeaponWalk(Weapon weapon)
+    {
+        Prop_0 = weapon;
+    }
+
+    public override void Enter(int previousState, params object[] args)
+    {
+        // 在射击状态中进来，就不走前摇，直接后摇
+        // 面板中的走路状态进来，直接处理
+        if (previousState != (int)Weapon.WeaponState.Shoot && previousState != (int)Weapon.WeaponState.ZoomOut)
+        {
+            // 播放前摇
+            walkPhase = 1;
+            Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveStart);
+        }
+        else
+        {
+            // 播放后摇
+            walkPhase = 0;
+        }
+        stepTime = Time.time;
+
+        PlayWalkSound();
+    }
+    private void PlayWalkSound()
+    {
+    }
+
+    public override void Update()
+    {
+        bool eventMove = Prop_0.EventState_0 == Weapon.EventState.WalkOne || Prop_0.EventState_0 == Weapon.EventState.WalkTwo;
+        bool isAnimDone = Prop_0.IsAnimDone();
+
+        switch (walkPhase)
+        {
+            // Phase 0 waits for the running clip to end, then enters walking with MoveStart held
+            // by ClampForever.
+            case 0:
+                if (eventMove)
+                {
+                    if (isAnimDone)
+                    {
+                        // 后摇到头后播放走路
+                        walkPhase = 1;
+                        Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveStart, WrapMode.ClampForever);
+                    }
+                }
+                else
+                {
+                    // 检查到切换事件后，切换到指定状态
+                    SetState((int)Weapon.WeaponState.Normal);
+                    walkPhase = 3;
+                }
+                break;
+            case 1:
+                if (eventMove)
+                {
+                    if (isAnimDone)
+                    {
+                        // Move restarts each time the current clip finishes while movement
+                        // continues.
+                        Prop_0.PlayAnim(Weapon.WeaponAnimType.Move);
+                    }
+                }
+                else
+                {
+                    // 停止前摇
+                    // 播放后摇
+                    Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
+                    // 检查到切换事件后，切换到指定状态
+                    SetState((int)Weapon.WeaponState.Normal);
+                    // Phase 3 has no case, so later Updates do nothing until Enter runs again.
+                    walkPhase = 3;
+                }
+                break;
+        }
+
+        PlayWalkSound();
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using HighlightingSystem;
+using UnityEngine.Rendering;
+
+public class hha : MonoBehaviour
+{
+    /// <summary>
+    /// Empty hook: nothing is written to the destination texture.
+    /// </summary>
+    private void OnRenderImage(RenderTexture renderTexture_0, RenderTexture renderTexture_1)
+    {
+
+    }
+}
