@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UITexture: a widget showing a whole texture; the game only sizes it.
+public class UITexture : UIWidget
+{
+}

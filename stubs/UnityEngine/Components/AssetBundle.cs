@@ -1,0 +1,48 @@
+// Stand-in for Unity's AssetBundle: a bundle opened from a file that exists (else null); each asset
+// loaded from it is a blank placeholder named after the asset (the same one on each load), as the
+// missing art would be.
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        internal string path;
+        private readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        private bool unloaded;
+
+        public static AssetBundle CreateFromFile(string path)
+        {
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            {
+                return null;
+            }
+            AssetBundle bundle = new AssetBundle();
+            bundle.path = path;
+            bundle.name = Path.GetFileNameWithoutExtension(path);
+            return bundle;
+        }
+
+        public Object Load(string name)
+        {
+            if (unloaded)
+            {
+                return null;
+            }
+            Object asset;
+            if (!loaded.TryGetValue(name, out asset) || asset == null)
+            {
+                asset = SceneList.Blank(name, true);
+                loaded[name] = asset;
+            }
+            return asset;
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            unloaded = true;
+            loaded.Clear();
+        }
+    }
+}

@@ -1,0 +1,185 @@
+// Stand-in for Unity's Component and Behaviour: the object a component sits on, the GetComponent
+// family, the Unity 4 shortcuts (renderer, camera, ...) and messages.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject owner;
+        internal bool awoken;
+        internal bool started;
+
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner == null ? null : owner.transform; } }
+
+        public override string name
+        {
+            get { return owner == null ? base.name : owner.name; }
+            set { if (owner != null) owner.name = value; else base.name = value; }
+        }
+
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        public bool CompareTag(string value) { return owner.tag == value; }
+
+        public Component GetComponent(Type type) { return owner.GetComponent(type); }
+        public T GetComponent<T>() { return owner.GetComponent<T>(); }
+        public Component GetComponent(string type) { return owner.GetComponent(type); }
+        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
+        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+        public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
+        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+        public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
+
+        public Renderer renderer { get { return owner.renderer; } }
+        public Camera camera { get { return owner.camera; } }
+        public Animation animation { get { return owner.animation; } }
+        public Collider collider { get { return owner.collider; } }
+        public Rigidbody rigidbody { get { return owner.rigidbody; } }
+        public ParticleSystem particleSystem { get { return owner.particleSystem; } }
+        public AudioSource audio { get { return owner.audio; } }
+        public Light light { get { return owner.light; } }
+
+        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
+        public void BroadcastMessage(string methodName, object value) { owner.BroadcastMessage(methodName, value); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
+
+        /// <summary>Per-frame work of engine components (animation, particles); called after the scripts' Update.</summary>
+        internal virtual void EngineUpdate()
+        {
+        }
+
+        internal virtual bool IsEnabled
+        {
+            get { return true; }
+        }
+
+        internal Component CloneRaw()
+        {
+            Component c = (Component)MemberwiseClone();
+            c.ResetForClone();
+            return c;
+        }
+
+        internal virtual void ResetForClone()
+        {
+            awoken = false;
+            started = false;
+        }
+
+        /// <summary>Points the fields that refer to objects of the copied tree at their copies.</summary>
+        internal void RemapReferences(Dictionary<Object, Object> map)
+        {
+            for (Type t = GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    object value = f.GetValue(this);
+                    if (value is Object)
+                    {
+                        Object mapped;
+                        if (map.TryGetValue((Object)value, out mapped))
+                        {
+                            f.SetValue(this, mapped);
+                        }
+                    }
+                    else if (value is Array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    {
+                        Array copy = (Array)((Array)value).Clone();
+                        for (int i = 0; i < copy.Length; i++)
+                        {
+                            Object item = copy.GetValue(i) as Object;
+                            Object mapped;
+                            if (item != null && map.TryGetValue(item, out mapped))
+                            {
+                                copy.SetValue(mapped, i);
+                            }
+                        }
+                        f.SetValue(this, copy);
+                    }
+                    else if (value is IList && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        IList copy = (IList)Activator.CreateInstance(f.FieldType);
+                        foreach (object item in (IList)value)
+                        {
+                            Object mapped;
+                            copy.Add(item is Object && map.TryGetValue((Object)item, out mapped) ? mapped : item);
+                        }
+                        f.SetValue(this, copy);
+                    }
+                }
+            }
+        }
+
+        internal void Teardown(bool wasActive)
+        {
+            if (destroyed)
+            {
+                return;
+            }
+            if (wasActive && awoken && IsEnabled)
+            {
+                EngineHost.Call(this, "OnDisable", null, false);
+            }
+            if (awoken)
+            {
+                EngineHost.Call(this, "OnDestroy", null, false);
+            }
+            destroyed = true;
+            EngineHost.Stopped(this);
+        }
+
+        internal override void DestroyNow()
+        {
+            if (this is Transform)
+            {
+                owner.DestroyNow();
+                return;
+            }
+            Teardown(owner.activeInHierarchy);
+            owner.components.Remove(this);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        private bool enabledFlag = true;
+
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set
+            {
+                if (value == enabledFlag)
+                {
+                    return;
+                }
+                enabledFlag = value;
+                if (awoken && gameObject != null && gameObject.activeInHierarchy)
+                {
+                    EngineHost.Call(this, value ? "OnEnable" : "OnDisable", null, false);
+                }
+            }
+        }
+
+        internal override bool IsEnabled
+        {
+            get { return enabledFlag; }
+        }
+    }
+}
