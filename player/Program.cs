@@ -156,6 +156,18 @@ namespace HuntingPlayer
                 Console.WriteLine("no active object " + name);
                 return;
             }
+            UICamera ui = UnityEngine.Object.FindObjectOfType<UICamera>();
+            Camera cam = ui != null ? ui.camera : Camera.main;
+            UICamera.currentTouchID = 0;
+            UICamera.currentTouch = UICamera.GetTouch(0);
+            UICamera.currentCamera = cam;
+            if (cam != null)
+            {
+                UICamera.currentTouch.pos = cam.WorldToScreenPoint(go.transform.position);
+            }
+            RaycastHit hit = new RaycastHit();
+            hit.point = go.transform.position;
+            UICamera.lastHit = hit;
             go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         }
 
@@ -203,7 +215,7 @@ namespace HuntingPlayer
                 {
                     parts.Add("sprite " + sprite.spriteName);
                 }
-                else if (!(c is Transform) && !EngineHost.IsBlankComponent(c))
+                else if (!(c is Transform))
                 {
                     parts.Add(c.GetType().Name);
                 }
@@ -216,7 +228,7 @@ namespace HuntingPlayer
             sb.AppendLine();
             foreach (Transform child in t)
             {
-                if (child.gameObject.activeSelf)
+                if (child.gameObject.activeSelf && !EngineHost.IsBlank(child.gameObject))
                 {
                     ShowTree(child, depth + 1, sb);
                 }

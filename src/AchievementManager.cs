@@ -90,9 +90,9 @@ public class AchievementManager : Singleton<AchievementManager>
                 showAchievementTips(dataList[i]);
             }
 
-            // Counts weapon types at or after PISTOL in enum order, so reordering WeaponType
+            // Counts weapon types at or after Pistol in enum order, so reordering WeaponType
             // changes which purchases count.
-            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_BUY_SPEC) && (weaponTableData_0.WeaponData_0.weaponType >= WeaponData.WeaponType.PISTOL)
+            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_BUY_SPEC) && (weaponTableData_0.WeaponData_0.weaponType >= WeaponData.WeaponType.Pistol)
                 && SaveAchievementCount(dataList[i], 1))
             {
                 showAchievementTips(dataList[i]);

@@ -8,11 +8,11 @@ public class BundleAsset : AssetBase
 	{
 		get
 		{
-			return base.Object_0 as AssetBundle;
+			return base.mAsset as AssetBundle;
 		}
 		set
 		{
-			base.Object_0 = value;
+			base.mAsset = value;
 		}
 	}
 
@@ -23,59 +23,59 @@ public class BundleAsset : AssetBase
 	{
 		get
 		{
-			return File.Exists(this.String_3) && !base.Boolean_6;
+			return File.Exists(this.mPathName) && !base.Boolean_6;
 		}
 	}
 
 	public void GetName()
 	{
-		if (string.IsNullOrEmpty(this.String_1))
+		if (string.IsNullOrEmpty(this.mPath))
 		{
-			this.String_0 = string.Empty;
+			this.mName = string.Empty;
 			Debug.LogError("Name is Erro!!!!!");
 		}
 		else
 		{
-			this.String_0 = Path.GetFileNameWithoutExtension(this.String_1);
+			this.mName = Path.GetFileNameWithoutExtension(this.mPath);
 			// Path.GetFileNameWithoutExtension does not split on backslashes where they are not
 			// separators, so a leftover directory is cut here.
-			int num = this.String_0.LastIndexOf('\\');
+			int num = this.mName.LastIndexOf('\\');
 			if (num != -1)
 			{
-				this.String_0 = this.String_0.Substring(num + 1);
+				this.mName = this.mName.Substring(num + 1);
 			}
-			if (this.String_0.Contains(this.string_0))
+			if (this.mName.Contains(this.string_0))
 			{
-				this.String_0 = this.String_0.Replace(this.string_0, string.Empty);
+				this.mName = this.mName.Replace(this.string_0, string.Empty);
 			}
 		}
 	}
 
 	public void GetPathName()
 	{
-		this.String_1 = this.String_1.Replace('\\', '/');
+		this.mPath = this.mPath.Replace('\\', '/');
 		this.stringBuilder_0.Length = 0;
-		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, AssetManager.string_2, this.String_1);
-		// String_5 is DownLoadManager.string_0 followed by string_3/string_2/relative path.
-		this.String_5 = DownLoadManager.string_0 + this.stringBuilder_0.ToString();
-		this.String_5 = this.String_5.Replace(Path.DirectorySeparatorChar, '/');
+		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, AssetManager.string_2, this.mPath);
+		// Url is DownLoadManager.UpdateHost followed by string_3/string_2/relative path.
+		this.Url = DownLoadManager.UpdateHost + this.stringBuilder_0.ToString();
+		this.Url = this.Url.Replace(Path.DirectorySeparatorChar, '/');
 		this.stringBuilder_0.Length = 0;
 		// Int32_0 is zero-padded to four digits, for example 7 becomes "0007".
-		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, this.Int32_0.ToString("D4"), this.String_1);
-		this.String_4 = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
-		// StringBuilder.Replace changes the builder itself, so String_3 is String_4's relative
+		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, this.Int32_0.ToString("D4"), this.mPath);
+		this.LocalPath = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
+		// StringBuilder.Replace changes the builder itself, so mPathName is LocalPath's relative
 		// path with string_0 removed.
 		this.stringBuilder_0 = this.stringBuilder_0.Replace(this.string_0, string.Empty);
-		this.String_3 = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
-		this.String_3 = this.String_3.Replace('/', Path.DirectorySeparatorChar);
-		// When AssetManager.bool_0 is set, String_3 points under Application.dataPath instead of
+		this.mPathName = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
+		this.mPathName = this.mPathName.Replace('/', Path.DirectorySeparatorChar);
+		// When AssetManager.bool_0 is set, mPathName points under Application.dataPath instead of
 		// persistent data.
 		if (AssetManager.bool_0)
 		{
-			string str = this.String_1.Replace(this.string_0, string.Empty).Replace("Assets", string.Empty);
-			this.String_3 = Application.dataPath + str;
+			string str = this.mPath.Replace(this.string_0, string.Empty).Replace("Assets", string.Empty);
+			this.mPathName = Application.dataPath + str;
 		}
-		this.Uri_0 = new Uri(this.String_3);
+		this.Uri_0 = new Uri(this.mPathName);
 	}
 
 	public override void Init()
@@ -97,12 +97,12 @@ public class BundleAsset : AssetBase
 			{
 				// A null result returns false and leaves the file alone. Only an exception deletes
 				// the local file.
-				this.AssetBundle_0 = AssetBundle.CreateFromFile(this.String_3);
+				this.AssetBundle_0 = AssetBundle.CreateFromFile(this.mPathName);
 				result = this.AssetBundle_0 != null;
 			}
 			catch (Exception)
 			{
-				Debug.Log(this.String_0 + "asset May be some erro,need delete file");
+				Debug.Log(this.mName + "asset May be some erro,need delete file");
 				this.DeleteLocalFile();
 				result = false;
 			}
@@ -113,7 +113,7 @@ public class BundleAsset : AssetBase
 	public override object LoadAsset()
 	{
 		// Loads the asset named after the bundle file, so AssetBundle_0 must already be loaded.
-		return this.AssetBundle_0.Load(this.String_0);
+		return this.AssetBundle_0.Load(this.mName);
 	}
 
 	public override object LoadAsset(string assetName)
@@ -142,7 +142,7 @@ public class BundleAsset : AssetBase
 			// memory can be reclaimed.
 			UnityEngine.Object.Destroy(assetBundle);
 			this.AssetBundle_0 = null;
-			this.Object_0 = null;
+			this.mAsset = null;
 			Resources.UnloadUnusedAssets();
 		}
 	}

@@ -235,7 +235,7 @@ public class CharacterShadow : SingletonUnity<CharacterShadow>
 				// bounds centre.
 				shadowCamera.nearClipPlane = -num;
 				shadowCamera.farClipPlane = num;
-				shadowProjector.orthoGraphicSize = num;
+				shadowProjector.orthographicSize = num;
 				// The projector starts a little behind the centre (18 percent of the size) and
 				// reaches projectorDepth beyond that, so it covers the ground under the character.
 				shadowProjector.nearClipPlane = -num * 0.18f;

@@ -6,10 +6,10 @@ public class DecorateClose : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 		if(levelManager != null)
 		{
-			if(levelManager.LevelData.animType == LevelhData.LevelAnimType.Sneak)
+			if(levelManager.CurrentLevelData.animType == LevelData.AnimType.Sneak)
 			{
 				// Sneak levels hide this decoration and all its children for the whole level;
 				// nothing here turns it back on.

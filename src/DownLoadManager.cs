@@ -129,7 +129,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
         {
             lock (downLoadLocker)
             {
-                processList.Remove(ab.Path);
+                processList.Remove(ab.mPath);
             }
 
             ab.Cancel();
@@ -139,7 +139,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
             lock (waitLocker)
             {
                 waitList.Remove(ab);
-                downLoadList.Remove(ab.Path);
+                downLoadList.Remove(ab.mPath);
             }
 
         }
@@ -149,12 +149,12 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 	{
         AssetBase ab = null;
 
-        if (processList.TryGetValue(asset.Path, out ab))
+        if (processList.TryGetValue(asset.mPath, out ab))
         {
             return;
         }
 
-        if (downLoadList.TryGetValue(asset.Path, out ab))
+        if (downLoadList.TryGetValue(asset.mPath, out ab))
 		{
             //加优先级
             if (highPriority)
@@ -181,7 +181,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 				waitList.Add(asset);
             }
 
-			downLoadList.Add(asset.Path, asset);
+			downLoadList.Add(asset.mPath, asset);
         }
 	}
 
@@ -210,7 +210,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 					assetPath = waitList[0];
 					waitList.RemoveAt(0);
 					
-					downLoadList.Remove(assetPath.Path);
+					downLoadList.Remove(assetPath.mPath);
 				}
 
                 if (assetPath != null )
@@ -220,7 +220,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 					{
 						lock (downLoadLocker)
 						{
-							processList.Add(assetPath.Path, assetPath);
+							processList.Add(assetPath.mPath, assetPath);
 						}
 					
 						StartCoroutine(StartDownLoad(assetPath));
@@ -241,14 +241,14 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
             {
                 asset.ErrorCode = ErrorCode.Canceled;
             }
-            else if (!string.IsNullOrEmpty(asset.FileDownLoad.Error))
+            else if (!string.IsNullOrEmpty(asset.FileDownLoad.String_0))
             {
                 asset.ErrorCode = ErrorCode.Other;
             }
         }
         lock (downLoadLocker)
         {
-            processList.Remove(asset.Path);
+            processList.Remove(asset.mPath);
         }
 
         asset.OnFinishDownLoad();
@@ -267,7 +267,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 					// Paused downloads go back to the front of the queue, so they restart first
 					// after resume.
 					waitList.Insert(0, kvp.Value);
-					downLoadList.Add(kvp.Value.Path, kvp.Value);
+					downLoadList.Add(kvp.Value.mPath, kvp.Value);
                 }
                 processList.Clear();
 			}
@@ -290,12 +290,12 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 		// Starting a download also clears a pause set from OnApplicationPause.
 		startDownLoad = true;
 
-		while ( asset.FileDownLoad !=null && asset.FileDownLoad.IsDownloading)
+		while ( asset.FileDownLoad !=null && asset.FileDownLoad.Boolean_0)
 		{
 			yield return null;
 		}
 		//如果没有被取消， 没有失败，并且是zip文件
-        if (!asset.Canceled && string.IsNullOrEmpty(asset.FileDownLoad.Error) && asset.IsZipFile())
+        if (!asset.Canceled && string.IsNullOrEmpty(asset.FileDownLoad.String_0) && asset.IsZipFile())
         {
             if (asset.IsZipFile())
             {

@@ -1,6 +1,4 @@
-using Kernel.FSM;
 using UnityEngine;
-using Kernel.Utility;
 
 /// <summary>
 /// Has no members, so adding it to an object does nothing.

@@ -16,7 +16,7 @@ public class EffectManager : SingletonUnity<EffectManager>
     {
         HitDic.Add("Untagged", "Environment/groundImpact");
         HitDic.Add("Water", "Environment/water_bullet_impact");
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Middle)
+        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
         {
             // Preloads one ground impact so the first environment hit does not have to create it.
             SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject(HitDic["Untagged"], 1);
@@ -37,7 +37,7 @@ public class EffectManager : SingletonUnity<EffectManager>
 
         public void onAnimalHit(Animal animal, List<Animal.HitResult> hitResults, bool speedUp)
         {
-            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Middle)
+            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
             {
                 if (hitResults != null)
                 {
@@ -77,7 +77,7 @@ public class EffectManager : SingletonUnity<EffectManager>
 
        public void onEnvironmentHit(RaycastHit hit)
         {
-            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Middle)
+            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
             {
                 string EffectName = null;
                 string tag = hit.collider.gameObject.tag;
@@ -135,7 +135,7 @@ public class EffectManager : SingletonUnity<EffectManager>
     }
     public void OnWeaponEffect(Weapon weapon, bool firstPerson, Vector3 hitPos)
         {
-            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Middle)
+            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
             {
                 string effectName = "WeaponFire/" + weapon.WeaponData_0.weaponfireName;
                 if (firstPerson)
@@ -147,7 +147,7 @@ public class EffectManager : SingletonUnity<EffectManager>
                     LastWeaponEffect = null;
                     return;
                 }
-                if (weapon.Boolean_0 && weapon.SightType_0 != SightType.normal)//没回复原状前不会开枪
+                if (weapon.Boolean_0 && weapon.SightType_0 != Sight.SightType.Normal)//没回复原状前不会开枪
                 {
                     return;
                 }
@@ -172,7 +172,7 @@ public class EffectManager : SingletonUnity<EffectManager>
     }
     private void SetFlee()
     {
-        List<Animal> list = ListedUnity<Animal>.List_0;
+        List<Animal> list = ListedUnity<Animal>.List;
         for (int i = 0; i < list.Count; i++)
         {
             list[i].Notify((int)Animal.MessageID.EventID_Flee, null);

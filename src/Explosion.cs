@@ -17,7 +17,7 @@ public class Explosion : MonoBehaviour
     {
         Vector3 tPos = transform.position;
 
-        List<Animal> animalsList = ListedUnity<Animal>.List_0;
+        List<Animal> animalsList = ListedUnity<Animal>.List;
         List<Animal> hitedList = new List<Animal>();
 
         for (int i = 0; i < animalsList.Count; i++)
@@ -49,7 +49,7 @@ public class Explosion : MonoBehaviour
 
     private void SetFlee()
     {
-        List<Animal> list = ListedUnity<Animal>.List_0;
+        List<Animal> list = ListedUnity<Animal>.List;
         for (int i = 0; i < list.Count; i++)
         {
             list[i].Notify((int)Animal.MessageID.EventID_Flee, null);

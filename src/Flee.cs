@@ -42,7 +42,7 @@ public class Flee : FSMState<Animal>
         }
         Adjustor[] adjustors = new Adjustor[3];
         adjustors[0] = null;
-        ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List_0);
+        ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List);
         objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
         adjustors[1] = objectAdjustor;
         adjustors[2] = null;
@@ -88,7 +88,7 @@ public class Flee : FSMState<Animal>
             this.Prop_0.AnimGo(this.Prop_0.Int32_0, 0, node, direction);
             Adjustor[] adjustors = new Adjustor[3];
             adjustors[0] = null;
-            ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List_0);
+            ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List);
             objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
             adjustors[1] = objectAdjustor;
             adjustors[2] = null;

@@ -6,13 +6,13 @@ public class GameBuyControl : MonoBehaviour
     private int buyIndex;
 
     /// <summary>
-    /// int_0 picks the shop page: 0 opens drinks and any other value opens batteries.
+    /// BuyValue picks the shop page: 0 opens drinks and any other value opens batteries.
     /// </summary>
     private void EnterState(GameInUIManager.State state)
     {
         if (state == GameInUIManager.State.GameBuyState)
         {
-            this.buyIndex = SingletonUnity<GameInUIManager>.Prop_0.int_0;
+            this.buyIndex = SingletonUnity<GameInUIManager>.Prop_0.BuyValue;
             SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
             if (this.buyIndex == 0)
             {
@@ -31,7 +31,7 @@ public class GameBuyControl : MonoBehaviour
         // in OnEnable.
         if (SingletonUnity<GameInUIManager>.Boolean_0)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.action_0 = (Action<GameInUIManager.State>) Delegate.Remove(SingletonUnity<GameInUIManager>.Prop_0.action_0, new Action<GameInUIManager.State>(this.EnterState));
+            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Remove(SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
         }
     }
 
@@ -40,7 +40,7 @@ public class GameBuyControl : MonoBehaviour
         // If the manager is missing at enable time, this component never subscribes.
         if (SingletonUnity<GameInUIManager>.Boolean_0)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.action_0 = (Action<GameInUIManager.State>) Delegate.Combine(SingletonUnity<GameInUIManager>.Prop_0.action_0, new Action<GameInUIManager.State>(this.EnterState));
+            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Combine(SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
         }
     }
 

@@ -173,7 +173,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         // equals PlayerDataManager.int_20, and the performance level is not Low. It also needs
         // LevelMode (checked on the next line). A pending shot lesson pauses the timer in any
         // mission mode.
-        bool needThemeral = SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (param_6 == PlayerDataManager.int_20 && level != GameLevel.Low);
+        bool needThemeral = SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (param_6 == PlayerDataManager.int_20 && level != PerformanceManager.PerformanceLevel.Low);
         bool needShot = SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE);
         return (levelNormal && needThemeral) || needShot;
     }

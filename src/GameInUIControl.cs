@@ -142,7 +142,7 @@ public class GameInUIControl : MonoBehaviour
     #region ClickLoadButton
     public void ClickLoadButton()
     {
-        GameManger.Current.Player.SetTouchEvent(Player.TouchEvent.Load);
+        GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Load);
 
     }
     #endregion
@@ -158,7 +158,7 @@ public class GameInUIControl : MonoBehaviour
             GameHelperManager.Current.SetDialogEnable(false);
         }
 
-        GameManger.Current.Player.SetTouchEvent(Player.TouchEvent.Shoot);
+        GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
     }
     #endregion
 
@@ -168,7 +168,7 @@ public class GameInUIControl : MonoBehaviour
         if (!GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) ||
             GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
         {
-            GameManger.Current.Player.SetTouchEvent(Player.TouchEvent.Sight);
+            GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
 
             if (GameHelperManager.Current.IsHelpIndexState(
                 GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
@@ -201,7 +201,7 @@ public class GameInUIControl : MonoBehaviour
 
             UIBatteryInfoAlpha.PlayForward();
 
-            player.Weapon.Sight.UserBatterLife = true;
+            player.Weapon.Sight_0.UserBatterLife = true;
 
             bBatteryIsShow = true;
             ShowBatteryInfo(false);
@@ -210,8 +210,8 @@ public class GameInUIControl : MonoBehaviour
 
             AchievementManager.Current.AddAchievementBattery();
 
-            LevelData sLevelData = GameManger.Current.LevelManager.LevelData;
-            GameManger.Current.FlurrySend(GameManger.EVENT_SECOND, GameManger.ONE_POWER, sLevelData.LevelName);
+            LevelData sLevelData = GameManger.Current.LevelManager_0.CurrentLevelData;
+            GameManger.Current.FlurrySend(GameManger.string_10, GameManger.string_11, sLevelData.LevelName);
         }
     }
     #endregion
@@ -255,8 +255,8 @@ public class GameInUIControl : MonoBehaviour
 
                 AchievementManager.Current.AddAchievementDrink();
 
-                LevelData sLevelData = GameManger.Current.LevelManager.LevelData;
-                GameManger.Current.FlurrySend(GameManger.EVENT_SECOND, GameManger.ONE_SILENCED, sLevelData.LevelName);
+                LevelData sLevelData = GameManger.Current.LevelManager_0.CurrentLevelData;
+                GameManger.Current.FlurrySend(GameManger.string_10, GameManger.string_13, sLevelData.LevelName);
             }
 
         }
@@ -269,7 +269,7 @@ public class GameInUIControl : MonoBehaviour
     {
         if (player.isCanUseProp())
         {
-            if (ViewManager.Current.ViewMode == InfraredManager.ViewMode.Infrared)
+            if (ViewManager.Current.ViewMode_0 == InfraredManager.ViewMode.Infrared)
             {
                 player.UseNightVision(false);
             }
@@ -281,7 +281,7 @@ public class GameInUIControl : MonoBehaviour
                 {
                     SightButtonGameObject.SetActive(true);
                     GameHelperManager.Current.AddPanel(SightButtonGameObject, 14);
-                    GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE, 1.0f);
+                    GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE, 1.0f, 0f, false);
                 }
             }
         }
@@ -320,10 +320,10 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void SetGameHelper()
     {
-        LevelData sLevelData = GameManger.Current.LevelManager.LevelData;
+        LevelData sLevelData = GameManger.Current.LevelManager_0.CurrentLevelData;
         if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
-            GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2.0f);
+            GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2.0f, 0f, false);
 
             GameInUIManager.Current.bTutorial = true;
 
@@ -362,7 +362,7 @@ public class GameInUIControl : MonoBehaviour
             if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) &&
                 PlayerDataManager.GetRegionLevelProgress(sLevelData.RegionName + sLevelData.missionMode) == PlayerDataManager.nThermal &&
                 PerformanceManager.Current.GetCurrentPerFormanceLevel() !=
-                PerformanceManager.GameLevel.UltraLow)
+                PerformanceManager.PerformanceLevel.Lowest)
             {
                 SightButtonGameObject.SetActive(false);
                 UIInfraredGameObject.SetActive(false);
@@ -394,7 +394,7 @@ public class GameInUIControl : MonoBehaviour
             else if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
             {
                 if (PerformanceManager.Current.GetCurrentPerFormanceLevel() !=
-                    PerformanceManager.GameLevel.UltraLow &&
+                    PerformanceManager.PerformanceLevel.Lowest &&
                     PlayerDataManager.GetRegionLevelProgress(sLevelData.RegionName + sLevelData.missionMode) > PlayerDataManager.nThermal)
                 {
                     PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
@@ -427,7 +427,7 @@ public class GameInUIControl : MonoBehaviour
             }
         }
 
-        if (GameManger.Current.LevelManager.LevelData.animType == EnumSoundType.None)
+        if (GameManger.Current.LevelManager_0.CurrentLevelData.animType == LevelData.AnimType.None)
         {
             UIDrinkButton.enabled = false;
 
@@ -454,14 +454,14 @@ public class GameInUIControl : MonoBehaviour
     {
         if (GameInUIManager.Current)
         {
-            GameInUIManager.Current.sStateChange -= EnterState;
+            GameInUIManager.Current.onStateEnterEvent -= EnterState;
         }
     }
     void OnEnable()
     {
         if (GameInUIManager.Current)
         {
-            GameInUIManager.Current.sStateChange += EnterState;
+            GameInUIManager.Current.onStateEnterEvent += EnterState;
         }
     }
     #endregion
@@ -522,7 +522,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     Animal GetNearAnimal()
     {
-        if (!player.isSight)
+        if (!player.Boolean_4)
         {
             InSightChange();
             return null;
@@ -538,7 +538,7 @@ public class GameInUIControl : MonoBehaviour
 
         float tempDis = float.MaxValue;
         Animal retAnimal = null;//近点
-        List<Animal> lists = ListedUnity<Animal>.Get();
+        List<Animal> lists = ListedUnity<Animal>.List;
 
         for (int i = 0; i < lists.Count; i++)
         {
@@ -601,13 +601,13 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void InSightChange()
     {
-        if (player.isCanShowSight)
+        if (player.Boolean_5)
         {
             // While the camera plays its last show, the reticle is collapsed to zero length and
             // the in-sight flag is left unchanged.
             if (PlayerCamera.Current.IsDoingLastShow())
             {
-                player.Weapon.SightReticle.CurrentLenght = 0;
+                player.Weapon.SightReticle_0.CurrentLenght = 0;
                 return;
             }
             Camera cam = PlayerCamera.Current.camera;
@@ -618,7 +618,7 @@ public class GameInUIControl : MonoBehaviour
 
             float tempDis = float.MaxValue;
             Animal retAnimal = null;//近点
-            List<Animal> lists = ListedUnity<Animal>.Get();
+            List<Animal> lists = ListedUnity<Animal>.List;
 
             for (int i = 0; i < lists.Count; i++)
             {
@@ -629,7 +629,7 @@ public class GameInUIControl : MonoBehaviour
                 float tempfloat = temp.sqrMagnitude;//求出距离
 
                 Vector3 t = cam.transform.position - lists[i].Position;
-                float tempRu = t.magnitude * Mathf.Tan(player.Weapon.SightReticle.Angle);
+                float tempRu = t.magnitude * Mathf.Tan(player.Weapon.SightReticle_0.DiffusionAngle);
 
 
                 if (tempfloat < tempDis && tempfloat < tempRu * tempRu)
@@ -640,7 +640,7 @@ public class GameInUIControl : MonoBehaviour
 
             }
 
-            player.Weapon.SightReticle.TargetInSight(retAnimal != null);
+            player.Weapon.SightReticle_0.TargetInSight(retAnimal != null);
         }
     }
     #endregion 
@@ -658,7 +658,7 @@ public class GameInUIControl : MonoBehaviour
             {
                 if (tempAnimal != null)
                 {
-                    ShowAnimaNameLabel.text = tempAnimal.AnimalData.GetDisplayName(1);
+                    ShowAnimaNameLabel.text = tempAnimal.AnimalData_0.GetDisplayName(1);
                 }
                 else
                 {
@@ -675,7 +675,7 @@ public class GameInUIControl : MonoBehaviour
         if (helpState == GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS)
         {
             UIInfraredGameObject.SetActive(true);
-            player.Weapon.Sight.UserBatterLife = true;
+            player.Weapon.Sight_0.UserBatterLife = true;
 
             GameHelperManager.Current.AddPanel(UIInfraredGameObject, 14);
             GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
@@ -694,21 +694,21 @@ public class GameInUIControl : MonoBehaviour
         { 
             // Velocity is reset every frame, so it is non-zero only while exactly one of the two
             // walk toggles is held; both held or neither held leaves the player still.
-            player.Velocity = 0;
+            player.Int32_0 = 0;
             if (fMoveLeft == 1.0f && fMoveRight == 1.0f)
             {
-                player.Velocity = 0;
+                player.Int32_0 = 0;
             }
             else if (fMoveLeft == 0.0f && fMoveRight == 1.0f)
             {
-                player.Velocity = 1;
+                player.Int32_0 = 1;
 
                 player.SetTouchEvent(Player.TouchEvent.WalkOne);
 
             }
             else if (fMoveLeft == 1.0f && fMoveRight == 0.0f)
             {
-                player.Velocity = -1;
+                player.Int32_0 = -1;
                 player.SetTouchEvent(Player.TouchEvent.WalkTwo);
             }
         }
@@ -736,7 +736,7 @@ public class GameInUIControl : MonoBehaviour
         // comes back.
         if (!player.Weapon.IsBusy && !player.isShowReloadAndSight)
         {
-            if (player.isCanGoLeft)
+            if (player.Boolean_7)
             {
                 if (!LeftGoGameObject.active)
                     LeftGoGameObject.active = true;
@@ -747,7 +747,7 @@ public class GameInUIControl : MonoBehaviour
                     LeftGoGameObject.active = false;
                 fMoveLeft = 0;
             }
-            if (player.isCanGoRight)
+            if (player.Boolean_8)
             {
                 if (!RightGoGameObject.active)
                     RightGoGameObject.active = true;
@@ -780,13 +780,13 @@ public class GameInUIControl : MonoBehaviour
             || (player.Weapon.CurWeaponType == 7 && !player.isShowReloadAndSight)
             || player.Weapon.CurWeaponType == 6
             || player.isUsingProp
-            || !PlayerCamera.Current.IsCanControl)
+            || !PlayerCamera.Current.Boolean_1)
         {
             // For type 2 the fire button is turned off only when the pistol uses an external
             // magazine; for other type-2 pistols it keeps its current enabled state.
             if (player.Weapon.CurWeaponType == 2)
             {
-                if (player.Weapon.PistolType == WeaponData.MagazineType.External
+                if (player.Weapon.MagazineType_0 == WeaponData.MagazineType.External
                     && buttonShotButton.enabled)
                     buttonShotButton.enabled = false;
             }
@@ -797,7 +797,7 @@ public class GameInUIControl : MonoBehaviour
             if (UIReloadButton.enabled)
                 UIReloadButton.enabled = false;
 
-            player.Weapon.SightReticle.SetVisual(false);
+            player.Weapon.SightReticle_0.SetVisual(false);
         }
         else
         {
@@ -808,7 +808,7 @@ public class GameInUIControl : MonoBehaviour
             if (!UIReloadButton.enabled)
                 UIReloadButton.enabled = true;
 
-            player.Weapon.SightReticle.SetVisual(true);
+            player.Weapon.SightReticle_0.SetVisual(true);
         }
     }
     #endregion
@@ -820,9 +820,9 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void UpdateShotButton()
     {
-        if (bIsShot && player.Weapon.WeaponData.weaponAction == WeaponData.WeaponAction.automatic)
+        if (bIsShot && player.Weapon.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
         {
-             GameManger.Current.Player.SetTouchEvent(Player.TouchEvent.Shoot);
+             GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
         }
     }
     #endregion
@@ -952,17 +952,17 @@ public class GameInUIControl : MonoBehaviour
 
     #region UpdateGameProgress
     /// <summary>
-    /// Timer text as mm:ss.hh from lvm.Process in seconds. For 125.37, msec 125, hundreds 36 or 37
+    /// Timer text as mm:ss.hh from lvm.LeftTime in seconds. For 125.37, msec 125, hundreds 36 or 37
     /// depending on float rounding, min 2, so "02:05.37". Building into a reused StringBuilder and
     /// assigning only on change avoids a relabel every frame.
     /// </summary>
     void UpdateGameProgress()
     {
-        LevelManager lvm = GameManger.Current.LevelManager;
+        LevelManager lvm = GameManger.Current.LevelManager_0;
 
         stringBuilder.Length = 0;
 
-        float fProcess = lvm.Process;
+        float fProcess = lvm.LeftTime;
         int msec = Mathf.FloorToInt(fProcess);
         int hundreds = Mathf.FloorToInt((fProcess - msec) * 100);
         int min = msec / 60;
@@ -996,11 +996,11 @@ public class GameInUIControl : MonoBehaviour
         }
         // The stun-grenade tutorial runs once, after the pass-time progress fills. The delay is
         // shorter on UltraLow; the flag is cleared so Invoke is scheduled only once.
-        if (lvm.PassTimeProcess >= 1.0f && bHelpRightAction)
+        if (lvm.Progress >= 1.0f && bHelpRightAction)
         {
             GameInUIManager.Current.bTutorial = true;
 
-            if (PerformanceManager.Current.GetCurrentPerFormanceLevel() == PerformanceManager.GameLevel.UltraLow)
+            if (PerformanceManager.Current.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Lowest)
                 Invoke("StunGrenadeTips", 2.5f);
             else
                 Invoke("StunGrenadeTips", 4.5f);
@@ -1034,11 +1034,11 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void ShowBulletInfo()
     {
-        if (currentBullet != player.Weapon.AmmoInClip)
+        if (currentBullet != player.Weapon.Int32_2)
         {
-            currentBullet = player.Weapon.AmmoInClip;
-            UIMaxBulletLabel.text = player.Weapon.ClipCarry.ToString();
-            UICurrentBulletLabel.text = player.Weapon.AmmoInClip.ToString();
+            currentBullet = player.Weapon.Int32_2;
+            UIMaxBulletLabel.text = player.Weapon.Int32_1.ToString();
+            UICurrentBulletLabel.text = player.Weapon.Int32_2.ToString();
         }
     }
     #endregion
@@ -1050,7 +1050,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     public void ShowObjectInfo()
     {
-        LevelManager levelmanager = GameManger.Current.LevelManager;
+        LevelManager levelmanager = GameManger.Current.LevelManager_0;
         if (shotCount != levelmanager.PlayerShotCount)
         {
             UILabelshowObjectData.text = StringUtil.GetPlayingObjectInfoStr(levelmanager);
@@ -1096,22 +1096,22 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void InfraredUpdate()
     {
-        Sight temp = player.Weapon.Sight;
+        Sight temp = player.Weapon.Sight_0;
         if(temp != null)
         {
-            if (temp.Use == false && temp.UserBatterLife == false)
+            if (temp.SightEnable == false && temp.UserBatterLife == false)
             {
-                InfraredSlider.value = 1.0f - temp.CurrentBatteryLife;
+                InfraredSlider.value = 1.0f - temp.SightPowerFull;
                 if (temp.bIsChaingetime)
                 {
-                    SetBatteryState(temp.CurrentBatteryLife > 0.0f);
+                    SetBatteryState(temp.SightPowerFull > 0.0f);
                 }
             }
             else
             {
-                InfraredSlider.value = 1.0f - temp.CurrentBatteryLife;
+                InfraredSlider.value = 1.0f - temp.SightPowerFull;
 
-                if (temp.CurrentBatteryLife <= 0.35f && PlayerDataManager.GetHelpUseBattery())
+                if (temp.SightPowerFull <= 0.35f && PlayerDataManager.GetHelpUseBattery())
                 {
                     GameHelperManager.Current.SetTargetObject(UIDrinkGameObject);
                     GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
@@ -1119,7 +1119,7 @@ public class GameInUIControl : MonoBehaviour
                     PlayerDataManager.SetHelpUseBattery();
                 }
 
-                SetBatteryState(temp.CurrentBatteryLife > 0.0f);
+                SetBatteryState(temp.SightPowerFull > 0.0f);
             }
         }
     }
@@ -1132,8 +1132,8 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void Start()
     {
-        player = GameManger.Current.Player;
-        player.ScopeSight = ScopeSight;
+        player = GameManger.Current.Player_0;
+        player.GameObject_0 = ScopeSight;
     }
 
     #endregion

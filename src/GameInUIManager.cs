@@ -17,6 +17,8 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     public GameObject gameLastShow;
     public Animal animal;
     public int introduceId;
+    public int BuyValue;
+    public bool bTutorial;
 
     [HideInInspector]
     public bool noShowAd = false;

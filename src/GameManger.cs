@@ -283,7 +283,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		gameState = GameState.NONE;
 		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
-		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Success)
+		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
 		{
 			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
 		}
@@ -297,7 +297,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		gameState = GameState.NONE;
 		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
-		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Success)
+		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
 		{
 			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
 		}
@@ -382,14 +382,14 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		gameState = GameState.NONE;
 		if (SingletonUnity<GameInUIManager>.Boolean_0)
 		{
-			if (levelState != LevelManager.LevelState.Success)
+			if (levelState != LevelManager.LevelState.Won)
 			{
 				PlayerDataManager.AddGameFaiure();
 				if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_43 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_44 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_45))
 				{
 					SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameHelpOverState);
 				}
-				else if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.Int32_0 != 0 && !SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+				else if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 				{
 					SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePreOverState);
@@ -690,7 +690,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void StartAttack(Animal animal)
 	{
 		NumButton = UnityEngine.Random.Range(2, 5);
-		SingletonUnity<GameInUIManager>.Prop_0.animal_0 = animal;
+		SingletonUnity<GameInUIManager>.Prop_0.animal = animal;
 		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameAttackState);
 	}
 
@@ -733,7 +733,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void UnloadResources()
 	{
 		CancelInvoke("UnloadResources");
-		List<Animal> animals = ListedUnity<Animal>.List_0;
+		List<Animal> animals = ListedUnity<Animal>.List;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			if (animals[i] != null)

@@ -15,7 +15,7 @@ public class GamePreOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.Boolean_0)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 -= EnterState;
+			SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent -= EnterState;
 		}
 	}
 
@@ -23,7 +23,7 @@ public class GamePreOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.Boolean_0)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 += EnterState;
+			SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent += EnterState;
 		}
 	}
 }

@@ -10,49 +10,49 @@ public class Hit : FSMState<Animal>
     private bool turnToHunter;
     public Hit(Animal animal)
     {
-        _owner = animal;
+        Prop_0 = animal;
     }
     public override void Enter(int fromState)
     {
         // _index drives a two-phase sequence in Update: 0 means turning, 1 means idling before the
         // charge.
         _index = 0;
-        if (_owner.AttackPlayer)
+        if (Prop_0.AttackPlayer)
         {
             turnToHunter = true;
-            _currentQuaternion = _owner.transform.rotation;
+            _currentQuaternion = Prop_0.transform.rotation;
             // Direction from the animal to the player camera. The animal's own Vector3_1 is the
             // origin of this vector.
-            Vector3 forward = SingletonUnity<PlayerCamera>.Prop_0.transform.position - _owner.Vector3_1;
+            Vector3 forward = SingletonUnity<PlayerCamera>.Prop_0.transform.position - Prop_0.Vector3_1;
             _targetQuaternion = Quaternion.LookRotation(forward, Vector3.up);
             // Turn time in seconds is the angle divided by 180 with a floor of 0.5. A 90 degree
             // turn gives 0.5 s and a 180 degree turn gives 1 s.
             float angle = Mathf.Max(Quaternion.Angle(_currentQuaternion, _targetQuaternion) / 180f, 0.5f);
-            if (Vector3.Cross(_owner.transform.forward, forward).y >= 0)
+            if (Vector3.Cross(Prop_0.transform.forward, forward).y >= 0)
             {
-                _owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+                Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
             }
             else
             {
-                _owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+                Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
             }
             // Stretches the turn clip to fill the turn time. A 1.2 s clip with a 0.5 s turn plays
             // at speed 2.4.
-            float speed = _owner.GetAnimLength() / angle;
-            _owner.SetPlayAnimSpeed(speed);
+            float speed = Prop_0.GetAnimLength() / angle;
+            Prop_0.SetPlayAnimSpeed(speed);
 
             _currentTime = 0f;
             _turnToTime = angle;
         }
         else
         {
-            if (_owner.Boolean_0)
+            if (Prop_0.Boolean_0)
             {
-                _owner.PlayAnim(AnimationType.HitToWound);
+                Prop_0.PlayAnim(AnimationType.HitToWound);
             }
             else
             {
-                _owner.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
+                Prop_0.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
             }
             turnToHunter = false;
         }
@@ -72,7 +72,7 @@ public class Hit : FSMState<Animal>
     /// </summary>
     public bool IsStartAttacking()
     {
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
             if (animals[i].Boolean_3)
@@ -87,8 +87,8 @@ public class Hit : FSMState<Animal>
     {
         switch (code)
         {
-            case (int)AnimalStatusCommand.BeAttack:
-                this.SetState((int)AnimalState.ANIMAL_STATE_ATTACK);
+            case (int)Animal.MessageID.BeAttack:
+                this.SetState((int)Animal.AnimalState.Hit);
                 break;
         }
     }
@@ -102,10 +102,10 @@ public class Hit : FSMState<Animal>
                 _currentTime += Time.deltaTime;
                 if (_currentTime >= _turnToTime)
                 {
-                    _owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
+                    Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
                     // The wait is 80 percent of the idle clip, so a 2 s clip waits 1.6 s before
                     // the first attack check.
-                    _idleWaitTime = _owner.GetAnimLength() * 0.8f;
+                    _idleWaitTime = Prop_0.GetAnimLength() * 0.8f;
                     _index = 1;
                 }
             }
@@ -116,7 +116,7 @@ public class Hit : FSMState<Animal>
                 {
                     if (IsStartAttacking())
                     {
-                        SetState((int)AnimalState.ANIMAL_STATE_RUN);
+                        SetState((int)Animal.AnimalState.AttackRun);
                     }
                     else
                     {
@@ -128,16 +128,16 @@ public class Hit : FSMState<Animal>
             }
             // The turn is driven by elapsed time, not by the animation. The clamp holds the
             // rotation at the target while _index is 1 and _currentTime stops growing.
-            _owner.transform.rotation = Quaternion.Slerp(_currentQuaternion, _targetQuaternion, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(_currentTime / _turnToTime)));
-            _owner.UpdateGround();
+            Prop_0.transform.rotation = Quaternion.Slerp(_currentQuaternion, _targetQuaternion, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(_currentTime / _turnToTime)));
+            Prop_0.UpdateGround();
         }
         else
         {
             // Leaves once the hit clip is 80 percent played, so the return does not wait for the
             // tail of the clip.
-            if (_owner.AnimationState_0.normalizedTime > 0.8f)
+            if (Prop_0.AnimationState_0.normalizedTime > 0.8f)
             {
-                this.SetState((int)AnimalState.ANIMAL_STATE_RETURN);
+                this.SetState((int)Animal.AnimalState.Flee);
             }
         }
 

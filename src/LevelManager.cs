@@ -78,6 +78,12 @@ public class LevelManager
         set { mLevelData = value; }
     }
 
+    public LevelData LevelData_0
+    {
+        get { return CurrentLevelData; }
+        set { CurrentLevelData = value; }
+    }
+
     private List<AllShotInfo> allShotInfo = new List<AllShotInfo>();
     private string mCurScenceInfo;
 
@@ -87,6 +93,14 @@ public class LevelManager
     {
         get { return maxKills; }
         set { maxKills = value; }
+    }
+
+    /// <summary>
+    /// Shots that hit a target animal, as recorded by onAnimalHit.
+    /// </summary>
+    public int PlayerShotCount
+    {
+        get { return allShotInfo.Count; }
     }
 
     public string CurScenceInfo
@@ -391,7 +405,7 @@ public class LevelManager
             {
                 // Only kills on a goal body part count, and only when the level has a target and
                 // the animal is that target.
-                if (IsShotGoalPart(temp[i].shotInfo.bodyData_0.BodyName))
+                if (IsShotGoalPart(temp[i].shotInfo.bodyData.BodyName))
                 {
                     if (!string.IsNullOrEmpty(CurrentLevelData.target) && CurrentLevelData.target == temp[i].animalData.AnimalName)
                     {
@@ -554,7 +568,7 @@ public class LevelManager
 
         for (int i = 0; i < all.Length; i++)
         {
-            if (all[i].levelState_0 == Node.LevelState.InState)
+            if (all[i].m_levelState == Node.LevelState.InState)
             {
                 temp.Add(all[i]);
             }
@@ -653,7 +667,7 @@ public class LevelManager
     /// </summary>
     private void InitAttack()
     {
-        List<Animal> allAnimal = ListedUnity<Animal>.List_0;
+        List<Animal> allAnimal = ListedUnity<Animal>.List;
         if (CurrentLevelData.gameMode == LevelData.GameMode.Motion_Hunt_Mode || CurrentLevelData.gameMode == LevelData.GameMode.Motion_Wave_Mode)
         {
             // do not  judge swild level 
@@ -675,7 +689,7 @@ public class LevelManager
     /// </summary>
     public bool isEmptyScence(Animal emptyAnimal)
     {
-        List<Animal> allAnimal = ListedUnity<Animal>.List_0;
+        List<Animal> allAnimal = ListedUnity<Animal>.List;
         for (int i = 0; i < allAnimal.Count; i++)
         {
             if (allAnimal[i] != emptyAnimal)
@@ -858,7 +872,7 @@ public class LevelManager
                 // delay that is already set.
                 clearLevelDelayTime = Mathf.Max(0.01f, clearLevelDelayTime);
             }
-            List<Animal> allAnimal = ListedUnity<Animal>.List_0;
+            List<Animal> allAnimal = ListedUnity<Animal>.List;
             for (int i = 0; i < allAnimal.Count; i++)
             {
                 allAnimal[i].Notify(0, null);
@@ -1047,7 +1061,7 @@ public class LevelManager
 
     public void SetGameEnd()
     {
-        List<Animal> allAnimal = ListedUnity<Animal>.List_0;
+        List<Animal> allAnimal = ListedUnity<Animal>.List;
         for (int i = 0; i < allAnimal.Count; i++)
         {
             if (allAnimal[i] != null)
@@ -1308,7 +1322,7 @@ public class LevelManager
                 VectorXZ pos = node.GetRandomEmptyPosition(anim.Single_8);
                 anim.Vector3_1 = pos.toVector3(0f);
                 anim.transform.eulerAngles = new Vector3(0f, (float)UnityEngine.Random.Range(0, 360), 0f);
-                if (data.animalType == AnimalData.AnimalType.Deer)
+                if (data.animalType == AnimalType.Deer)
                 {
                     anim.InitGround();
                 }

@@ -764,7 +764,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     {
         // The outline camera is switched only when the performance level is above High. On lower
         // levels it stays unchanged.
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > PerformanceManager.PerFormanceLevel.High)
+        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > PerformanceManager.PerformanceLevel.Hight)
         {
             this.outLineCamera.enabled = enable;
         }

@@ -365,7 +365,7 @@ public class MissionRequireManager : MonoBehaviour
     public bool Boolean_0
     {
         get {
-            return Singleton<LevelRequireManager>.Prop_0.bool_0;
+            return Singleton<LevelRequireManager>.Prop_0.hasErrorInfo;
         }
     }
 
@@ -386,7 +386,7 @@ public class MissionRequireManager : MonoBehaviour
     }
     public string String_1 {
         get {
-            return Singleton<LevelRequireManager>.Prop_0.string_0;
+            return Singleton<LevelRequireManager>.Prop_0.result;
         }
     }
 

@@ -63,7 +63,7 @@ public static class NavPath
 
     public static Node[] GetPath(Node start, Node target)
     {
-        return NavPath.GetPath(ListedUnity<Node>.List_0, start, target);
+        return NavPath.GetPath(ListedUnity<Node>.List, start, target);
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ public static class NavPath
 	/// </returns>
     public static Node[] GetPath(Node start, int targetIndex)
     {
-        return NavPath.GetPath(ListedUnity<Node>.List_0, start, targetIndex);
+        return NavPath.GetPath(ListedUnity<Node>.List, start, targetIndex);
     }
 
     /// <summary>

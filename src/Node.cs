@@ -84,8 +84,8 @@ public class Node : ListedUnity<Node>
     public VectorXZ CalculateDirection(VectorXZ position, float radius)
     {
         VectorXZ retVel = VectorXZ_0 - position;
-        // Single_1 is squared length, which is why it is compared with a squared radius.
-        float dirLen = retVel.Single_1;  // 计算路径长度
+        // sqrMagnitude is squared length, which is why it is compared with a squared radius.
+        float dirLen = retVel.sqrMagnitude;  // 计算路径长度
 
         float radiusHalf = m_radius - radius;
         if (dirLen > radiusHalf * radiusHalf) //radiusHalf* 因为有从里到外的一个渐变的过程
@@ -105,7 +105,7 @@ public class Node : ListedUnity<Node>
     public Boolean ContainInside(VectorXZ position, Single scale)
     {
         VectorXZ center = (VectorXZ)base.transform.position;
-        return (position - center).Single_1 < m_radius * m_radius * scale * scale;
+        return (position - center).sqrMagnitude < m_radius * m_radius * scale * scale;
     }
 
     /// <summary>
@@ -114,7 +114,7 @@ public class Node : ListedUnity<Node>
     public Boolean Contains(VectorXZ position)
     {
         VectorXZ center = (VectorXZ)base.transform.position;
-        return (position - center).Single_1 < m_radius * m_radius;
+        return (position - center).sqrMagnitude < m_radius * m_radius;
     }
 
     /// <summary>
@@ -205,7 +205,7 @@ public class Node : ListedUnity<Node>
             return float.MaxValue;
         }
         VectorXZ vector2 = node.VectorXZ_0;
-        return (vector - vector2).Single_0;
+        return (vector - vector2).magnitude;
     }
 
     /// <summary>
@@ -282,7 +282,7 @@ public class Node : ListedUnity<Node>
             // comparing.
             VectorXZ vectorOffset = vector - offset - VectorXZ_0;
             float minDistance = radius + animal.Single_8;
-            if (vectorOffset.Single_1 < minDistance * minDistance)
+            if (vectorOffset.sqrMagnitude < minDistance * minDistance)
             {
                 return false;
             }
@@ -298,7 +298,7 @@ public class Node : ListedUnity<Node>
         base.OnDestroy();
         // The manager singleton is dropped once the last node is destroyed, so a reloaded scene
         // rebuilds it.
-        if (ListedUnity<Node>.List_0.Count == 0)
+        if (ListedUnity<Node>.List.Count == 0)
         {
             Singleton<NodeManager>.ClearInstance();
         }

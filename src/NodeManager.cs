@@ -80,7 +80,7 @@ public class NodeManager : Singleton<NodeManager>
     /// </summary>
     public void InitNode()
     {
-        List<Node> node = ListedUnity<Node>.List_0;
+        List<Node> node = ListedUnity<Node>.List;
         Int32[] levelNums = new Int32[10];
         Int32 i;
         // 遍历找出每种等级的节点数

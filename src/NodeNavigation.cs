@@ -39,7 +39,7 @@ public class NodeNavigation : Navigation
         VectorXZ target = new VectorXZ((VectorXZ)(m_targetPoint - animal.Vector3_1));
 
         UpdateCurrentPoint(animal);
-        return target.VectorXZ_0;
+        return target.normalized;
     }
 
     /// <summary>
@@ -80,7 +80,7 @@ public class NodeNavigation : Navigation
         for (int i = 0; i < 4; i++)
         {
             VectorXZ diff = objPos - corners[i];
-            float dc = diff.Single_1;
+            float dc = diff.sqrMagnitude;
             if (dc < min)
             {
                 minIndex = i;
@@ -124,11 +124,11 @@ public class NodeNavigation : Navigation
         VectorXZ value2 = firstCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
         // Each corner is scored by the distance from the animal to the corner plus the corner to
         // the next node, and the shorter total wins.
-        float firstDistance = value.Single_0 + value2.Single_0;
+        float firstDistance = value.magnitude + value2.magnitude;
 
         VectorXZ value3 = secondCorner - new VectorXZ(animal.Vector3_1.x, animal.Vector3_1.z);
         VectorXZ value4 = secondCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
-        float secondDistance = value3.Single_0 + value4.Single_0;
+        float secondDistance = value3.magnitude + value4.magnitude;
 
         VectorXZ point = firstDistance < secondDistance ? firstCorner : secondCorner;  // 返回2个偏移点坐标
         // When the pick equals the current target, the other corner is used so the animal does not
@@ -160,10 +160,10 @@ public class NodeNavigation : Navigation
         Vector3 p2 = colliderTransform.TransformDirection(vector);
         return new VectorXZ[]
     {
-        new VectorXZ(center.float_1 + p.x, center.float_2 + p.z),
-        new VectorXZ(center.float_1 + p2.x, center.float_2 + p2.z),
-        new VectorXZ(center.float_1 - p.x, center.float_2 - p.z),
-        new VectorXZ(center.float_1 - p2.x, center.float_2 - p2.z)
+        new VectorXZ(center.x + p.x, center.z + p.z),
+        new VectorXZ(center.x + p2.x, center.z + p2.z),
+        new VectorXZ(center.x - p.x, center.z - p.z),
+        new VectorXZ(center.x - p2.x, center.z - p2.z)
     };
     }
 
@@ -224,7 +224,7 @@ public class NodeNavigation : Navigation
 
             // The dot product of the normalized vectors is at most 0.2, meaning the angle at the
             // node is about 78 degrees or more.
-            if (VectorXZ.Dot(postv1.VectorXZ_0, postv2.VectorXZ_0) <= 0.2f)
+            if (VectorXZ.Dot(postv1.normalized, postv2.normalized) <= 0.2f)
             {
                 return true;
             }

@@ -22,15 +22,15 @@ public class ObjectAdjustor : Adjustor
         VectorXZ vectorXZDown = animal.VectorXZ_0; // 动物方向
         // The perpendicular is taken in one fixed handedness and flipped per neighbour so it
         // points away from that neighbour's heading.
-        VectorXZ targetDir = new VectorXZ(vectorXZDown.float_2, -vectorXZDown.float_1); // 动物方向的垂直方向
+        VectorXZ targetDir = new VectorXZ(vectorXZDown.z, -vectorXZDown.x); // 动物方向的垂直方向
 
         VectorXZ result = VectorXZ.VectorXZ_1; // 累积的调整方向
         float leftNearest = float.MinValue;
         float rightNearest = float.MaxValue;
         Matrix4x4 worldToLocalMatrix = animal.transform.worldToLocalMatrix;
         VectorXZ vectorXZUp = animal.VectorXZ_0; //动物的速度方向
-        VectorXZ leftDir = new VectorXZ(-vectorXZUp.float_2, vectorXZUp.float_1);
-        VectorXZ rightDir = new VectorXZ(vectorXZUp.float_2, -vectorXZUp.float_1);
+        VectorXZ leftDir = new VectorXZ(-vectorXZUp.z, vectorXZUp.x);
+        VectorXZ rightDir = new VectorXZ(vectorXZUp.z, -vectorXZUp.x);
         for (int i = 0; i < m_animals.Count; i++)
         {
             Animal other = m_animals[i];

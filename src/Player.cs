@@ -188,6 +188,30 @@ public class Player : MonoBehaviour
         }
     }
 
+    public Weapon Weapon
+    {
+        get
+        {
+            return Weapon_0;
+        }
+    }
+
+    public bool isShowReloadAndSight
+    {
+        get
+        {
+            return mSightState > 0;
+        }
+    }
+
+    public bool isUsingProp
+    {
+        get
+        {
+            return Weapon_0.Int32_0 == Weapon.THROW_GRENADE_STATE || Weapon_0.Int32_0 == Weapon.NIGHT_VISION_USE;
+        }
+    }
+
     /// <summary>
     /// Adds the animal's camera-attack clip to the player camera once per animal. It is skipped
     /// when the last added clip is for the same animal, or when the attack chance is -1 or less. A
@@ -294,7 +318,7 @@ public class Player : MonoBehaviour
     /// </summary>
     private void CreateNearWeapon()
     {
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerFormanceLevel.Low)
+        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
         {
             UnityEngine.Debug.Log("Test");
         }
@@ -403,7 +427,7 @@ public class Player : MonoBehaviour
         Weapon_0.StopAnim();
         mSightScale = 1f;
         // Sight power is capped at 1.5 whatever the sight reports.
-        mSightPower = Mathf.Min(mWeapon.Sight_0.Single_0, 1.5f);
+        mSightPower = Mathf.Min(mWeapon.Sight_0.CurrentPower, 1.5f);
         mSightState = 2;
         mLerpFrom = 0f;
         mLerpTo = 1f;
@@ -445,7 +469,7 @@ public class Player : MonoBehaviour
 
     public void LastShowStart()
     {
-        mWeapon.SightReticle_0.Single_0 = 0f;
+        mWeapon.SightReticle_0.Alpha = 0f;
         GameObject_0.SetActiveRecursively(false);
         SetWeaponVisual(true);
         Weapon_0.SetWeaponOriginPosition();
@@ -453,7 +477,7 @@ public class Player : MonoBehaviour
 
     public void LevelEnd()
     {
-        mWeapon.SightReticle_0.Single_0 = 0f;
+        mWeapon.SightReticle_0.Alpha = 0f;
         SetWeaponVisual(false);
         SetNearWeaponVisual(false);
         mSightState = -1;
@@ -520,7 +544,7 @@ public class Player : MonoBehaviour
     {
         SetWeaponVisual(true);
         mSightState = 0;
-        Weapon_0.SightReticle_0.Single_0 = 1f;
+        Weapon_0.SightReticle_0.Alpha = 1f;
         Weapon_0.Boolean_0 = false;
         Weapon_0.SetCurrentState(Weapon.EventState.WeaponIn);
     }
@@ -541,7 +565,7 @@ public class Player : MonoBehaviour
         {
             SetWeaponVisual(false);
             UseNearWeapon();
-            mWeapon.SightReticle_0.Single_0 = 0f;
+            mWeapon.SightReticle_0.Alpha = 0f;
             UseNightVision(false);
         }
         else
@@ -549,7 +573,7 @@ public class Player : MonoBehaviour
             SetNearWeaponVisual(false);
             InitPlayer();
             Weapon_0.SetState(6);
-            mWeapon.SightReticle_0.Single_0 = 1f;
+            mWeapon.SightReticle_0.Alpha = 1f;
         }
     }
 
@@ -741,7 +765,7 @@ public class Player : MonoBehaviour
             mWeapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), mZoomAmount);
             Weapon_0.Sight_0.SetZoomAmount(mZoomAmount, Weapon_0.SightType_0 != Sight.SightType.Scope);
             // The hip reticle fades out as zoom rises, reaching 0 at full zoom.
-            Weapon_0.SightReticle_0.Single_0 = 1f - mZoomAmount;
+            Weapon_0.SightReticle_0.Alpha = 1f - mZoomAmount;
             if (mTransitionTimer >= mTransitionDuration)
             {
                 mReverseCount = 0;
@@ -857,7 +881,7 @@ public class Player : MonoBehaviour
             mWeapon.transform.localPosition = Vector3.Lerp(WeaponLocalPosition1, WeaponLocalPosition2, mZoomAmount);
             mWeapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), mZoomAmount);
             Weapon_0.Sight_0.SetZoomAmount(mZoomAmount, Weapon_0.SightType_0 != Sight.SightType.Scope);
-            Weapon_0.SightReticle_0.Single_0 = 1f - mZoomAmount;
+            Weapon_0.SightReticle_0.Alpha = 1f - mZoomAmount;
             if (mTransitionTimer >= mTransitionDuration)
             {
                 mReverseCount = 0;
@@ -889,7 +913,7 @@ public class Player : MonoBehaviour
         float num = 0.2f;
         if (enable)
         {
-            if (Weapon_0.Sight_0.Boolean_1)
+            if (Weapon_0.Sight_0.HasPower)
             {
                 if (mSightState != 1 && mSightState != 2)
                 {

@@ -664,7 +664,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	}
 	public void NotifyAnimalEndLastShow()
 	{
-		List<Animal> animals = ListedUnity<Animal>.List_0 ;
+		List<Animal> animals = ListedUnity<Animal>.List ;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			animals[i].EndLastShow();
@@ -672,7 +672,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	}
 	public void NotifyAnimalStartLastShow()
 	{
-		List<Animal> animals = ListedUnity<Animal>.List_0 ;
+		List<Animal> animals = ListedUnity<Animal>.List ;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			animals[i].StartLastShow();
@@ -722,7 +722,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	}
 	private void SetFlee()
 	{
-		List<Animal> animals = ListedUnity<Animal>.List_0 ;
+		List<Animal> animals = ListedUnity<Animal>.List ;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			animals[i].Notify(0, null);
@@ -1083,6 +1083,13 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		get
 		{
 			return !(this.cameraPath_0 == null) && this.pathPosition < 1f;
+		}
+	}
+	public float VelocityX
+	{
+		set
+		{
+			this.moveVelocity = value;
 		}
 	}
 	public Camera Camera_0

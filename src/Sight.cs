@@ -21,6 +21,7 @@ public class Sight
     private bool mIsZoomOut;
     private bool mbInfrared;
     private float mBatteryDeccSpeed = 1f;
+    private bool mUserBatterLife;
 
     public Sight(WeaponData weaponData_0, WeaponData weaponData_1)
     {
@@ -202,6 +203,29 @@ public class Sight
         set
         {
             mSightEnable = value;
+        }
+    }
+
+    public bool UserBatterLife
+    {
+        get
+        {
+            return this.mUserBatterLife;
+        }
+        set
+        {
+            this.mUserBatterLife = value;
+        }
+    }
+
+    /// <summary>
+    /// True while Update recharges the sight rather than draining it.
+    /// </summary>
+    public bool bIsChaingetime
+    {
+        get
+        {
+            return !this.mSightEnable || this.mIsZoomIn;
         }
     }
 

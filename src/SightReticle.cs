@@ -154,6 +154,14 @@ public class SightReticle : MonoBehaviour
         }
     }
 
+    public float CurrentLenght
+    {
+        set
+        {
+            this.mCurrentValue = value;
+        }
+    }
+
     public float Distance
     {
         get

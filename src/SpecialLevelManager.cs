@@ -51,7 +51,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		List<Node> ableNodes = new List<Node>();
 		for (int i = 0; i < AllNodes.Length; i++)
 		{
-			if (AllNodes[i].levelState_0 == Node.LevelState.InState)
+			if (AllNodes[i].m_levelState == Node.LevelState.InState)
 			{
 				ableNodes.Add(AllNodes[i]);
 			}
@@ -175,7 +175,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		float minT = waitTime;
 		float maxT = waitTime;
 		yield return new WaitForSeconds(minT);
-		List<Animal> animals = ListedUnity<Animal>.List_0;
+		List<Animal> animals = ListedUnity<Animal>.List;
 		bool ableToAttack = true;
 		for (int i = 0; i < animals.Count; i++)
 		{
@@ -216,7 +216,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	{
 		if (levelManager.LevelData_0.gameMode == LevelData.GameMode.Motion_Hunt_Mode)
 		{
-			var ans = ListedUnity<Animal>.List_0;
+			var ans = ListedUnity<Animal>.List;
 			for (int i = 0; i < ans.Count; i++)
 			{
 				ans[i].Notify(0, null);
@@ -329,7 +329,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		// A value of -1 on either the level or the animal disables attacks.
 		if (levelManager.LevelData_0.attackPlayerValue > -1 && animalData.attackChance > -1)
 		{
-			levelManager.Boolean_0 = true;
+			levelManager.FindAttackPlayer = true;
 			delayTime = UnityEngine.Random.Range(3f, 5f);
 		}
 		while (true)

@@ -47,7 +47,7 @@ public class StringUtil
 		AnimalData animalData = DataManager.GetAnimData(levelData.target);
 		string objectInfoStr = GetObjectInfoStr(levelData, animalData);
 		// Appends progress, such as " (2/5)".
-		return objectInfoStr + " (" + levelManager.Int32_0 + "/" + levelData.goal + ")";
+		return objectInfoStr + " (" + levelManager.MaxKills + "/" + levelData.goal + ")";
 	}
 
 	/// <summary>

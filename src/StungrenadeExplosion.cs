@@ -34,10 +34,10 @@ public class StungrenadeExplosion : MonoBehaviour
             {
                 // Animals are notified in list order; with an empty list the flash and shake still
                 // happen.
-                List<Animal> _animalsList = ListedUnity<Animal>.List_0;
+                List<Animal> _animalsList = ListedUnity<Animal>.List;
                 for (int _i = 0; _i < _animalsList.Count; _i++)
                 {
-                    _animalsList[_i].Notify(Animal.EventType.HitByWeapon, null);
+                    _animalsList[_i].Notify((int)Animal.MessageID.HitByWeapon, null);
                 }
 
                 SingletonUnity<GameInUIManager>.Prop_0.SetFlashObject();

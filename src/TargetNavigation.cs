@@ -102,6 +102,12 @@ public class TargetNavigation : Navigation
         }
     }
 
+    public Node Node_0 { get { return TargetNode; } }
+
+    public Vector3 Vector3_0 { get { return TargetPosition; } }
+
+    public Vector3 Vector3_1 { get { return TargetPositionNav; } }
+
     /// <summary>
     /// 方向计算，这里导航点作为方向点.
     /// </summary>
@@ -127,7 +133,7 @@ public class TargetNavigation : Navigation
         // the next call.
         UpdateNav(animal);
 
-        if (_dire.SqrMagnitude > 1.0f)
+        if (_dire.sqrMagnitude > 1.0f)
         {
             return _dire.normalized;
         }
@@ -220,7 +226,7 @@ public class TargetNavigation : Navigation
         for (int _i = 0; _i < 4; _i++)
         {
             VectorXZ _sub1 = _posXZ - _corners[_i];
-            float _val1 = _sub1.SqrMagnitude;
+            float _val1 = _sub1.sqrMagnitude;
             if (_val1 < _angle)
             {
                 _minIndex = _i;

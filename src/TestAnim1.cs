@@ -32,7 +32,7 @@ public class TestAnim1 : MonoBehaviour
     /// </summary>
     public void TestHitToRun()
     {
-        List<Animal> _animalsList = ListedUnity<Animal>.List_0;
+        List<Animal> _animalsList = ListedUnity<Animal>.List;
         for (int _i = 0; _i < _animalsList.Count; _i++)
         {
             _animalsList[_i].TestNotifyHit();
@@ -44,7 +44,7 @@ public class TestAnim1 : MonoBehaviour
     /// </summary>
     public void TestHitToWalk()
     {
-        List<Animal> _animalsList = ListedUnity<Animal>.List_0;
+        List<Animal> _animalsList = ListedUnity<Animal>.List;
         for (int _i = 0; _i < _animalsList.Count; _i++)
         {
             _animalsList[_i].TestNotifyHitWalk();

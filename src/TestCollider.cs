@@ -29,12 +29,12 @@ public class TestCollider : MonoBehaviour
         _offset.x = -_offset.x;
         VectorXZ _side2 = _local.MultiplyPoint3x4(_offset);
         // Below 0.01 squared (0.1 apart) the two diagonals count as the same.
-        if ((_side1 - _side2).SqrMagnitude < 0.01f)
+        if ((_side1 - _side2).sqrMagnitude < 0.01f)
         {
             _offset.x = -_offset.x;
             _offset.y = -_offset.y;
             _side2 = _local.MultiplyPoint3x4(_offset);
-            if ((_side1 - _side2).SqrMagnitude < 0.01f)
+            if ((_side1 - _side2).sqrMagnitude < 0.01f)
             {
                 _offset.y = -_offset.y;
                 _offset.z = -_offset.z;

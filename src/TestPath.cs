@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Writes, for each of the first seven regions, a report of its nodes and of a path from each
-/// non-Inout node.
+/// non-InOutState node.
 /// </summary>
 public class TestPath : MonoBehaviour
 {
@@ -41,18 +41,18 @@ public class TestPath : MonoBehaviour
 
             for (int _i = 0; _i < nodes.Length; _i++)
             {
-                if (nodes[_i].levelState_0 == Node.LevelState.Inout)
+                if (nodes[_i].m_levelState == Node.LevelState.InOutState)
                 {
                     _inoutState.Add(nodes[_i]);
                 }
 
-                if (nodes[_i].levelState_0 == Node.LevelState.InState)
+                if (nodes[_i].m_levelState == Node.LevelState.InState)
                 {
                     _inState.Add(nodes[_i]);
                 }
 
-                // Every node not Inout, InState ones included, is a path start to test.
-                if (nodes[_i].levelState_0 != Node.LevelState.Inout)
+                // Every node not InOutState, InState ones included, is a path start to test.
+                if (nodes[_i].m_levelState != Node.LevelState.InOutState)
                 {
                     _nopath.Add(nodes[_i]);
                 }

@@ -32,7 +32,7 @@ public class UIAchievementState : MonoBehaviour {
     {
         // Menu events hook up only if the manager exists; OnDestroy removes them under the same
         // check.
-        if (SingletonUnity<MenuUIManager>.HasInstance)
+        if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState += ExitState;
             SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += EnterState1;
@@ -95,7 +95,7 @@ public class UIAchievementState : MonoBehaviour {
 
     void OnDestroy()
     {
-        if (SingletonUnity<MenuUIManager>.HasInstance)
+        if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= ExitState;
             SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= EnterState1;

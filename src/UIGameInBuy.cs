@@ -20,7 +20,7 @@ public class UIGameInBuy : MonoBehaviour {
         }
         else
         {
-            LevelData curData = SingletonDontDestoryUnity<GameManger>.Instance.CurLevelManager.CurLevelData;
+            LevelData curData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
             SingletonUnity<UITopMenu>.Instance.CloseDialog();
             // Tool 0 is the grenade and anything else is coolant, matching OpenDialog.
             if (mGameInToolType == 0)
@@ -28,13 +28,13 @@ public class UIGameInBuy : MonoBehaviour {
                 // One item is added and then used at once through the in-game UI message.
                 PlayerDataManager.AddDrink(1);
                 SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseDrink");
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_GAME_IN_BUY, GameManger.FLURRY_BUY_DRINK, curData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_10, GameManger.string_14, curData.LevelName);
             }
             else
             {
                 PlayerDataManager.AddBattery(1);
                 SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseBattery");
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_GAME_IN_BUY, GameManger.FLURRY_BUY_BATTERY, curData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_10, GameManger.string_12, curData.LevelName);
             }
         }
     }

@@ -9,7 +9,7 @@ public class UILoadControl : MonoBehaviour
     {
 		// A UI Root is created only when the in-game UI does not exist yet. Only that instance is
 		// destroyed in OnDestroy.
-		if(SingletonUnity<GameInUIManager>.IsCreated == false)
+		if(SingletonUnity<GameInUIManager>.Exists == false)
 		{
 			mGameObject = GameObject.Instantiate(Resources.Load("UI Root")) as GameObject;
 		}

@@ -82,7 +82,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         PlayerDataManager.SetMoreGameTips();
         this.showMoreGameTips();
         SingletonDontDestoryUnity<GameManger>.Instance.DirectToMoreGame();
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FlurrySendString.BOUNSGAMECLICK);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_35);
     }
 
     public void ClickOpenSpecialOffer()
@@ -148,7 +148,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             this.InitAchievement();
             this.showMoreGameTips();
             this.InitSpecialWeapon();
-            if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceMode.Midification)
+            if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Medium)
             {
                 this.LightGo.SetActiveRecursively(false);
             }

@@ -41,7 +41,7 @@ public class Walk : FSMState<Animal>
         // three slots either way.
         Adjustor[] adjustors = new Adjustor[3];
         adjustors[0] = null;
-        ObjectAdjustor adjustor = new ObjectAdjustor(base.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List_0);
+        ObjectAdjustor adjustor = new ObjectAdjustor(base.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List);
         adjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
         adjustors[1] = adjustor;
         if (base.Prop_0.Node_1 != null)

@@ -239,6 +239,21 @@ public class Weapon : MonoBehaviour
 		set { weaponAudioData = value; }
 	}
 
+	public WeaponAudioData WeaponAudioData
+	{
+		get { return WeaponAudioData_0; }
+	}
+
+	public int CurWeaponType
+	{
+		get { return Int32_0; }
+	}
+
+	public bool IsBusy
+	{
+		get { return Int32_0 != IDLE_STATE && Int32_0 != WEAPON_WALK_STATE; }
+	}
+
 	public Sight Sight_0
 	{
 		get { return sight; }
@@ -997,15 +1012,15 @@ public class Weapon : MonoBehaviour
 			return 0f;
 		}
 
-        // Reticle Single_2 is taken as a fraction of half the screen height in pixels. Example:
+        // Reticle Distance is taken as a fraction of half the screen height in pixels. Example:
         // 0.1 on a 1080-pixel screen gives 54 pixels of spread.
-        return sightReticle.Single_2 * Screen.height / 2;
+        return sightReticle.Distance * Screen.height / 2;
 	}
 
 	//动物枪响逃跑
 	private void SetFlee()
 	{
-        List<Animal> lstAnimal = ListedUnity<Animal>.List_0;
+        List<Animal> lstAnimal = ListedUnity<Animal>.List;
         // Animals flee at the shot unless the shot-helper state is on or the mode is a motion hunt
         // or wave mode.
         if (!SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)
@@ -1022,7 +1037,7 @@ public class Weapon : MonoBehaviour
     public void InitSightUse()
     {
         // At the top performance level no separate sight object is made.
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.ImplimentationType.ULTRA_HEIGHT)
+        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Hight)
         {
             return;
         }  

@@ -58,6 +58,15 @@ public class WeaponData
 		External,
 	}
 
+	/// <summary>
+	/// discountType values 0 to 2 are the weekly discounts (shop slots DisCount1 to DisCount3); All is a
+	/// limited-time discount listed in all three.
+	/// </summary>
+	public enum WeaponDiscountType
+	{
+		All = 3,
+	}
+
 	public string tableName = "juji_gun"; //引用Data名
 	public string weaponName = "rifle_hummingbird5000";
 	public string weaponDisplayName = "GunName";

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Dxx.Util;
-using PureMVC.Patterns;
 
 public class WeaponTableData
 {
@@ -151,7 +149,7 @@ public class WeaponTableData
             WeaponData weaponData = dataList[i];
             if (weaponData != null)
             {
-                if (weaponData.weaponDataType == WeaponData.WeaponDataType.Base)
+                if (weaponData.weaponDataType == WeaponData.WeaponDataType.BaseData)
                 {
                     if (typeTables == null)
                     {
@@ -160,9 +158,9 @@ public class WeaponTableData
                     List<string> list = null;
 
                     WeaponData.WeaponType weaponType = weaponData.weaponType;
-                    // Any type at or past WeaponCount is shown under Other, so discount and
+                    // Any type past Other is shown under Other, so discount and
                     // special enum values never become their own plain category.
-                    if (weaponType >= WeaponData.WeaponType.WeaponCount)
+                    if (weaponType > WeaponData.WeaponType.Other)
                     {
                         weaponType = WeaponData.WeaponType.Other;
                     }
@@ -282,7 +280,7 @@ public class WeaponTableData
             currentData = baseData.Copy();
             foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
             {
-                if (weaponDataType != WeaponData.WeaponDataType.Base)
+                if (weaponDataType != WeaponData.WeaponDataType.BaseData)
                 {
                     int num2 = (int)weaponDataType - 1;
                     long num3 = PlayerDataManager.GetUpgrade(num, num2);
@@ -312,7 +310,7 @@ public class WeaponTableData
         WeaponData weaponData = this.baseData.Copy();
         foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
         {
-            if (weaponDataType != WeaponData.WeaponDataType.Base)
+            if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
                 int num = (int)weaponDataType - 1;
                 int count = this.GetUpdateWeaponList(num).Count;
@@ -375,7 +373,7 @@ public class WeaponTableData
         WeaponData weaponData = this.baseData.Copy();
         foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
         {
-            if (weaponDataType != WeaponData.WeaponDataType.Base)
+            if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
                 int num = (int)weaponDataType - 1;
                 // Caps each part at the given level. Example: level 3 on a part with 2 rows
@@ -403,7 +401,7 @@ public class WeaponTableData
         long num = PlayerDataManager.GetWeaponState(this.baseData.tableName);
         foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
         {
-            if (weaponDataType != WeaponData.WeaponDataType.Base)
+            if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
                 int num2 = (int)weaponDataType - 1;
                 long num3 = PlayerDataManager.GetUpgrade(num, num2);

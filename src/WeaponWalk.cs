@@ -1,7 +1,4 @@
 using UnityEngine;
-using Dxx.Extention;
-using Dxx.Util;
-using StateMachine;
 
 
 /// <summary>
@@ -26,7 +23,7 @@ public class WeaponWalk : FSMState<Weapon>
     {
         // 在射击状态中进来，就不走前摇，直接后摇
         // 面板中的走路状态进来，直接处理
-        if (previousState != (int)Weapon.WeaponState.Shoot && previousState != (int)Weapon.WeaponState.ZoomOut)
+        if (previousState != Weapon.ONESHOT_STATE && previousState != Weapon.MORESHOT_STATE)
         {
             // 播放前摇
             walkPhase = 1;
@@ -67,7 +64,7 @@ public class WeaponWalk : FSMState<Weapon>
                 else
                 {
                     // 检查到切换事件后，切换到指定状态
-                    SetState((int)Weapon.WeaponState.Normal);
+                    SetState(Weapon.IDLE_STATE);
                     walkPhase = 3;
                 }
                 break;
@@ -87,7 +84,7 @@ public class WeaponWalk : FSMState<Weapon>
                     // 播放后摇
                     Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
                     // 检查到切换事件后，切换到指定状态
-                    SetState((int)Weapon.WeaponState.Normal);
+                    SetState(Weapon.IDLE_STATE);
                     // Phase 3 has no case, so later Updates do nothing until Enter runs again.
                     walkPhase = 3;
                 }

@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using HighlightingSystem;
-using UnityEngine.Rendering;
 
 public class hha : MonoBehaviour
 {

@@ -12,7 +12,7 @@ namespace UnityEngine
         internal float hitDistance;
         internal Collider hitCollider;
 
-        public Vector3 point { get { return hitPoint; } }
+        public Vector3 point { get { return hitPoint; } set { hitPoint = value; } }
         public Vector3 normal { get { return hitNormal; } }
         public float distance { get { return hitDistance; } }
         public Collider collider { get { return hitCollider; } }

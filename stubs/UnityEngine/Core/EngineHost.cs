@@ -108,6 +108,7 @@ namespace UnityEngine
                 }
             }
             Broadcast(live, "FixedUpdate");
+            Triggers.Step();
             Broadcast(live, "Update");
             RunInvokes();
             StepCoroutines(false);
@@ -190,10 +191,10 @@ namespace UnityEngine
             return SceneList.FindType(name);
         }
 
-        /// <summary>True for a component that a blank placeholder made up.</summary>
-        public static bool IsBlankComponent(Component c)
+        /// <summary>True for a blank placeholder (missing art).</summary>
+        public static bool IsBlank(GameObject go)
         {
-            return c.owner != null && c.owner.blank;
+            return go.blank;
         }
 
         internal static IEnumerable<GameObject> SceneObjects()

@@ -71,6 +71,12 @@ namespace UnityEngine
             return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
         }
 
+        public bool Intersects(Bounds other)
+        {
+            Vector3 a = min, b = max, c = other.min, d = other.max;
+            return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
+        }
+
         public bool IntersectRay(Ray ray)
         {
             float distance;

@@ -1,0 +1,37 @@
+/// <summary>
+/// An animal's animation clips; each name is the name of its clip.
+/// </summary>
+public enum AnimationType
+{
+    Idle1,
+    Idle2,
+    Idle3,
+    Idle4,
+    IdleToWalk,
+    Walk,
+    WalkToIdle,
+    Run,
+    WoundWalk,
+    TurnLeft,
+    TurnRight,
+    TurnToIdle,
+    Vigilance,
+    HitTurn,
+    HitToRun,
+    HitToWound,
+    RunHitToWounded,
+    RunToHitReactToRun,
+    WoundedWalkHitReact,
+    Stun,
+    DeathFront,
+    DeathLeft,
+    DeathRight,
+    RunDeath,
+    RunDeathHeadLeft,
+    RunDeathHeadRight,
+    VigilanceToDeath,
+    AttackDie,
+    HitToDrop,
+    Drop,
+    Impact,
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Where a moving animal is heading: the steering direction for this frame, the node it ends at
+/// (null when it heads for a position), the final position and the point it is steering at now.
+/// </summary>
+public interface Navigation
+{
+    VectorXZ CalculateDirection(Animal animal);
+
+    Node Node_0 { get; }
+
+    Vector3 Vector3_0 { get; }
+
+    Vector3 Vector3_1 { get; }
+}

@@ -1,0 +1,46 @@
+// Stand-in for the trigger side of Unity's physics step: when a trigger collider starts to overlap
+// another collider (one of the two carrying a Rigidbody), both objects get OnTriggerEnter(other).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    internal static class Triggers
+    {
+        private static HashSet<long> touching = new HashSet<long>();
+
+        internal static void Step()
+        {
+            List<Collider> colliders = new List<Collider>();
+            foreach (Object o in EngineHost.FindAll(typeof(Collider), false))
+            {
+                if (((Collider)o).enabled)
+                {
+                    colliders.Add((Collider)o);
+                }
+            }
+            HashSet<long> now = new HashSet<long>();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if (!(a.isTrigger || b.isTrigger) || (a.rigidbody == null && b.rigidbody == null) || !a.bounds.Intersects(b.bounds))
+                    {
+                        continue;
+                    }
+                    long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
+                    now.Add(key);
+                    if (!touching.Contains(key))
+                    {
+                        a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+                        if (b)
+                        {
+                            b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+                        }
+                    }
+                }
+            }
+            touching = now;
+        }
+    }
+}
