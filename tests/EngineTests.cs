@@ -92,4 +92,16 @@ public class EngineTests : GameTest
         EngineHost.Run(1f);
         Assert.Equal(320f, spinner.eulerAngles.z, 1);
     }
+
+    [Fact]
+    public void StateMachineEntersTheGameStatesById()
+    {
+        Assert.True(EngineHost.Start("EngineTest"));
+        NearWeapon axe = Object.FindObjectOfType<NearWeapon>();
+        axe.SetState(0);
+        Assert.True(axe.animation.IsPlaying("StartCounter"));
+        axe.SetState(2);
+        Assert.True(axe.animation.IsPlaying("FailureCounter"));
+        Assert.False(axe.animation.IsPlaying("StartCounter"));
+    }
 }
