@@ -14,13 +14,26 @@ namespace HuntingPlayer
         public static int Main(string[] args)
         {
             string scene = "Main";
-            foreach (string arg in args)
+            // The asset server: UPDATE_HOST, --update-host URL, or --serve FOLDER (the stand-in server).
+            string updateHost = Environment.GetEnvironmentVariable("UPDATE_HOST");
+            for (int i = 0; i < args.Length; i++)
             {
-                if (!arg.StartsWith("-"))
+                if (args[i] == "--update-host" && i + 1 < args.Length)
                 {
-                    scene = arg;
+                    updateHost = args[++i];
+                }
+                else if (args[i] == "--serve" && i + 1 < args.Length)
+                {
+                    updateHost = new UpdateHost.FileServer(args[++i]).Url;
+                    Console.WriteLine("serving " + args[i] + " at " + updateHost);
+                }
+                else if (!args[i].StartsWith("-"))
+                {
+                    scene = args[i];
                 }
             }
+            // Without a setting downloads fail at once: the address the code names is never called.
+            DownLoadManager.UpdateHost = string.IsNullOrEmpty(updateHost) ? string.Empty : updateHost.TrimEnd('/') + "/";
             EngineHost.LoadAssemblyOf(typeof(Singleton<>));
             if (!EngineHost.Start(scene))
             {

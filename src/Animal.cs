@@ -20,6 +20,8 @@ public class Animal : ListedUnity<Animal>
         Hit = 4,
         Attack = 5,
         AttackRun = 6,
+        Die = 7,
+        BirdDie = 8,
         Stun = 10,
     }
 
@@ -41,11 +43,14 @@ public class Animal : ListedUnity<Animal>
     }
 
     /// <summary>
-    /// One body part a shot went through; string_0 is the part's name.
+    /// One body part a shot went through; string_0 is the part's name, vector3_0 where the ray
+    /// met it and float_0 how far along the ray.
     /// </summary>
     public class HitResult
     {
         public string string_0;
+        public Vector3 vector3_0;
+        public float float_0;
     }
 
     /// <summary>
@@ -57,6 +62,13 @@ public class Animal : ListedUnity<Animal>
         public List<HitResult> list_0;
     }
 
+    private const int STATE_COUNT = 11;
+
+    /// <summary>
+    /// The body parts a hit can name and what each does to the damage, from the BodyData table.
+    /// </summary>
+    private static List<BodyData> mBodyDatas;
+
     public int Int32_0;
     public bool Boolean_1;
     public bool Boolean_7;
@@ -66,13 +78,46 @@ public class Animal : ListedUnity<Animal>
     public bool IsDie;
     public bool isShowCaseAnimal;
     public bool isStartLastShow;
-    public float touchRange;
+    public float touchRange = 2f;
+
+    /// <summary>
+    /// Full health; a hit takes the weapon's damage times its body part's DamgeMultiple.
+    /// </summary>
+    public float health = 100f;
+    public float walkSpeed = 1f;
+    public float runSpeed = 6f;
+    /// <summary>
+    /// Degrees a second the animal turns toward its heading while moving.
+    /// </summary>
+    public float turnSpeed = 180f;
+
+    private AnimalData mAnimalData;
+    private Renderer mBodyRender;
+    private StateMachine<Animal> mStateMachine;
+    private FSMState<Animal>[] mStates = new FSMState<Animal>[STATE_COUNT];
+    private Animation mAnimation;
+    private AnimationState mAnimState;
+    private AnimationType mAnimType;
+    private SkinnedCollisionHelper[] mCollisionHelpers;
+    private Navigation mNavigation;
+    private Adjustor[] mAdjustors;
+    private Node mNode;
+    private ShotInfo mLastShotInfo;
+    private float mHealth;
+    private float mMoveSpeed;
+    private float mRadius;
+    private float mHeight;
+    private float mSize;
+    private bool mAttackPlayer;
+    private bool mIsTarget;
+    private bool mIsFly;
+    private bool mIsGameEnd;
 
     public AnimalData AnimalData_0
     {
         get
         {
-            throw new NotImplementedException();
+            return mAnimalData;
         }
     }
 
@@ -80,7 +125,7 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return mAnimState;
         }
     }
 
@@ -88,15 +133,18 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return mAnimType;
         }
     }
 
+    /// <summary>
+    /// Whether this animal charges the player when alerted or hit, drawn in InitAttackPlayer.
+    /// </summary>
     public bool AttackPlayer
     {
         get
         {
-            throw new NotImplementedException();
+            return mAttackPlayer;
         }
     }
 
@@ -104,39 +152,51 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return mBodyRender;
         }
     }
 
+    /// <summary>
+    /// Wounded: half its health or less is left, so it limps instead of running.
+    /// </summary>
     public bool Boolean_0
     {
         get
         {
-            throw new NotImplementedException();
+            return mHealth <= health * 0.5f;
         }
     }
 
+    /// <summary>
+    /// Charging or attacking the player.
+    /// </summary>
     public bool Boolean_3
     {
         get
         {
-            throw new NotImplementedException();
+            return CurrentStateId == AnimalState.AttackRun || CurrentStateId == AnimalState.Attack;
         }
     }
 
+    /// <summary>
+    /// Already running off.
+    /// </summary>
     public bool Boolean_4
     {
         get
         {
-            throw new NotImplementedException();
+            return CurrentStateId == AnimalState.Flee;
         }
     }
 
+    /// <summary>
+    /// A living animal of the level's target kind: the ones the goal counts.
+    /// </summary>
     public bool Boolean_6
     {
         get
         {
-            throw new NotImplementedException();
+            return mIsTarget && !IsDie;
         }
     }
 
@@ -144,7 +204,7 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return mRadius;
         }
     }
 
@@ -152,7 +212,7 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return mStates[mStateMachine.Int32_0];
         }
     }
 
@@ -160,7 +220,7 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return Position + Vector3.up * mHeight * 0.5f;
         }
     }
 
@@ -168,23 +228,29 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return mNavigation;
         }
     }
 
+    /// <summary>
+    /// The node the current route ends at, null when it heads for a position.
+    /// </summary>
     public Node Node_0
     {
         get
         {
-            throw new NotImplementedException();
+            return mNavigation == null ? null : mNavigation.Node_0;
         }
     }
 
+    /// <summary>
+    /// The node the animal is in.
+    /// </summary>
     public Node Node_1
     {
         get
         {
-            throw new NotImplementedException();
+            return mNode;
         }
     }
 
@@ -192,11 +258,11 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return transform.position;
         }
         set
         {
-            throw new NotImplementedException();
+            transform.position = value;
         }
     }
 
@@ -206,245 +272,614 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            throw new NotImplementedException();
+            return mRadius;
         }
     }
 
+    /// <summary>
+    /// Health left; zero or less is dead.
+    /// </summary>
     public float Single_2
     {
         get
         {
-            throw new NotImplementedException();
+            return mHealth;
         }
     }
 
+    /// <summary>
+    /// Body radius: half the narrow side of the hit bounds.
+    /// </summary>
     public float Single_6
     {
         get
         {
-            throw new NotImplementedException();
+            return mRadius;
         }
     }
 
+    /// <summary>
+    /// Height of the hit bounds.
+    /// </summary>
     public float Single_7
     {
         get
         {
-            throw new NotImplementedException();
+            return mHeight;
         }
     }
 
+    /// <summary>
+    /// Size: half the long side of the hit bounds.
+    /// </summary>
     public float Single_8
     {
         get
         {
-            throw new NotImplementedException();
+            return mSize;
         }
     }
 
+    /// <summary>
+    /// Running speed.
+    /// </summary>
     public float Single_13
     {
         get
         {
-            throw new NotImplementedException();
+            return runSpeed;
         }
     }
 
+    /// <summary>
+    /// Heading on the ground.
+    /// </summary>
     public VectorXZ VectorXZ_0
     {
         get
         {
-            throw new NotImplementedException();
+            return ((VectorXZ)transform.forward).normalized;
         }
     }
 
+    private AnimalState CurrentStateId
+    {
+        get
+        {
+            return (AnimalState)mStateMachine.Int32_0;
+        }
+    }
+
+    /// <summary>
+    /// An animal may start a charge only while the level is played and no other animal charges.
+    /// </summary>
     public static bool isCanStartAttack(Animal animal)
     {
-        throw new NotImplementedException();
+        if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.CurrentLeveState != LevelManager.LevelState.Playing)
+        {
+            return false;
+        }
+        List<Animal> animals = ListedUnity<Animal>.List;
+        for (int i = 0; i < animals.Count; i++)
+        {
+            if (animals[i] != animal && animals[i].Boolean_3)
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
+    /// <summary>
+    /// The blood shows where the shot first met the body.
+    /// </summary>
     public static Vector3 GetShowBloodHitPoint(List<HitResult> hitResults)
     {
-        throw new NotImplementedException();
+        return hitResults[0].vector3_0;
     }
 
+    /// <summary>
+    /// The hit bounds of the living animals take rays only while a shot is cast.
+    /// </summary>
     public static void SettingBoundEnable(bool enable)
     {
-        throw new NotImplementedException();
+        List<Animal> animals = ListedUnity<Animal>.List;
+        for (int i = 0; i < animals.Count; i++)
+        {
+            if (animals[i].collider != null)
+            {
+                animals[i].collider.enabled = enable && !animals[i].IsDie;
+            }
+        }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        if (mBodyDatas == null)
+        {
+            mBodyDatas = DataReader.LoadImportData<BodyData>("BodyData");
+        }
+        mAnimation = GetComponent<Animation>();
+        if (mAnimation == null)
+        {
+            mAnimation = GetComponentInChildren<Animation>();
+        }
+        mCollisionHelpers = GetComponentsInChildren<SkinnedCollisionHelper>();
+        mBodyRender = GetComponentInChildren<SkinnedMeshRenderer>();
+        // The sizes are read while the bounds are on; they then stay off until a shot.
+        Vector3 size = collider.bounds.size;
+        mHeight = size.y;
+        mSize = Mathf.Max(size.x, size.z) * 0.5f;
+        mRadius = Mathf.Min(size.x, size.z) * 0.5f;
+        collider.enabled = false;
+        mHealth = health;
+        Boolean_7 = true;
+
+        mStateMachine = new StateMachine<Animal>(this, STATE_COUNT);
+        AddState(new Idle(this), AnimalState.Idle);
+        AddState(new Walk(this), AnimalState.Walk);
+        AddState(new Vigilance(this), AnimalState.Alert);
+        AddState(new Flee(this), AnimalState.Flee);
+        AddState(new Hit(this), AnimalState.Hit);
+        AddState(new Attack(this), AnimalState.Attack);
+        AddState(new AttackRun(this), AnimalState.AttackRun);
+        AddState(new Die(this), AnimalState.Die);
+        AddState(new BirdDie(this), AnimalState.BirdDie);
+        AddState(new Stun(this), AnimalState.Stun);
+        mStateMachine.SetState((int)AnimalState.Idle);
+    }
+
+    public override void OnDestroy()
+    {
+        SetNode(null);
+        base.OnDestroy();
+    }
+
+    private void AddState(FSMState<Animal> state, AnimalState stateId)
+    {
+        mStates[(int)stateId] = state;
+        mStateMachine.AddState(state, (int)stateId);
+    }
+
+    private void Update()
+    {
+        if (mIsGameEnd)
+        {
+            return;
+        }
+        mStateMachine.Update();
+        UpdateMove();
+    }
+
+    /// <summary>
+    /// Steers toward the route's direction plus the adjustors', turning at turnSpeed, and moves
+    /// forward at Single_9, which eases to the mode's speed, or to zero while Boolean_10 stops it.
+    /// </summary>
+    private void UpdateMove()
+    {
+        if (mNavigation == null || Boolean_7 || IsDie)
+        {
+            return;
+        }
+        VectorXZ direction = mNavigation.CalculateDirection(this);
+        if (mAdjustors != null)
+        {
+            for (int i = 0; i < mAdjustors.Length; i++)
+            {
+                if (mAdjustors[i] != null)
+                {
+                    direction += mAdjustors[i].CalculateDirection(this);
+                }
+            }
+        }
+        float targetSpeed = Boolean_10 ? 0f : mMoveSpeed;
+        float step = runSpeed * Time.deltaTime;
+        Single_9 = Single_9 < targetSpeed ? Mathf.Min(Single_9 + step, targetSpeed) : Mathf.Max(Single_9 - step, targetSpeed);
+        if (direction.sqrMagnitude > 0.0001f)
+        {
+            Quaternion rotation = Quaternion.LookRotation(direction.toVector3(0f), Vector3.up);
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, rotation, turnSpeed * Time.deltaTime);
+        }
+        Vector3 forward = transform.forward;
+        forward.y = 0f;
+        Position += forward.normalized * Single_9 * Time.deltaTime;
+        UpdateGround();
+    }
+
+    /// <summary>
+    /// Heads for node along the shortest route of nodes from the one it is in; false when there
+    /// is no route. direction keeps the animal that far off the nodes' centres.
+    /// </summary>
     public bool AnimGo(int region, int moveMode, Node node)
     {
-        throw new NotImplementedException();
+        return AnimGo(region, moveMode, node, VectorXZ.VectorXZ_1);
     }
 
+    /// <summary>
+    /// Heads for the nearest node whose region is nodeIndex.
+    /// </summary>
     public bool AnimGo(int region, int moveMode, int nodeIndex)
     {
-        throw new NotImplementedException();
+        if (mNode == null)
+        {
+            return false;
+        }
+        return GoPath(NavPath.GetPath(region, mNode, nodeIndex), moveMode, VectorXZ.VectorXZ_1);
     }
 
     public bool AnimGo(int region, int moveMode, Node node, VectorXZ direction)
     {
-        throw new NotImplementedException();
+        if (mNode == null)
+        {
+            return false;
+        }
+        return GoPath(NavPath.GetPath(region, mNode, node), moveMode, direction);
     }
 
+    private bool GoPath(Node[] path, int moveMode, VectorXZ offset)
+    {
+        if (path == null || path.Length < 2)
+        {
+            return false;
+        }
+        SettingMovePar(moveMode, new NodeNavigation(this, path, path[path.Length - 1], offset));
+        return true;
+    }
+
+    /// <summary>
+    /// The finer test behind the hit bounds: the ray against each skinned body, one result a
+    /// body it passes through, nearest first, named by the body part the ray met.
+    /// </summary>
     public bool DoMoreDetect(Ray ray, out List<HitResult> hitResults)
     {
-        throw new NotImplementedException();
+        hitResults = new List<HitResult>();
+        for (int i = 0; i < mCollisionHelpers.Length; i++)
+        {
+            List<SkinnedCollisionHelper.HitInfo> hits = new List<SkinnedCollisionHelper.HitInfo>();
+            if (!mCollisionHelpers[i].RayCast(ray, ref hits))
+            {
+                continue;
+            }
+            SkinnedCollisionHelper.HitInfo nearest = hits[0];
+            for (int j = 1; j < hits.Count; j++)
+            {
+                if (hits[j].m_Distance < nearest.m_Distance)
+                {
+                    nearest = hits[j];
+                }
+            }
+            HitResult result = new HitResult();
+            result.string_0 = mCollisionHelpers[i].FindRegionByTextureCoordinate(nearest.texCoord);
+            result.vector3_0 = nearest.m_Point;
+            result.float_0 = nearest.m_Distance;
+            int index = 0;
+            while (index < hitResults.Count && hitResults[index].float_0 <= result.float_0)
+            {
+                index++;
+            }
+            hitResults.Insert(index, result);
+        }
+        return hitResults.Count > 0;
     }
 
     public void EndLastShow()
     {
-        throw new NotImplementedException();
+        isStartLastShow = false;
     }
 
+    /// <summary>
+    /// Runs off; mode 1 only takes up the run again, any other mode picks a new way out, kept
+    /// direction off the nodes' centres.
+    /// </summary>
     public void Flee(int mode, VectorXZ direction)
     {
-        throw new NotImplementedException();
+        mStateMachine.SetState((int)AnimalState.Flee, mode, direction);
     }
 
+    /// <summary>
+    /// A bird takes off: it flies its way out at the height it was put, off the ground.
+    /// </summary>
     public void Fly()
     {
-        throw new NotImplementedException();
+        mIsFly = true;
+        Flee(0, VectorXZ.VectorXZ_1);
     }
 
     public float GetAnimLength()
     {
-        throw new NotImplementedException();
+        if (mAnimState == null)
+        {
+            return 0f;
+        }
+        return mAnimState.length;
     }
 
     public ShotInfo GetLastShotInfo(bool clear)
     {
-        throw new NotImplementedException();
+        ShotInfo info = mLastShotInfo;
+        if (clear)
+        {
+            mLastShotInfo = null;
+        }
+        return info;
     }
 
     public bool HasAnim(AnimationType type)
     {
-        throw new NotImplementedException();
+        return mAnimation != null && mAnimation[type.ToString()] != null;
     }
 
+    /// <summary>
+    /// Draws whether this animal will charge: never when the level or the animal has -1, always at
+    /// 100, otherwise at attackPlayerValue * attackChance in 10000.
+    /// </summary>
     public void InitAttackPlayer()
     {
-        throw new NotImplementedException();
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+        mAttackPlayer = false;
+        if (levelData.attackPlayerValue > -1 && mAnimalData.attackChance > -1)
+        {
+            mAttackPlayer = levelData.attackPlayerValue == 100 || UnityEngine.Random.Range(0, 10000) < levelData.attackPlayerValue * mAnimalData.attackChance;
+        }
     }
 
     public void InitGround()
     {
-        throw new NotImplementedException();
+        UpdateGround();
     }
 
     public bool IsAnimDone()
     {
-        throw new NotImplementedException();
+        return mAnimState == null || !mAnimState.enabled || mAnimState.normalizedTime >= 1f;
     }
 
+    /// <summary>
+    /// Hands the message to the current state; a level that has ended sends none.
+    /// </summary>
     public void Notify(int messageId, params object[] args)
     {
-        throw new NotImplementedException();
+        if (!mIsGameEnd)
+        {
+            mStates[mStateMachine.Int32_0].Notify(messageId, args);
+        }
     }
 
+    /// <summary>
+    /// A blast: it kills whatever it reaches, counted on the body.
+    /// </summary>
     public void NotifyHit()
     {
-        throw new NotImplementedException();
+        HitResult result = new HitResult();
+        result.string_0 = "Body";
+        result.vector3_0 = MiddlePoint;
+        List<HitResult> results = new List<HitResult>();
+        results.Add(result);
+        mLastShotInfo = new ShotInfo();
+        mLastShotInfo.list_0 = results;
+        mLastShotInfo.bodyData = GetBodyData(results);
+        mHealth = 0f;
     }
 
+    /// <summary>
+    /// A shot's damage, taken by the body part with the largest multiple among those it passed.
+    /// A killing shot that wins the level starts the last camera, which processes the hit after
+    /// the bullet's flight; isHasShadowEyeList tells the weapon so.
+    /// </summary>
     public void NotifyHit(Weapon.WeaponShotInfo info, List<Animal> shootList, ref bool isHasShadowEyeList)
     {
-        throw new NotImplementedException();
+        mLastShotInfo = new ShotInfo();
+        mLastShotInfo.list_0 = info.list_0;
+        mLastShotInfo.bodyData = GetBodyData(info.list_0);
+        mHealth -= info.float_0 * mLastShotInfo.bodyData.DamgeMultiple;
+        if (mHealth <= 0f && !isHasShadowEyeList)
+        {
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+            if (levelManager.isNeedStartLastCamera(new LevelManager.AllShotInfo(this)))
+            {
+                isHasShadowEyeList = true;
+                SingletonUnity<PlayerCamera>.Prop_0.StartLastShow(this, shootList, mLastShotInfo);
+            }
+        }
+    }
+
+    private BodyData GetBodyData(List<HitResult> results)
+    {
+        BodyData best = null;
+        for (int i = 0; i < results.Count; i++)
+        {
+            for (int j = 0; j < mBodyDatas.Count; j++)
+            {
+                if (mBodyDatas[j].BodyName == results[i].string_0 && (best == null || mBodyDatas[j].DamgeMultiple > best.DamgeMultiple))
+                {
+                    best = mBodyDatas[j];
+                }
+            }
+        }
+        return best;
     }
 
     public AnimationState PlayAnim(AnimationType type)
     {
-        throw new NotImplementedException();
+        return PlayAnim(type, WrapMode.ClampForever, 0.25f);
     }
 
     public AnimationState PlayAnim(AnimationType type, WrapMode wrapMode)
     {
-        throw new NotImplementedException();
+        return PlayAnim(type, wrapMode, 0.25f);
     }
 
     public AnimationState PlayAnim(AnimationType type, WrapMode wrapMode, float fadeLength)
     {
-        throw new NotImplementedException();
+        string name = type.ToString();
+        AnimationState state = mAnimation[name];
+        if (fadeLength > 0f)
+        {
+            mAnimation.CrossFade(name, fadeLength);
+        }
+        else
+        {
+            mAnimation.Play(name);
+        }
+        state.wrapMode = wrapMode;
+        state.speed = 1f;
+        state.time = 0f;
+        mAnimState = state;
+        mAnimType = type;
+        return state;
     }
 
     public AnimationState PlayAnim(AnimationType type, float fadeLength)
     {
-        throw new NotImplementedException();
+        return PlayAnim(type, WrapMode.ClampForever, fadeLength);
     }
 
+    /// <summary>
+    /// What the shot does once it has landed: the level and the effects hear of the hit, then the
+    /// animal dies (a bird falls) or reacts to it. processHit marks a hit processed after the last
+    /// camera.
+    /// </summary>
     public void ProcessingHit(bool processHit)
     {
-        throw new NotImplementedException();
+        Messager.onAnimalHit(this, mLastShotInfo.list_0, processHit);
+        if (mHealth > 0f)
+        {
+            Notify((int)MessageID.BeAttack);
+            return;
+        }
+        if (mIsFly)
+        {
+            mStateMachine.SetState((int)AnimalState.BirdDie, transform.forward * Single_9);
+        }
+        else
+        {
+            mStateMachine.SetState((int)AnimalState.Die);
+        }
+        Messager.onAnimalKilled(this);
     }
 
+    /// <summary>
+    /// Killed by the counter while attacking: removed once its death has played.
+    /// </summary>
     public void RecyleNearKillAnimal(float delay)
     {
-        throw new NotImplementedException();
+        Invoke("Recyle", delay);
+    }
+
+    private void Recyle()
+    {
+        Singleton<AnimalFactroy>.Prop_0.DestroyAnimal(this);
     }
 
     public void SetAdjustor(Adjustor[] adjustors)
     {
-        throw new NotImplementedException();
+        mAdjustors = adjustors;
     }
 
     public void SetAnimalData(AnimalData animalData)
     {
-        throw new NotImplementedException();
+        mAnimalData = animalData;
+        mIsTarget = animalData.AnimalName == SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.target;
     }
 
+    /// <summary>
+    /// The level has ended: the animal stops where it is and hears nothing more.
+    /// </summary>
     public void SetGameEnd()
     {
-        throw new NotImplementedException();
+        mIsGameEnd = true;
     }
 
+    /// <summary>
+    /// Moves the animal into node's list of animals, out of the one it was in.
+    /// </summary>
     public void SetNode(Node node)
     {
-        throw new NotImplementedException();
+        if (mNode != null)
+        {
+            mNode.List_1.Remove(this);
+        }
+        mNode = node;
+        if (mNode != null)
+        {
+            mNode.List_1.Add(this);
+        }
     }
 
     public void SetPlayAnimSpeed(float speed)
     {
-        throw new NotImplementedException();
+        if (mAnimState != null)
+        {
+            mAnimState.speed = speed;
+        }
     }
 
+    /// <summary>
+    /// Speed for the move mode: 0 runs, 1 walks, 2 limps at walking speed.
+    /// </summary>
     public void SettingMovePar(int moveMode)
     {
-        throw new NotImplementedException();
+        mMoveSpeed = moveMode == 0 ? runSpeed : walkSpeed;
     }
 
     public void SettingMovePar(int moveMode, Navigation navigation)
     {
-        throw new NotImplementedException();
+        SettingMovePar(moveMode);
+        mNavigation = navigation;
+        Boolean_7 = false;
     }
 
     public void SpecialProcessingHit(bool processHit)
     {
-        throw new NotImplementedException();
+        ProcessingHit(processHit);
     }
 
+    /// <summary>
+    /// Sent to charge the player.
+    /// </summary>
     public void StartAttack()
     {
-        throw new NotImplementedException();
+        mAttackPlayer = true;
+        mStateMachine.SetState((int)AnimalState.AttackRun);
     }
 
     public void StartLastShow()
     {
-        throw new NotImplementedException();
+        isStartLastShow = true;
     }
 
+    /// <summary>
+    /// Debug: the hit reaction of an unwounded animal.
+    /// </summary>
     public void TestNotifyHit()
     {
-        throw new NotImplementedException();
+        Notify((int)MessageID.BeAttack);
     }
 
+    /// <summary>
+    /// Debug: the hit reaction of a wounded animal.
+    /// </summary>
     public void TestNotifyHitWalk()
     {
-        throw new NotImplementedException();
+        mHealth = health * 0.5f;
+        Notify((int)MessageID.BeAttack);
     }
 
+    /// <summary>
+    /// Sets the animal on the ground (layer 11) under it; a flying bird keeps its height.
+    /// </summary>
     public void UpdateGround()
     {
-        throw new NotImplementedException();
+        if (mIsFly)
+        {
+            return;
+        }
+        RaycastHit hit;
+        if (Physics.Raycast(Position + Vector3.up * 100f, Vector3.down, out hit, 200f, 1 << 11))
+        {
+            Vector3 position = Position;
+            position.y = hit.point.y;
+            Position = position;
+        }
     }
 }

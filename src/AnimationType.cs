@@ -30,6 +30,7 @@ public enum AnimationType
     RunDeathHeadLeft,
     RunDeathHeadRight,
     VigilanceToDeath,
+    Attack,
     AttackDie,
     HitToDrop,
     Drop,

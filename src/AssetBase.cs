@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text;
 
 /// <summary>
@@ -62,11 +63,16 @@ public abstract class AssetBase
     public bool IsDecompressed;
 
     /// <summary>
+    /// Called when the download ends; ErrorCode tells how.
+    /// </summary>
+    public Action<AssetBase> FinishCallback;
+
+    /// <summary>
     /// True once the object is loaded.
     /// </summary>
     public bool Boolean_4
     {
-        get { throw new NotImplementedException(); }
+        get { return this.mAsset != null; }
     }
 
     /// <summary>
@@ -74,17 +80,20 @@ public abstract class AssetBase
     /// </summary>
     public virtual bool Boolean_5
     {
-        get { throw new NotImplementedException(); }
+        get { return !this.Boolean_6; }
     }
 
+    /// <summary>
+    /// True while the asset is being downloaded or unpacked: its local file is not whole yet.
+    /// </summary>
     public bool Boolean_6
     {
-        get { throw new NotImplementedException(); }
+        get { return this.FileDownLoad != null; }
     }
 
     public virtual bool IsSingle
     {
-        get { throw new NotImplementedException(); }
+        get { return false; }
     }
 
     public abstract void Init();
@@ -99,36 +108,84 @@ public abstract class AssetBase
 
     public void DeleteLocalFile()
     {
-        throw new NotImplementedException();
+        if (File.Exists(this.LocalPath))
+        {
+            File.Delete(this.LocalPath);
+        }
+        if (File.Exists(this.mPathName))
+        {
+            File.Delete(this.mPathName);
+        }
     }
 
+    /// <summary>
+    /// Packed files carry the prefix string_0, which the unpacked file (mPathName) drops.
+    /// </summary>
     public bool IsZipFile()
     {
-        throw new NotImplementedException();
+        return this.mPath.Contains(this.string_0);
     }
 
     public void StartDecompress()
     {
-        throw new NotImplementedException();
+        this.IsDecompressed = false;
+        new FileDecompress(this.LocalPath, this.mPathName, this.OnDecompressed).Decompress();
+    }
+
+    private void OnDecompressed(bool succeeded)
+    {
+        if (!succeeded)
+        {
+            this.ErrorCode = DownLoadManager.ErrorCode.Decompress;
+        }
+        this.IsDecompressed = true;
     }
 
     public void OnStartDownLoad()
     {
-        throw new NotImplementedException();
+        this.ErrorCode = DownLoadManager.ErrorCode.OK;
+        this.IsDecompressed = false;
     }
 
     public void OnFinishDownLoad()
     {
-        throw new NotImplementedException();
+        // A paused download is queued again and finishes when it is started anew.
+        if (this.IsPaused)
+        {
+            return;
+        }
+        this.FileDownLoad = null;
+        if (this.ErrorCode != DownLoadManager.ErrorCode.OK)
+        {
+            this.DeleteLocalFile();
+        }
+        if (this.FinishCallback != null)
+        {
+            this.FinishCallback(this);
+        }
     }
 
     public void Cancel()
     {
-        throw new NotImplementedException();
+        this.Canceled = true;
+        if (this.FileDownLoad != null)
+        {
+            this.FileDownLoad.CancelDownLoad();
+            this.FileDownLoad = null;
+        }
     }
 
+    /// <summary>
+    /// Stops the running download as failed, so it is neither unpacked nor reported; it stays
+    /// unloadable (Boolean_6) until it is started again.
+    /// </summary>
     public void PauseCancel()
     {
-        throw new NotImplementedException();
+        this.IsPaused = true;
+        if (this.FileDownLoad != null)
+        {
+            this.FileDownLoad.String_0 = "Paused";
+            this.FileDownLoad.CancelDownLoad();
+        }
     }
 }

@@ -16,9 +16,9 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 	{       
 		Type type = typeof(WebRequest);
 		// Reads WebRequest's private prefix table by reflection and registers an http creator only
-		// when none exists.
-		HybridDictionary tmp = (HybridDictionary)type.GetField("prefixes", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		if (!tmp.Contains("http")) 
+		// when none exists. A runtime without that table creates http requests itself.
+		FieldInfo prefixes = type.GetField("prefixes", BindingFlags.NonPublic | BindingFlags.Static);
+		if (prefixes != null && !((HybridDictionary)prefixes.GetValue(null)).Contains("http")) 
 		{
 			WebRequest.RegisterPrefix("http", new HttpRequestCreator());
 		}
@@ -170,6 +170,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 
             return;
         }
+        asset.FinishCallback = finishCallback;
         lock (waitLocker)
         {
             if (highPriority)

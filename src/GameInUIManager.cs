@@ -90,6 +90,14 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
         GameManger.Prop_0.ExitGamein();
     }
 
+    /// <summary>
+    /// The preview's start button: the hunt begins.
+    /// </summary>
+    public void ClickStartGame()
+    {
+        GameManger.Prop_0.StartLevel();
+    }
+
     public void ReturnPause()
     {
         // ReturnPause expects stateOld to be the state from before the pause. If SetState has run
@@ -170,6 +178,8 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
                break;
             case State.GameOverState:
                 {
+                    // The result screen pays the mission's reward into the save data.
+                    GameManger.Prop_0.LevelManager_0.GetReward();
                     NGUITools.SetActive(gameInPlay, false);
                     NGUITools.SetActive(gameAttack, false);
                     NGUITools.SetActive(gameInOver, true);

@@ -102,8 +102,6 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	private Player player;
 
-	private string nextSceneName;
-
 	public static AndroidJavaObject androidJavaObject_0;
 
 	public static bool bool_0;
@@ -132,11 +130,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		get
 		{
-			return nextSceneName;
+			return ScenceName;
 		}
 		set
 		{
-			nextSceneName = value;
+			ScenceName = value;
 		}
 	}
 
@@ -350,6 +348,8 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void InitPlatform()
 	{
+		androidJavaClass_0 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		androidJavaObject_0 = androidJavaClass_0.GetStatic<AndroidJavaObject>("currentActivity");
 	}
 
 	public bool IsFullScreenSmallShowing()

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Keeps the weapon upgrades that take time to finish, with their end times, and tells when one
@@ -25,25 +27,90 @@ public class ImportUpdateManager
         /// The title shown when the upgrade is done.
         /// </summary>
         public string string_1;
+
+        /// <summary>
+        /// When it is done: UTC ticks.
+        /// </summary>
+        public long long_0;
     }
 
+    private List<UpdateWeaponInfo> infos = new List<UpdateWeaponInfo>();
+
+    /// <summary>
+    /// Loads the upgrades in progress from the save: one a line, its fields split by tabs.
+    /// </summary>
     public void Read()
     {
-        throw new NotImplementedException();
+        infos.Clear();
+        string saved = PlayerPrefs.GetString("ImportUpdate", string.Empty);
+        foreach (string line in saved.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] fields = line.Split('\t');
+            UpdateWeaponInfo info = new UpdateWeaponInfo();
+            info.string_0 = fields[0];
+            info.int_0 = int.Parse(fields[1]);
+            info.string_1 = fields[2];
+            info.long_0 = long.Parse(fields[3]);
+            infos.Add(info);
+        }
     }
 
+    private void Save()
+    {
+        string saved = string.Empty;
+        for (int i = 0; i < infos.Count; i++)
+        {
+            saved += infos[i].string_0 + "\t" + infos[i].int_0 + "\t" + infos[i].string_1 + "\t" + infos[i].long_0 + "\n";
+        }
+        PlayerPrefs.SetString("ImportUpdate", saved);
+    }
+
+    /// <summary>
+    /// Starts the upgrade of a weapon's part, done in the given seconds.
+    /// </summary>
+    public void AddWeaponInfo(string tableName, int part, string title, int seconds)
+    {
+        UpdateWeaponInfo info = new UpdateWeaponInfo();
+        info.string_0 = tableName;
+        info.int_0 = part;
+        info.string_1 = title;
+        info.long_0 = DateTime.UtcNow.AddSeconds(seconds).Ticks;
+        infos.Add(info);
+        Save();
+    }
+
+    /// <summary>
+    /// The first upgrade whose time has come, if any.
+    /// </summary>
     public bool UpdateWaitTimeOk(out UpdateWeaponInfo info)
     {
-        throw new NotImplementedException();
+        info = infos.Find(item => item.long_0 <= DateTime.UtcNow.Ticks);
+        return info != null;
     }
 
+    /// <summary>
+    /// Seconds until the next upgrade is done, and that upgrade; 0 and null when none waits.
+    /// </summary>
     public long AlramManagerRegister(out UpdateWeaponInfo info)
     {
-        throw new NotImplementedException();
+        info = null;
+        for (int i = 0; i < infos.Count; i++)
+        {
+            if (infos[i].long_0 > DateTime.UtcNow.Ticks && (info == null || infos[i].long_0 < info.long_0))
+            {
+                info = infos[i];
+            }
+        }
+        if (info == null)
+        {
+            return 0L;
+        }
+        return (info.long_0 - DateTime.UtcNow.Ticks) / TimeSpan.TicksPerSecond;
     }
 
     public void DeletaWeaponInfo(UpdateWeaponInfo info)
     {
-        throw new NotImplementedException();
+        infos.Remove(info);
+        Save();
     }
 }

@@ -1111,7 +1111,7 @@ public class LevelManager
             Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(regionIndex, mLevelData.PlaceNodeLevel);
             if (levelNodes != null)
             {
-                RandomSpwanAnim(levelNodes, data, minSpawn, regionIndex);
+                RandomSpwanAnim(levelNodes, data, minSpawn - num4, regionIndex);
                 num4 = minSpawn;
             }
         }
@@ -1129,7 +1129,7 @@ public class LevelManager
         if (num4 < num5)
         {
             Node[] nodeArray2 = Singleton<NodeManager>.Prop_0.GetAnimPlaceNode(regionIndex);
-            RandomSpwanAnim(nodeArray2, new Func<AnimalData>(RandomAnimal), num5 - minSpawn, regionIndex);
+            RandomSpwanAnim(nodeArray2, new Func<AnimalData>(RandomAnimal), num5 - num4, regionIndex);
         }
 
         InitAttack();

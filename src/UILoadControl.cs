@@ -16,6 +16,15 @@ public class UILoadControl : MonoBehaviour
         LoadScrits();
     }
 
+    /// <summary>
+    /// The level scene's start: the player is made and the target animal shown in the preview.
+    /// </summary>
+    void Start()
+    {
+        SingletonDontDestoryUnity<GameManger>.Prop_0.CreaterPlayer();
+        SingletonUnity<PlayerCamera>.Prop_0.StartShowCase();
+    }
+
     public void LoadScrits()
     {
         GameObject go = null;

@@ -7,7 +7,31 @@ using UnityEngine;
 /// </summary>
 public class UITopMenu : SingletonUnity<UITopMenu>
 {
+    public UILabel MoneyLabel;
+    public UILabel DiamondLabel;
+    public UILabel EnergyLabel;
+    public UILabel LevelLabel;
+
+    public GameObject OptionsButton;
+
+    /// <summary>
+    /// The return button.
+    /// </summary>
     public GameObject gameObject_1;
+
+    [SerializeField]
+    private GameObject gameObject_0;
+
+    public GameObject OptionsDialog;
+    public GameObject BuyEnergyDialog;
+    public GameObject LevelUpDialog;
+    public GameObject MissionTipsDialog;
+    public GameObject ImportTipsDialog;
+    public GameObject GameInBuyDialog;
+    public GameObject PreOverDialog;
+    public GameObject BuyCoinsDialog;
+    public GameObject BuyCoinDialog;
+    public GameObject ToastAchievementDialog;
 
     /// <summary>
     /// The tutorial's step on this bar.
@@ -18,9 +42,17 @@ public class UITopMenu : SingletonUnity<UITopMenu>
 
     public int frameCount;
 
+    /// <summary>
+    /// The dialogs in drawing order: the last one showing is the one on top, which CloseDialog and
+    /// the back key close.
+    /// </summary>
+    private GameObject[] dialogs;
+
+    private int shownLevel;
+
     public GameObject GameObject_0
     {
-        get { throw new NotImplementedException(); }
+        get { return this.gameObject_0; }
     }
 
     /// <summary>
@@ -28,51 +60,156 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     /// </summary>
     public bool Boolean_1
     {
-        get { throw new NotImplementedException(); }
+        get { return this.TopDialog() == null; }
     }
 
+    /// <summary>
+    /// True while a dialog is open over the continue offer, or without it.
+    /// </summary>
     public bool Boolean_2
     {
-        get { throw new NotImplementedException(); }
+        get
+        {
+            GameObject top = this.TopDialog();
+            return top != null && top != this.PreOverDialog;
+        }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        this.dialogs = new GameObject[] { this.OptionsDialog, this.BuyEnergyDialog, this.LevelUpDialog, this.MissionTipsDialog, this.ImportTipsDialog, this.GameInBuyDialog, this.PreOverDialog, this.BuyCoinsDialog, this.BuyCoinDialog };
+    }
+
+    private GameObject TopDialog()
+    {
+        for (int i = this.dialogs.Length - 1; i >= 0; i--)
+        {
+            if (this.dialogs[i] != null && this.dialogs[i].activeSelf)
+            {
+                return this.dialogs[i];
+            }
+        }
+        return null;
     }
 
     public void SetEnableOptions(bool enable)
     {
-        throw new NotImplementedException();
+        NGUITools.SetActive(this.OptionsButton, enable);
     }
 
     public void CloseDialog()
     {
-        throw new NotImplementedException();
+        GameObject top = this.TopDialog();
+        if (top != null)
+        {
+            top.SendMessage("CloseDialog", SendMessageOptions.DontRequireReceiver);
+        }
     }
 
+    public void ClickMoney()
+    {
+        this.BuyCoinsDialog.GetComponent<UIBuyCoins>().OpenDialog(0);
+    }
+
+    public void ClickDiamond()
+    {
+        this.BuyCoinsDialog.GetComponent<UIBuyCoins>().OpenDialog(1);
+    }
+
+    public void ClickEnergy()
+    {
+        this.BuyEnergyDialog.GetComponent<UIBuyEnergy>().OpenDialog();
+    }
+
+    public void ClickOptions()
+    {
+        this.OptionsDialog.GetComponent<UIOptions>().OpenDialog();
+    }
+
+    public void ClickReturn()
+    {
+        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        {
+            SingletonUnity<MenuUIManager>.Prop_0.BackPreState();
+        }
+        else
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.ClickBackState();
+        }
+    }
+
+    /// <summary>
+    /// moneyOrDiamond is 0 for cash and 1 for diamonds; lackPrice is the shortfall.
+    /// </summary>
     public void OpenBuyCoinDialog(int moneyOrDiamond, int lackPrice)
     {
-        throw new NotImplementedException();
+        this.BuyCoinDialog.GetComponent<UIBuyCoinDialog>().OpenDialog(moneyOrDiamond, lackPrice);
     }
 
+    /// <summary>
+    /// Asks to turn on a notification that is off: 0 when the energy is full, 1 when an upgrade is
+    /// finished (the two-button dialog's types 11 and 12).
+    /// </summary>
     public void ShowNotifyTips(int tipsType)
     {
-        throw new NotImplementedException();
+        if (!PlayerDataManager.ReadNotification(tipsType))
+        {
+            GameObject dialog = UnityEngine.Object.Instantiate(Resources.Load("UIDialog")) as GameObject;
+            dialog.transform.parent = base.transform;
+            dialog.transform.localScale = Vector3.one;
+            dialog.GetComponent<UiDialog>().InitDialog(new Action<object>(this.TurnOnNotify), null, 11 + tipsType);
+            if (SingletonUnity<MenuUIManager>.Boolean_0)
+            {
+                SingletonUnity<MenuUIManager>.Prop_0.AddDialog(11 + tipsType);
+            }
+        }
+    }
+
+    private void TurnOnNotify(object dialogType)
+    {
+        PlayerDataManager.SaveNotification((int)dialogType - 11, true);
     }
 
     public void Toast(AchievementData achievementData, float stayTime)
     {
-        throw new NotImplementedException();
+        this.ToastAchievementDialog.SetActiveRecursively(true);
+        this.ToastAchievementDialog.GetComponent<ToastAchievementDialog>().Init(achievementData, stayTime);
     }
 
     public void ClickGameInBuyDrink()
     {
-        throw new NotImplementedException();
+        this.GameInBuyDialog.GetComponent<UIGameInBuy>().OpenDialog(0);
     }
 
     public void ClickGameInBuyBattery()
     {
-        throw new NotImplementedException();
+        this.GameInBuyDialog.GetComponent<UIGameInBuy>().OpenDialog(1);
     }
 
     public void ClikcPreOverDialog()
     {
-        throw new NotImplementedException();
+        NGUITools.SetActive(this.PreOverDialog, true);
+    }
+
+    /// <summary>
+    /// The bar follows the save data every frame. A level above the one shown opens the level-up
+    /// dialog; the first level read only sets the label.
+    /// </summary>
+    private void Update()
+    {
+        this.MoneyLabel.text = PlayerDataManager.GetCoinsOne().ToString();
+        this.DiamondLabel.text = PlayerDataManager.GetCoinsTwo().ToString();
+        this.EnergyLabel.text = PlayerDataManager.GetPlayerEnergy().ToString();
+        int level = PlayerDataManager.GetPlayerLevel();
+        if (level != this.shownLevel)
+        {
+            if (this.shownLevel > 0 && level > this.shownLevel)
+            {
+                this.LevelUpDialog.GetComponent<UIPlayerLevelUp>().OpenDialog();
+            }
+            this.shownLevel = level;
+            this.LevelLabel.text = level.ToString();
+        }
     }
 }

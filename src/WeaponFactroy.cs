@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,18 +7,41 @@ using UnityEngine;
 /// </summary>
 public class WeaponFactroy
 {
+    private Dictionary<string, AssetBase> loadedAssets = new Dictionary<string, AssetBase>();
+
+    private string currentUse;
+
+    /// <summary>
+    /// The model to instantiate; its asset stays loaded until Unload or UnloadCurrentUse.
+    /// </summary>
     public GameObject LoadAsset(string weaponName)
     {
-        throw new NotImplementedException();
+        AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(weaponName);
+        if (assetBase.Boolean_5 && !assetBase.Boolean_4)
+        {
+            assetBase.Load();
+        }
+        this.loadedAssets[weaponName] = assetBase;
+        this.currentUse = weaponName;
+        return assetBase.LoadAsset(weaponName) as GameObject;
     }
 
     public void Unload(string weaponName)
     {
-        throw new NotImplementedException();
+        AssetBase assetBase;
+        if (this.loadedAssets.TryGetValue(weaponName, out assetBase))
+        {
+            assetBase.UnLoad(false);
+            this.loadedAssets.Remove(weaponName);
+        }
     }
 
     public void UnloadCurrentUse()
     {
-        throw new NotImplementedException();
+        if (this.currentUse != null)
+        {
+            this.Unload(this.currentUse);
+            this.currentUse = null;
+        }
     }
 }

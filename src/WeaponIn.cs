@@ -1,12 +1,40 @@
-using System;
-
 /// <summary>
-/// Weapon state. Taking the weapon back up after it was put away.
+/// Weapon state. Taking the weapon back up after it was put away. A prop hands on args[0], 1 when
+/// the player was in the sight before, and the night vision its fade time in args[1]: the player
+/// then goes back into the sight, over that time.
 /// </summary>
 public class WeaponIn : FSMState<Weapon>
 {
+    private int mSighted;
+    private float mSightTime;
+
     public WeaponIn(Weapon weapon)
     {
-        throw new NotImplementedException();
+        Prop_0 = weapon;
+    }
+
+    public override void Enter(int stateId)
+    {
+        mSighted = 0;
+        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut);
+    }
+
+    public override void Enter(int stateId, params object[] args)
+    {
+        mSighted = (int)args[0];
+        mSightTime = args.Length > 1 ? (float)args[1] : -1f;
+        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut);
+    }
+
+    public override void Update()
+    {
+        if (Prop_0.IsAnimDone())
+        {
+            SetState(Weapon.IDLE_STATE);
+            if (mSighted == 1)
+            {
+                Prop_0.Player_0.ReturnToSight(mSightTime);
+            }
+        }
     }
 }

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Finds the weapon or upgrade that meets a level's requirements, for the shop to show. The last
 /// check's result stays in String_0 (the weapon's table name, empty when none is found), Int32_0
-/// (the shop item) and Int32_1 (the upgrade point to reach).
+/// (the shop class, a WeaponType as UIShopMenu opens it) and Int32_1 (the weapon's place in that
+/// class).
 /// </summary>
 public class WeaponIntelligenceCheckManager
 {
@@ -13,13 +15,98 @@ public class WeaponIntelligenceCheckManager
 
     public int Int32_1 { get; private set; }
 
+    /// <summary>
+    /// True when no upgrade of the current weapon meets the level; the shop then points at the
+    /// first weapon of the required type that meets it fully upgraded.
+    /// </summary>
     public bool CheckNeedChangeWeapon(LevelData levelData, WeaponTableData currentWeapon)
     {
-        throw new NotImplementedException();
+        this.String_0 = string.Empty;
+        if (this.IsEnough(levelData, currentWeapon.GetMaxData()))
+        {
+            return false;
+        }
+        this.PointShop(levelData, true);
+        return true;
     }
 
+    /// <summary>
+    /// String_0 gets the owned weapon that meets the level as it is now, the most damaging one.
+    /// Without one, the shop points at the first weapon that meets it without upgrades.
+    /// </summary>
     public void CheckNeedChangeWeaponNoUpgrade(LevelData levelData, WeaponTableData currentWeapon)
     {
-        throw new NotImplementedException();
+        this.String_0 = string.Empty;
+        float damage = -1f;
+        List<string> weapons = this.GetMatchingWeapons(levelData);
+        for (int i = 0; i < weapons.Count; i++)
+        {
+            WeaponData weaponData = DataManager.GetWeaponTableData(weapons[i]).WeaponData_1;
+            if (PlayerDataManager.GetWeaponState(weapons[i]) > 0 && this.IsEnough(levelData, weaponData) && weaponData.damage > damage)
+            {
+                damage = weaponData.damage;
+                this.String_0 = weapons[i];
+            }
+        }
+        if (string.IsNullOrEmpty(this.String_0))
+        {
+            this.PointShop(levelData, false);
+        }
+    }
+
+    /// <summary>
+    /// The weapon's type must match the level's and its damage reach the level's.
+    /// </summary>
+    private bool IsEnough(LevelData levelData, WeaponData weaponData)
+    {
+        WeaponData.WeaponType weaponType = WeaponData.GetWeaonType(levelData.requireTypeOne);
+        return Singleton<LevelRequireManager>.Prop_0.isMatchingWeapon(weaponType, weaponData) && weaponData.damage >= levelData.requireTypeOneValue;
+    }
+
+    /// <summary>
+    /// The weapons of the level's type, in shop order: class by class, in table order.
+    /// </summary>
+    private List<string> GetMatchingWeapons(LevelData levelData)
+    {
+        List<string> weapons = new List<string>();
+        WeaponData.WeaponType weaponType = WeaponData.GetWeaonType(levelData.requireTypeOne);
+        for (WeaponData.WeaponType shopClass = WeaponData.WeaponType.Rifle; shopClass <= WeaponData.WeaponType.Other; shopClass++)
+        {
+            List<string> list = DataManager.GetWeaponTypeList(shopClass);
+            for (int i = 0; list != null && i < list.Count; i++)
+            {
+                if (Singleton<LevelRequireManager>.Prop_0.isMatchingWeapon(weaponType, DataManager.GetWeaponTableData(list[i]).WeaponData_0))
+                {
+                    weapons.Add(list[i]);
+                }
+            }
+        }
+        return weapons;
+    }
+
+    /// <summary>
+    /// Points the shop at the first weapon that meets the level, fully upgraded or as bought;
+    /// at the first of the type when none does.
+    /// </summary>
+    private void PointShop(LevelData levelData, bool upgraded)
+    {
+        List<string> weapons = this.GetMatchingWeapons(levelData);
+        if (weapons.Count == 0)
+        {
+            return;
+        }
+        string found = weapons[0];
+        for (int i = 0; i < weapons.Count; i++)
+        {
+            WeaponTableData tableData = DataManager.GetWeaponTableData(weapons[i]);
+            if (this.IsEnough(levelData, upgraded ? tableData.GetMaxData() : tableData.WeaponData_0))
+            {
+                found = weapons[i];
+                break;
+            }
+        }
+        WeaponData.WeaponType shopClass = WeaponData.GetType(DataManager.GetWeaponTableData(found).WeaponData_0.weaponType);
+        this.Int32_0 = (int)shopClass;
+        this.Int32_1 = DataManager.GetWeaponTypeList(shopClass).IndexOf(found);
     }
 }

@@ -1,12 +1,18 @@
-using System;
-
 /// <summary>
-/// Weapon state the weapon starts in.
+/// Weapon state the weapon starts in: put away until the player takes it up.
 /// </summary>
 public class WeaponNone : FSMState<Weapon>
 {
     public WeaponNone(Weapon weapon)
     {
-        throw new NotImplementedException();
+        Prop_0 = weapon;
+    }
+
+    public override void Update()
+    {
+        if (Prop_0.EventState_0 == Weapon.EventState.WeaponIn)
+        {
+            SetState(Weapon.WEAPON_IN_STATE);
+        }
     }
 }

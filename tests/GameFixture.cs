@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
         DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        DownLoadManager.UpdateHost = string.Empty; // no test calls the address the code names
         EngineHost.LoadAssemblyOf(typeof(Singleton<>));
         EngineHost.Reset();
     }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Mesh and BoneWeight: geometry arrays (copied in and out, as Unity does),
-// sub-meshes, bounds; Mesh.CreateCube builds the primitive cube (24 vertices, 12 triangles).
+// sub-meshes, bounds; Mesh.CreateCube builds the primitive cube (24 vertices, 12 triangles), which
+// Resources.Load("Cube", typeof(Mesh)) gives, as Unity's built-in mesh.
 using System;
 using System.Collections.Generic;
 
@@ -147,6 +148,14 @@ namespace UnityEngine
             mesh.normals = norms;
             mesh.uv = uvs;
             mesh.triangles = tris;
+            // Skinned whole to one bone with no bind offset, so it also serves a skinned placeholder body.
+            BoneWeight[] weights = new BoneWeight[24];
+            for (int i = 0; i < weights.Length; i++)
+            {
+                weights[i].weight0 = 1f;
+            }
+            mesh.boneWeights = weights;
+            mesh.bindposes = new[] { Matrix4x4.identity };
             return mesh;
         }
     }

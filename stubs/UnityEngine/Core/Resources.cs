@@ -77,6 +77,10 @@ namespace UnityEngine
             {
                 return go ?? SceneList.Blank(name, true);
             }
+            if (type == typeof(Mesh) && name == "Cube")
+            {
+                return Mesh.CreateCube();
+            }
             Object blank = (Object)Activator.CreateInstance(type);
             blank.name = name;
             return blank;
