@@ -94,7 +94,7 @@ public class Animal : ListedUnity<Animal>
     private AnimalData mAnimalData;
     private Renderer mBodyRender;
     private StateMachine<Animal> mStateMachine;
-    private FSMState<Animal>[] mStates = new FSMState<Animal>[STATE_COUNT];
+    private FSMState<Animal>[] mStates;
     private Animation mAnimation;
     private AnimationState mAnimState;
     private AnimationType mAnimType;
@@ -417,6 +417,7 @@ public class Animal : ListedUnity<Animal>
         Boolean_7 = true;
 
         mStateMachine = new StateMachine<Animal>(this, STATE_COUNT);
+        mStates = new FSMState<Animal>[STATE_COUNT];
         AddState(new Idle(this), AnimalState.Idle);
         AddState(new Walk(this), AnimalState.Walk);
         AddState(new Vigilance(this), AnimalState.Alert);

@@ -204,6 +204,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			Singleton<PerformanceManager>.Prop_0.Init();
 			SingletonDontDestoryUnity<DataManager>.Prop_0.InitData();
 			PlayerDataManager.Init();
+			Singleton<AchievementManager>.Prop_0.InitAchievement();
 			Singleton<ImportUpdateManager>.Prop_0.Read();
 			gameState = GameState.NONE;
 			levelManager = new LevelManager();
@@ -539,6 +540,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void Purchase(int productIndex)
 	{
+		if (androidJavaObject_0 != null)
+		{
+			object[] args = new object[1] { PlayerDataManager.string_46[productIndex] };
+			androidJavaObject_0.Call("internalPurchase", args);
+		}
 	}
 
 	public void RegisterEnergyNotification()

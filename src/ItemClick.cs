@@ -6,8 +6,28 @@ using UnityEngine;
 /// </summary>
 public class ItemClick : MonoBehaviour
 {
+    public UILabel NameLabel;
+
+    private PackageData packageData;
+
+    /// <summary>
+    /// A package without a name is a single weapon and shows the weapon's name.
+    /// </summary>
     public void InitItem(PackageData packageData)
     {
-        throw new NotImplementedException();
+        this.packageData = packageData;
+        if (string.IsNullOrEmpty(packageData.packageName))
+        {
+            NameLabel.text = DataManager.GetWeaponTableData(packageData.weaponName).WeaponData_1.weaponDisplayName;
+        }
+        else
+        {
+            NameLabel.text = packageData.packageName;
+        }
+    }
+
+    private void OnClick()
+    {
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecilaPackageInfoState, packageData);
     }
 }

@@ -1,17 +1,36 @@
+// The menu (scene Main, jobs M1 to M6): driven through its handlers and the back key, checked on
+// the save data and the screens shown.
 using System;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests : GameTest
 {
-    private MenuUIManager Boot()
+    private MenuUIManager Menu
+    {
+        get { return SingletonUnity<MenuUIManager>.Instance; }
+    }
+
+    private UITopMenu Bar
+    {
+        get { return SingletonUnity<UITopMenu>.Instance; }
+    }
+
+    /// <summary>
+    /// Starts scene Main; past the tutorial and today's seven-day bonus unless new, through the
+    /// loading screen to the main menu.
+    /// </summary>
+    private void Boot(bool newPlayer = false)
     {
         Assert.True(EngineHost.Start("Main"));
         EngineHost.Frame();
-        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
-        PlayerDataManager.GetSevenDayReward();
+        if (!newPlayer)
+        {
+            PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+            PlayerDataManager.GetSevenDayReward();
+        }
         EngineHost.Run(6f);
-        return SingletonUnity<MenuUIManager>.Instance;
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.UIState_0);
     }
 
     private void Call(string type, string method, params object[] args)
@@ -20,18 +39,144 @@ public class MenuTests : GameTest
         EngineHost.Frame();
     }
 
+    private void Back()
+    {
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+    }
+
+    private static LevelData Mission(string name)
+    {
+        return DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode).Find(l => l.LevelName == name)
+            ?? DataManager.GetLevelDataList("Region2", LevelData.MissionMode.LevelMode).Find(l => l.LevelName == name);
+    }
+
     [Fact]
-    public void Dbg()
+    public void M1_StartShowsLoadingThenMainMenuWithTheSavedValues()
+    {
+        Assert.True(EngineHost.Start("Main"));
+        EngineHost.Run(1f);
+        Assert.Equal(MenuUIManager.UIState.LoadingState, Menu.UIState_0);
+        Assert.True(Menu.UILoading.activeInHierarchy);
+        PlayerDataManager.AddCoinsOne(234);
+        EngineHost.Run(5f);
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.UIState_0);
+        Assert.True(Menu.UIMainMenu.activeInHierarchy);
+        Assert.False(Menu.UILoading.activeInHierarchy);
+        Assert.Equal("1234", Bar.MoneyLabel.text);
+        Assert.Equal("20", Bar.DiamondLabel.text);
+        Assert.Equal("5", Bar.EnergyLabel.text);
+        Assert.Equal("1", Bar.LevelLabel.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M2_ScreensFollowTheButtonsAndTheBackKeyUpToTheQuitDialog()
     {
         Boot();
-        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo("Rifle01", 0, "X", 0);
-        Restart();
+        Call("UIMainMenu", "ClickPlayButton");
+        Assert.Equal(MenuUIManager.UIState.ShowMissionState, Menu.UIState_0);
+        Assert.True(Menu.UIShowMissionMenu.activeInHierarchy);
+        Assert.False(Menu.UIMainMenu.activeInHierarchy);
+        Back();
+        Call("UIMainSelect", "ClickAchivement");
+        Call("UIShopMenu", "ClickWeaponClassB");
+        Assert.True(Menu.UIShopWeaponShowMenu.activeInHierarchy);
+        MenuUIManager.UIState[] backs = { MenuUIManager.UIState.ShopMenuState, MenuUIManager.UIState.ShowWeaponState, MenuUIManager.UIState.ShowMissionState, MenuUIManager.UIState.MainMenuState };
+        foreach (MenuUIManager.UIState state in backs)
+        {
+            Back();
+            Assert.Equal(state, Menu.UIState_0);
+        }
+        Back();
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.UIState_0);
+        Call("UICloseDialog", "ClickYes");
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M3_ShopClassesAndABuyWithGemsOrTheBuyCurrencyDialog()
+    {
         Boot();
-        foreach (GameObject go in EngineHost.AllObjects()) if (go.name.Contains("ImportTime")) Console.WriteLine("before obj " + go.name + " comps " + go.GetComponents<Component>().Length + " active " + go.activeInHierarchy+ " id " + go.GetHashCode());
-        GameObject d = EngineHost.FindLive("ImportTimeOkDialog").gameObject;
-        Call("ImportTimeOkDialog", "ClickYes");
+        Call("UIMainSelect", "ClickAchivement");
+        Call("UIShopMenu", "ClickWeaponClassB");
+        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
+        // The shotgun alone, for 20 gems.
+        PackageData shotgun = DataManager.GetPackageDataList().Find(p => p.weaponName == "Shotgun01" && p.diamondCost == 20);
+        PlayerDataManager.UseCoinsTwo(5);
+        Menu.SetState1(MenuUIManager.UIState.SpecilaPackageInfoState, shotgun);
+        Call("UIPackageInfo", "ClickBuy");
+        Assert.True(Bar.BuyCoinDialog.activeSelf);
+        Assert.Equal("10", Bar.BuyCoinDialog.GetComponent<UIBuyCoinDialog>().enoughCountLabel.text);
+        Assert.Equal(0L, PlayerDataManager.GetWeaponState("Shotgun01"));
+        Bar.CloseDialog();
+        PlayerDataManager.AddConisTwo(5);
+        Call("UIPackageInfo", "ClickBuy");
+        Assert.Equal(0, PlayerDataManager.GetCoinsTwo());
+        Assert.Equal(1L, PlayerDataManager.GetWeaponState("Shotgun01"));
+        Assert.Equal("0", Bar.DiamondLabel.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M4_AFinishedTimedUpgradeIsAppliedByItsDialogAndGemsCutTheWait()
+    {
+        Boot();
+        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo("Rifle01", 0, "Hummingbird damage", 0);
         EngineHost.Run(1f);
-        Console.WriteLine("destroyed? " + (d == null) + " parent " + (d.transform.parent == null ? "none" : d.transform.parent.name));
-        foreach (GameObject go in EngineHost.AllObjects()) if (go.name.Contains("ImportTime")) Console.WriteLine("after obj " + go.name + " comps " + go.GetComponents<Component>().Length + " active " + go.activeInHierarchy+ " id " + go.GetHashCode());
+        Assert.Equal("Hummingbird damage", EngineHost.FindLive("ImportTimeOkDialog").GetComponent<UiDialog>().LabelTitlel.text);
+        Call("ImportTimeOkDialog", "ClickYes");
+        Assert.Equal(1, PlayerDataManager.GetUpgrade(PlayerDataManager.GetWeaponState("Rifle01"), 0));
+        Assert.Equal(MenuUIManager.UIState.ShopWeaponUpgradeState, Menu.UIState_0);
+        Assert.Null(EngineHost.FindLive("ImportTimeOkDialog"));
+        // Two minutes less a frame cost 2 gems; paying closes the dialog without cancelling.
+        bool paid = false, cancelled = false;
+        Bar.ImportTipsDialog.GetComponent<ImportTipsDialog>().OpenDialog(r => paid = true, r => cancelled = true, "Hummingbird stability", 5, 120);
+        EngineHost.Frame();
+        Assert.False(Bar.Boolean_1);
+        Call("ImportTipsDialog", "ClickYes");
+        Assert.True(paid);
+        Assert.False(cancelled);
+        Assert.Equal(18, PlayerDataManager.GetCoinsTwo());
+        Assert.True(Bar.Boolean_1);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M5_AWeaponChangeEquipsTheBestOwnedWeaponOrPointsTheShop()
+    {
+        Boot();
+        Menu.SetState1(MenuUIManager.UIState.ShowWeaponState);
+        MissionRequireManager require = Menu.UIShowWeaponMenu.GetComponent<MissionRequireManager>();
+        require.UpdateShowMissionSpecial(Mission("Bear2"), null);
+        Assert.Equal("Weapon Change", require.UIRequireshowLabel[0].text);
+        Call("MissionRequireManager", "ClickGunButton");
+        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
+        Assert.Equal((int)WeaponData.WeaponType.Shotgun, Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0);
+        Assert.Equal("Rifle01", PlayerDataManager.GetCurrentUseWeapon());
+        PlayerDataManager.SaveWeaponState("Shotgun01", 1L);
+        Menu.SetState1(MenuUIManager.UIState.ShowWeaponState);
+        Call("MissionRequireManager", "ClickGunButton");
+        Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
+        Assert.Equal(0, require.UpdateShowMissionSpecial(Mission("Bear2"), null) & 32);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M6_MissionTipsShowTheRequirementsAndAcceptSpendsEnergyAndLeaves()
+    {
+        Boot();
+        Call("UIMainMenu", "ClickPlayButton");
+        UIMissionTips tips = Bar.MissionTipsDialog.GetComponent<UIMissionTips>();
+        tips.ShowTips(Mission("Hunt4"), Bar.LevelLabel);
+        Assert.Equal("Weapon Upgrade", tips.UIRequireshowLabel[0].text);
+        Assert.Equal("150", tips.InfoLabel[0].text);
+        EngineHost.Frame();
+        Call("UIMissionTips", "AcceptClick");
+        Assert.Equal(4, PlayerDataManager.GetPlayerEnergy());
+        EngineHost.Run(2f);
+        Assert.Equal("Empty", Application.loadedLevelName);
+        foreach (Exception e in EngineHost.Exceptions) Console.WriteLine("EXC " + e.Message + e.StackTrace.Split((char)10)[0]);
     }
 }

@@ -41,7 +41,17 @@ namespace UpdateHost
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(delegate { Serve(client); });
+                ThreadPool.QueueUserWorkItem(delegate
+                {
+                    try
+                    {
+                        Serve(client);
+                    }
+                    catch (IOException)
+                    {
+                        // The game closed the connection early (a cancelled download).
+                    }
+                });
             }
         }
 

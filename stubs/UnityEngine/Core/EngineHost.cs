@@ -44,6 +44,15 @@ namespace UnityEngine
         /// <summary>Forgets every object and all time: a fresh player, as at the program's start.</summary>
         public static void Reset()
         {
+            // The old player's scripts end as they do when it quits (OnDisable, OnDestroy), so what
+            // they hold in statics (singletons, lists, message handlers) is let go.
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (!go.destroyed && go.transform.parent == null)
+                {
+                    go.DestroyNow();
+                }
+            }
             foreach (GameObject go in objects.ToArray())
             {
                 go.destroyed = true;

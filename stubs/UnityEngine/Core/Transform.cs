@@ -59,7 +59,7 @@ namespace UnityEngine
         {
             if (parentTransform != null)
             {
-                parentTransform.children.Remove(this);
+                parentTransform.children.RemoveAll(child => ReferenceEquals(child, this));
                 parentTransform = null;
             }
         }
