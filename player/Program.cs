@@ -184,7 +184,7 @@ namespace HuntingPlayer
             go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         }
 
-        /// <summary>The active UI objects with their labels' text and sprites' names, then each active world object with a renderer in the main camera's view.</summary>
+        /// <summary>The active UI objects with their labels' text and sprites' names, the texts the last frame's OnGUI drew, then each active world object with a renderer in the main camera's view.</summary>
         public static string Show()
         {
             StringBuilder sb = new StringBuilder();
@@ -195,6 +195,10 @@ namespace HuntingPlayer
                 {
                     ShowTree(go.transform, 0, sb);
                 }
+            }
+            foreach (KeyValuePair<Rect, string> drawn in GUI.Drawn)
+            {
+                sb.AppendLine("gui at " + drawn.Key.x + "," + drawn.Key.y + ": " + drawn.Value);
             }
             Camera cam = Camera.main;
             if (cam != null)

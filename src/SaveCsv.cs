@@ -86,7 +86,7 @@ public class SaveCsv : MonoBehaviour
 
                             // The integer range gives 1 to 4.
                             wd.minPower = Random.Range(1, 5);
-                            wd.maxPower = Mathf.Clamp(0f, 12f, wd.minPower + 10f);
+                            wd.maxPower = Mathf.Clamp(wd.minPower + 10f, 0f, 12f);
 
                             if (i % 4 == 1)
                             {

@@ -63,13 +63,11 @@ public class TestPath : MonoBehaviour
                 _infoLayer = _infoLayer + "\n";
                 if (_inState.Count == nodes.Length)
                 {
-                    // Assignment, not append, so the header and node list built so far are
-                    // replaced by this message.
-                    _infoLayer = "The Layout Have  all InState Node  May be A bird Node?";
+                    _infoLayer = _infoLayer + "The Layout Have  all InState Node  May be A bird Node?";
                 }
                 else
                 {
-                    _infoLayer =
+                    _infoLayer = _infoLayer +
                         "The Layout Have  No InOutState !!!!!Erro!!!!XXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXX";
                     Debug.LogWarning("The Layout Have  No InOutState !!!!!Erro!!!!");
                 }
@@ -78,7 +76,7 @@ public class TestPath : MonoBehaviour
             if (_inoutState.Count == nodes.Length)
             {
                 _infoLayer = _infoLayer + "\n";
-                _infoLayer = "The Layout Have  All InOutState erro!!!!!XXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXX";
+                _infoLayer = _infoLayer + "The Layout Have  All InOutState erro!!!!!XXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXX";
                 Debug.LogWarning("The Layout Have  No InOutState erro");
             }
 

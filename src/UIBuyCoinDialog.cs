@@ -33,9 +33,15 @@ public class UIBuyCoinDialog : MonoBehaviour
 
     public UILabel enoughDollarlabel;
 
+    /// <summary>
+    /// Buys the biggest pack (tier mBiggerCoinsType) of the same kind, with the ids of ClickEnough.
+    /// </summary>
     public void ClickBiggerDiscount()
     {
-
+        if (mMoneyOrDimond == 0)
+            SingletonDontDestoryUnity<GameManger>.Instance.Purchase(mBiggerCoinsType);
+        else
+            SingletonDontDestoryUnity<GameManger>.Instance.Purchase(mBiggerCoinsType + 6);
     }
 
     public void ClickEnough()

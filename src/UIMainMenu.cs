@@ -137,9 +137,9 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             this.lastTourType = 0;
             this.curTouchIndex = -1;
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(true);
-            if (!this.CheckHelper())
+            if (!this.CheckHelper() && !this.ShowSevenDayBouns())
             {
-                this.ShowSevenDayBouns();
+                this.ShowSpecialOfferTips();
             }
             // Reset to a far-future time so InitSpecialOffer's minimum search starts from a value
             // any real deadline will beat.
@@ -331,7 +331,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         if (PlayerDataManager.GetSpecialOfferTips())
         {
-            object[] msg = new object[] { 7 };
+            object[] msg = new object[] { 7, DataManager.GetPackageDataList().Find(package => package.isDialogTips) };
             SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, msg);
             PlayerDataManager.SaveSpecialOfferTips();
         }

@@ -20,10 +20,18 @@ public class UIMissionTips : MonoBehaviour
     private const int SPECIAL_OTHER_HP = 256;
 
     /// <summary>
-    /// The Accept button is greyed out one frame later, after the level load has started.
+    /// The Accept button is greyed out one frame later, after the level load has started. Without
+    /// the hunting passes the mission costs, the tips close and the buy-pass dialog opens instead.
     /// </summary>
     public void AcceptClick()
     {
+        if (PlayerDataManager.GetPlayerEnergy() < this.Data.energyCost)
+        {
+            this.CancleClick();
+            SingletonUnity<UITopMenu>.Instance.ClickEnergy();
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_17, GameManger.string_20, PlayerDataManager.GetPlayerLevel().ToString());
+            return;
+        }
         SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(false);
         SingletonUnity<MenuUIManager>.Instance.AddDialog(9);
         SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(this.Data);

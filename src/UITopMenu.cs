@@ -19,6 +19,9 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     /// </summary>
     public GameObject gameObject_1;
 
+    /// <summary>
+    /// The bar's part the tutorial raises over its overlay.
+    /// </summary>
     [SerializeField]
     private GameObject gameObject_0;
 
@@ -38,6 +41,10 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     /// </summary>
     public int nNewbieStep;
 
+    /// <summary>
+    /// The tutorial's hold on the menu: the back key changes screens only up to 1, and a finished
+    /// upgrade is shown only at 0.
+    /// </summary>
     public int int_5;
 
     public int frameCount;
@@ -64,7 +71,8 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     }
 
     /// <summary>
-    /// True while a dialog is open over the continue offer, or without it.
+    /// True while the dialog on top is another than the continue offer, which the back key leaves
+    /// open.
     /// </summary>
     public bool Boolean_2
     {

@@ -47,7 +47,7 @@ public class WeaponIdle : FSMState<Weapon>
                 break;
             case Weapon.EventState.WalkOne:
             case Weapon.EventState.WalkTwo:
-                SetState(Weapon.WEAPON_WALK_STATE);
+                SetState(Weapon.WEAPON_WALK_STATE, Prop_0.EventState_0);
                 break;
         }
     }

@@ -37,7 +37,7 @@ public class WeaponOneShot : FSMState<Weapon>
         }
         else if (Prop_0.EventState_0 == Weapon.EventState.WalkOne || Prop_0.EventState_0 == Weapon.EventState.WalkTwo)
         {
-            SetState(Weapon.WEAPON_WALK_STATE);
+            SetState(Weapon.WEAPON_WALK_STATE, Prop_0.EventState_0);
         }
         else
         {

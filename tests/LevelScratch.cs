@@ -54,6 +54,7 @@ public class LevelScratch : GameTest
         output.WriteLine("reward parts " + lm.GetLevelReward() + " q " + lm.GetQualityReward() + " h " + lm.GetHeartReward() + " l " + lm.GetLungReward() + " b " + lm.GetBrainReward());
         foreach (Exception e in EngineHost.Exceptions) output.WriteLine(e.ToString());
         foreach (Exception e in EngineHost.Exceptions) output.WriteLine(e.ToString());
+        foreach (GameObject go in EngineHost.AllObjects()) if (go.activeInHierarchy && go.transform.parent != null && go.transform.parent.name == "UITopMenu") output.WriteLine("top " + go.name);
     }
 }
 public class LevelScratch2 : GameTest
@@ -129,7 +130,7 @@ public class LevelScratch3 : GameTest
         EngineHost.Run(1f);
         output.WriteLine("preview cam " + PlayerCamera.Instance.transform.position + " state " + PlayerCamera.Instance.currentCameraState + " showcase " + ListedUnity<Animal>.List.Count);
         GameInUIManager.Instance.ClickStartGame();
-        EngineHost.Run(1f);
+        EngineHost.Run(2f);
         GameInUIControl ui = UnityEngine.Object.FindObjectOfType<GameInUIControl>();
         Player p = GameManger.Instance.Player_0;
         output.WriteLine("cam " + PlayerCamera.Instance.transform.position + " fov " + PlayerCamera.Instance.Single_3 + " w " + p.Weapon_0.Int32_0);

@@ -17,8 +17,8 @@ public class MenuTests : GameTest
     }
 
     /// <summary>
-    /// Starts scene Main; past the tutorial and today's seven-day bonus unless new, through the
-    /// loading screen to the main menu.
+    /// Starts scene Main; past the tutorial, today's seven-day bonus and the offer's tip unless
+    /// new, through the loading screen to the main menu.
     /// </summary>
     private void Boot(bool newPlayer = false)
     {
@@ -28,6 +28,7 @@ public class MenuTests : GameTest
         {
             PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
             PlayerDataManager.GetSevenDayReward();
+            PlayerDataManager.SaveSpecialOfferTips();
         }
         EngineHost.Run(6f);
         Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.UIState_0);
@@ -177,6 +178,22 @@ public class MenuTests : GameTest
         Assert.Equal(4, PlayerDataManager.GetPlayerEnergy());
         EngineHost.Run(2f);
         Assert.Equal("Empty", Application.loadedLevelName);
-        foreach (Exception e in EngineHost.Exceptions) Console.WriteLine("EXC " + e.Message + e.StackTrace.Split((char)10)[0]);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TheBarsDialogTakesTheBackKeyAndHoldsBackTheFinishedUpgrade()
+    {
+        Boot();
+        Call("UIMainMenu", "ClickPlayButton");
+        Call("UITopMenu", "ClickEnergy");
+        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo("Rifle01", 0, "Hummingbird damage", 0);
+        EngineHost.Run(3f);
+        Assert.Null(EngineHost.FindLive("ImportTimeOkDialog"));
+        Back();
+        Assert.False(Bar.BuyEnergyDialog.activeSelf);
+        Assert.Equal(MenuUIManager.UIState.ShowMissionState, Menu.UIState_0);
+        EngineHost.Run(1f);
+        Assert.NotNull(EngineHost.FindLive("ImportTimeOkDialog"));
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Rect, string>> drawn = new List<KeyValuePair<Rect, string>>();
 
         /// <summary>The texts drawn by GUI calls in the current frame, with their rects.</summary>
-        internal static List<KeyValuePair<Rect, string>> Drawn
+        public static List<KeyValuePair<Rect, string>> Drawn
         {
             get
             {

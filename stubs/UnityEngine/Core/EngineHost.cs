@@ -145,10 +145,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A new object carrying the component, its serialized fields bound as a scene list would.</summary>
+        /// <summary>A new object carrying the component, its serialized fields bound as a scene list would; the object
+        /// stands for the one a developer drops the script on, so (as missing art) it answers engine and NGUI component look-ups.</summary>
         public static Component Spawn(Type type)
         {
             GameObject go = new GameObject(type.Name);
+            go.blank = true;
             Suspend++;
             Component c = go.AddComponent(type);
             SceneList.BindUnset(c, null);

@@ -1,0 +1,211 @@
+// The menu's economy and extras (jobs M7 to M14): passes, achievements, purchases, packages, the
+// daily bonus, options, the video ad, links and notifications, through their handlers.
+using System;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+public class EconomyTests : GameTest
+{
+    private UITopMenu Bar
+    {
+        get { return SingletonUnity<UITopMenu>.Instance; }
+    }
+
+    /// <summary>Scene Main past the tutorial, to the main menu; the bonus and offer still due.</summary>
+    private void Boot()
+    {
+        UIMainMenu.sevenDayBonusChecked = false;
+        AndroidJavaObject.Calls.Clear();
+        Assert.True(EngineHost.Start("Main"));
+        EngineHost.Frame();
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+        EngineHost.Run(6f);
+    }
+
+    private void Call(string type, string method)
+    {
+        EngineHost.CallMethod(EngineHost.FindLive(type), method, new object[0]);
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void M7_NoPassLeftOpensTheBuyDialogAndFifteenGemsFillTheSet()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        PlayerDataManager.UsePlayerEnergy(5, false);
+        PlayerPrefs.SetString("EnergyTime", DateTime.UtcNow.AddSeconds(-601).Ticks.ToString());
+        EngineHost.Frame();
+        Assert.Equal("1", Bar.EnergyLabel.text);
+        PlayerDataManager.UsePlayerEnergy(1, false);
+        UIMissionTips tips = Bar.MissionTipsDialog.GetComponent<UIMissionTips>();
+        tips.ShowTips(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[3], Bar.LevelLabel);
+        Call("UIMissionTips", "AcceptClick");
+        Assert.False(tips.gameObject.activeSelf);
+        Assert.True(Bar.BuyEnergyDialog.activeSelf);
+        Assert.StartsWith("00:09:5", Bar.BuyEnergyDialog.GetComponent<UIBuyEnergy>().labelInfo3.text);
+        Call("UIBuyEnergy", "ClickBuyEnergy");
+        Assert.Equal("5", Bar.EnergyLabel.text);
+        Assert.Equal(5, PlayerDataManager.GetCoinsTwo());
+        Assert.False(Bar.BuyEnergyDialog.activeSelf);
+        // Five gems are too few: the buy-gems dialog opens and nothing is spent.
+        PlayerDataManager.UsePlayerEnergy(1, false);
+        Bar.ClickEnergy();
+        Call("UIBuyEnergy", "ClickBuyEnergy");
+        Assert.True(Bar.BuyCoinDialog.activeSelf);
+        Assert.Equal(4, PlayerDataManager.GetPlayerEnergy());
+        Assert.Equal(5, PlayerDataManager.GetCoinsTwo());
+        EngineHost.Run(2f);
+        Assert.Equal("Main", Application.loadedLevelName);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M8_AReachedGradeIsClaimedOnce()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        Singleton<AchievementManager>.Instance.AddAchievementDrink();
+        Call("UIMainMenu", "ClickAchievement");
+        AchievementItem item = GameObject.Find("AchievementItem12").GetComponent<AchievementItem>();
+        Assert.Equal("Stunner", item.NameLabel.text);
+        Assert.Equal("1/1", item.CountLabel.text);
+        Assert.True(item.GetButton.activeSelf);
+        EngineHost.CallMethod(item, "ClickGet", new object[0]);
+        EngineHost.Run(1f);
+        EngineHost.CallMethod(item, "ClickGet", new object[0]);
+        Assert.Equal(1300, PlayerDataManager.GetCoinsOne());
+        Assert.Equal("1/5", item.CountLabel.text);
+        Assert.Equal("star_yellow", item.StarSprites[0].spriteName);
+        Assert.False(item.GetButton.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("Stunner_grade"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M9_APurchaseGoesToBillingAndGrantsOnlyWhenPaid()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        Bar.ClickMoney();
+        Call("UIBuyCoins", "ClickMoneyOne");
+        Bar.OpenBuyCoinDialog(1, 20);
+        Call("UIBuyCoinDialog", "ClickEnough");
+        Assert.Contains("internalPurchase(money_199)", AndroidJavaObject.Calls);
+        Assert.Contains("internalPurchase(diamond_499)", AndroidJavaObject.Calls);
+        Assert.Equal(1200, PlayerDataManager.GetCoinsOne());
+        Assert.Equal(20, PlayerDataManager.GetCoinsTwo());
+        Assert.False(PlayerDataManager.ReadAddFree());
+        AndroidJavaObject.BillingPays = true;
+        try
+        {
+            Call("UIBuyCoins", "ClickMoneyTwo");
+        }
+        finally
+        {
+            AndroidJavaObject.BillingPays = false;
+        }
+        Assert.Equal(4200, PlayerDataManager.GetCoinsOne());
+        Assert.True(PlayerDataManager.ReadAddFree());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M10_AGemPackageGrantsItsContentsAndTheOfferDialogGoesToBilling()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        Call("UIMainMenu", "ClickAchievement");
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Run(0.1f);
+        Assert.StartsWith("71:59:5", EngineHost.FindLive("UISpecilaOfferTipsDialog").GetComponent<UISpecilaOfferTipsDialog>().TimeShowLabel.text);
+        Call("UISpecilaOfferTipsDialog", "ClickBuy");
+        Assert.Contains("internalPurchase(newbie_pack_499)", AndroidJavaObject.Calls);
+        Assert.Equal(0L, PlayerDataManager.GetWeaponState("Rifle02"));
+        Call("UISpecilaOfferTipsDialog", "ClickCancel");
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferState);
+        EngineHost.CallMethod(GameObject.Find("Item3").GetComponent<ItemClick>(), "OnClick", new object[0]);
+        Call("UIPackageInfo", "ClickBuy");
+        Assert.Equal(10, PlayerDataManager.GetCoinsTwo());
+        Assert.Equal(6, PlayerDataManager.GetCurrentDrink());
+        Assert.Equal(6, PlayerDataManager.GetCurrentBattery());
+        Assert.Equal("OK", EngineHost.FindLive("UIBuyPackageOk").GetComponent<UIBuyPackageOk>().buttonLabel.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M11_TheDayBonusIsGrantedOnceADay()
+    {
+        Boot();
+        Assert.Equal("Day 1", EngineHost.FindLive("UISevenDayBouns").GetComponent<UISevenDayBouns>().DayLabel.text);
+        Assert.Equal(1200, PlayerDataManager.GetCoinsOne());
+        Call("UISevenDayBouns", "ClickOk");
+        Call("UIMainMenu", "ClickBouns");
+        Assert.Equal("", EngineHost.FindLive("UISevenDayBouns").GetComponent<UISevenDayBouns>().DayLabel.text);
+        Call("UISevenDayBouns", "ClickOk");
+        Assert.Equal(1200, PlayerDataManager.GetCoinsOne());
+        Assert.True(SingletonUnity<MenuUIManager>.Instance.Boolean_1);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M12_OptionsAreSavedAndShownAndMusicStops()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        AudioSource music = SingletonDontDestoryUnity<AudioManager>.Instance.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Bar.ClickOptions();
+        Call("UIOptions", "ClickMusic");
+        Call("UIOptions", "ClickNotify2");
+        EngineHost.Frame();
+        UIOptions options = Bar.OptionsDialog.GetComponent<UIOptions>();
+        Assert.Equal("OFF", options.MusicLabel.text);
+        Assert.Equal("OFF", options.NotificationLabel2.text);
+        Assert.False(PlayerDataManager.ReadNotification(1));
+        Assert.False(music.isPlaying);
+        Call("UIOptions", "ClickMusic");
+        Assert.True(music.isPlaying);
+        Call("UIOptions", "ClickCredits");
+        Call("UICreditsDialog", "ClickClose");
+        EngineHost.Frame();
+        Assert.Null(EngineHost.FindLive("UICreditsDialog"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M13_TheVideoAdGivesCashAndGemsThenCoolsDown()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        Call("UIMainMenu", "ClickRate");
+        Call("UIMainMenu", "ClickRate");
+        Assert.Equal(3200, PlayerDataManager.GetCoinsOne());
+        Assert.Equal(40, PlayerDataManager.GetCoinsTwo());
+        Assert.Contains("show rewardedVideo", Advertisement.Shown);
+        Assert.Equal("00:29:59", SingletonUnity<UIMainMenu>.Instance.label_video_time.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M14_MarketMoreGamesAndNotificationsReachThePhone()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        Call("UIMainMenu", "ClickMoreGame");
+        EngineHost.Spawn(typeof(UIFiveStarDialog));
+        EngineHost.Frame();
+        Call("UIFiveStarDialog", "ClickoK");
+        PlayerDataManager.UsePlayerEnergy(1, false);
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Call("UICloseDialog", "ClickYes");
+        Assert.Contains("internalMoreGames()", AndroidJavaObject.Calls);
+        Assert.Contains("internalDirectToMarket()", AndroidJavaObject.Calls);
+        Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("SetNotification(") && c.Contains(", 599000, Wild Hunter, Your Hunting Pass is completely full."));
+        Assert.Equal(4, AndroidJavaObject.Calls.FindAll(c => c.StartsWith("SetNotification(")).Count);
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}

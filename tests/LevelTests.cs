@@ -1,0 +1,211 @@
+// Jobs L1 to L5: a mission's level, from accepting it through the scene between to its end, driven by
+// the in-game UI's handlers, the view turned as a drag turns it, the time run as the player runs it.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests : GameTest
+{
+    private GameInUIControl ui;
+
+    private static void Tap()
+    {
+        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Began);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Ended);
+        EngineHost.Frame();
+    }
+
+    /// <summary>Accepts a mission of Region1 (the first: one Deer to kill, the third: two) and taps through the scene between.</summary>
+    private void LoadLevel(int mission)
+    {
+        Assert.True(EngineHost.Start("Main"));
+        EngineHost.Run(1f);
+        GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[mission]);
+        EngineHost.Run(2f);
+        Assert.Equal("Empty", Application.loadedLevelName);
+        Tap();
+        EngineHost.Run(0.5f);
+    }
+
+    private void StartHunt(int mission)
+    {
+        LoadLevel(mission);
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(2f);
+        ui = Object.FindObjectOfType<GameInUIControl>();
+    }
+
+    private static Animal Target()
+    {
+        return ListedUnity<Animal>.List.First(a => a.Boolean_6);
+    }
+
+    /// <summary>Turns the view, as a drag does, until the animal's middle is at the screen's centre.</summary>
+    private static void Aim(Animal animal)
+    {
+        Camera cam = PlayerCamera.Instance.camera;
+        Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+        for (int i = 0; i < 300; i++)
+        {
+            Vector3 p = cam.WorldToScreenPoint(animal.MiddlePoint);
+            Vector2 error = new Vector2(p.x, p.y) - centre;
+            if (error.magnitude < 1f && i > 10)
+            {
+                return;
+            }
+            PlayerCamera.Instance.OnTouchInput(error * 0.3f);
+            EngineHost.Frame();
+        }
+    }
+
+    private void Shoot(Animal animal)
+    {
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        Aim(animal);
+        ui.ClickShotButton();
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void L1_LevelLoadsShowsTheTargetAndStartsTheHunt()
+    {
+        LoadLevel(0);
+        Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.Equal(PlayerCamera.State.StartShow, PlayerCamera.Instance.currentCameraState);
+        Animal shown = ListedUnity<Animal>.List.Single();
+        Assert.True(shown.isShowCaseAnimal);
+        Assert.Equal("Deer", shown.AnimalData_0.AnimalName);
+        Assert.True(GameInUIManager.Instance.gamePreView.activeInHierarchy);
+
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(2f);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(2, ListedUnity<Animal>.List.Count(a => a.Boolean_6));
+        Assert.DoesNotContain(ListedUnity<Animal>.List, a => a.isShowCaseAnimal);
+        Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
+        Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
+        Assert.Equal("00:58", Object.FindObjectOfType<GameInUIControl>().UIGameProggressTime.text.Substring(0, 5));
+    }
+
+    [Fact]
+    public void L2_WalkSightZoomShootAndReload()
+    {
+        StartHunt(2);
+        Player player = GameManger.Instance.Player_0;
+        Vector3 start = PlayerCamera.Instance.transform.position;
+        ui.ClickRightGoButton();
+        EngineHost.Run(1f);
+        ui.ClickRightGoButton();
+        EngineHost.Run(1f);
+        Assert.True(PlayerCamera.Instance.transform.position.x > start.x + 1f);
+        Assert.Equal(Weapon.IDLE_STATE, player.Weapon_0.Int32_0);
+
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        Assert.True(player.Boolean_4);
+        Object.FindObjectOfType<UISightSlider>().Single_0 = 1f;
+        Assert.Equal(50f / 8f, PlayerCamera.Instance.Single_3, 3);
+
+        Animal deer = Target();
+        Aim(deer);
+        ui.ClickShotButton();
+        EngineHost.Frame();
+        Assert.True(deer.IsDie);
+        Assert.Equal("Head", deer.GetLastShotInfo(false).bodyData.BodyName);
+        Assert.Equal(4, player.Weapon_0.Int32_2);
+        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+
+        // The bolt is worked out of the sight, then the player is back in it and may reload.
+        EngineHost.Run(3f);
+        Assert.True(player.Boolean_4);
+        ui.ClickLoadButton();
+        EngineHost.Run(4f);
+        Assert.Equal(5, player.Weapon_0.Int32_2);
+    }
+
+    [Fact]
+    public void L3_AnimalsWalkThenShotAtRunOffTheMap()
+    {
+        StartHunt(0);
+        EngineHost.Run(3f);
+        Assert.Contains(ListedUnity<Animal>.List, a => a.Boolean_8);
+
+        PlayerCamera.Instance.OnTouchInput(new Vector2(0f, 400f));
+        EngineHost.Run(0.5f);
+        ui.ClickShotButton();
+        Dictionary<Animal, HashSet<System.Type>> seen = ListedUnity<Animal>.List.ToDictionary(a => a, a => new HashSet<System.Type>());
+        for (int i = 0; i < 25 * 30; i++)
+        {
+            EngineHost.Frame();
+            foreach (Animal a in ListedUnity<Animal>.List)
+            {
+                seen[a].Add(a.CurrentState.GetType());
+            }
+        }
+        Assert.All(seen.Values, states => Assert.Equal(new[] { typeof(Vigilance), typeof(Flee) }, states.Intersect(new[] { typeof(Vigilance), typeof(Flee) })));
+        Assert.Empty(ListedUnity<Animal>.List.Where(a => a.Boolean_6));
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+    }
+
+    [Fact]
+    public void L4_KillingTheTargetWinsPaysByBodyPartAndOpensTheNextLevel()
+    {
+        StartHunt(0);
+        int cash = PlayerDataManager.GetCoinsOne();
+        Shoot(Target());
+        EngineHost.Run(3f);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.True(GameInUIManager.Instance.gameInOver.activeInHierarchy);
+        // 1000 for the win, 2% of it for the lung the shot went through, 200 for reaching level 2.
+        Assert.Equal(cash + 1000 + 20 + 200, PlayerDataManager.GetCoinsOne());
+        Assert.Equal(1, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
+
+        // The back key closes the level-up dialog first, then leaves.
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Run(0.5f);
+        Assert.Equal("Tutorial2", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Tap();
+        Assert.Equal("Main", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void L4_TimeRunningOutLosesTheMission()
+    {
+        StartHunt(0);
+        EngineHost.Run(61f);
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(0, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
+    }
+
+    [Fact]
+    public void L5_PauseStopsTimeResumeGoesOnExitLeaves()
+    {
+        StartHunt(0);
+        ui.ClickPauseButton();
+        float left = GameManger.Instance.LevelManager_0.LeftTime;
+        EngineHost.Run(2f);
+        Assert.Equal(GameInUIManager.State.GamePauseState, GameInUIManager.Instance.State_0);
+        Assert.Equal(left, GameManger.Instance.LevelManager_0.LeftTime);
+
+        GameInUIManager.Instance.ReturnPause();
+        EngineHost.Run(1f);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.True(GameManger.Instance.LevelManager_0.LeftTime < left - 0.9f);
+
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GamePauseState, GameInUIManager.Instance.State_0);
+        GameInUIManager.Instance.GameInPauseExit();
+        EngineHost.Run(0.5f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal("Empty", Application.loadedLevelName);
+        Tap();
+        Assert.Equal("Main", Application.loadedLevelName);
+    }
+}
