@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public static string dataPath
         {
-            get { return EngineHost.ContentRoot; }
+            get { return EngineHost.ContentRoot.TrimEnd('/', '\\'); }
         }
 
         /// <summary>GAME_DATA_DIR, else a folder in the user's home.</summary>
