@@ -83,7 +83,9 @@ public class LevelTests : GameTest
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
-        Assert.Equal(2, ListedUnity<Animal>.List.Count(a => a.Boolean_6));
+        // Two of the target at least, and the rest up to the count the device takes (4 at its top level) picked at random.
+        Assert.Equal(4, ListedUnity<Animal>.List.Count);
+        Assert.True(ListedUnity<Animal>.List.Count(a => a.Boolean_6) >= 2);
         Assert.DoesNotContain(ListedUnity<Animal>.List, a => a.isShowCaseAnimal);
         Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
         Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
