@@ -112,6 +112,7 @@ public class Animal : ListedUnity<Animal>
     private bool mIsTarget;
     private bool mIsFly;
     private bool mIsGameEnd;
+    private bool mHitPending;
 
     public AnimalData AnimalData_0
     {
@@ -386,10 +387,7 @@ public class Animal : ListedUnity<Animal>
         List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
-            if (animals[i].collider != null)
-            {
-                animals[i].collider.enabled = enable && !animals[i].IsDie;
-            }
+            animals[i].collider.enabled = enable && !animals[i].IsDie;
         }
     }
 
@@ -400,11 +398,7 @@ public class Animal : ListedUnity<Animal>
         {
             mBodyDatas = DataReader.LoadImportData<BodyData>("BodyData");
         }
-        mAnimation = GetComponent<Animation>();
-        if (mAnimation == null)
-        {
-            mAnimation = GetComponentInChildren<Animation>();
-        }
+        mAnimation = GetComponentInChildren<Animation>();
         mCollisionHelpers = GetComponentsInChildren<SkinnedCollisionHelper>();
         mBodyRender = GetComponentInChildren<SkinnedMeshRenderer>();
         // The sizes are read while the bounds are on; they then stay off until a shot.
@@ -554,13 +548,9 @@ public class Animal : ListedUnity<Animal>
             result.string_0 = mCollisionHelpers[i].FindRegionByTextureCoordinate(nearest.texCoord);
             result.vector3_0 = nearest.m_Point;
             result.float_0 = nearest.m_Distance;
-            int index = 0;
-            while (index < hitResults.Count && hitResults[index].float_0 <= result.float_0)
-            {
-                index++;
-            }
-            hitResults.Insert(index, result);
+            hitResults.Add(result);
         }
+        hitResults.Sort((a, b) => a.float_0.CompareTo(b.float_0));
         return hitResults.Count > 0;
     }
 
@@ -589,10 +579,6 @@ public class Animal : ListedUnity<Animal>
 
     public float GetAnimLength()
     {
-        if (mAnimState == null)
-        {
-            return 0f;
-        }
         return mAnimState.length;
     }
 
@@ -608,7 +594,7 @@ public class Animal : ListedUnity<Animal>
 
     public bool HasAnim(AnimationType type)
     {
-        return mAnimation != null && mAnimation[type.ToString()] != null;
+        return mAnimation[type.ToString()] != null;
     }
 
     /// <summary>
@@ -632,7 +618,7 @@ public class Animal : ListedUnity<Animal>
 
     public bool IsAnimDone()
     {
-        return mAnimState == null || !mAnimState.enabled || mAnimState.normalizedTime >= 1f;
+        return !mAnimState.enabled || mAnimState.normalizedTime >= 1f;
     }
 
     /// <summary>
@@ -660,6 +646,7 @@ public class Animal : ListedUnity<Animal>
         mLastShotInfo.list_0 = results;
         mLastShotInfo.bodyData = GetBodyData(results);
         mHealth = 0f;
+        mHitPending = true;
     }
 
     /// <summary>
@@ -673,6 +660,7 @@ public class Animal : ListedUnity<Animal>
         mLastShotInfo.list_0 = info.list_0;
         mLastShotInfo.bodyData = GetBodyData(info.list_0);
         mHealth -= info.float_0 * mLastShotInfo.bodyData.DamgeMultiple;
+        mHitPending = true;
         if (mHealth <= 0f && !isHasShadowEyeList)
         {
             LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
@@ -742,12 +730,20 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public void ProcessingHit(bool processHit)
     {
+        // A spread shot lists the animal once a pellet and a blast reaches the dead too: a hit is
+        // processed once, on the living.
+        if (!mHitPending || IsDie)
+        {
+            return;
+        }
+        mHitPending = false;
         Messager.onAnimalHit(this, mLastShotInfo.list_0, processHit);
         if (mHealth > 0f)
         {
             Notify((int)MessageID.BeAttack);
             return;
         }
+        IsDie = true;
         if (mIsFly)
         {
             mStateMachine.SetState((int)AnimalState.BirdDie, transform.forward * Single_9);
@@ -809,10 +805,7 @@ public class Animal : ListedUnity<Animal>
 
     public void SetPlayAnimSpeed(float speed)
     {
-        if (mAnimState != null)
-        {
-            mAnimState.speed = speed;
-        }
+        mAnimState.speed = speed;
     }
 
     /// <summary>

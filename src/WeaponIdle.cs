@@ -47,6 +47,7 @@ public class WeaponIdle : FSMState<Weapon>
                 break;
             case Weapon.EventState.WalkOne:
             case Weapon.EventState.WalkTwo:
+                // WeaponWalk is entered only with arguments; it gets the walk's event.
                 SetState(Weapon.WEAPON_WALK_STATE, Prop_0.EventState_0);
                 break;
         }

@@ -17,21 +17,22 @@ public class LevelTests : GameTest
         EngineHost.Frame();
     }
 
-    /// <summary>Accepts a mission of Region1 (the first: one Deer to kill, the third: two) and taps through the scene between.</summary>
-    private void LoadLevel(int mission)
+    /// <summary>Accepts a mission of Region1 (the first: one Deer to kill, the third: two) and taps
+    /// through the scene between.</summary>
+    private void LoadLevel(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode)
     {
         Assert.True(EngineHost.Start("Main"));
         EngineHost.Run(1f);
-        GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[mission]);
+        GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", mode)[mission]);
         EngineHost.Run(2f);
         Assert.Equal("Empty", Application.loadedLevelName);
         Tap();
         EngineHost.Run(0.5f);
     }
 
-    private void StartHunt(int mission)
+    private void StartHunt(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode)
     {
-        LoadLevel(mission);
+        LoadLevel(mission, mode);
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
         ui = Object.FindObjectOfType<GameInUIControl>();
@@ -83,13 +84,15 @@ public class LevelTests : GameTest
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
-        // Two of the target at least, and the rest up to the count the device takes (4 at its top level) picked at random.
+        // Two of the target at least, and the rest up to the count the device takes (4 at its top
+        // level) picked at random.
         Assert.Equal(4, ListedUnity<Animal>.List.Count);
         Assert.True(ListedUnity<Animal>.List.Count(a => a.Boolean_6) >= 2);
         Assert.DoesNotContain(ListedUnity<Animal>.List, a => a.isShowCaseAnimal);
         Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
         Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
         Assert.Equal("00:58", Object.FindObjectOfType<GameInUIControl>().UIGameProggressTime.text.Substring(0, 5));
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -126,13 +129,15 @@ public class LevelTests : GameTest
         ui.ClickLoadButton();
         EngineHost.Run(4f);
         Assert.Equal(5, player.Weapon_0.Int32_2);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
     public void L3_AnimalsWalkThenShotAtRunOffTheMap()
     {
         StartHunt(0);
-        EngineHost.Run(3f);
+        // Each idle clip's end gives a one-in-four chance to walk off.
+        EngineHost.Run(15f);
         Assert.Contains(ListedUnity<Animal>.List, a => a.Boolean_8);
 
         PlayerCamera.Instance.OnTouchInput(new Vector2(0f, 400f));
@@ -150,6 +155,7 @@ public class LevelTests : GameTest
         Assert.All(seen.Values, states => Assert.Equal(new[] { typeof(Vigilance), typeof(Flee) }, states.Intersect(new[] { typeof(Vigilance), typeof(Flee) })));
         Assert.Empty(ListedUnity<Animal>.List.Where(a => a.Boolean_6));
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -173,6 +179,7 @@ public class LevelTests : GameTest
         Assert.Equal("Tutorial2", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
         Tap();
         Assert.Equal("Main", Application.loadedLevelName);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -183,6 +190,20 @@ public class LevelTests : GameTest
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
         Assert.Equal(0, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L4_TargetsGoneAfterAKillOfThreeOffersToContinue()
+    {
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+        StartHunt(0, LevelData.MissionMode.CampaignMode);
+        Shoot(Target());
+        EngineHost.Run(40f);
+        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        Assert.Equal(GameInUIManager.State.GamePreOverState, GameInUIManager.Instance.State_0);
+        Assert.True(SingletonUnity<UITopMenu>.Instance.PreOverDialog.activeInHierarchy);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -209,5 +230,6 @@ public class LevelTests : GameTest
         Assert.Equal("Empty", Application.loadedLevelName);
         Tap();
         Assert.Equal("Main", Application.loadedLevelName);
+        Assert.Empty(EngineHost.Exceptions);
     }
 }
