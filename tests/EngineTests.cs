@@ -104,4 +104,19 @@ public class EngineTests : GameTest
         Assert.True(axe.animation.IsPlaying("FailureCounter"));
         Assert.False(axe.animation.IsPlaying("StartCounter"));
     }
+
+    [Fact]
+    public void NavigationCornersOfAnObstacleTurnWithIt()
+    {
+        BoxCollider box = new GameObject("Rock").AddComponent<BoxCollider>();
+        box.size = new Vector3(2f, 1f, 4f);
+        box.transform.position = new Vector3(10f, 0f, 0f);
+        box.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        VectorXZ[] corners = NodeNavigation.GetCorners(box, 1f);
+        Assert.Equal(13f, corners[0].x, 3);
+        Assert.Equal(-2f, corners[0].z, 3);
+        Assert.Equal(7f, corners[2].x, 3);
+        Assert.Equal(2f, corners[2].z, 3);
+        Assert.Equal(4f, (corners[0] - corners[1]).magnitude, 3);
+    }
 }
