@@ -69,11 +69,45 @@ namespace UnityEngine
             get { return true; }
         }
 
+        /// <summary>
+        /// A copy as Unity's Instantiate makes it: an engine component keeps all its state; a script
+        /// is built new and gets its serialized fields (public or [SerializeField], of a type Unity
+        /// serializes), arrays and lists copied.
+        /// </summary>
         internal Component CloneRaw()
         {
-            Component c = (Component)MemberwiseClone();
+            Component c;
+            if (EngineHost.IsStandIn(GetType()))
+            {
+                c = (Component)MemberwiseClone();
+            }
+            else
+            {
+                c = (Component)Activator.CreateInstance(GetType());
+                for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (EngineHost.IsStandIn(t) || IsSerialized(f))
+                        {
+                            object value = f.GetValue(this);
+                            f.SetValue(c, value is Array ? ((Array)value).Clone() : value is IList && !f.FieldType.IsArray ? Activator.CreateInstance(f.FieldType, value) : value);
+                        }
+                    }
+                }
+            }
             c.ResetForClone();
             return c;
+        }
+
+        private static bool IsSerialized(FieldInfo f)
+        {
+            if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+            {
+                return false;
+            }
+            Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t));
         }
 
         internal virtual void ResetForClone()
