@@ -107,7 +107,7 @@ namespace UnityEngine
                 return false;
             }
             Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
-            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t));
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || ((t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(t));
         }
 
         internal virtual void ResetForClone()
