@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -17,4 +18,43 @@ public class InfraredManager : MonoBehaviour
     }
 
     public ShaderType mCurrentShader;
+
+    private Dictionary<Material, Shader> mDefaultShaders = new Dictionary<Material, Shader>();
+
+    private void OnEnable()
+    {
+        Messager.action_9 += SetViewMode;
+    }
+
+    private void OnDisable()
+    {
+        Messager.action_9 -= SetViewMode;
+    }
+
+    /// <summary>
+    /// The view mode's change (ViewManager through Messager.SetViewMode): infrared draws every
+    /// renderer under this object with the thermal shader of its set, the default view gives each
+    /// its own shader back.
+    /// </summary>
+    public void SetViewMode(bool infrared)
+    {
+        Renderer[] renderers = GetComponentsInChildren<Renderer>();
+        for (int i = 0; i < renderers.Length; i++)
+        {
+            Material material = renderers[i].material;
+            Shader shader;
+            if (infrared)
+            {
+                if (!mDefaultShaders.ContainsKey(material))
+                {
+                    mDefaultShaders.Add(material, material.shader);
+                }
+                material.shader = Shader.Find("Custom/Thermal" + mCurrentShader);
+            }
+            else if (mDefaultShaders.TryGetValue(material, out shader))
+            {
+                material.shader = shader;
+            }
+        }
+    }
 }

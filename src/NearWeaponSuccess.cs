@@ -42,13 +42,17 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
 
     public override void Update()
     {
-        // When the clip finishes, the attack ends, the weapon is hidden and the camera returns to
-        // play before switching to state 3.
+        // When the clip finishes, the attack ends, the weapon is hidden and the camera and the
+        // in-game UI return to play (unless the result is up already) before switching to state 3.
         if (!Prop_0.animation.isPlaying)
         {
             SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.FinishAttackState();
             SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ShowNearWeapon(false);
             SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.Play);
+            if (SingletonUnity<GameInUIManager>.Prop_0.State_0 == GameInUIManager.State.GameAttackState)
+            {
+                SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePlayState);
+            }
             SetState(3);
         }
 

@@ -457,6 +457,11 @@ public static class PlayerDataManager
         return PlayerPrefs.GetInt("HelpAttack", 1) == 1;
     }
 
+    public static void SetHelpAttackState()
+    {
+        PlayerPrefs.SetInt("HelpAttack", 0);
+    }
+
     public static bool GetHelpUseBattery()
     {
         return PlayerPrefs.GetInt("HelpUseBattery", 1) == 1;

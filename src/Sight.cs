@@ -94,6 +94,11 @@ public class Sight
 
     public void Update()
     {
+        // Coolant (UserBatterLife) keeps the sight cool for the rest of the mission: at full charge.
+        if (this.mUserBatterLife)
+        {
+            this.mSightPowerFull = 1f;
+        }
         // The sight drains while on and not zoomed in. Zoomed in, it recharges at 0.2 per second;
         // otherwise at 0.005 per second, which is 200 seconds from empty.
         if (this.mSightEnable && !this.mIsZoomIn)

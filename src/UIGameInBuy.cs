@@ -44,9 +44,14 @@ public class UIGameInBuy : MonoBehaviour {
         SingletonUnity<UITopMenu>.Instance.CloseDialog();
     }
 
+    /// <summary>
+    /// The hunt goes on once the dialog is gone: the buy state's frozen time runs again.
+    /// </summary>
     public void CloseDialog()
     {
         NGUITools.SetActive(gameObject, false);
+        Time.timeScale = 1;
+        SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
     }
 
     public void OpenDialog(int tool)

@@ -70,6 +70,7 @@ namespace UnityEngine
             Suspend = 0;
             QuitRequested = false;
             Time.Reset();
+            Random.seed = 0;
             Input.Clear();
             Resources.ClearCache();
             PlayerPrefs.Reload();

@@ -2,9 +2,10 @@
 //   Name | Component Component(field=value; field=value) | active=false layer=8 tag=T pos=x,y,z rot=x,y,z scale=x,y,z prefab=Path
 // Two spaces of indent make a child. Values: numbers, bools, enum names, vectors "x,y,z", arrays
 // "a,b,c" (vectors in an array as "(x,y,z)"), references by object name within the list, "#N" for
-// an array of N blank placeholders. A public or [SerializeField] field of an engine or NGUI type that
-// the list leaves unset binds to the object of the same name in the list, else to a blank child named
-// after the field. prefab=Path copies the prefab list Resources/Path.txt in as this object.
+// an array of N blank placeholders, curves as their keys "(time,value),(time,value)". A public or
+// [SerializeField] field of an engine or NGUI type that the list leaves unset binds to the object of
+// the same name in the list, else to a blank child named after the field. prefab=Path copies the
+// prefab list Resources/Path.txt in as this object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -421,6 +422,18 @@ namespace UnityEngine
                 if (type == typeof(Quaternion)) return Quaternion.Euler(Get(0), Get(1), Get(2));
                 if (type == typeof(Rect)) return new Rect(Get(0), Get(1), Get(2), Get(3));
                 return new Color(Get(0), Get(1), Get(2), f.Length > 3 ? f[3] : 1f);
+            }
+            if (type == typeof(AnimationCurve))
+            {
+                // A curve's keys as "(time,value),(time,value)", joined by straight lines.
+                Keyframe[] keys = SplitTop(value, ',').Select(k => k.Trim('(', ')').Split(',').Select(F).ToArray()).Select(k => new Keyframe(k[0], k[1])).ToArray();
+                for (int i = 0; i + 1 < keys.Length; i++)
+                {
+                    float slope = (keys[i + 1].value - keys[i].value) / (keys[i + 1].time - keys[i].time);
+                    keys[i].outTangent = slope;
+                    keys[i + 1].inTangent = slope;
+                }
+                return new AnimationCurve(keys);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {

@@ -52,6 +52,7 @@ namespace UnityEngine
         }
     }
 
+    [Serializable]
     public class AnimationCurve
     {
         private List<Keyframe> m_Keys = new List<Keyframe>();

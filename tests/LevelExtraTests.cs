@@ -1,0 +1,273 @@
+// Jobs L6 to L10: the props, the charging animal, the kill cam, the wave and motion modes and the tutorial,
+// driven through the in-game UI's handlers and the time run as the player runs it.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelExtraTests : GameTest
+{
+    private GameInUIControl ui;
+
+    private static void Tap()
+    {
+        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Began);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Ended);
+        EngineHost.Frame();
+    }
+
+    /// <summary>Accepts a mission (past the first lessons unless new) and starts the hunt.</summary>
+    private void Hunt(string region, LevelData.MissionMode mode, int mission, bool newPlayer = false)
+    {
+        Assert.True(EngineHost.Start("Main"));
+        if (!newPlayer)
+        {
+            PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+            PlayerDataManager.SetHelpUseEnergy();
+        }
+        EngineHost.Run(1f);
+        GameManger.Instance.SetLevel(DataManager.GetLevelDataList(region, mode)[mission]);
+        EngineHost.Run(2f);
+        Tap();
+        EngineHost.Run(0.5f);
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(2f);
+        ui = Object.FindObjectOfType<GameInUIControl>();
+    }
+
+    private static Animal Target()
+    {
+        return ListedUnity<Animal>.List.First(a => a.Boolean_6);
+    }
+
+    /// <summary>Turns the view, as a drag does, until the animal's middle is at the screen's centre.</summary>
+    private static void Aim(Animal animal)
+    {
+        Camera cam = PlayerCamera.Instance.camera;
+        Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+        for (int i = 0; i < 300; i++)
+        {
+            Vector3 p = cam.WorldToScreenPoint(animal.MiddlePoint);
+            Vector2 error = new Vector2(p.x, p.y) - centre;
+            if (error.magnitude < 1f && i > 10)
+            {
+                return;
+            }
+            PlayerCamera.Instance.OnTouchInput(error * 0.3f);
+            EngineHost.Frame();
+        }
+    }
+
+    /// <summary>A shot in the air: every animal hears it.</summary>
+    private void ShootInTheAir()
+    {
+        PlayerCamera.Instance.OnTouchInput(new Vector2(0f, 400f));
+        EngineHost.Run(0.5f);
+        ui.ClickShotButton();
+        EngineHost.Frame();
+    }
+
+    private static string HelpText()
+    {
+        HelpDialog help = Object.FindObjectOfType<HelpDialog>();
+        return help == null ? null : help.tipsObject.activeInHierarchy ? help.InfoLabel1.text : help.guideObject.activeInHierarchy ? help.InfoLabel.text : null;
+    }
+
+    [Fact]
+    public void L6_ThermalLastsItsChargeCoolantAndTheGrenadeStunsABoughtOneIsUsed()
+    {
+        // Random1_1 closes with a kill cam (Sneak): the grenade's button is on.
+        Hunt("Region1", LevelData.MissionMode.RandomMode, 0);
+        Assert.True(ui.UIDrinkGameObject.activeInHierarchy && ui.UIDrinkButton.enabled);
+        PlayerDataManager.AddCoinsOne(1000);
+        // Something drawn under the level's InfraredManager, as the scene's art would be.
+        Material ground = Object.FindObjectOfType<UILoadControl>().gameObject.AddComponent<MeshRenderer>().material;
+        ui.InfraredOnClick();
+        EngineHost.Run(1f);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Current.ViewMode_0);
+        Assert.Equal("Custom/ThermalEnvironment", ground.shader.name);
+        // The goggles' 30 s of charge, then the warning's 4 s.
+        EngineHost.Run(35f);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Current.ViewMode_0);
+        Assert.Equal("Diffuse", ground.shader.name);
+        // Overheated, the goggles stay off until the coolant.
+        ui.InfraredOnClick();
+        EngineHost.Run(1f);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Current.ViewMode_0);
+        ui.ClickUseBattery();
+        EngineHost.Frame();
+        ui.InfraredOnClick();
+        EngineHost.Run(2f);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Current.ViewMode_0);
+        Assert.Equal(0, PlayerDataManager.GetCurrentBattery());
+
+        ShootInTheAir();
+        ui.ClickUseDrink();
+        EngineHost.Run(3f);
+        Assert.All(ListedUnity<Animal>.List, a => Assert.IsType<Stun>(a.CurrentState));
+        Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
+        ui.ClickUseDrink();
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GameBuyState, GameInUIManager.Instance.State_0);
+        Assert.Equal(0f, Time.timeScale);
+        Object.FindObjectOfType<UIGameInBuy>().ClickBuy();
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(0, PlayerDataManager.GetCoinsOne());
+        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>Runs the time, tapping each ring that is at its tap size, until the attack is over.</summary>
+    private static void AnswerTheAttack(bool tap)
+    {
+        UIAttackButton ring = null;
+        for (int i = 0; i < 30 * 30 && GameInUIManager.Instance.State_0 != GameInUIManager.State.GameOverState; i++)
+        {
+            EngineHost.Frame();
+            ring = ring ?? Object.FindObjectOfType<UIAttackButton>();
+            if (tap && ring != null && ring.gameObject.activeInHierarchy && ring.ChangeTransform.localScale.x <= 0.62f)
+            {
+                ring.ClickButton();
+            }
+        }
+    }
+
+    [Fact]
+    public void L7_TheBearChargesTheRingsTappedInTimeLetTheAxeKillIt()
+    {
+        // Bear1: every bear charges (attackPlayerValue 100) once it hears a shot.
+        Hunt("Region2", LevelData.MissionMode.LevelMode, 0);
+        ShootInTheAir();
+        AnswerTheAttack(true);
+        Animal bear = GameInUIManager.Instance.animal;
+        Assert.True(bear.IsDie);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        // The first attack's tip is shown once.
+        Assert.False(PlayerDataManager.GetHelpAttackState());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L7_ARingLetGoFailsTheAttackAndLosesTheMission()
+    {
+        Hunt("Region2", LevelData.MissionMode.LevelMode, 0);
+        PlayerDataManager.SetHelpAttackState();
+        ShootInTheAir();
+        AnswerTheAttack(false);
+        Assert.False(GameInUIManager.Instance.animal.IsDie);
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L8_TheLastKillFollowsTheBulletToTheAnimalThenTheResult()
+    {
+        Hunt("Region1", LevelData.MissionMode.RandomMode, 0);
+        Vector3 spot = PlayerCamera.Instance.transform.position;
+        Animal deer = Target();
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        Aim(deer);
+        ui.ClickShotButton();
+        EngineHost.Frame();
+        Assert.Equal(PlayerCamera.State.LastShow, PlayerCamera.Instance.currentCameraState);
+        Assert.Equal(GameInUIManager.State.GameLastShowState, GameInUIManager.Instance.State_0);
+        Assert.Equal(0.05f, Time.timeScale);
+        Assert.False(deer.IsDie);
+        // The bullet's flight in slow motion takes the camera up to the deer, which dies as it lands.
+        for (int i = 0; i < 600 && !deer.IsDie; i++)
+        {
+            EngineHost.Frame();
+        }
+        Assert.True(deer.IsDie);
+        Assert.True(Vector3.Distance(PlayerCamera.Instance.transform.position, deer.Position) < 5f);
+        Assert.True(Vector3.Distance(spot, deer.Position) > 30f);
+        EngineHost.Run(5f);
+        Assert.Equal(PlayerCamera.State.Play, PlayerCamera.Instance.currentCameraState);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L9_TheWaveModesDucksRiseInWavesAndFlyOff()
+    {
+        // Hunt5: ducks from the ponds of region 3, a pair every few seconds, up to the device's four.
+        Hunt("Region1", LevelData.MissionMode.LevelMode, 4);
+        Assert.Equal(LevelData.GameMode.Wave_Mode, GameManger.Instance.LevelManager_0.LevelData_0.gameMode);
+        Assert.InRange(ListedUnity<Animal>.List.Count, 1, 2);
+        EngineHost.Run(8f);
+        Assert.Equal(4, ListedUnity<Animal>.List.Count);
+        Assert.All(ListedUnity<Animal>.List, a => Assert.IsType<Flee>(a.CurrentState));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Theory]
+    [InlineData(LevelData.MissionMode.SpecialMode)]
+    [InlineData(LevelData.MissionMode.ChallengeMode)]
+    public void L9_TheTruckRidesWithJoltsBringsTheNextRegionAndTheRideEndsTheLevel(LevelData.MissionMode mode)
+    {
+        // Special1_1 (hunt) and Challenge1_1 (wave) on Motion_Layout: two regions, a minute's ride.
+        Hunt("Region1", mode, 0);
+        Transform truck = GameObject.Find("Truck").transform;
+        float start = truck.position.x;
+        Assert.All(ListedUnity<Animal>.List, a => Assert.Equal(0, a.Int32_0));
+        float lowest = float.MaxValue;
+        for (int i = 0; i < 30 * 30; i++)
+        {
+            EngineHost.Frame();
+            lowest = Mathf.Min(lowest, PlayerCamera.Instance.transform.position.y);
+        }
+        // Half way the truck has gone half the ride (60 m) and been jolted; region 1's animals came.
+        Assert.Equal(start + 30f, truck.position.x, 0);
+        Assert.True(lowest < 1.8f - 0.5f);
+        Assert.Contains(ListedUnity<Animal>.List, a => a.Int32_0 == 1);
+        EngineHost.Run(30f);
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L10_ANewPlayerIsLedThroughTheFirstHuntAndTheLessonIsSavedAsDone()
+    {
+        Assert.True(EngineHost.Start("Main"));
+        EngineHost.Run(7f);
+        Assert.StartsWith("Ok,[65ea37]Apprentice Hunter[-]", HelpText());
+        Assert.True(SingletonUnity<UIMainMenu>.Instance.GoWeapon.GetComponent<UIPanel>().depth == 13);
+        // The first lesson's play goes straight to the first mission.
+        SingletonUnity<UIMainMenu>.Instance.ClickPlayButton();
+        EngineHost.Run(2f);
+        Tap();
+        EngineHost.Run(0.5f);
+        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(3f);
+        ui = Object.FindObjectOfType<GameInUIControl>();
+        Assert.Equal("Move your finger on the screen.Try to find your target.", HelpText());
+        Assert.False(ui.ShotButtonGameObject.activeSelf);
+        Input.FeedTouch(new Vector2(600f, 400f), Vector2.zero, TouchPhase.Began);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(700f, 400f), new Vector2(100f, 0f), TouchPhase.Moved);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(700f, 400f), Vector2.zero, TouchPhase.Ended);
+        EngineHost.Frame();
+        Assert.Equal("Aim and shot when you are ready!", HelpText());
+        Assert.True(ui.ShotButtonGameObject.activeSelf);
+        Aim(Target());
+        ui.ClickShotButton();
+        EngineHost.Run(1f);
+        Assert.Equal("Nice shot! Now bring down another one.", HelpText());
+        EngineHost.Run(3f);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Null(HelpText());
+        // Won, the truck lesson is done: the shot lesson is next, after a restart too.
+        Restart();
+        Assert.True(EngineHost.Start("Main"));
+        EngineHost.Frame();
+        Assert.True(GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.SHOT_STATE));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
