@@ -1,6 +1,7 @@
 // Test helper: a fresh player for each test, with its save data in a folder of its own.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,39 @@ public abstract class GameTest : IDisposable
     protected void Restart()
     {
         EngineHost.Reset();
+    }
+
+    /// <summary>A touch down and up, as a tap on the screen.</summary>
+    protected static void Tap()
+    {
+        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Began);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Ended);
+        EngineHost.Frame();
+    }
+
+    /// <summary>The mission's target animal.</summary>
+    protected static Animal Target()
+    {
+        return ListedUnity<Animal>.List.First(a => a.Boolean_6);
+    }
+
+    /// <summary>Turns the view, as a drag does, until the animal's middle is at the screen's centre.</summary>
+    protected static void Aim(Animal animal)
+    {
+        Camera cam = PlayerCamera.Instance.camera;
+        Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+        for (int i = 0; i < 300; i++)
+        {
+            Vector3 p = cam.WorldToScreenPoint(animal.MiddlePoint);
+            Vector2 error = new Vector2(p.x, p.y) - centre;
+            if (error.magnitude < 1f && i > 10)
+            {
+                return;
+            }
+            PlayerCamera.Instance.OnTouchInput(error * 0.3f);
+            EngineHost.Frame();
+        }
     }
 
     public void Dispose()

@@ -8,14 +8,6 @@ public class LevelExtraTests : GameTest
 {
     private GameInUIControl ui;
 
-    private static void Tap()
-    {
-        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Began);
-        EngineHost.Frame();
-        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Ended);
-        EngineHost.Frame();
-    }
-
     /// <summary>Accepts a mission (past the first lessons unless new) and starts the hunt.</summary>
     private void Hunt(string region, LevelData.MissionMode mode, int mission, bool newPlayer = false)
     {
@@ -33,29 +25,6 @@ public class LevelExtraTests : GameTest
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
         ui = Object.FindObjectOfType<GameInUIControl>();
-    }
-
-    private static Animal Target()
-    {
-        return ListedUnity<Animal>.List.First(a => a.Boolean_6);
-    }
-
-    /// <summary>Turns the view, as a drag does, until the animal's middle is at the screen's centre.</summary>
-    private static void Aim(Animal animal)
-    {
-        Camera cam = PlayerCamera.Instance.camera;
-        Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
-        for (int i = 0; i < 300; i++)
-        {
-            Vector3 p = cam.WorldToScreenPoint(animal.MiddlePoint);
-            Vector2 error = new Vector2(p.x, p.y) - centre;
-            if (error.magnitude < 1f && i > 10)
-            {
-                return;
-            }
-            PlayerCamera.Instance.OnTouchInput(error * 0.3f);
-            EngineHost.Frame();
-        }
     }
 
     /// <summary>A shot in the air: every animal hears it.</summary>

@@ -9,14 +9,6 @@ public class LevelTests : GameTest
 {
     private GameInUIControl ui;
 
-    private static void Tap()
-    {
-        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Began);
-        EngineHost.Frame();
-        Input.FeedTouch(new Vector2(100f, 100f), Vector2.zero, TouchPhase.Ended);
-        EngineHost.Frame();
-    }
-
     /// <summary>Accepts a mission of Region1 (the first: one Deer to kill, the third: two) and taps
     /// through the scene between.</summary>
     private void LoadLevel(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode)
@@ -36,29 +28,6 @@ public class LevelTests : GameTest
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
         ui = Object.FindObjectOfType<GameInUIControl>();
-    }
-
-    private static Animal Target()
-    {
-        return ListedUnity<Animal>.List.First(a => a.Boolean_6);
-    }
-
-    /// <summary>Turns the view, as a drag does, until the animal's middle is at the screen's centre.</summary>
-    private static void Aim(Animal animal)
-    {
-        Camera cam = PlayerCamera.Instance.camera;
-        Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
-        for (int i = 0; i < 300; i++)
-        {
-            Vector3 p = cam.WorldToScreenPoint(animal.MiddlePoint);
-            Vector2 error = new Vector2(p.x, p.y) - centre;
-            if (error.magnitude < 1f && i > 10)
-            {
-                return;
-            }
-            PlayerCamera.Instance.OnTouchInput(error * 0.3f);
-            EngineHost.Frame();
-        }
     }
 
     private void Shoot(Animal animal)
