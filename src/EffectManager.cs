@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Plays pooled hit, muzzle, rocket and explosion effects in answer to Messager events; most are
-/// skipped below the Middle performance level.
+/// skipped below the Medium performance level.
 /// </summary>
 public class EffectManager : SingletonUnity<EffectManager>
 {

@@ -358,7 +358,7 @@ public class GameInUIControl : MonoBehaviour
         else if (LevelData.MissionMode.LevelMode == sLevelData.missionMode)
         {
             // The thermal tutorial needs the exact thermal progress level and a device above
-            // UltraLow, because the thermal controls are removed at low performance.
+            // Lowest, because the thermal controls are removed at low performance.
             if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) &&
                 PlayerDataManager.GetRegionLevelProgress(sLevelData.RegionName + sLevelData.missionMode) == PlayerDataManager.nThermal &&
                 PerformanceManager.Current.GetCurrentPerFormanceLevel() !=
@@ -692,7 +692,7 @@ public class GameInUIControl : MonoBehaviour
     {
         if (PlayerCamera.Current)
         { 
-            // Velocity is reset every frame, so it is non-zero only while exactly one of the two
+            // Int32_0 is reset every frame, so it is non-zero only while exactly one of the two
             // walk toggles is held; both held or neither held leaves the player still.
             player.Int32_0 = 0;
             if (fMoveLeft == 1.0f && fMoveRight == 1.0f)
@@ -995,7 +995,7 @@ public class GameInUIControl : MonoBehaviour
             }
         }
         // The stun-grenade tutorial runs once, after the pass-time progress fills. The delay is
-        // shorter on UltraLow; the flag is cleared so Invoke is scheduled only once.
+        // shorter on Lowest; the flag is cleared so Invoke is scheduled only once.
         if (lvm.Progress >= 1.0f && bHelpRightAction)
         {
             GameInUIManager.Current.bTutorial = true;

@@ -762,7 +762,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     public void SetOutLineEffect(bool enable)
     {
-        // The outline camera is switched only when the performance level is above High. On lower
+        // The outline camera is switched only when the performance level is above Hight. On lower
         // levels it stays unchanged.
         if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > PerformanceManager.PerformanceLevel.Hight)
         {

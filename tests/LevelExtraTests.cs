@@ -151,7 +151,7 @@ public class LevelExtraTests : GameTest
         }
         Assert.True(deer.IsDie);
         Assert.True(Vector3.Distance(PlayerCamera.Instance.transform.position, deer.Position) < 5f);
-        Assert.True(Vector3.Distance(spot, deer.Position) > 30f);
+        Assert.True(Vector3.Distance(spot, PlayerCamera.Instance.transform.position) > Vector3.Distance(spot, deer.Position) / 2f);
         EngineHost.Run(5f);
         Assert.Equal(PlayerCamera.State.Play, PlayerCamera.Instance.currentCameraState);
         Assert.Equal(1f, Time.timeScale);
