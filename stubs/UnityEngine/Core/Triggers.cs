@@ -11,11 +11,16 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider> colliders = new List<Collider>();
+            List<Bounds> bounds = new List<Bounds>();
+            List<bool> bodies = new List<bool>();
             foreach (Object o in EngineHost.FindAll(typeof(Collider), false))
             {
-                if (((Collider)o).enabled)
+                Collider c = (Collider)o;
+                if (c.enabled)
                 {
-                    colliders.Add((Collider)o);
+                    colliders.Add(c);
+                    bounds.Add(c.bounds);
+                    bodies.Add(c.rigidbody != null);
                 }
             }
             HashSet<long> now = new HashSet<long>();
@@ -24,7 +29,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (!(a.isTrigger || b.isTrigger) || (a.rigidbody == null && b.rigidbody == null) || !a.bounds.Intersects(b.bounds))
+                    if (!(a.isTrigger || b.isTrigger) || !(bodies[i] || bodies[j]) || !bounds[i].Intersects(bounds[j]))
                     {
                         continue;
                     }
