@@ -101,6 +101,7 @@ namespace HuntingPlayer
                     SendTo(w[1], "OnPress", true);
                     EngineHost.Frame();
                     SendTo(w[1], "OnPress", false);
+                    SendTo(w[1], "OnClick", null);
                     EngineHost.Frame();
                     break;
                 case "dragui":

@@ -742,6 +742,24 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
     }
 
+    /// <summary>
+    /// The weapon screen shows the requirements of the menu's mission; a weapon swapped there is
+    /// shown and the requirements are checked again.
+    /// </summary>
+    private void ShowMissionRequire(LevelData data)
+    {
+        if (data != null)
+        {
+            this.UIShowWeaponMenu.GetComponent<MissionRequireManager>().UpdateShowMissionSpecial(data, this.ChangeMissionWeapon);
+        }
+    }
+
+    private void ChangeMissionWeapon(LevelData data)
+    {
+        this.CreateWeapon(DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()), this.menuWeaponPosition, this.menuWeaponRotation, 1f);
+        this.ShowMissionRequire(data);
+    }
+
     public void SetBackButtonEnable(bool enable)
     {
         this.backButtonEnabled = enable;
@@ -905,6 +923,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     }
                 }
                 this.UIShowWeaponMenu.SetActive(true);
+                this.ShowMissionRequire(this.levelData);
                 this.ExternalEnterState1(newState, lastState, param1, param2);
                 break;
 

@@ -1,13 +1,90 @@
-using System.Runtime.CompilerServices;
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The mission list: one row for each mission of the current region that the player's progress
+/// has unlocked, one for each mission mode the region's data has. A row's tap opens its tips.
+/// </summary>
 public class ShowMissionManager : MonoBehaviour
 {
-    private void Start()
+    public UIGrid uiGrid;
+
+    private List<GameObject> listItem = new List<GameObject>();
+    private List<LevelData> listLevel = new List<LevelData>();
+    private ItemPool itemPool = new ItemPool();
+
+    private void Awake()
     {
+        SingletonUnity<MenuUIManager>.Prop_0.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
+        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
     }
 
-    private void Update()
+    private void OnDestroy()
     {
+        if (SingletonUnity<MenuUIManager>.Exists)
+        {
+            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        }
+    }
+
+    private void EnterState1(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object param1, object param2)
+    {
+        if (currentState == MenuUIManager.UIState.ShowMissionState)
+        {
+            this.InitItem();
+        }
+    }
+
+    private void ExitState(MenuUIManager.UIState state, int nextState)
+    {
+        if (state == MenuUIManager.UIState.ShowMissionState)
+        {
+            this.itemPool.RecyleItem(this.listItem);
+            this.listItem.Clear();
+            this.listLevel.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Modes share picks (special, challenge and campaign take the same random slot), so a mission
+    /// is listed once; a finished level mode gives none.
+    /// </summary>
+    private void InitItem()
+    {
+        string regionName = PlayerDataManager.GetCurrentRegionName();
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        foreach (LevelData.MissionMode mode in Enum.GetValues(typeof(LevelData.MissionMode)))
+        {
+            if (levelManager.GetCurrentLevelModeCount(regionName, mode) == 0)
+            {
+                continue;
+            }
+            LevelData levelData = levelManager.GetCurrentMissionByMode(regionName, mode);
+            if (levelData == null || this.listLevel.Contains(levelData))
+            {
+                continue;
+            }
+            GameObject item = NGUITools.AddMyChild(this.uiGrid.gameObject, this.itemPool.GetItem("MissionItem"));
+            item.name = levelData.LevelName;
+            item.transform.FindChild("NameLabel").GetComponent<UILabel>().text = levelData.LevelName;
+            item.transform.FindChild("InfoLabel").GetComponent<UILabel>().text = StringUtil.GetObjectInfoStr(levelData, DataManager.GetAnimData(levelData.target));
+            UIEventListener.Get(item).onClick = this.ClickItem;
+            this.listItem.Add(item);
+            this.listLevel.Add(levelData);
+        }
+        this.uiGrid.Reposition();
+    }
+
+    /// <summary>
+    /// The tapped mission is kept as the menu's mission, whose requirements the weapon screen shows
+    /// once the tips close.
+    /// </summary>
+    private void ClickItem(GameObject item)
+    {
+        LevelData levelData = this.listLevel[this.listItem.IndexOf(item)];
+        SingletonUnity<MenuUIManager>.Prop_0.LevelData_0 = levelData;
+        SingletonUnity<UITopMenu>.Prop_0.MissionTipsDialog.GetComponent<UIMissionTips>().ShowTips(levelData, item.GetComponent<UIWidget>());
     }
 }

@@ -252,8 +252,11 @@ public class UIMissionTips : MonoBehaviour
                 break;
         }
         // posArray is indexed by the number of detail items minus one. For example, 2 items gives
-        // x = 100.
-        this.UiContainer.transform.localPosition = this.posArray[index - 1];
+        // x = 100. With no item there is nothing to place.
+        if (index > 0)
+        {
+            this.UiContainer.transform.localPosition = this.posArray[index - 1];
+        }
     }
 
     public GameObject[] UIRequireObject;

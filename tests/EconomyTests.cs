@@ -40,7 +40,8 @@ public class EconomyTests : GameTest
         Assert.Equal("1", Bar.EnergyLabel.text);
         PlayerDataManager.UsePlayerEnergy(1, false);
         UIMissionTips tips = Bar.MissionTipsDialog.GetComponent<UIMissionTips>();
-        tips.ShowTips(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[3], Bar.LevelLabel);
+        Call("UIMainMenu", "ClickPlayButton");
+        GameObject.Find("Tutorial1").SendMessage("OnClick");
         Call("UIMissionTips", "AcceptClick");
         Assert.False(tips.gameObject.activeSelf);
         Assert.True(Bar.BuyEnergyDialog.activeSelf);

@@ -144,13 +144,23 @@ public class MenuTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    /// <summary>A finger's tap on a row of the mission list.</summary>
+    private static void TapRow(string name)
+    {
+        GameObject.Find(name).SendMessage("OnClick");
+        EngineHost.Frame();
+    }
+
     [Fact]
     public void M5_AWeaponChangeEquipsTheBestOwnedWeaponOrPointsTheShop()
     {
         Boot();
-        Menu.SetState1(MenuUIManager.UIState.ShowWeaponState);
+        PlayerDataManager.SetCurrentRegionState("Region2");
+        PlayerDataManager.AddRegionLevelName("Region2LevelMode");
+        Call("UIMainMenu", "ClickPlayButton");
+        TapRow("Bear2");
+        Call("UIMissionTips", "CloseDialog");
         MissionRequireManager require = Menu.UIShowWeaponMenu.GetComponent<MissionRequireManager>();
-        require.UpdateShowMissionSpecial(Mission("Bear2"), null);
         Assert.Equal("Weapon Change", require.UIRequireshowLabel[0].text);
         Call("MissionRequireManager", "ClickGunButton");
         Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
@@ -160,24 +170,43 @@ public class MenuTests : GameTest
         Menu.SetState1(MenuUIManager.UIState.ShowWeaponState);
         Call("MissionRequireManager", "ClickGunButton");
         Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
-        Assert.Equal(0, require.UpdateShowMissionSpecial(Mission("Bear2"), null) & 32);
+        // The screen checked the mission again with the weapon swapped in.
+        Assert.Equal(0, require.Int32_0 & 32);
         Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
-    public void M6_MissionTipsShowTheRequirementsAndAcceptSpendsEnergyAndLeaves()
+    public void M6_TheListsMissionsShowTheirTipsAndRequirementsAndAcceptLoadsOne()
     {
+        for (int i = 0; i < 3; i++)
+        {
+            PlayerDataManager.AddRegionLevelName("Region1LevelMode");
+        }
         Boot();
         Call("UIMainMenu", "ClickPlayButton");
+        Transform grid = Menu.UIShowMissionMenu.GetComponent<ShowMissionManager>().uiGrid.transform;
+        // The level mode's next mission, a random one, and the special or challenge pick.
+        Assert.Equal(3, grid.childCount);
+        TapRow("Hunt4");
         UIMissionTips tips = Bar.MissionTipsDialog.GetComponent<UIMissionTips>();
-        tips.ShowTips(Mission("Hunt4"), Bar.LevelLabel);
+        Assert.True(tips.gameObject.activeSelf);
         Assert.Equal("Weapon Upgrade", tips.UIRequireshowLabel[0].text);
         Assert.Equal("150", tips.InfoLabel[0].text);
-        EngineHost.Frame();
+        Call("UIMissionTips", "CloseDialog");
+        Assert.Equal(MenuUIManager.UIState.ShowWeaponState, Menu.UIState_0);
+        MissionRequireManager require = Menu.UIShowWeaponMenu.GetComponent<MissionRequireManager>();
+        Assert.Equal("Hunt4", require.LevelData_0.LevelName);
+        Assert.Equal("Weapon Upgrade", require.UIRequireshowLabel[0].text);
+        Back();
+        string other = grid.GetChild(1).name;
+        TapRow(other);
         Call("UIMissionTips", "AcceptClick");
         Assert.Equal(4, PlayerDataManager.GetPlayerEnergy());
         EngineHost.Run(2f);
-        Assert.Equal("Empty", Application.loadedLevelName);
+        Tap();
+        EngineHost.Run(0.5f);
+        Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.Equal(other, GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
         Assert.Empty(EngineHost.Exceptions);
     }
 
