@@ -97,26 +97,30 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M3_ShopClassesAndABuyWithGemsOrTheBuyCurrencyDialog()
+    public void M3_AClassListsItsWeaponsABuyPaysCashAndAShortfallBuysNothing()
     {
         Boot();
         Call("UIMainSelect", "ClickAchivement");
+        Call("UIShopMenu", "ClickWeaponClassA");
+        UIShopWeaponShowMenu shop = Menu.UIShopWeaponShowMenu.GetComponent<UIShopWeaponShowMenu>();
+        Assert.Equal(2, shop.uiGrid.transform.childCount);
+        // The first rifle not owned is shown.
+        Assert.Equal("AR 27", shop.NameLabel.text);
+        Assert.Equal("1000 cash", shop.PriceLabel.text);
+        Call("UIShopWeaponShowMenu", "ClickBuy");
+        Assert.Equal(0, PlayerDataManager.GetCoinsOne());
+        Assert.Equal(1L, PlayerDataManager.GetWeaponState("Rifle02"));
+        Assert.Equal("Owned", shop.PriceLabel.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("Collector"));
+        Back();
         Call("UIShopMenu", "ClickWeaponClassB");
-        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
-        // The shotgun alone, for 20 gems.
-        PackageData shotgun = DataManager.GetPackageDataList().Find(p => p.weaponName == "Shotgun01" && p.diamondCost == 20);
-        PlayerDataManager.UseCoinsTwo(5);
-        Menu.SetState1(MenuUIManager.UIState.SpecilaPackageInfoState, shotgun);
-        Call("UIPackageInfo", "ClickBuy");
+        Call("UIShopWeaponShowMenu", "ClickBuy");
         Assert.True(Bar.BuyCoinDialog.activeSelf);
-        Assert.Equal("10", Bar.BuyCoinDialog.GetComponent<UIBuyCoinDialog>().enoughCountLabel.text);
+        // The cash pack above the 2000 short.
+        Assert.Equal("3000", Bar.BuyCoinDialog.GetComponent<UIBuyCoinDialog>().enoughCountLabel.text);
         Assert.Equal(0L, PlayerDataManager.GetWeaponState("Shotgun01"));
-        Bar.CloseDialog();
-        PlayerDataManager.AddConisTwo(5);
-        Call("UIPackageInfo", "ClickBuy");
-        Assert.Equal(0, PlayerDataManager.GetCoinsTwo());
-        Assert.Equal(1L, PlayerDataManager.GetWeaponState("Shotgun01"));
-        Assert.Equal("0", Bar.DiamondLabel.text);
+        Restart();
+        Assert.Equal(1L, PlayerDataManager.GetWeaponState("Rifle02"));
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -152,7 +156,30 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M5_AWeaponChangeEquipsTheBestOwnedWeaponOrPointsTheShop()
+    public void M5_AnOwnedWeaponAndGogglesAreEquippedAndShownInUse()
+    {
+        PlayerDataManager.SaveWeaponState("Shotgun01", 1L);
+        PlayerDataManager.SaveWeaponState("TVG02", 1L);
+        Boot();
+        Call("UIMainSelect", "ClickAchivement");
+        Call("UIShopMenu", "ClickWeaponClassB");
+        UIShopWeaponShowMenu shop = Menu.UIShopWeaponShowMenu.GetComponent<UIShopWeaponShowMenu>();
+        Assert.True(shop.EquipButton.activeSelf);
+        Call("UIShopWeaponShowMenu", "ClickEquip");
+        Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
+        Assert.Equal("In use", shop.PriceLabel.text);
+        Assert.False(shop.EquipButton.activeSelf);
+        Back();
+        Call("UIShopMenu", "ClickWeaponClassF");
+        GameObject.Find("TVG02").SendMessage("OnClick");
+        Call("UIShopWeaponShowMenu", "ClickEquip");
+        Assert.Equal("TVG02", PlayerDataManager.GetCurrentUseVision());
+        Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void M6_AWeaponChangeEquipsTheBestOwnedWeaponOrPointsTheShop()
     {
         Boot();
         PlayerDataManager.SetCurrentRegionState("Region2");
