@@ -1,6 +1,7 @@
 // Jobs L6 to L10: the props, the charging animal, the kill cam, the wave and motion modes and the tutorial,
 // driven through the in-game UI's handlers and the time run as the player runs it.
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -8,8 +9,9 @@ public class LevelExtraTests : GameTest
 {
     private GameInUIControl ui;
 
-    /// <summary>Accepts a mission (past the first lessons unless new) and starts the hunt.</summary>
-    private void Hunt(string region, LevelData.MissionMode mode, int mission, bool newPlayer = false)
+    /// <summary>Accepts a mission (past the first lessons unless new) and starts the hunt, with the weapon given
+    /// owned and equipped (its model downloaded first when it is not local).</summary>
+    private void Hunt(string region, LevelData.MissionMode mode, int mission, bool newPlayer = false, string weapon = null)
     {
         Assert.True(EngineHost.Start("Main"));
         if (!newPlayer)
@@ -18,6 +20,17 @@ public class LevelExtraTests : GameTest
             PlayerDataManager.SetHelpUseEnergy();
         }
         EngineHost.Run(1f);
+        if (weapon != null)
+        {
+            PlayerDataManager.SaveWeaponState(weapon, 1L);
+            PlayerDataManager.SetCurrentUseWeapon(weapon);
+            string model = DataManager.GetWeaponTableData(weapon).WeaponData_1.weaponName;
+            for (int i = 0; i < 500 && !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(model); i++)
+            {
+                EngineHost.Frame();
+                Thread.Sleep(10);
+            }
+        }
         GameManger.Instance.SetLevel(DataManager.GetLevelDataList(region, mode)[mission]);
         EngineHost.Run(2f);
         Tap();
@@ -129,10 +142,12 @@ public class LevelExtraTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void L8_TheLastKillFollowsTheBulletToTheAnimalThenTheResult()
+    [Theory]
+    [InlineData("Rifle01")]
+    [InlineData("Shotgun01")]
+    public void L8_TheLastKillFollowsTheBulletToTheAnimalThenTheResult(string weapon)
     {
-        Hunt("Region1", LevelData.MissionMode.RandomMode, 0);
+        Hunt("Region1", LevelData.MissionMode.RandomMode, 0, weapon: weapon);
         Vector3 spot = PlayerCamera.Instance.transform.position;
         Animal deer = Target();
         ui.ClickSightButton();
