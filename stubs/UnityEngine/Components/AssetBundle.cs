@@ -1,6 +1,7 @@
 // Stand-in for Unity's AssetBundle: a bundle opened from a file that exists (else null); each asset
-// loaded from it is a blank placeholder named after the asset (the same one on each load), as the
-// missing art would be.
+// loaded from it is the object of that name when the file is a prefab list (the anchors a model's code
+// finds by name, as in Resources), else a blank placeholder named after the asset (the same one on
+// each load), as the missing art would be.
 using System.Collections.Generic;
 using System.IO;
 
@@ -33,7 +34,7 @@ namespace UnityEngine
             Object asset;
             if (!loaded.TryGetValue(name, out asset) || asset == null)
             {
-                asset = SceneList.Blank(name, true);
+                asset = (SceneList.IsPrefabList(path) ? SceneList.BuildAsset(path) : new List<GameObject>()).Find(o => o.name == name) ?? SceneList.Blank(name, true);
                 loaded[name] = asset;
             }
             return asset;
