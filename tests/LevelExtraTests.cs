@@ -1,8 +1,10 @@
 // Jobs L6 to L10: the props, the charging animal, the kill cam, the wave and motion modes and the tutorial,
 // driven through the in-game UI's handlers and the time run as the player runs it.
+using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UpdateHost;
 using Xunit;
 
 public class LevelExtraTests : GameTest
@@ -171,6 +173,37 @@ public class LevelExtraTests : GameTest
         Assert.Equal(PlayerCamera.State.Play, PlayerCamera.Instance.currentCameraState);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L2_ARocketFliesAndItsBlastKillsTheAnimalsInItsRangeTowardTheGoal()
+    {
+        // The launcher's model on the asset server: a prefab list with the muzzle it fires from.
+        string dir = Path.Combine(DataDir, "server", "AssetBundles", "Android", "Assets", "DownLoadFiles");
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "rocket_launcher.unity3d"), "#prefab\nrocket_launcher | Animation\n  muzzleParent\n");
+        using (FileServer server = new FileServer(Path.Combine(DataDir, "server")))
+        {
+            DownLoadManager.UpdateHost = server.Url;
+            // Mission 3: two Deer to kill.
+            Hunt("Region1", LevelData.MissionMode.LevelMode, 2, weapon: "Rocket01");
+        }
+        // Two deer 4 m apart within the blast's 10 m, a third animal 30 m off.
+        Animal[] animals = ListedUnity<Animal>.List.OrderBy(a => !a.Boolean_6).ToArray();
+        animals[0].Position = new Vector3(0f, 0f, 30f);
+        animals[1].Position = new Vector3(4f, 0f, 30f);
+        animals[2].Position = new Vector3(30f, 0f, 30f);
+        Aim(animals[0]);
+        ui.ClickShotButton();
+        EngineHost.Run(0.5f);
+        Assert.NotNull(Object.FindObjectOfType<RocketControl>());
+        Assert.False(animals[0].IsDie);
+        EngineHost.Run(2f);
+        Assert.True(animals[0].IsDie && animals[1].IsDie);
+        Assert.False(animals[2].IsDie);
+        Assert.Equal(2, GameManger.Instance.LevelManager_0.MaxKills);
         Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
