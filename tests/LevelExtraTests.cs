@@ -1,5 +1,5 @@
 // Jobs L6 to L10: the props, the charging animal, the kill cam, the wave and motion modes and the tutorial,
-// driven through the in-game UI's handlers and the time run as the player runs it.
+// and the rocket's shot of L2, driven through the in-game UI's handlers and the time run as the player runs it.
 using System.IO;
 using System.Linq;
 using System.Threading;
