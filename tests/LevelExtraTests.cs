@@ -1,15 +1,19 @@
 // Jobs L6 to L10: the props, the charging animal, the kill cam, the wave and motion modes and the tutorial,
-// driven through the in-game UI's handlers and the time run as the player runs it.
+// and the rocket's shot of L2, driven through the in-game UI's handlers and the time run as the player runs it.
+using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
+using UpdateHost;
 using Xunit;
 
 public class LevelExtraTests : GameTest
 {
     private GameInUIControl ui;
 
-    /// <summary>Accepts a mission (past the first lessons unless new) and starts the hunt.</summary>
-    private void Hunt(string region, LevelData.MissionMode mode, int mission, bool newPlayer = false)
+    /// <summary>Accepts a mission (past the first lessons unless new) and starts the hunt, with the weapon given
+    /// owned and equipped (its model downloaded first when it is not local).</summary>
+    private void Hunt(string region, LevelData.MissionMode mode, int mission, bool newPlayer = false, string weapon = null)
     {
         Assert.True(EngineHost.Start("Main"));
         if (!newPlayer)
@@ -18,6 +22,17 @@ public class LevelExtraTests : GameTest
             PlayerDataManager.SetHelpUseEnergy();
         }
         EngineHost.Run(1f);
+        if (weapon != null)
+        {
+            PlayerDataManager.SaveWeaponState(weapon, 1L);
+            PlayerDataManager.SetCurrentUseWeapon(weapon);
+            string model = DataManager.GetWeaponTableData(weapon).WeaponData_1.weaponName;
+            for (int i = 0; i < 500 && !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(model); i++)
+            {
+                EngineHost.Frame();
+                Thread.Sleep(10);
+            }
+        }
         GameManger.Instance.SetLevel(DataManager.GetLevelDataList(region, mode)[mission]);
         EngineHost.Run(2f);
         Tap();
@@ -129,10 +144,12 @@ public class LevelExtraTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void L8_TheLastKillFollowsTheBulletToTheAnimalThenTheResult()
+    [Theory]
+    [InlineData("Rifle01")]
+    [InlineData("Shotgun01")]
+    public void L8_TheLastKillFollowsTheBulletToTheAnimalThenTheResult(string weapon)
     {
-        Hunt("Region1", LevelData.MissionMode.RandomMode, 0);
+        Hunt("Region1", LevelData.MissionMode.RandomMode, 0, weapon: weapon);
         Vector3 spot = PlayerCamera.Instance.transform.position;
         Animal deer = Target();
         ui.ClickSightButton();
@@ -156,6 +173,37 @@ public class LevelExtraTests : GameTest
         Assert.Equal(PlayerCamera.State.Play, PlayerCamera.Instance.currentCameraState);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L2_ARocketFliesAndItsBlastKillsTheAnimalsInItsRangeTowardTheGoal()
+    {
+        // The launcher's model on the asset server: a prefab list with the muzzle it fires from.
+        string dir = Path.Combine(DataDir, "server", "AssetBundles", "Android", "Assets", "DownLoadFiles");
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "rocket_launcher.unity3d"), "#prefab\nrocket_launcher | Animation\n  muzzleParent\n");
+        using (FileServer server = new FileServer(Path.Combine(DataDir, "server")))
+        {
+            DownLoadManager.UpdateHost = server.Url;
+            // Mission 3: two Deer to kill.
+            Hunt("Region1", LevelData.MissionMode.LevelMode, 2, weapon: "Rocket01");
+        }
+        // Two deer 4 m apart within the blast's 10 m, a third animal 30 m off.
+        Animal[] animals = ListedUnity<Animal>.List.OrderBy(a => !a.Boolean_6).ToArray();
+        animals[0].Position = new Vector3(0f, 0f, 30f);
+        animals[1].Position = new Vector3(4f, 0f, 30f);
+        animals[2].Position = new Vector3(30f, 0f, 30f);
+        Aim(animals[0]);
+        ui.ClickShotButton();
+        EngineHost.Run(0.5f);
+        Assert.NotNull(Object.FindObjectOfType<RocketControl>());
+        Assert.False(animals[0].IsDie);
+        EngineHost.Run(2f);
+        Assert.True(animals[0].IsDie && animals[1].IsDie);
+        Assert.False(animals[2].IsDie);
+        Assert.Equal(2, GameManger.Instance.LevelManager_0.MaxKills);
         Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
