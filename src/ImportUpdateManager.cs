@@ -108,6 +108,14 @@ public class ImportUpdateManager
         return (info.long_0 - DateTime.UtcNow.Ticks) / TimeSpan.TicksPerSecond;
     }
 
+    /// <summary>
+    /// Whether the part of the weapon is being upgraded.
+    /// </summary>
+    public bool IsUpdating(string tableName, int part)
+    {
+        return infos.Exists(item => item.string_0 == tableName && item.int_0 == part);
+    }
+
     public void DeletaWeaponInfo(UpdateWeaponInfo info)
     {
         infos.Remove(info);

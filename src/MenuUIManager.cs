@@ -124,6 +124,14 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         get { return currentWeaponTableName; }
     }
 
+    /// <summary>
+    /// The table of the weapon shown on the weapon screens.
+    /// </summary>
+    public WeaponTableData WeaponTableData_0
+    {
+        get { return currentWeaponData; }
+    }
+
     public MenuUIManager.UIState UIState_0
     {
         get { return currentState; }
