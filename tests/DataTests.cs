@@ -2,7 +2,6 @@
 // GameManger), kept in PlayerPrefs across restarts.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -84,22 +83,4 @@ public class DataTests : GameTest
         Assert.Equal(new int[] { 1, 5, 10 }, DataManager.GetAchievementList()[0].GradeValue);
     }
 
-    [Fact]
-    public void TimedUpgradeFinishesAfterItsTimeAcrossARestart()
-    {
-        Boot();
-        ImportUpdateManager.UpdateWeaponInfo info;
-        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo("Rifle01", 0, "Damage upgraded", 1);
-        Assert.False(Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info));
-        Restart();
-        Boot();
-        Thread.Sleep(1100);
-        Assert.True(Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info));
-        Assert.Equal("Rifle01", info.string_0);
-        Assert.Equal("Damage upgraded", info.string_1);
-        Singleton<ImportUpdateManager>.Instance.DeletaWeaponInfo(info);
-        Restart();
-        Boot();
-        Assert.False(Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info));
-    }
 }

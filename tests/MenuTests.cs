@@ -124,27 +124,81 @@ public class MenuTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void M4_AFinishedTimedUpgradeIsAppliedByItsDialogAndGemsCutTheWait()
+    /// <summary>A part's row on the upgrade screen: its level and price.</summary>
+    private static string Part(string name)
     {
+        Transform row = GameObject.Find(name).transform;
+        return row.Find("LevelLabel").GetComponent<UILabel>().text + " " + row.Find("PriceLabel").GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void M4_PartsUpgradeAtOnceOrTimedAndTheFinishedUpgradeDialogAppliesIt()
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            PlayerDataManager.AddRegionLevelName("Region1LevelMode");
+        }
         Boot();
-        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo("Rifle01", 0, "Hummingbird damage", 0);
-        EngineHost.Run(1f);
-        Assert.Equal("Hummingbird damage", EngineHost.FindLive("ImportTimeOkDialog").GetComponent<UiDialog>().LabelTitlel.text);
-        Call("ImportTimeOkDialog", "ClickYes");
-        Assert.Equal(1, PlayerDataManager.GetUpgrade(PlayerDataManager.GetWeaponState("Rifle01"), 0));
-        Assert.Equal(MenuUIManager.UIState.ShopWeaponUpgradeState, Menu.UIState_0);
-        Assert.Null(EngineHost.FindLive("ImportTimeOkDialog"));
-        // Two minutes less a frame cost 2 gems; paying closes the dialog without cancelling.
-        bool paid = false, cancelled = false;
-        Bar.ImportTipsDialog.GetComponent<ImportTipsDialog>().OpenDialog(r => paid = true, r => cancelled = true, "Hummingbird stability", 5, 120);
-        EngineHost.Frame();
-        Assert.False(Bar.Boolean_1);
+        PlayerDataManager.AddCoinsOne(3500);
+        Call("UIMainMenu", "ClickPlayButton");
+        TapRow("Hunt4");
+        Call("UIMissionTips", "CloseDialog");
+        Call("MissionRequireManager", "ClickGunButton");
+        Assert.Equal("Level 0/2 500 cash", Part("DamageUpgrade"));
+        Assert.Equal("Level 0/2 500 cash", Part("StabilityUpgrade"));
+        // Level 1 is at once; level 2 takes two minutes, or 2 gems now.
+        Call("UIShopWeaponUpgradeMenu", "ClickUpgrade");
+        Assert.Equal(4000, PlayerDataManager.GetCoinsOne());
+        Assert.Equal("Level 1/2 1000 cash", Part("DamageUpgrade"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Tinkerer"));
+        Call("UIShopWeaponUpgradeMenu", "ClickUpgrade");
+        Assert.Equal("2", Bar.ImportTipsDialog.GetComponent<ImportTipsDialog>().CostLabel.text);
         Call("ImportTipsDialog", "ClickYes");
-        Assert.True(paid);
-        Assert.False(cancelled);
+        Assert.Equal("Level 2/2 Max", Part("DamageUpgrade"));
         Assert.Equal(18, PlayerDataManager.GetCoinsTwo());
-        Assert.True(Bar.Boolean_1);
+        foreach (string part in new string[] { "StabilityUpgrade", "ZoomUpgrade" })
+        {
+            TapRow(part);
+            Call("UIShopWeaponUpgradeMenu", "ClickUpgrade");
+            Call("UIShopWeaponUpgradeMenu", "ClickUpgrade");
+            Call("ImportTipsDialog", "ClickWaiting");
+        }
+        Assert.Equal("Level 1/2 Upgrading", Part("StabilityUpgrade"));
+        TapRow("CapacityUpgrade");
+        Call("UIShopWeaponUpgradeMenu", "ClickUpgrade");
+        Assert.True(Bar.BuyCoinDialog.activeSelf);
+        Assert.Equal("Level 0/2 500 cash", Part("CapacityUpgrade"));
+        // Quitting registers the upgrades' notification; four minutes pass while the game is closed.
+        Bar.CloseDialog();
+        for (int i = 0; i < 4; i++)
+        {
+            Back();
+        }
+        Call("UICloseDialog", "ClickYes");
+        Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("Your hunting gear upgrade is finished.)"));
+        Restart();
+        string saved = string.Empty;
+        foreach (string line in PlayerPrefs.GetString("ImportUpdate").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] fields = line.Split('\t');
+            saved += string.Join("\t", fields, 0, 3) + "\t" + (long.Parse(fields[3]) - TimeSpan.TicksPerMinute * 4) + "\n";
+        }
+        PlayerPrefs.SetString("ImportUpdate", saved);
+        Boot();
+        Assert.Equal("Hummingbird 5000 Stability", EngineHost.FindLive("ImportTimeOkDialog").GetComponent<UiDialog>().LabelTitlel.text);
+        Call("ImportTimeOkDialog", "ClickYes");
+        Assert.Equal(MenuUIManager.UIState.ShopWeaponUpgradeState, Menu.UIState_0);
+        Assert.Equal("Level 2/2 Max", Part("StabilityUpgrade"));
+        Assert.Equal("Level 2/2 Max", Part("DamageUpgrade"));
+        // A dialog of the bar holds back the next one; the back key closes it first.
+        Call("UITopMenu", "ClickEnergy");
+        EngineHost.Run(3f);
+        Assert.Null(EngineHost.FindLive("ImportTimeOkDialog"));
+        Back();
+        Assert.False(Bar.BuyEnergyDialog.activeSelf);
+        EngineHost.Run(1f);
+        Call("ImportTimeOkDialog", "ClickYes");
+        Assert.Equal("Level 2/2 Max", Part("ZoomUpgrade"));
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -237,19 +291,4 @@ public class MenuTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void TheBarsDialogTakesTheBackKeyAndHoldsBackTheFinishedUpgrade()
-    {
-        Boot();
-        Call("UIMainMenu", "ClickPlayButton");
-        Call("UITopMenu", "ClickEnergy");
-        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo("Rifle01", 0, "Hummingbird damage", 0);
-        EngineHost.Run(3f);
-        Assert.Null(EngineHost.FindLive("ImportTimeOkDialog"));
-        Back();
-        Assert.False(Bar.BuyEnergyDialog.activeSelf);
-        Assert.Equal(MenuUIManager.UIState.ShowMissionState, Menu.UIState_0);
-        EngineHost.Run(1f);
-        Assert.NotNull(EngineHost.FindLive("ImportTimeOkDialog"));
-    }
 }
