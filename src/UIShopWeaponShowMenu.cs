@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The weapons of one shop class: a row for each, the picked one in 3D with its name, stats and
-/// price, and its buy, equip and 3D view buttons.
+/// price, and its buy, equip, upgrade and 3D view buttons.
 /// </summary>
 public class UIShopWeaponShowMenu : MonoBehaviour
 {
@@ -14,6 +14,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     public UILabel PriceLabel;
     public GameObject BuyButton;
     public GameObject EquipButton;
+    public GameObject UpgradeButton;
     public Vector3 weaponPosition = new Vector3(4f, 1.7f, 0.07f);
     public Vector3 weaponRotation = new Vector3(-15f, 0f, 0f);
 
@@ -119,6 +120,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         this.PriceLabel.text = inUse ? "In use" : (owned ? "Owned" : this.Price(weaponData));
         NGUITools.SetActive(this.BuyButton, !owned);
         NGUITools.SetActive(this.EquipButton, owned && !inUse);
+        NGUITools.SetActive(this.UpgradeButton, owned);
     }
 
     /// <summary>
@@ -165,6 +167,17 @@ public class UIShopWeaponShowMenu : MonoBehaviour
             SingletonUnity<GameHelperManager>.Prop_0.RemovePanel(this.EquipButton, 10);
             SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
             SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+        }
+    }
+
+    /// <summary>
+    /// The upgrade screen takes the weapon shown; one still being fetched is not shown yet.
+    /// </summary>
+    public void ClickUpgrade()
+    {
+        if (SingletonUnity<MenuUIManager>.Prop_0.String_0 == this.tableName)
+        {
+            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState);
         }
     }
 
