@@ -17,11 +17,12 @@ public class ItemPool
         List<GameObject> free;
         if (freeItems.TryGetValue(name, out free))
         {
-            // Items destroyed meanwhile (a scene change) compare equal to null and are dropped.
+            // Items destroyed meanwhile (a scene change) compare equal to null and are dropped. The
+            // oldest goes first, so a list built again keeps its rows' order.
             while (item == null && free.Count > 0)
             {
-                item = free[free.Count - 1];
-                free.RemoveAt(free.Count - 1);
+                item = free[0];
+                free.RemoveAt(0);
             }
         }
         if (item == null)
