@@ -229,6 +229,8 @@ public class LevelExtraTests : GameTest
         ui.ClickShotButton();
         EngineHost.Run(1f);
         Assert.Equal("Nice shot! Now bring down another one.", HelpText());
+        // The other deer runs at the shot: the view follows it.
+        ShootDown(Target(), ui);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
         Assert.Null(HelpText());

@@ -9,7 +9,7 @@ public class LevelTests : GameTest
 {
     private GameInUIControl ui;
 
-    /// <summary>Accepts a mission of Region1 (the first: one Deer to kill, the third: two) and taps
+    /// <summary>Accepts a mission of Region1 (the first and the third: two Deer to kill) and taps
     /// through the scene between.</summary>
     private void LoadLevel(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode)
     {
@@ -133,11 +133,12 @@ public class LevelTests : GameTest
         StartHunt(0);
         int cash = PlayerDataManager.GetCoinsOne();
         Shoot(Target());
+        ShootDown(Target(), ui);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
         Assert.True(GameInUIManager.Instance.gameInOver.activeInHierarchy);
-        // 1000 for the win, 2% of it for the lung the shot went through, 200 for reaching level 2.
-        Assert.Equal(cash + 1000 + 20 + 200, PlayerDataManager.GetCoinsOne());
+        // 1000 for the win, 2% of it for each lung the shots went through, 200 for reaching level 2.
+        Assert.Equal(cash + 1000 + 40 + 200, PlayerDataManager.GetCoinsOne());
         Assert.Equal(1, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
 
         // The back key closes the level-up dialog first, then leaves.
