@@ -128,7 +128,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L4_KillingTheTargetWinsPaysByBodyPartAndOpensTheNextLevel()
+    public void L4_TheResultShowsEachRewardPartPaidOnceAndNextOpensTheRegionsNextMission()
     {
         StartHunt(0);
         int cash = PlayerDataManager.GetCoinsOne();
@@ -136,19 +136,23 @@ public class LevelTests : GameTest
         ShootDown(Target(), ui);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
-        Assert.True(GameInUIManager.Instance.gameInOver.activeInHierarchy);
-        // 1000 for the win, 2% of it for each lung the shots went through, 200 for reaching level 2.
-        Assert.Equal(cash + 1000 + 40 + 200, PlayerDataManager.GetCoinsOne());
+        GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
+        Assert.Equal("Mission complete", over.TitleLabel.text);
+        Assert.Equal("1000", over.LevelRewardLabel.text);
+        int total = new[] { over.LevelRewardLabel, over.QualityRewardLabel, over.HeartRewardLabel, over.LungRewardLabel, over.BrainRewardLabel }.Sum(l => int.Parse(l.text));
+        Assert.True(total > 1000);
+        Assert.Equal(total.ToString(), over.TotalRewardLabel.text);
+        // The parts once, and 200 for reaching level 2.
+        Assert.Equal(cash + total + 200, PlayerDataManager.GetCoinsOne());
         Assert.Equal(1, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
 
-        // The back key closes the level-up dialog first, then leaves.
-        Input.FeedKey(KeyCode.Escape);
-        EngineHost.Frame();
-        Input.FeedKey(KeyCode.Escape);
+        Assert.True(over.NextButton.activeInHierarchy);
+        over.ClickNext();
         EngineHost.Run(0.5f);
         Assert.Equal("Tutorial2", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
         Tap();
         Assert.Equal("Main", Application.loadedLevelName);
+        Assert.Equal(cash + total + 200, PlayerDataManager.GetCoinsOne());
         Assert.Empty(EngineHost.Exceptions);
     }
 

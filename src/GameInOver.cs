@@ -1,0 +1,86 @@
+using UnityEngine;
+
+/// <summary>
+/// The result screen. On GameOverState, which has just paid the reward (LevelManager.GetReward),
+/// it shows the outcome, the cash of each reward part and their sum, and toasts the achievements
+/// the level reached. Next (a win only) goes to the region's next mission, Retry plays the same
+/// mission again, Exit leaves for the menu as the back key does.
+/// </summary>
+public class GameInOver : MonoBehaviour
+{
+    public UILabel TitleLabel;
+    public UILabel ObjectLabel;
+    public UILabel LevelRewardLabel;
+    public UILabel QualityRewardLabel;
+    public UILabel HeartRewardLabel;
+    public UILabel LungRewardLabel;
+    public UILabel BrainRewardLabel;
+    public UILabel TotalRewardLabel;
+    public GameObject NextButton;
+
+    private void EnterState(GameInUIManager.State state)
+    {
+        if (state == GameInUIManager.State.GameOverState)
+        {
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+            bool won = levelManager.CurrentLeveState == LevelManager.LevelState.Won;
+            TitleLabel.text = won ? "Mission complete" : "Mission failed";
+            ObjectLabel.text = StringUtil.GetPlayingObjectInfoStr(levelManager);
+            int level = levelManager.GetLevelReward();
+            int quality = levelManager.GetQualityReward();
+            int heart = levelManager.GetHeartReward();
+            int lung = levelManager.GetLungReward();
+            int brain = levelManager.GetBrainReward();
+            LevelRewardLabel.text = level.ToString();
+            QualityRewardLabel.text = quality.ToString();
+            HeartRewardLabel.text = heart.ToString();
+            LungRewardLabel.text = lung.ToString();
+            BrainRewardLabel.text = brain.ToString();
+            TotalRewardLabel.text = (level + quality + heart + lung + brain).ToString();
+            NGUITools.SetActive(NextButton, won);
+            Singleton<AchievementManager>.Prop_0.showAchievement();
+        }
+    }
+
+    public void ClickNext()
+    {
+        SingletonDontDestoryUnity<GameManger>.Prop_0.SetNext();
+    }
+
+    /// <summary>
+    /// A new start of the mission: it takes its passes as accepting it does, and with too few the
+    /// buy dialog opens instead.
+    /// </summary>
+    public void ClickRetry()
+    {
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+        if (PlayerDataManager.GetPlayerEnergy() < levelData.energyCost)
+        {
+            SingletonUnity<UITopMenu>.Prop_0.ClickEnergy();
+            return;
+        }
+        SingletonDontDestoryUnity<GameManger>.Prop_0.SetLevel(levelData);
+    }
+
+    public void ClickExit()
+    {
+        Time.timeScale = 1;
+        SingletonDontDestoryUnity<GameManger>.Prop_0.ExitGamein();
+    }
+
+    private void OnDisable()
+    {
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent -= EnterState;
+        }
+    }
+
+    private void OnEnable()
+    {
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent += EnterState;
+        }
+    }
+}
