@@ -249,6 +249,14 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
                 }
             }
         }
+        else if (state == State.GameHelpOverState) {
+            // The lost lesson's tips: back closes them as their close button does.
+            if (!UITopMenu.Prop_0.Boolean_1) {
+                UITopMenu.Prop_0.CloseDialog();
+            } else {
+                gameOverHelp.GetComponent<UIOrganTipsDialog>().CloseDialog();
+            }
+        }
         else if (state == State.GameBuyState) {            
            if (!UITopMenu.Prop_0.Boolean_1) {
                UITopMenu.Prop_0.CloseDialog();

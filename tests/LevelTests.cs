@@ -157,13 +157,27 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L4_TimeRunningOutLosesTheMission()
+    public void L4_ALostLessonsTipsCloseOnTheBackKeyToTheResultWhoseRetryPlaysItAgain()
     {
         StartHunt(0);
         EngineHost.Run(61f);
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
+        Assert.Equal("Mission failed", over.TitleLabel.text);
+        Assert.False(over.NextButton.activeInHierarchy);
         Assert.Equal(0, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
+
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        over.ClickRetry();
+        EngineHost.Run(0.5f);
+        Tap();
+        Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal(energy - 1, PlayerDataManager.GetPlayerEnergy());
         Assert.Empty(EngineHost.Exceptions);
     }
 
