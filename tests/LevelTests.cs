@@ -182,7 +182,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L4_TargetsGoneAfterAKillOfThreeOffersToContinue()
+    public void L4_AKillShortOfTheGoalOffersContinueWhichKeepsTheKillAndGiveUpShowsTheFailure()
     {
         PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
         StartHunt(0, LevelData.MissionMode.CampaignMode);
@@ -190,7 +190,32 @@ public class LevelTests : GameTest
         EngineHost.Run(40f);
         Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
         Assert.Equal(GameInUIManager.State.GamePreOverState, GameInUIManager.Instance.State_0);
-        Assert.True(SingletonUnity<UITopMenu>.Instance.PreOverDialog.activeInHierarchy);
+        PreOverDialog offer = SingletonUnity<UITopMenu>.Instance.PreOverDialog.GetComponent<PreOverDialog>();
+        Assert.True(offer.gameObject.activeInHierarchy);
+
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        offer.ClickContinue();
+        EngineHost.Run(0.5f);
+        Tap();
+        Assert.Equal("Level1", Application.loadedLevelName);
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(2f);
+        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
+        Assert.Equal(energy, PlayerDataManager.GetPlayerEnergy());
+
+        EngineHost.Run(60f);
+        offer = SingletonUnity<UITopMenu>.Instance.PreOverDialog.GetComponent<PreOverDialog>();
+        Assert.True(offer.gameObject.activeInHierarchy);
+        int cash = PlayerDataManager.GetCoinsOne();
+        offer.ClickGiveUp();
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
+        Assert.Equal("Mission failed", over.TitleLabel.text);
+        // A fifth of the bonus for a lost mission with a kill.
+        Assert.Equal("200", over.LevelRewardLabel.text);
+        Assert.Equal(cash + int.Parse(over.TotalRewardLabel.text), PlayerDataManager.GetCoinsOne());
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The continue offer, opened when time ran out with some kills short of the goal. Continue plays
+/// the mission again with the use-again flag set, so LevelManager.StartLevel keeps its kills; Give
+/// up goes to the result screen.
+/// </summary>
+public class PreOverDialog : MonoBehaviour
+{
+    public UILabel InfoLabel;
+
+    private void OnEnable()
+    {
+        InfoLabel.text = StringUtil.GetPlayingObjectInfoStr(SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0);
+    }
+
+    public void ClickContinue()
+    {
+        GameManger gameManger = SingletonDontDestoryUnity<GameManger>.Prop_0;
+        LevelData levelData = gameManger.LevelManager_0.LevelData_0;
+        NGUITools.SetActive(base.gameObject, false);
+        PlayerDataManager.string_40 = levelData.LevelName;
+        gameManger.DisableFeatureView();
+        gameManger.String_0 = levelData.ScenceName;
+        gameManger.UnloadResources();
+        Application.LoadLevel("Empty");
+    }
+
+    public void ClickGiveUp()
+    {
+        NGUITools.SetActive(base.gameObject, false);
+        SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
+    }
+}
