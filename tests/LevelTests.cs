@@ -9,7 +9,7 @@ public class LevelTests : GameTest
 {
     private GameInUIControl ui;
 
-    /// <summary>Accepts a mission of Region1 (the first: one Deer to kill, the third: two) and taps
+    /// <summary>Accepts a mission of Region1 (the first and the third: two Deer to kill) and taps
     /// through the scene between.</summary>
     private void LoadLevel(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode)
     {
@@ -128,42 +128,61 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L4_KillingTheTargetWinsPaysByBodyPartAndOpensTheNextLevel()
+    public void L4_TheResultShowsEachRewardPartPaidOnceAndNextOpensTheRegionsNextMission()
     {
         StartHunt(0);
         int cash = PlayerDataManager.GetCoinsOne();
         Shoot(Target());
+        ShootDown(Target(), ui);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
-        Assert.True(GameInUIManager.Instance.gameInOver.activeInHierarchy);
-        // 1000 for the win, 2% of it for the lung the shot went through, 200 for reaching level 2.
-        Assert.Equal(cash + 1000 + 20 + 200, PlayerDataManager.GetCoinsOne());
+        GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
+        Assert.Equal("Mission complete", over.TitleLabel.text);
+        Assert.Equal("1000", over.LevelRewardLabel.text);
+        int total = new[] { over.LevelRewardLabel, over.QualityRewardLabel, over.HeartRewardLabel, over.LungRewardLabel, over.BrainRewardLabel }.Sum(l => int.Parse(l.text));
+        Assert.True(total > 1000);
+        Assert.Equal(total.ToString(), over.TotalRewardLabel.text);
+        // The parts once, and 200 for reaching level 2.
+        Assert.Equal(cash + total + 200, PlayerDataManager.GetCoinsOne());
         Assert.Equal(1, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
 
-        // The back key closes the level-up dialog first, then leaves.
-        Input.FeedKey(KeyCode.Escape);
-        EngineHost.Frame();
-        Input.FeedKey(KeyCode.Escape);
+        Assert.True(over.NextButton.activeInHierarchy);
+        over.ClickNext();
         EngineHost.Run(0.5f);
         Assert.Equal("Tutorial2", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
         Tap();
         Assert.Equal("Main", Application.loadedLevelName);
+        Assert.Equal(cash + total + 200, PlayerDataManager.GetCoinsOne());
         Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
-    public void L4_TimeRunningOutLosesTheMission()
+    public void L4_ALostLessonsTipsCloseOnTheBackKeyToTheResultWhoseRetryPlaysItAgain()
     {
         StartHunt(0);
         EngineHost.Run(61f);
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
+        Assert.Equal("Mission failed", over.TitleLabel.text);
+        Assert.False(over.NextButton.activeInHierarchy);
         Assert.Equal(0, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
+
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        over.ClickRetry();
+        EngineHost.Run(0.5f);
+        Tap();
+        Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal(energy - 1, PlayerDataManager.GetPlayerEnergy());
         Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
-    public void L4_TargetsGoneAfterAKillOfThreeOffersToContinue()
+    public void L4_AKillShortOfTheGoalOffersContinueWhichKeepsTheKillAndGiveUpShowsTheFailure()
     {
         PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
         StartHunt(0, LevelData.MissionMode.CampaignMode);
@@ -171,7 +190,32 @@ public class LevelTests : GameTest
         EngineHost.Run(40f);
         Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
         Assert.Equal(GameInUIManager.State.GamePreOverState, GameInUIManager.Instance.State_0);
-        Assert.True(SingletonUnity<UITopMenu>.Instance.PreOverDialog.activeInHierarchy);
+        PreOverDialog offer = SingletonUnity<UITopMenu>.Instance.PreOverDialog.GetComponent<PreOverDialog>();
+        Assert.True(offer.gameObject.activeInHierarchy);
+
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        offer.ClickContinue();
+        EngineHost.Run(0.5f);
+        Tap();
+        Assert.Equal("Level1", Application.loadedLevelName);
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(2f);
+        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
+        Assert.Equal(energy, PlayerDataManager.GetPlayerEnergy());
+
+        EngineHost.Run(60f);
+        offer = SingletonUnity<UITopMenu>.Instance.PreOverDialog.GetComponent<PreOverDialog>();
+        Assert.True(offer.gameObject.activeInHierarchy);
+        int cash = PlayerDataManager.GetCoinsOne();
+        offer.ClickGiveUp();
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
+        Assert.Equal("Mission failed", over.TitleLabel.text);
+        // A fifth of the bonus for a lost mission with a kill.
+        Assert.Equal("200", over.LevelRewardLabel.text);
+        Assert.Equal(cash + int.Parse(over.TotalRewardLabel.text), PlayerDataManager.GetCoinsOne());
         Assert.Empty(EngineHost.Exceptions);
     }
 
