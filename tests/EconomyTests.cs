@@ -125,7 +125,7 @@ public class EconomyTests : GameTest
         Assert.Equal(0L, PlayerDataManager.GetWeaponState("Rifle02"));
         Call("UISpecilaOfferTipsDialog", "ClickCancel");
         SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferState);
-        EngineHost.CallMethod(GameObject.Find("Item3").GetComponent<ItemClick>(), "OnClick", new object[0]);
+        GameObject.Find("Item3").SendMessage("OnClick");
         Call("UIPackageInfo", "ClickBuy");
         Assert.Equal(10, PlayerDataManager.GetCoinsTwo());
         Assert.Equal(6, PlayerDataManager.GetCurrentDrink());

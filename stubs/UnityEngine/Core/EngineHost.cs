@@ -173,11 +173,11 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Calls a method by name on a live component, as an NGUI button wired to it does.</summary>
+        /// <summary>Calls a public method by name on a live component, as an NGUI button wired to it does.</summary>
         public static object CallMethod(Component c, string method, object[] args)
         {
             MethodInfo m = FindMethod(c.GetType(), method, args.Length);
-            if (m == null)
+            if (m == null || !m.IsPublic)
             {
                 throw new MissingMethodException(c.GetType().Name, method);
             }
