@@ -11,7 +11,7 @@ public class UnityAdsHelper
     public static int AD_POS_BOTM = 1;
     public static int AD_TYPE_BANNER = 0;
 
-    private const string GameId = "wildhunter";
+    private const string GameId = "hunting-game";
 
     /// <summary>
     /// Seconds after a rewarded video before the next one.

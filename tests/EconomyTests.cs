@@ -203,7 +203,7 @@ public class EconomyTests : GameTest
         Call("UICloseDialog", "ClickYes");
         Assert.Contains("internalMoreGames()", AndroidJavaObject.Calls);
         Assert.Contains("internalDirectToMarket()", AndroidJavaObject.Calls);
-        Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("SetNotification(") && c.Contains(", 599000, Wild Hunter, Your Hunting Pass is completely full."));
+        Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("SetNotification(") && c.Contains(", 599000, " + GameManger.string_36 + ", Your Hunting Pass is completely full."));
         Assert.Equal(4, AndroidJavaObject.Calls.FindAll(c => c.StartsWith("SetNotification(")).Count);
         Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Exceptions);
