@@ -32,7 +32,7 @@ public class TestBackGroundWorker : MonoBehaviour
     /// </summary>
     private int m_workOvertimes = m_overTime;
 
-    private string m_workOvertimeUrl = DownLoadManager.UpdateHost + "apk/test.unity3d";
+    private string m_workOvertimeUrl = "http://203.0.113.10/apk/test.unity3d";
 
     /// <param name="sender">
     /// 代理调用者.
@@ -197,8 +197,6 @@ public class TestBackGroundWorker : MonoBehaviour
 
     private void Start()
     {
-        DownLoadFile(m_workOvertimeUrl, Application.persistentDataPath + "/test.unity3d", m_workOvertimes);
-
         // Logs the view-projection matrix and where a point 16 units along world Z lands in clip
         // space.
         Matrix4x4 _vp = camera.projectionMatrix * camera.worldToCameraMatrix;
