@@ -20,7 +20,7 @@ namespace UnityEngine
                 {
                     colliders.Add(c);
                     bounds.Add(c.bounds);
-                    bodies.Add(c.rigidbody != null);
+                    bodies.Add(c.gameObject.GetComponents<Rigidbody>().Length > 0); // a look-up that makes no body on a blank placeholder
                 }
             }
             HashSet<long> now = new HashSet<long>();
