@@ -1,7 +1,8 @@
-// Stand-in for Unity's Animation, AnimationState, AnimationClip and WrapMode: clips by name (a name
-// with no clip gets a blank one-second clip), play / cross-fade / stop, and state time advancing each
-// frame by Time.deltaTime * speed. Once (and Default) stops at the end; Loop and ClampForever keep
-// counting (normalizedTime goes past 1, as in Unity: Loop wraps the pose, ClampForever holds it).
+// Stand-in for Unity's Animation, AnimationState, AnimationClip and WrapMode: clips by name (those a
+// prefab list names, and a name played without a clip, are blank one-second clips), play /
+// cross-fade / stop, and state time advancing each frame by Time.deltaTime * speed. Once (and
+// Default) stops at the end; Loop and ClampForever keep counting (normalizedTime goes past 1, as in
+// Unity: Loop wraps the pose, ClampForever holds it).
 using System;
 using System.Collections.Generic;
 
@@ -94,20 +95,26 @@ namespace UnityEngine
         public bool playAutomatically = true;
         public WrapMode wrapMode;
 
-        /// <summary>The state of the named clip; a name without a clip gets a blank clip of 1 s.</summary>
+        /// <summary>The names of the clips the model's art holds, as its prefab list gives them.</summary>
+        private string[] clips;
+
+        /// <summary>The state of the named clip; null for a name without a clip, as in Unity.</summary>
         public AnimationState this[string name]
         {
-            get
+            get { return Find(name); }
+        }
+
+        /// <summary>The named state; a name without a clip gets a blank clip of 1 s (the art would hold it).</summary>
+        private AnimationState State(string name)
+        {
+            AnimationState s = Find(name);
+            if (s == null)
             {
-                AnimationState s = Find(name);
-                if (s == null)
-                {
-                    AnimationClip blank = new AnimationClip();
-                    blank.name = name;
-                    s = AddState(blank, name);
-                }
-                return s;
+                AnimationClip blank = new AnimationClip();
+                blank.name = name;
+                s = AddState(blank, name);
             }
+            return s;
         }
 
         public bool isPlaying
@@ -154,7 +161,7 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
-            AnimationState target = this[animation];
+            AnimationState target = State(animation);
             foreach (AnimationState s in states)
             {
                 if (s != target && s.enabled)
@@ -180,7 +187,7 @@ namespace UnityEngine
                 Play(animation);
                 return;
             }
-            AnimationState target = this[animation];
+            AnimationState target = State(animation);
             float rate = 1f / fadeLength;
             foreach (AnimationState s in states)
             {
@@ -210,6 +217,15 @@ namespace UnityEngine
 
         private AnimationState Find(string name)
         {
+            if (clips != null)
+            {
+                string[] named = clips;
+                clips = null;
+                foreach (string n in named)
+                {
+                    State(n);
+                }
+            }
             return states.Find(s => s.stateName == name);
         }
 
