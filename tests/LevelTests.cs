@@ -80,7 +80,13 @@ public class LevelTests : GameTest
         ui.ClickSightButton();
         EngineHost.Run(1f);
         Assert.True(player.Boolean_4);
-        Object.FindObjectOfType<UISightSlider>().Single_0 = 1f;
+        // A drag down the scope's slider, at the screen's right, zooms in to the weapon's top power.
+        Input.FeedTouch(new Vector2(1200f, 360f), Vector2.zero, TouchPhase.Began);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(1200f, 60f), new Vector2(0f, -300f), TouchPhase.Moved);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(1200f, 60f), Vector2.zero, TouchPhase.Ended);
+        EngineHost.Frame();
         Assert.Equal(50f / 8f, PlayerCamera.Instance.Single_3, 3);
 
         Animal deer = Target();
