@@ -48,6 +48,29 @@ public class DevScriptTests : GameTest
     }
 
     [Fact]
+    public void TheDeveloperSceneLogsTestTouchsPathAndTestLoadLoadsItsSceneOnATouchOnTheRight()
+    {
+        StringWriter log = new StringWriter();
+        TextWriter was = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            Assert.True(EngineHost.Start("DevScripts"));
+            EngineHost.Frame();
+            Tap();
+        }
+        finally
+        {
+            Console.SetError(was);
+        }
+        Assert.Contains("[Log] Start\n[Log] Middle\n[Log] End\n", log.ToString().Replace("\r", ""));
+        Assert.Equal("DevScripts", Application.loadedLevelName);
+        Input.FeedTouch(new Vector2(1000f, 300f), Vector2.zero, TouchPhase.Ended);
+        EngineHost.Run(0.1f);
+        Assert.Equal("Main", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void TestPathReportsPathsToAWayOutAndKeepsTheHeaderOfAFaultyRegion()
     {
         Assert.True(EngineHost.Start("DevPath"));
