@@ -630,6 +630,14 @@ public static class PlayerDataManager
         PlayerPrefs.SetInt("SpecialOfferState", week);
     }
 
+    /// <summary>
+    /// 0 until the player rates the game (UIFiveStarDialog.ClickoK saves 1).
+    /// </summary>
+    public static int GetShowFiveStarState()
+    {
+        return PlayerPrefs.GetInt("FiveStarState", 0);
+    }
+
     public static void SetShowFiveStarState(int state)
     {
         PlayerPrefs.SetInt("FiveStarState", state);

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The bar over every menu screen (money, diamonds, energy, options) and the dialogs it opens:
-/// buy coins, notices, achievement toasts, the in-game buy and pre-over dialogs.
+/// buy coins, notices, achievement toasts, the in-game buy and pre-over dialogs, and the rate
+/// dialog on the main menu after a won mission.
 /// </summary>
 public class UITopMenu : SingletonUnity<UITopMenu>
 {
@@ -57,6 +58,16 @@ public class UITopMenu : SingletonUnity<UITopMenu>
 
     private int shownLevel;
 
+    /// <summary>
+    /// The rate dialog while it shows; it destroys itself on closing.
+    /// </summary>
+    private GameObject fiveStarDialog;
+
+    /// <summary>
+    /// The rate dialog is offered once a visit to the menu.
+    /// </summary>
+    private bool fiveStarAsked;
+
     public GameObject GameObject_0
     {
         get { return this.gameObject_0; }
@@ -89,8 +100,41 @@ public class UITopMenu : SingletonUnity<UITopMenu>
         this.dialogs = new GameObject[] { this.OptionsDialog, this.BuyEnergyDialog, this.LevelUpDialog, this.MissionTipsDialog, this.ImportTipsDialog, this.GameInBuyDialog, this.PreOverDialog, this.BuyCoinsDialog, this.BuyCoinDialog };
     }
 
+    /// <summary>
+    /// In the menu, the bar hears of the screens entered (the menu manager is awake by now).
+    /// </summary>
+    private void Start()
+    {
+        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        {
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
+        }
+    }
+
+    /// <summary>
+    /// Entering the main menu after a won mission (back from a level, GameManger.NeedState is no
+    /// longer the first start's loading state) asks for a rating until the player has given one.
+    /// </summary>
+    private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState preState, object param, object param2)
+    {
+        GameManger game = SingletonDontDestoryUnity<GameManger>.Instance;
+        if (state == MenuUIManager.UIState.MainMenuState && !this.fiveStarAsked && game.NeedState != MenuUIManager.UIState.LoadingState && game.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won && PlayerDataManager.GetShowFiveStarState() == 0)
+        {
+            this.fiveStarAsked = true;
+            this.fiveStarDialog = UnityEngine.Object.Instantiate(Resources.Load("UIFiveStarDialog")) as GameObject;
+            this.fiveStarDialog.transform.parent = base.transform;
+            this.fiveStarDialog.transform.localScale = Vector3.one;
+            game.FlurrySend(GameManger.string_33);
+        }
+    }
+
     private GameObject TopDialog()
     {
+        // The rate dialog, opened on entering the main menu, lies over the others.
+        if (this.fiveStarDialog != null)
+        {
+            return this.fiveStarDialog;
+        }
         for (int i = this.dialogs.Length - 1; i >= 0; i--)
         {
             if (this.dialogs[i] != null && this.dialogs[i].activeSelf)

@@ -189,23 +189,63 @@ public class EconomyTests : GameTest
     }
 
     [Fact]
-    public void M14_MarketMoreGamesAndNotificationsReachThePhone()
+    public void M14_MoreGamesAndNotificationsReachThePhone()
     {
         Boot();
         Call("UISevenDayBouns", "ClickOk");
         Call("UIMainMenu", "ClickMoreGame");
-        EngineHost.Spawn(typeof(UIFiveStarDialog));
-        EngineHost.Frame();
-        Call("UIFiveStarDialog", "ClickoK");
         PlayerDataManager.UsePlayerEnergy(1, false);
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
         Call("UICloseDialog", "ClickYes");
         Assert.Contains("internalMoreGames()", AndroidJavaObject.Calls);
-        Assert.Contains("internalDirectToMarket()", AndroidJavaObject.Calls);
         Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("SetNotification(") && c.Contains(", 599000, " + GameManger.string_36 + ", Your Hunting Pass is completely full."));
         Assert.Equal(4, AndroidJavaObject.Calls.FindAll(c => c.StartsWith("SetNotification(")).Count);
         Assert.True(EngineHost.QuitRequested);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>Wins the first mission and goes back from the mission list to the main menu.</summary>
+    private void WinAMissionAndGoBackToTheMainMenu()
+    {
+        GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[0]);
+        EngineHost.Run(2f);
+        Tap();
+        EngineHost.Run(0.5f);
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(2f);
+        GameInUIControl ui = UnityEngine.Object.FindObjectOfType<GameInUIControl>();
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        Aim(Target());
+        ui.ClickShotButton();
+        EngineHost.Run(3f);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        // The back key closes the level-up dialog, then leaves the result screen.
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Run(0.5f);
+        Tap();
+        EngineHost.Run(1f);
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, SingletonUnity<MenuUIManager>.Instance.UIState_0);
+    }
+
+    [Fact]
+    public void M14_AfterAWonMissionTheMenuAsksForARatingTillTheMarketIsOpened()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        Assert.Null(EngineHost.FindLive("UIFiveStarDialog"));
+        WinAMissionAndGoBackToTheMainMenu();
+        Assert.Contains("flurrySend(rate_tips)", AndroidJavaObject.Calls);
+        Call("UIFiveStarDialog", "ClickoK");
+        Assert.Contains("internalDirectToMarket()", AndroidJavaObject.Calls);
+        Assert.Null(EngineHost.FindLive("UIFiveStarDialog"));
+        WinAMissionAndGoBackToTheMainMenu();
+        Assert.Null(EngineHost.FindLive("UIFiveStarDialog"));
         Assert.Empty(EngineHost.Exceptions);
     }
 }
