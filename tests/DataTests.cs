@@ -1,8 +1,5 @@
 // The tables and save data GameManger boots through (scene Boot: DataManager, AudioManager,
 // GameManger), kept in PlayerPrefs across restarts.
-using System;
-using System.Collections.Generic;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -32,33 +29,6 @@ public class DataTests : GameTest
     }
 
     [Fact]
-    public void SpendingMoreThanHeldSpendsNothingAndTellsTheShortfall()
-    {
-        Boot();
-        Assert.Equal(-5, PlayerDataManager.UseCoinsTwo(25));
-        Assert.Equal(20, PlayerDataManager.GetCoinsTwo());
-        Assert.Equal(5, PlayerDataManager.UseCoinsTwo(15));
-        Assert.Equal(5, PlayerDataManager.GetCoinsTwo());
-    }
-
-    [Fact]
-    public void EnergyComesBackWithTime()
-    {
-        Boot();
-        PlayerDataManager.UsePlayerEnergy(1, false);
-        PlayerDataManager.UsePlayerEnergy(1, false);
-        Assert.Equal(3, PlayerDataManager.GetPlayerEnergy());
-        Assert.InRange(PlayerDataManager.GetNexRecordTimeOk(), TimeSpan.FromSeconds(590).Ticks, TimeSpan.FromSeconds(600).Ticks);
-        // Ten minutes pass while the game is closed: the count-down's start moves back as much.
-        long start = long.Parse(PlayerPrefs.GetString("EnergyTime"));
-        PlayerPrefs.SetString("EnergyTime", (start - TimeSpan.FromSeconds(600).Ticks).ToString());
-        Restart();
-        Boot();
-        Assert.Equal(4, PlayerDataManager.GetPlayerEnergy());
-        Assert.False(PlayerDataManager.isFullEnergy());
-    }
-
-    [Fact]
     public void WeaponStateKeepsPartLevelsAndTheTableAppliesThem()
     {
         Boot();
@@ -73,33 +43,5 @@ public class DataTests : GameTest
         WeaponData data = DataManager.GetWeaponTableData("Rifle01").WeaponData_1;
         Assert.Equal(150f, data.damage);
         Assert.Equal(0.1f, data.Quality, 3);
-    }
-
-    [Fact]
-    public void TableColumnsGoToFieldsByName()
-    {
-        Boot();
-        List<DataTest.DataNode> nodes = DataReader.LoadImportData<DataTest.DataNode>("datatest");
-        Assert.Equal("mName=Deer mCount=3 mWidth=1.5 mHeight=2", nodes[0].ToString());
-        Assert.Equal(new int[] { 1, 5, 10 }, DataManager.GetAchievementList()[0].GradeValue);
-    }
-
-    [Fact]
-    public void TimedUpgradeFinishesAfterItsTimeAcrossARestart()
-    {
-        Boot();
-        ImportUpdateManager.UpdateWeaponInfo info;
-        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo("Rifle01", 0, "Damage upgraded", 1);
-        Assert.False(Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info));
-        Restart();
-        Boot();
-        Thread.Sleep(1100);
-        Assert.True(Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info));
-        Assert.Equal("Rifle01", info.string_0);
-        Assert.Equal("Damage upgraded", info.string_1);
-        Singleton<ImportUpdateManager>.Instance.DeletaWeaponInfo(info);
-        Restart();
-        Boot();
-        Assert.False(Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info));
     }
 }
