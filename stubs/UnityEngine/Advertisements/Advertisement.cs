@@ -30,7 +30,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>What was shown, in order: "show PLACEMENT", "banner PLACEMENT POSITION", "banner hide".</summary>
+        /// <summary>What was shown, in order: "show PLACEMENT", "banner PLACEMENT POSITION".</summary>
         public static List<string> Shown = new List<string>();
 
         public static bool isInitialized { get; private set; }
@@ -38,11 +38,6 @@ namespace UnityEngine.Advertisements
         public static void Initialize(string gameId, bool testMode = false)
         {
             isInitialized = true;
-        }
-
-        public static bool IsReady(string placementId = null)
-        {
-            return isInitialized;
         }
 
         /// <summary>Not initialized, the ad fails; else it is watched to its end.</summary>
@@ -72,11 +67,6 @@ namespace UnityEngine.Advertisements
             public static void Show(string placementId)
             {
                 Shown.Add("banner " + placementId + " " + position);
-            }
-
-            public static void Hide(bool destroy = false)
-            {
-                Shown.Add("banner hide");
             }
         }
     }

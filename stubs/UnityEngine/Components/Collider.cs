@@ -1,5 +1,5 @@
-// Stand-in for Unity's Collider, BoxCollider, SphereCollider, CapsuleCollider and MeshCollider:
-// shapes in the local space of their transform; world bounds and the shapes Physics casts against.
+// Stand-in for Unity's Collider, BoxCollider and MeshCollider: shapes in the local space of their
+// transform; world bounds and the shapes Physics casts against.
 using System;
 
 namespace UnityEngine
@@ -90,94 +90,6 @@ namespace UnityEngine
         internal override bool Cast(Vector3 origin, Vector3 dir, float radius, out float distance, out Vector3 point, out Vector3 normal)
         {
             return CastLocalBox(center, size, origin, dir, radius, out distance, out point, out normal);
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        private float WorldRadius
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return Math.Abs(radius) * MaxAbs(MaxAbs(s.x, s.y), s.z);
-            }
-        }
-
-        internal override void WorldBox(out Vector3 min, out Vector3 max)
-        {
-            Vector3 c = transform.TransformPoint(center);
-            float r = WorldRadius;
-            min = c - new Vector3(r, r, r);
-            max = c + new Vector3(r, r, r);
-        }
-
-        internal override bool Cast(Vector3 origin, Vector3 dir, float castRadius, out float distance, out Vector3 point, out Vector3 normal)
-        {
-            Vector3 c = transform.TransformPoint(center);
-            float r = WorldRadius;
-            point = normal = Vector3.zero;
-            if (!CastGeometry.Sphere(c, r + castRadius, origin, dir, out distance))
-            {
-                return false;
-            }
-            normal = (origin + dir * distance - c).normalized;
-            point = c + normal * r;
-            return true;
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float height = 2f;
-        /// <summary>Axis of the capsule: 0 X, 1 Y, 2 Z.</summary>
-        public int direction = 1;
-
-        /// <summary>The capsule's inner segment and radius in world space.</summary>
-        private void WorldSegment(out Vector3 a, out Vector3 b, out float r)
-        {
-            Vector3 s = transform.lossyScale;
-            Vector3 axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
-            float axisScale = Math.Abs(direction == 0 ? s.x : direction == 2 ? s.z : s.y);
-            float sideScale = direction == 0 ? MaxAbs(s.y, s.z) : direction == 2 ? MaxAbs(s.x, s.y) : MaxAbs(s.x, s.z);
-            r = Math.Abs(radius) * sideScale;
-            float halfSegment = Math.Max(Math.Abs(height) * axisScale * 0.5f - r, 0f);
-            Vector3 c = transform.TransformPoint(center);
-            Vector3 worldAxis = (transform.rotation * axis).normalized;
-            a = c - worldAxis * halfSegment;
-            b = c + worldAxis * halfSegment;
-        }
-
-        internal override void WorldBox(out Vector3 min, out Vector3 max)
-        {
-            Vector3 a, b;
-            float r;
-            WorldSegment(out a, out b, out r);
-            Vector3 e = new Vector3(r, r, r);
-            min = CastGeometry.Min(a, b) - e;
-            max = CastGeometry.Max(a, b) + e;
-        }
-
-        internal override bool Cast(Vector3 origin, Vector3 dir, float castRadius, out float distance, out Vector3 point, out Vector3 normal)
-        {
-            Vector3 a, b;
-            float r;
-            WorldSegment(out a, out b, out r);
-            point = normal = Vector3.zero;
-            if (!CastGeometry.Capsule(a, b, r + castRadius, origin, dir, out distance))
-            {
-                return false;
-            }
-            Vector3 hit = origin + dir * distance;
-            Vector3 onAxis = CastGeometry.ClosestOnSegment(a, b, hit);
-            normal = (hit - onAxis).normalized;
-            point = onAxis + normal * r;
-            return true;
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Physics and RaycastHit: ray, line and sphere casts against the active, enabled
-// box, sphere, capsule and mesh (by bounds) colliders of the scene, filtered by layer mask.
+// box and mesh (by bounds) colliders of the scene, filtered by layer mask.
 using System;
 using System.Collections.Generic;
 
@@ -8,12 +8,10 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Vector3 hitPoint;
-        internal Vector3 hitNormal;
         internal float hitDistance;
         internal Collider hitCollider;
 
         public Vector3 point { get { return hitPoint; } set { hitPoint = value; } }
-        public Vector3 normal { get { return hitNormal; } }
         public float distance { get { return hitDistance; } }
         public Collider collider { get { return hitCollider; } }
     }
@@ -87,7 +85,6 @@ namespace UnityEngine
                 {
                     RaycastHit h = new RaycastHit();
                     h.hitPoint = p;
-                    h.hitNormal = n;
                     h.hitDistance = d;
                     h.hitCollider = c;
                     hits.Add(h);

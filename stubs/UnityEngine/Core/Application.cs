@@ -9,8 +9,6 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static bool isPlaying = true;
         public static string loadedLevelName { get; internal set; }
-        public static int targetFrameRate = 30;
-        public static bool runInBackground;
 
         public static string dataPath
         {
@@ -32,11 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath
-        {
-            get { return persistentDataPath; }
-        }
-
         public static void LoadLevel(string name)
         {
             EngineHost.QueueLevel(name);
@@ -54,11 +47,6 @@ namespace UnityEngine
                 EngineHost.SendToAll("OnApplicationQuit", null);
                 EngineHost.QuitRequested = true;
             }
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("OpenURL " + url);
         }
     }
 

@@ -24,24 +24,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
     }
 }

@@ -22,24 +22,11 @@ namespace UnityEngine
             set { if (owner != null) owner.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
-        public bool CompareTag(string value) { return owner.tag == value; }
-
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
 
         public Renderer renderer { get { return owner.renderer; } }
         public Camera camera { get { return owner.camera; } }
@@ -47,17 +34,7 @@ namespace UnityEngine
         public Collider collider { get { return owner.collider; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-        public AudioSource audio { get { return owner.audio; } }
-        public Light light { get { return owner.light; } }
 
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object value) { owner.BroadcastMessage(methodName, value); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
 
         /// <summary>Per-frame work of engine components (animation, particles); called after the scripts' Update.</summary>
         internal virtual void EngineUpdate()

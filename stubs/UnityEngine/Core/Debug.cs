@@ -5,14 +5,7 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild = true;
-
         public static void Log(object message)
-        {
-            Write("Log", message);
-        }
-
-        public static void Log(object message, Object context)
         {
             Write("Log", message);
         }
@@ -22,17 +15,7 @@ namespace UnityEngine
             Write("Warning", message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write("Warning", message);
-        }
-
         public static void LogError(object message)
-        {
-            Write("Error", message);
-        }
-
-        public static void LogError(object message, Object context)
         {
             Write("Error", message);
         }
@@ -47,27 +30,7 @@ namespace UnityEngine
             Console.Error.WriteLine("[" + level + "] " + message);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void Break()
         {
         }
     }

@@ -38,7 +38,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float repeat;
         }
 
         /// <summary>Forgets every object and all time: a fresh player, as at the program's start.</summary>
@@ -580,19 +579,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
         }
 
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
         }
 
         private static void RunInvokes()
@@ -603,20 +597,11 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (entry.owner == null)
+                invokes.Remove(entry);
+                if (entry.owner != null)
                 {
-                    invokes.Remove(entry);
-                    continue;
+                    Call(entry.owner, entry.method, null, false);
                 }
-                if (entry.repeat > 0f)
-                {
-                    entry.due += entry.repeat;
-                }
-                else
-                {
-                    invokes.Remove(entry);
-                }
-                Call(entry.owner, entry.method, null, false);
             }
         }
 

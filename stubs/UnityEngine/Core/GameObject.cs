@@ -31,22 +31,9 @@ namespace UnityEngine
             }
         }
 
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (Type t in types)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform
         {
             get { return (Transform)components[0]; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -100,11 +87,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
-
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type);
@@ -145,18 +127,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -168,11 +138,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return components.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -210,13 +175,6 @@ namespace UnityEngine
         {
             List<T> list = new List<T>();
             CollectInChildren(typeof(T), includeInactive, list);
-            return list.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(type, false, list);
             return list.ToArray();
         }
 
@@ -267,42 +225,12 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (!activeInHierarchy)
-            {
-                return;
-            }
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in transform.children.ToArray())
-            {
-                child.gameObject.BroadcastMessage(methodName, value, options);
-            }
-        }
-
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
 
         public static GameObject Find(string name)
         {
@@ -329,30 +257,6 @@ namespace UnityEngine
                 t = t.parent;
             }
             return !path.StartsWith("/") || t == null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineHost.SceneObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
         }
 
         internal GameObject Clone(Transform parent)

@@ -35,24 +35,9 @@ namespace UnityEngine
             get { return keysDown.Count > 0 || mouseHeld || mouseDown || mouseUp; }
         }
 
-        public static bool anyKeyDown
-        {
-            get { return keysDown.Count > 0 || mouseDown; }
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return keysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return keysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return false;
         }
 
         public static bool GetMouseButton(int button)
@@ -74,7 +59,7 @@ namespace UnityEngine
         public static void FeedTouch(Vector2 position, Vector2 delta, TouchPhase phase)
         {
             touchList.Clear();
-            touchList.Add(new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = EngineHost.FrameTime });
+            touchList.Add(new Touch { fingerId = 0, position = position, phase = phase });
             mousePosition = new Vector3(position.x, position.y, 0f);
             mouseDown = phase == TouchPhase.Began;
             mouseUp = phase == TouchPhase.Ended || phase == TouchPhase.Canceled;
@@ -101,7 +86,6 @@ namespace UnityEngine
             {
                 Touch t = touchList[i];
                 t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
                 touchList[i] = t;
             }
         }
@@ -118,9 +102,6 @@ namespace UnityEngine
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
-        public float deltaTime;
-        public int tapCount;
         public TouchPhase phase;
     }
 

@@ -8,8 +8,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return EngineHost.StartCoroutine(this, routine, null);
@@ -17,23 +15,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator routine = EngineHost.CallReturning(this, methodName, value) as IEnumerator;
+            IEnumerator routine = EngineHost.CallReturning(this, methodName, null) as IEnumerator;
             return routine == null ? null : EngineHost.StartCoroutine(this, routine, methodName);
         }
 
         public void StopCoroutine(string methodName)
         {
             EngineHost.StopCoroutines(this, c => c.methodName == methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineHost.StopCoroutines(this, c => c.root == routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -48,12 +36,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            EngineHost.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineHost.AddInvoke(this, methodName, time, repeatRate);
+            EngineHost.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()
@@ -64,21 +47,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             EngineHost.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.IsInvoking(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineHost.IsInvoking(this, null);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -112,23 +80,10 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal string sceneName;
 
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
-        public int priority { get; set; }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

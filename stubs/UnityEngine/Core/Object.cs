@@ -89,11 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyObject(Object obj)
-        {
-            Destroy(obj);
-        }
-
         internal virtual void DestroyNow()
         {
             destroyed = true;

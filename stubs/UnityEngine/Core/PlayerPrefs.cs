@@ -101,31 +101,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string s;
-            float v;
-            return Values.TryGetValue(key, out s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-        }
-
         public static void SetString(string key, string value)
         {
             Set(key, value ?? "");
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
         }
 
         public static string GetString(string key, string defaultValue)
@@ -137,20 +115,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
     }
 }

@@ -23,11 +23,6 @@ namespace UnityEngine
             return Load(path, typeof(Object));
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
-        }
-
         public static Object Load(string path, Type type)
         {
             string key = path + "|" + type.FullName;
@@ -95,20 +90,11 @@ namespace UnityEngine
         {
             return new AsyncOperation { isDone = true };
         }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
     }
 
     public class TextAsset : Object
     {
         private readonly byte[] data;
-
-        public TextAsset()
-        {
-            data = new byte[0];
-        }
 
         public TextAsset(byte[] data)
         {
@@ -118,11 +104,6 @@ namespace UnityEngine
         public string text
         {
             get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); }
-        }
-
-        public byte[] bytes
-        {
-            get { return data; }
         }
     }
 }

@@ -426,14 +426,13 @@ namespace UnityEngine
             if (type == typeof(AnimationCurve))
             {
                 // A curve's keys as "(time,value),(time,value)", joined by straight lines.
-                Keyframe[] keys = SplitTop(value, ',').Select(k => k.Trim('(', ')').Split(',').Select(F).ToArray()).Select(k => new Keyframe(k[0], k[1])).ToArray();
-                for (int i = 0; i + 1 < keys.Length; i++)
+                AnimationCurve curve = new AnimationCurve();
+                foreach (string key in SplitTop(value, ','))
                 {
-                    float slope = (keys[i + 1].value - keys[i].value) / (keys[i + 1].time - keys[i].time);
-                    keys[i].outTangent = slope;
-                    keys[i + 1].inTangent = slope;
+                    float[] k = key.Trim('(', ')').Split(',').Select(F).ToArray();
+                    curve.AddKey(k[0], k[1]);
                 }
-                return new AnimationCurve(keys);
+                return curve;
             }
             if (typeof(Object).IsAssignableFrom(type))
             {

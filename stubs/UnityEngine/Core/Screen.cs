@@ -8,7 +8,6 @@ namespace UnityEngine
         public static int height = 720;
         public static float dpi = 320f;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
     }
 
     public static class SleepTimeout
@@ -17,23 +16,10 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum ScreenOrientation
-    {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        AutoRotation
-    }
-
     public static class SystemInfo
     {
         public static int systemMemorySize = 2048;
         public static int graphicsMemorySize = 512;
-        public static int processorCount = 4;
-        public static string deviceModel = "Android Phone";
-        public static bool supportsRenderTextures = true;
 
         public static bool SupportsRenderTextureFormat(RenderTextureFormat format)
         {

@@ -8,11 +8,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        internal static float levelLoadTime;
 
         internal static void Reset()
         {
@@ -23,7 +21,6 @@ namespace UnityEngine
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
-            levelLoadTime = 0f;
         }
 
         internal static void Advance()

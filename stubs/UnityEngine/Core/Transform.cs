@@ -19,11 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform)
@@ -90,18 +85,6 @@ namespace UnityEngine
             {
                 child.parent = null;
             }
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (t == other)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>A child by name, or a path of names separated by '/'. A blank placeholder answers with a blank child.</summary>
@@ -222,26 +205,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
         public void Rotate(Vector3 eulers)
         {
             Rotate(eulers, Space.Self);
@@ -279,37 +242,6 @@ namespace UnityEngine
         {
             Quaternion q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
             rotation = q * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f)
-            {
-                rotation = Quaternion.LookRotation(dir, worldUp);
-            }
         }
     }
 

@@ -77,56 +77,6 @@ namespace UnityEngine
             return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
         }
 
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
-        }
-
-        // Slab test; distance is where the ray enters the box (0 when it starts inside).
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            float tMin = 0f;
-            float tMax = float.MaxValue;
-            Vector3 lo = min;
-            Vector3 hi = max;
-            Vector3 o = ray.origin;
-            Vector3 d = ray.direction;
-            float[] os = { o.x, o.y, o.z };
-            float[] ds = { d.x, d.y, d.z };
-            float[] los = { lo.x, lo.y, lo.z };
-            float[] his = { hi.x, hi.y, hi.z };
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(ds[i]) < 1E-08f)
-                {
-                    if (os[i] < los[i] || os[i] > his[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (los[i] - os[i]) / ds[i];
-                float t2 = (his[i] - os[i]) / ds[i];
-                if (t1 > t2)
-                {
-                    float t = t1;
-                    t1 = t2;
-                    t2 = t;
-                }
-                tMin = Math.Max(tMin, t1);
-                tMax = Math.Min(tMax, t2);
-                if (tMin > tMax)
-                {
-                    distance = 0f;
-                    return false;
-                }
-            }
-            distance = tMin;
-            return true;
-        }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
