@@ -42,16 +42,6 @@ namespace UnityEngine
         public bool enabled;
         public WrapMode wrapMode;
 
-        public string name
-        {
-            get { return stateName; }
-        }
-
-        public AnimationClip clip
-        {
-            get { return stateClip; }
-        }
-
         public float length
         {
             get { return stateClip.length; }

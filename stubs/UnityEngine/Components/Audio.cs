@@ -1,8 +1,6 @@
 // Stand-in for Unity's AudioSource and AudioClip: the play state is kept and a playing source's time
 // advances in real time (audio ignores Time.timeScale); nothing is heard. A blank clip is one second
 // long.
-using System;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -19,40 +17,29 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public float time;
+        private float time;
         private bool playing;
-        private bool paused;
         private bool awakeDone;
 
         public bool isPlaying
         {
-            get { return playing && !paused; }
+            get { return playing; }
         }
 
         public void Play()
         {
             awakeDone = true;
-            if (!paused)
-            {
-                time = 0f;
-            }
-            paused = false;
+            time = 0f;
             playing = clip != null;
         }
 
         public void Stop()
         {
             awakeDone = true;
-            playing = paused = false;
+            playing = false;
             time = 0f;
-        }
-
-        public void Pause()
-        {
-            paused = playing;
         }
 
         internal override void EngineUpdate()
@@ -65,16 +52,15 @@ namespace UnityEngine
                     Play();
                 }
             }
-            float dt = Time.unscaledDeltaTime * Math.Abs(pitch);
             if (clip == null)
             {
-                playing = paused = false;
+                playing = false;
             }
-            if (!playing || paused)
+            if (!playing)
             {
                 return;
             }
-            time += dt;
+            time += Time.unscaledDeltaTime;
             if (time >= clip.length)
             {
                 if (loop && clip.length > 0f)

@@ -16,11 +16,6 @@ namespace UnityEngine
         private bool playing;
         private bool awakeDone;
 
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
-
         /// <summary>Starts from the beginning unless already playing.</summary>
         public void Play()
         {

@@ -88,7 +88,7 @@ namespace UnityEngine
         }
 
         /// <summary>A child by name, or a path of names separated by '/'. A blank placeholder answers with a blank child.</summary>
-        public Transform Find(string name)
+        public Transform FindChild(string name)
         {
             Transform t = this;
             foreach (string part in name.Split('/'))
@@ -115,11 +115,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public Transform FindChild(string name)
-        {
-            return Find(name);
         }
 
         public Matrix4x4 localToWorldMatrix
@@ -190,11 +185,6 @@ namespace UnityEngine
             return localToWorldMatrix.MultiplyPoint3x4(point);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             return worldToLocalMatrix.MultiplyPoint3x4(point);
@@ -221,27 +211,6 @@ namespace UnityEngine
             {
                 rotation = q * rotation;
             }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(float x, float y, float z, Space relativeTo)
-        {
-            Rotate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
-            rotation = q * rotation;
         }
     }
 

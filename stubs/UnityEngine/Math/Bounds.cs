@@ -58,19 +58,6 @@ namespace UnityEngine
                 new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z)));
         }
 
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
         public bool Intersects(Bounds other)
         {
             Vector3 a = min, b = max, c = other.min, d = other.max;

@@ -11,13 +11,11 @@ namespace UnityEngine
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int value) { return Math.Abs(value); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static float Acos(float f) { return (float)Math.Acos(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
@@ -79,11 +77,6 @@ namespace UnityEngine
         {
             float d = Repeat(target - current, 360f);
             return d > 180f ? d - 360f : d;
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         }
     }
 }

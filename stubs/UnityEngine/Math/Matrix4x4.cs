@@ -81,11 +81,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector4 GetColumn(int i)
-        {
-            return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
-        }
-
         public void SetColumn(int i, Vector4 v)
         {
             this[0, i] = v.x;

@@ -14,16 +14,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-        }
-
         // enter is the distance along the ray to the plane; false when the ray runs parallel
         // or the plane lies behind its origin (then enter is 0 or negative).
         public bool Raycast(Ray ray, out float enter)

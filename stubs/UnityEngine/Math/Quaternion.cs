@@ -196,14 +196,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb));
         }
 
-        public static Quaternion Lerp(Quaternion from, Quaternion to, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float s = Dot(from, to) < 0f ? -1f : 1f;
-            float k = 1f - t;
-            return Normalize(new Quaternion(from.x * k + to.x * s * t, from.y * k + to.y * s * t, from.z * k + to.z * s * t, from.w * k + to.w * s * t));
-        }
-
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
             float angle = Angle(from, to);

@@ -54,21 +54,5 @@ namespace UnityEngine
                 return new Vector2((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)));
             }
         }
-
-        // A point inside the sphere of radius 1, evenly spread.
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (p.sqrMagnitude <= 1f)
-                    {
-                        return p;
-                    }
-                }
-            }
-        }
     }
 }

@@ -29,11 +29,6 @@ namespace UnityEngine
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
 
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
