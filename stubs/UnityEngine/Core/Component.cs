@@ -1,5 +1,5 @@
 // Stand-in for Unity's Component and Behaviour: the object a component sits on, the GetComponent
-// family, the Unity 4 shortcuts (renderer, camera, ...) and messages.
+// family and the Unity 4 shortcuts (renderer, camera, ...).
 using System;
 using System.Collections;
 using System.Collections.Generic;
