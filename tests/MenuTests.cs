@@ -128,7 +128,7 @@ public class MenuTests : GameTest
     private static string Part(string name)
     {
         Transform row = GameObject.Find(name).transform;
-        return row.Find("LevelLabel").GetComponent<UILabel>().text + " " + row.Find("PriceLabel").GetComponent<UILabel>().text;
+        return row.FindChild("LevelLabel").GetComponent<UILabel>().text + " " + row.FindChild("PriceLabel").GetComponent<UILabel>().text;
     }
 
     [Fact]
@@ -178,7 +178,7 @@ public class MenuTests : GameTest
         Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("Your hunting gear upgrade is finished.)"));
         Restart();
         string saved = string.Empty;
-        foreach (string line in PlayerPrefs.GetString("ImportUpdate").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+        foreach (string line in PlayerPrefs.GetString("ImportUpdate", string.Empty).Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
         {
             string[] fields = line.Split('\t');
             saved += string.Join("\t", fields, 0, 3) + "\t" + (long.Parse(fields[3]) - TimeSpan.TicksPerMinute * 4) + "\n";

@@ -1,8 +1,6 @@
-// Stand-in for Unity's AudioSource, AudioClip and AudioListener: the play state is kept and a playing
-// source's time advances in real time (audio ignores Time.timeScale); a one-shot clip runs beside it;
-// nothing is heard. A blank clip is one second long.
-using System;
-
+// Stand-in for Unity's AudioSource and AudioClip: the play state is kept and a playing source's time
+// advances in real time (audio ignores Time.timeScale); nothing is heard. A blank clip is one second
+// long.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -15,68 +13,33 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
-
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
-        public float time;
+        private float time;
         private bool playing;
-        private bool paused;
         private bool awakeDone;
-        internal AudioClip lastOneShot;
-        internal float oneShotLeft;
 
         public bool isPlaying
         {
-            get { return (playing && !paused) || oneShotLeft > 0f; }
+            get { return playing; }
         }
 
         public void Play()
         {
             awakeDone = true;
-            if (!paused)
-            {
-                time = 0f;
-            }
-            paused = false;
+            time = 0f;
             playing = clip != null;
         }
 
         public void Stop()
         {
             awakeDone = true;
-            playing = paused = false;
+            playing = false;
             time = 0f;
-            oneShotLeft = 0f;
-        }
-
-        public void Pause()
-        {
-            paused = playing;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null)
-            {
-                lastOneShot = clip;
-                oneShotLeft = Math.Max(oneShotLeft, clip.length);
-            }
         }
 
         internal override void EngineUpdate()
@@ -89,21 +52,15 @@ namespace UnityEngine
                     Play();
                 }
             }
-            if (AudioListener.pause)
-            {
-                return;
-            }
-            float dt = Time.unscaledDeltaTime * Math.Abs(pitch);
-            oneShotLeft = Math.Max(0f, oneShotLeft - dt);
             if (clip == null)
             {
-                playing = paused = false;
+                playing = false;
             }
-            if (!playing || paused)
+            if (!playing)
             {
                 return;
             }
-            time += dt;
+            time += Time.unscaledDeltaTime;
             if (time >= clip.length)
             {
                 if (loop && clip.length > 0f)

@@ -19,11 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform)
@@ -92,20 +87,8 @@ namespace UnityEngine
             }
         }
 
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (t == other)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         /// <summary>A child by name, or a path of names separated by '/'. A blank placeholder answers with a blank child.</summary>
-        public Transform Find(string name)
+        public Transform FindChild(string name)
         {
             Transform t = this;
             foreach (string part in name.Split('/'))
@@ -132,11 +115,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public Transform FindChild(string name)
-        {
-            return Find(name);
         }
 
         public Matrix4x4 localToWorldMatrix
@@ -207,11 +185,6 @@ namespace UnityEngine
             return localToWorldMatrix.MultiplyPoint3x4(point);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             return worldToLocalMatrix.MultiplyPoint3x4(point);
@@ -220,26 +193,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction)
         {
             return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
         }
 
         public void Rotate(Vector3 eulers)
@@ -257,58 +210,6 @@ namespace UnityEngine
             else
             {
                 rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(float x, float y, float z, Space relativeTo)
-        {
-            Rotate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
-            rotation = q * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f)
-            {
-                rotation = Quaternion.LookRotation(dir, worldUp);
             }
         }
     }
