@@ -17,6 +17,7 @@ public class GameInOver : MonoBehaviour
     public UILabel BrainRewardLabel;
     public UILabel TotalRewardLabel;
     public GameObject NextButton;
+    public GameObject MenuButton;
 
     private void EnterState(GameInUIManager.State state)
     {
@@ -39,7 +40,41 @@ public class GameInOver : MonoBehaviour
             TotalRewardLabel.text = (level + quality + heart + lung + brain).ToString();
             NGUITools.SetActive(NextButton, won);
             Singleton<AchievementManager>.Prop_0.showAchievement();
+            if (won)
+            {
+                this.ShowHelp();
+            }
         }
+    }
+
+    /// <summary>
+    /// A lesson won goes on from here, the hand on Exit: the truck lesson to the shot lesson's first
+    /// step, the shot lesson to its last, and the thermal lesson, done, to the goggles in the store.
+    /// </summary>
+    private void ShowHelp()
+    {
+        GameHelperManager helper = GameHelperManager.Current;
+        GameHelperManager.HELPINDEXSTATE next;
+        if (helper.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE))
+        {
+            next = GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE;
+        }
+        else if (helper.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SHOT_STATE))
+        {
+            next = GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OK_STATE;
+        }
+        else if (helper.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE))
+        {
+            next = GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_WEAPON_STATE;
+            PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+            PlayerDataManager.bool_1 = true;
+        }
+        else
+        {
+            return;
+        }
+        helper.AddPanel(MenuButton, 14);
+        helper.ShowHelpState(next, 1f, 0f, false);
     }
 
     public void ClickNext()

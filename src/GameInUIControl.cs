@@ -170,7 +170,13 @@ public class GameInUIControl : MonoBehaviour
         {
             GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
 
-            if (GameHelperManager.Current.IsHelpIndexState(
+            // In the shot lesson the sight brings up the shot button.
+            if (GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
+            {
+                GameHelperManager.Current.SetTargetObject(ShotButtonGameObject);
+                GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SHOT_STATE);
+            }
+            else if (GameHelperManager.Current.IsHelpIndexState(
                 GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
             {
                 GameHelperManager.Current.SetTargetObject(ShotButtonGameObject);

@@ -760,6 +760,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             this.UIShowWeaponMenu.GetComponent<MissionRequireManager>().UpdateShowMissionSpecial(data, this.ChangeMissionWeapon);
         }
+        // The shot lesson, back from the shop with its rifle: on to the mission list.
+        if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE))
+        {
+            SingletonUnity<GameHelperManager>.Prop_0.AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
+            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_GO_HUNTING_STATE);
+        }
     }
 
     private void ChangeMissionWeapon(LevelData data)

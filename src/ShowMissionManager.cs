@@ -34,6 +34,7 @@ public class ShowMissionManager : MonoBehaviour
         if (currentState == MenuUIManager.UIState.ShowMissionState)
         {
             this.InitItem();
+            this.CheckGameHelper();
         }
     }
 
@@ -75,6 +76,29 @@ public class ShowMissionManager : MonoBehaviour
             this.listLevel.Add(levelData);
         }
         this.uiGrid.Reposition();
+    }
+
+    /// <summary>
+    /// The shot lesson: while the lesson's mission asks for a better rifle, back to the main menu
+    /// and its store; with it, the mission to pick.
+    /// </summary>
+    private void CheckGameHelper()
+    {
+        GameHelperManager helper = SingletonUnity<GameHelperManager>.Prop_0;
+        if (!helper.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+        {
+            return;
+        }
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
+        if (Singleton<LevelRequireManager>.Prop_0.UpdateLevelGunState(levelData) > 0)
+        {
+            helper.AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
+            helper.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_RETURN_MAIN_HUNTING_MENU_STATE);
+        }
+        else
+        {
+            helper.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_MISSSION_STATE);
+        }
     }
 
     /// <summary>

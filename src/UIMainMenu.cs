@@ -23,8 +23,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     }
 
     /// <summary>
-    /// Returns true when the truck tutorial step is active. In that case the tutorial panel is
-    /// shown and the caller skips the seven-day bonus dialog so the two do not overlap.
+    /// Returns true when the truck or shot tutorial step is active. In that case the tutorial panel
+    /// is shown and the caller skips the seven-day bonus dialog so the two do not overlap.
     /// </summary>
     private bool CheckHelper()
     {
@@ -33,6 +33,21 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             SingletonUnity<UITopMenu>.Instance.frameCount = 2;
             SingletonUnity<GameHelperManager>.Instance.AddPanel(this.GoWeapon, 13);
             SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_START_SHOW_STATE, true);
+            return true;
+        }
+        // The shot lesson: from the mission list to the store, else on to the mission list.
+        if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+        {
+            if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_RETURN_MAIN_HUNTING_MENU_STATE))
+            {
+                SingletonUnity<GameHelperManager>.Instance.AddPanel(this.ShopButton, 14);
+                SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_GO_WEAPON_STORE_STATE);
+            }
+            else
+            {
+                SingletonUnity<GameHelperManager>.Instance.AddPanel(this.GoWeapon, 13);
+                SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE);
+            }
             return true;
         }
         return false;
@@ -464,6 +479,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     public CameraPath cameraPath;
     public Transform cameraTransform;
     public GameObject GoWeapon;
+    public GameObject ShopButton;
     public GameObject SpecialOfferContainer;
     public GameObject BounsTipsContainer;
     public GameObject LightGo;

@@ -163,10 +163,9 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         // The shot lesson lets the player back to the shop's classes.
         if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE))
         {
-            SingletonUnity<UITopMenu>.Prop_0.int_5 = 0;
+            SingletonUnity<UITopMenu>.Prop_0.int_5 = 1;
             SingletonUnity<GameHelperManager>.Prop_0.RemovePanel(this.EquipButton, 10);
-            SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
-            SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_STATE);
         }
     }
 

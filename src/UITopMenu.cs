@@ -113,12 +113,14 @@ public class UITopMenu : SingletonUnity<UITopMenu>
 
     /// <summary>
     /// Entering the main menu after a won mission (back from a level, GameManger.NeedState is no
-    /// longer the first start's loading state) asks for a rating until the player has given one.
+    /// longer the first start's loading state) asks for a rating until the player has given one;
+    /// not while the lessons lead the player.
     /// </summary>
     private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState preState, object param, object param2)
     {
         GameManger game = SingletonDontDestoryUnity<GameManger>.Instance;
-        if (state == MenuUIManager.UIState.MainMenuState && !this.fiveStarAsked && game.NeedState != MenuUIManager.UIState.LoadingState && game.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won && PlayerDataManager.GetShowFiveStarState() == 0)
+        if (state == MenuUIManager.UIState.MainMenuState && !this.fiveStarAsked && game.NeedState != MenuUIManager.UIState.LoadingState && game.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won && PlayerDataManager.GetShowFiveStarState() == 0
+            && PlayerDataManager.GetGameHelper() > (int)GameHelperManager.HelpState.THERMAL_STATE)
         {
             this.fiveStarAsked = true;
             this.fiveStarDialog = UnityEngine.Object.Instantiate(Resources.Load("UIFiveStarDialog")) as GameObject;

@@ -35,8 +35,8 @@ public class DownloadTests : GameTest
         }
         string dir = ServerFolder(), plain = Path.Combine(DataDir, "model.bin");
         File.WriteAllBytes(plain, data);
-        new FileCompress(plain, Path.Combine(dir, "zip_rifle_ar27.unity3d")).CompressFileLZMA();
-        File.WriteAllBytes(Path.Combine(dir, "rocket_launcher.unity3d"), data);
+        new FileCompress(plain, Path.Combine(dir, "zip_rocket_launcher.unity3d")).CompressFileLZMA();
+        File.WriteAllBytes(Path.Combine(dir, "rifle_ar27.unity3d"), data);
         using (FileServer server = new FileServer(Path.Combine(DataDir, "server")))
         {
             DownLoadManager.UpdateHost = server.Url;

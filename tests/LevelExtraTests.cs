@@ -180,10 +180,11 @@ public class LevelExtraTests : GameTest
     [Fact]
     public void L2_ARocketFliesAndItsBlastKillsTheAnimalsInItsRangeTowardTheGoal()
     {
-        // The launcher's model on the asset server: a prefab list with the muzzle it fires from.
+        // The launcher's model on the asset server, packed: a prefab list with the muzzle it fires from.
         string dir = Path.Combine(DataDir, "server", "AssetBundles", "Android", "Assets", "DownLoadFiles");
         Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, "rocket_launcher.unity3d"), "#prefab\nrocket_launcher | Animation\n  muzzleParent\n");
+        File.WriteAllText(Path.Combine(DataDir, "model.txt"), "#prefab\nrocket_launcher | Animation\n  muzzleParent\n");
+        new FileCompress(Path.Combine(DataDir, "model.txt"), Path.Combine(dir, "zip_rocket_launcher.unity3d")).CompressFileLZMA();
         using (FileServer server = new FileServer(Path.Combine(DataDir, "server")))
         {
             DownLoadManager.UpdateHost = server.Url;
@@ -282,11 +283,66 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
         Assert.Null(HelpText());
+        // The shot lesson's first step: the hand on the result screen's Exit.
+        Assert.True(GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE));
         // Won, the truck lesson is done: the shot lesson is next, after a restart too.
         Restart();
         Assert.True(EngineHost.Start("Main"));
         EngineHost.Frame();
         Assert.True(GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.SHOT_STATE));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    private static void Return()
+    {
+        SingletonUnity<UITopMenu>.Instance.ClickReturn();
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void L10_TheShotLessonLeadsThroughTheStoreToItsRifleAndBackToTheMission()
+    {
+        PlayerDataManager.AddRegionLevelName("Region1LevelMode");
+        string dir = Path.Combine(DataDir, "server", "AssetBundles", "Android", "Assets", "DownLoadFiles");
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "rifle_ar27.unity3d"), "#prefab\nrifle_ar27 | Animation\n  muzzleParent\n");
+        using (FileServer server = new FileServer(Path.Combine(DataDir, "server")))
+        {
+            DownLoadManager.UpdateHost = server.Url;
+            Assert.True(EngineHost.Start("Main"));
+            EngineHost.Run(7f);
+            GameHelperManager helper = SingletonUnity<GameHelperManager>.Instance;
+            Assert.True(helper.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE));
+            SingletonUnity<UIMainMenu>.Instance.ClickPlayButton();
+            EngineHost.Frame();
+            Assert.StartsWith("Yet you need to buy a [65ea37]Rifle[-]", HelpText());
+            Return();
+            Assert.Equal("Tap here to enter Hunting Gear Store.", HelpText());
+            SingletonUnity<UIMainMenu>.Instance.GetComponent<UIMainSelect>().ClickAchivement();
+            EngineHost.Frame();
+            Assert.Equal("To buy a quality rifle is very important for a hunter.", HelpText());
+            SingletonUnity<MenuUIManager>.Instance.UIShopMenu.GetComponent<UIShopMenu>().ClickWeaponClassA();
+            EngineHost.Frame();
+            UIShopWeaponShowMenu shop = Object.FindObjectOfType<UIShopWeaponShowMenu>();
+            shop.ClickBuy();
+            EngineHost.Frame();
+            Assert.Equal("That's an awesome weapon. Equip it now and finish your task!", HelpText());
+            for (int i = 0; i < 500 && !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset("rifle_ar27"); i++)
+            {
+                EngineHost.Frame();
+                Thread.Sleep(10);
+            }
+            shop.ClickEquip();
+            EngineHost.Frame();
+            Assert.Equal("Rifle02", PlayerDataManager.GetCurrentUseWeapon());
+            Assert.True(helper.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_STATE));
+            Return();
+            Assert.True(helper.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE));
+            Return();
+            Assert.Equal("Ready to roll out! Let us shoot something ..less energetic.", HelpText());
+            Return();
+            Assert.Equal("You could sharpen your skills by finish quest in [65ea37]Trials of Hunter[-]!", HelpText());
+        }
         Assert.Empty(EngineHost.Exceptions);
     }
 }
