@@ -65,7 +65,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
             GameObject item = NGUITools.AddMyChild(this.uiGrid.gameObject, this.itemPool.GetItem("WeaponItem"));
             item.name = weaponData.tableName;
             item.transform.FindChild("NameLabel").GetComponent<UILabel>().text = weaponData.weaponDisplayName;
-            item.transform.FindChild("PriceLabel").GetComponent<UILabel>().text = this.Price(weaponData);
+            item.transform.FindChild("PriceLabel").GetComponent<UILabel>().text = Price(weaponData);
             UIEventListener.Get(item).onClick = this.ClickItem;
             this.listItem.Add(item);
         }
@@ -88,9 +88,27 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         }
     }
 
-    private string Price(WeaponData weaponData)
+    /// <summary>
+    /// A row's price: in cash, or in gems when it has no cash price (weapons and upgrade levels).
+    /// </summary>
+    public static string Price(WeaponData weaponData)
     {
         return weaponData.cost > 0 ? weaponData.cost + " cash" : weaponData.cost2 + " gems";
+    }
+
+    /// <summary>
+    /// Pays the row's cash price, or its gem price when it has none; a shortfall opens the
+    /// buy-currency dialog, pays nothing and answers false.
+    /// </summary>
+    public static bool Pay(WeaponData weaponData)
+    {
+        int left = weaponData.cost > 0 ? PlayerDataManager.UseCoinsOne(weaponData.cost) : PlayerDataManager.UseCoinsTwo(weaponData.cost2);
+        if (left < 0)
+        {
+            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(weaponData.cost > 0 ? 0 : 1, -left);
+            return false;
+        }
+        return true;
     }
 
     private void ClickItem(GameObject item)
@@ -117,24 +135,20 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         this.StatsLabel.text = string.Format("Damage {0}  Stability {1}  Capacity {2}  Zoom {3}", weaponData.damage, 1f - weaponData.Shake, weaponData.magazineCapacity, weaponData.maxPower);
         bool owned = PlayerDataManager.GetWeaponState(name) > 0;
         bool inUse = name == PlayerDataManager.GetCurrentUseWeapon() || name == PlayerDataManager.GetCurrentUseVision() || name == PlayerDataManager.GetCurrentUseTruck();
-        this.PriceLabel.text = inUse ? "In use" : (owned ? "Owned" : this.Price(weaponData));
+        this.PriceLabel.text = inUse ? "In use" : (owned ? "Owned" : Price(weaponData));
         NGUITools.SetActive(this.BuyButton, !owned);
         NGUITools.SetActive(this.EquipButton, owned && !inUse);
         NGUITools.SetActive(this.UpgradeButton, owned);
     }
 
     /// <summary>
-    /// Pays the weapon's cash price, or its gem price when it has none; a shortfall opens the
-    /// buy-currency dialog and buys nothing.
+    /// A shortfall buys nothing.
     /// </summary>
     public void ClickBuy()
     {
         WeaponTableData tableData = DataManager.GetWeaponTableData(this.tableName);
-        WeaponData weaponData = tableData.WeaponData_0;
-        int left = weaponData.cost > 0 ? PlayerDataManager.UseCoinsOne(weaponData.cost) : PlayerDataManager.UseCoinsTwo(weaponData.cost2);
-        if (left < 0)
+        if (!Pay(tableData.WeaponData_0))
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(weaponData.cost > 0 ? 0 : 1, -left);
             return;
         }
         PlayerDataManager.SaveWeaponState(this.tableName, 1L);

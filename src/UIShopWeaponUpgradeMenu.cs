@@ -93,7 +93,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
             int level = PlayerDataManager.GetUpgrade(weaponState, this.listPart[i]);
             WeaponData next = this.NextLevel(this.listPart[i]);
             this.listItem[i].transform.FindChild("LevelLabel").GetComponent<UILabel>().text = "Level " + level + "/" + count;
-            this.listItem[i].transform.FindChild("PriceLabel").GetComponent<UILabel>().text = next != null ? this.Price(next) : (level < count ? "Upgrading" : "Max");
+            this.listItem[i].transform.FindChild("PriceLabel").GetComponent<UILabel>().text = next != null ? UIShopWeaponShowMenu.Price(next) : (level < count ? "Upgrading" : "Max");
         }
         this.ShowPart();
     }
@@ -107,11 +107,6 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
     private string PartName(int part)
     {
         return ((WeaponData.WeaponDataType)(part + 1)).ToString().Replace("Upgrade", string.Empty);
-    }
-
-    private string Price(WeaponData weaponData)
-    {
-        return weaponData.cost > 0 ? weaponData.cost + " cash" : weaponData.cost2 + " gems";
     }
 
     /// <summary>
@@ -147,10 +142,8 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
         {
             return;
         }
-        int left = next.cost > 0 ? PlayerDataManager.UseCoinsOne(next.cost) : PlayerDataManager.UseCoinsTwo(next.cost2);
-        if (left < 0)
+        if (!UIShopWeaponShowMenu.Pay(next))
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(next.cost > 0 ? 0 : 1, -left);
             return;
         }
         int part = this.part;
