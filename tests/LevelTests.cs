@@ -138,7 +138,10 @@ public class LevelTests : GameTest
     {
         StartHunt(0);
         int cash = PlayerDataManager.GetCoinsOne();
-        Shoot(Target());
+        // Each deer followed until it falls: a first shot that misses does not cost the win.
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        ShootDown(Target(), ui);
         ShootDown(Target(), ui);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
