@@ -11,6 +11,9 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string DataDir;
 
+    /// <summary>The folder the asset server stand-in serves with the project (stubs/UpdateHost/Content).</summary>
+    protected static readonly string ServedFolder = Path.Combine(AppContext.BaseDirectory, "Content");
+
     protected GameTest()
     {
         DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

@@ -1,6 +1,5 @@
 // Jobs L6 to L10: the props, the charging animal, the kill cam, the wave and motion modes and the tutorial,
 // and the rocket's shot of L2, driven through the in-game UI's handlers and the time run as the player runs it.
-using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -180,12 +179,8 @@ public class LevelExtraTests : GameTest
     [Fact]
     public void L2_ARocketFliesAndItsBlastKillsTheAnimalsInItsRangeTowardTheGoal()
     {
-        // The launcher's model on the asset server, packed: a prefab list with the muzzle it fires from.
-        string dir = Path.Combine(DataDir, "server", "AssetBundles", "Android", "Assets", "DownLoadFiles");
-        Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(DataDir, "model.txt"), "#prefab\nrocket_launcher | Animation\n  muzzleParent\n");
-        new FileCompress(Path.Combine(DataDir, "model.txt"), Path.Combine(dir, "zip_rocket_launcher.unity3d")).CompressFileLZMA();
-        using (FileServer server = new FileServer(Path.Combine(DataDir, "server")))
+        // The launcher's model on the asset server stand-in's folder, packed: a prefab list with the muzzle it fires from.
+        using (FileServer server = new FileServer(ServedFolder))
         {
             DownLoadManager.UpdateHost = server.Url;
             // Mission 3: two Deer to kill.
@@ -303,10 +298,7 @@ public class LevelExtraTests : GameTest
     public void L10_TheShotLessonLeadsThroughTheStoreToItsRifleAndBackToTheMission()
     {
         PlayerDataManager.AddRegionLevelName("Region1LevelMode");
-        string dir = Path.Combine(DataDir, "server", "AssetBundles", "Android", "Assets", "DownLoadFiles");
-        Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, "rifle_ar27.unity3d"), "#prefab\nrifle_ar27 | Animation\n  muzzleParent\n");
-        using (FileServer server = new FileServer(Path.Combine(DataDir, "server")))
+        using (FileServer server = new FileServer(ServedFolder))
         {
             DownLoadManager.UpdateHost = server.Url;
             Assert.True(EngineHost.Start("Main"));
