@@ -61,14 +61,15 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Follows an animal with the view, as a drag does, and shoots each time it is under the
-    /// cross with the weapon ready, until it dies or leaves the map.</summary>
-    protected static void ShootDown(Animal animal, GameInUIControl ui)
+    /// cross with the weapon ready, until it dies or leaves the map; the cross at height, a share of
+    /// the animal's height above its feet (a half: its middle).</summary>
+    protected static void ShootDown(Animal animal, GameInUIControl ui, float height = 0.5f)
     {
         Camera cam = PlayerCamera.Instance.camera;
         Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
         for (int i = 0; i < 600 && animal != null && !animal.IsDie; i++)
         {
-            Vector3 p = cam.WorldToScreenPoint(animal.MiddlePoint);
+            Vector3 p = cam.WorldToScreenPoint(animal.Position + Vector3.up * animal.Single_7 * height);
             Vector2 error = new Vector2(p.x, p.y) - centre;
             if (error.magnitude < 3f && GameManger.Instance.Player_0.Weapon_0.Int32_0 == Weapon.IDLE_STATE)
             {

@@ -94,7 +94,7 @@ public class LevelTests : GameTest
         ui.ClickShotButton();
         EngineHost.Frame();
         Assert.True(deer.IsDie);
-        Assert.Equal("Head", deer.GetLastShotInfo(false).bodyData.BodyName);
+        Assert.Equal("Lung", deer.GetLastShotInfo(false).bodyData.BodyName);
         Assert.Equal(4, player.Weapon_0.Int32_2);
         Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
 
@@ -104,6 +104,25 @@ public class LevelTests : GameTest
         ui.ClickLoadButton();
         EngineHost.Run(4f);
         Assert.Equal(5, player.Weapon_0.Int32_2);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L2_AHeartShotCountsForAHeartGoalAndALungShotDoesNot()
+    {
+        // Hunt4: two Deer with a Heart shot. The organs fill the middle half of the deer's height, in
+        // thirds from the top: Brain, Lung, Heart.
+        StartHunt(3);
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        Animal deer = Target();
+        ShootDown(deer, ui, 1f / 3f);
+        Assert.Equal("Heart", deer.GetLastShotInfo(false).bodyData.BodyName);
+        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        deer = Target();
+        ShootDown(deer, ui);
+        Assert.Equal("Lung", deer.GetLastShotInfo(false).bodyData.BodyName);
+        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
         Assert.Empty(EngineHost.Exceptions);
     }
 

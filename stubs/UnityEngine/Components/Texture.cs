@@ -1,6 +1,11 @@
 // Stand-in for Unity's Texture, Texture2D, RenderTexture and RenderTextureFormat: sizes, formats and
 // pixels kept in memory (a blank texture has none and reads as clear); drawing does nothing.
+// A Texture2D that has a text file in Resources/ (Resources.Load with the type Texture2D, as a list's
+// field of that type names it) is read from it: lines starting with "#" are comments, the first
+// words are its width and height, then its texels as "r,g,b" (or "r,g,b,a"), separated by spaces or
+// line breaks, row by row from v = 0 upward, each row from u = 0, as Unity orders pixels.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -24,6 +29,18 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal Color[] pixels = new Color[0];
+
+        /// <summary>A texture from its text file (see the file's top).</summary>
+        internal static Texture2D Read(string name, string[] lines)
+        {
+            string[] words = lines.Where(l => !l.TrimStart().StartsWith("#")).SelectMany(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+            Texture2D texture = new Texture2D();
+            texture.name = name;
+            texture.texWidth = int.Parse(words[0]);
+            texture.texHeight = int.Parse(words[1]);
+            texture.pixels = words.Skip(2).Select(w => (Color)SceneList.ParseValue(w, typeof(Color), null)).ToArray();
+            return texture;
+        }
 
         /// <summary>Bilinear sample at uv (0..1, wrapping), texel centres at half steps.</summary>
         public Color GetPixelBilinear(float u, float v)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Resources: Resources/<path>.txt is built when it is a prefab list (first line
-// "#prefab"), a data file (.txt, .csv, .bytes) is a TextAsset, and any other path (missing art) is a
-// blank placeholder named after it.
+// "#prefab"), a data file (.txt, .csv, .bytes) is a TextAsset, or a Texture2D when that type is asked
+// (the texture's text form: see Texture.cs), and any other path (missing art) is a blank placeholder
+// named after it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,6 +58,10 @@ namespace UnityEngine
             if (type == typeof(TextAsset))
             {
                 return null;
+            }
+            if (file != null && !prefab && type == typeof(Texture2D))
+            {
+                return Texture2D.Read(name, File.ReadAllLines(file));
             }
             GameObject go = null;
             if (prefab)
