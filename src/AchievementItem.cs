@@ -43,6 +43,7 @@ public class AchievementItem : MonoBehaviour
     {
         this.achievementData = achievementData;
         this.achievementState = achievementState;
+        UIEventListener.Get(GetButton).onClick = delegate { ClickGet(); };
         UpdateItem();
     }
 

@@ -68,19 +68,21 @@ public class EconomyTests : GameTest
         Boot();
         Call("UISevenDayBouns", "ClickOk");
         Singleton<AchievementManager>.Instance.AddAchievementDrink();
+        Singleton<AchievementManager>.Instance.AddAchievementBattery();
         Call("UIMainMenu", "ClickAchievement");
         AchievementItem item = GameObject.Find("AchievementItem12").GetComponent<AchievementItem>();
         Assert.Equal("Stunner", item.NameLabel.text);
         Assert.Equal("1/1", item.CountLabel.text);
         Assert.True(item.GetButton.activeSelf);
-        EngineHost.CallMethod(item, "ClickGet", new object[0]);
+        item.GetButton.SendMessage("OnClick");
         EngineHost.Run(1f);
-        EngineHost.CallMethod(item, "ClickGet", new object[0]);
+        item.GetButton.SendMessage("OnClick");
         Assert.Equal(1300, PlayerDataManager.GetCoinsOne());
         Assert.Equal("1/5", item.CountLabel.text);
         Assert.Equal("star_yellow", item.StarSprites[0].spriteName);
         Assert.False(item.GetButton.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("Stunner_grade"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("Cool Head_grade", -1));
         Assert.Empty(EngineHost.Exceptions);
     }
 
