@@ -83,8 +83,8 @@ public class GameInOver : MonoBehaviour
     }
 
     /// <summary>
-    /// A new start of the mission: it takes its passes as accepting it does, and with too few the
-    /// buy dialog opens instead.
+    /// A new start of the mission, leaving the level as Exit does: it takes its passes as accepting
+    /// it does, and with too few the buy dialog opens instead.
     /// </summary>
     public void ClickRetry()
     {
@@ -94,6 +94,7 @@ public class GameInOver : MonoBehaviour
             SingletonUnity<UITopMenu>.Prop_0.ClickEnergy();
             return;
         }
+        SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
         SingletonDontDestoryUnity<GameManger>.Prop_0.SetLevel(levelData);
     }
 

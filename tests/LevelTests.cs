@@ -169,7 +169,7 @@ public class LevelTests : GameTest
     public void L4_ALostLessonsTipsCloseOnTheBackKeyToTheResultWhoseRetryPlaysItAgain()
     {
         StartHunt(0);
-        EngineHost.Run(61f);
+        EngineHost.Run(59f);
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
         Input.FeedKey(KeyCode.Escape);
@@ -181,10 +181,13 @@ public class LevelTests : GameTest
         Assert.Equal(0, PlayerDataManager.GetRegionLevelProgress("Region1LevelMode"));
 
         int energy = PlayerDataManager.GetPlayerEnergy();
+        // Retry within 2 s of the end, before the end's own unload is due.
         over.ClickRetry();
         EngineHost.Run(0.5f);
         Tap();
+        EngineHost.Run(2f);
         Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.NotNull(GameManger.Instance.Player_0);
         Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
         Assert.Equal(energy - 1, PlayerDataManager.GetPlayerEnergy());
         Assert.Empty(EngineHost.Exceptions);
