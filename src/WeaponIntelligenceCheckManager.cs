@@ -31,8 +31,9 @@ public class WeaponIntelligenceCheckManager
     }
 
     /// <summary>
-    /// String_0 gets the owned weapon that meets the level as it is now, the most damaging one.
-    /// Without one, the shop points at the first weapon that meets it without upgrades.
+    /// String_0 gets the owned weapon that meets the level as it is now, the most damaging one, and
+    /// the shop points at it. Without one, the shop points at the first weapon that meets it
+    /// without upgrades.
     /// </summary>
     public void CheckNeedChangeWeaponNoUpgrade(LevelData levelData, WeaponTableData currentWeapon)
     {
@@ -51,6 +52,10 @@ public class WeaponIntelligenceCheckManager
         if (string.IsNullOrEmpty(this.String_0))
         {
             this.PointShop(levelData, false);
+        }
+        else
+        {
+            this.PointShop(this.String_0);
         }
     }
 
@@ -105,8 +110,16 @@ public class WeaponIntelligenceCheckManager
                 break;
             }
         }
-        WeaponData.WeaponType shopClass = WeaponData.GetType(DataManager.GetWeaponTableData(found).WeaponData_0.weaponType);
+        this.PointShop(found);
+    }
+
+    /// <summary>
+    /// Points the shop at that weapon: its class and its place in the class.
+    /// </summary>
+    private void PointShop(string weapon)
+    {
+        WeaponData.WeaponType shopClass = WeaponData.GetType(DataManager.GetWeaponTableData(weapon).WeaponData_0.weaponType);
         this.Int32_0 = (int)shopClass;
-        this.Int32_1 = DataManager.GetWeaponTypeList(shopClass).IndexOf(found);
+        this.Int32_1 = DataManager.GetWeaponTypeList(shopClass).IndexOf(weapon);
     }
 }

@@ -257,6 +257,24 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void M6_AWeaponChangeToAnOwnedWeaponNotYetFetchedOpensTheShopOnIt()
+    {
+        PlayerDataManager.SaveWeaponState("Shotgun01", 1L);
+        PlayerDataManager.SaveWeaponState("Rifle02", 1L);
+        PlayerPrefs.SetString("CurrentWeapon", "Shotgun01");
+        PlayerPrefs.SetInt("Progress_Region1LevelMode", 3);
+        Boot();
+        Call("UIMainMenu", "ClickPlayButton");
+        TapRow("Hunt4");
+        Call("UIMissionTips", "CloseDialog");
+        Call("MissionRequireManager", "ClickGunButton");
+        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
+        Assert.Equal("AR 27", Menu.UIShopWeaponShowMenu.GetComponent<UIShopWeaponShowMenu>().NameLabel.text);
+        Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void M6_TheListsMissionsShowTheirTipsAndRequirementsAndAcceptLoadsOne()
     {
         for (int i = 0; i < 3; i++)
