@@ -220,9 +220,7 @@ public class EconomyTests : GameTest
         GameInUIControl ui = UnityEngine.Object.FindObjectOfType<GameInUIControl>();
         ui.ClickSightButton();
         EngineHost.Run(1f);
-        Aim(Target());
-        ui.ClickShotButton();
-        EngineHost.Frame();
+        ShootDown(Target(), ui);
         ShootDown(Target(), ui);
         EngineHost.Run(3f);
         Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);

@@ -274,8 +274,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Frame();
         Assert.Equal("Aim and shot when you are ready!", HelpText());
         Assert.True(ui.ShotButtonGameObject.activeSelf);
-        Aim(Target());
-        ui.ClickShotButton();
+        ShootDown(Target(), ui);
         EngineHost.Run(1f);
         Assert.Equal("Nice shot! Now bring down another one.", HelpText());
         // The other deer runs at the shot: the view follows it.
