@@ -186,11 +186,14 @@ public class LevelExtraTests : GameTest
             // Mission 3: two Deer to kill.
             Hunt("Region1", LevelData.MissionMode.LevelMode, 2, weapon: "Rocket01");
         }
-        // Two deer 4 m apart within the blast's 10 m, a third animal 30 m off.
+        // Two deer 4 m apart within the blast's 10 m, the other animals 30 m off and more.
         Animal[] animals = ListedUnity<Animal>.List.OrderBy(a => !a.Boolean_6).ToArray();
         animals[0].Position = new Vector3(0f, 0f, 30f);
         animals[1].Position = new Vector3(4f, 0f, 30f);
-        animals[2].Position = new Vector3(30f, 0f, 30f);
+        for (int i = 2; i < animals.Length; i++)
+        {
+            animals[i].Position = new Vector3(30f * (i - 1), 0f, 30f);
+        }
         Aim(animals[0]);
         ui.ClickShotButton();
         EngineHost.Run(0.5f);
