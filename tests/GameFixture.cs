@@ -65,7 +65,8 @@ public abstract class GameTest : IDisposable
 
     /// <summary>Follows an animal with the view, as a drag does, and shoots each time it is under the
     /// cross with the weapon ready, until it dies or leaves the map; the cross at height, a share of
-    /// the animal's height above its feet (a half: its middle).</summary>
+    /// the animal's height above its feet (a half: its middle). Another living animal near the line of
+    /// fire, which the shot could meet instead, is first moved aside.</summary>
     protected static void ShootDown(Animal animal, GameInUIControl ui, float height = 0.5f)
     {
         Camera cam = PlayerCamera.Instance.camera;
@@ -76,6 +77,11 @@ public abstract class GameTest : IDisposable
             Vector2 error = new Vector2(p.x, p.y) - centre;
             if (error.magnitude < 3f && GameManger.Instance.Player_0.Weapon_0.Int32_0 == Weapon.IDLE_STATE)
             {
+                Ray ray = cam.ScreenPointToRay(centre);
+                foreach (Animal other in ListedUnity<Animal>.List.Where(a => a != animal && Vector3.Cross(ray.direction, a.MiddlePoint - ray.origin).magnitude < 2.5f))
+                {
+                    other.Position += Vector3.Cross(ray.direction, Vector3.up).normalized * 6f;
+                }
                 ui.ClickShotButton();
             }
             else
