@@ -71,11 +71,15 @@ public abstract class GameTest : IDisposable
     {
         Camera cam = PlayerCamera.Instance.camera;
         Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+        bool onTarget = false;
         for (int i = 0; i < 600 && animal != null && !animal.IsDie; i++)
         {
             Vector3 p = cam.WorldToScreenPoint(animal.Position + Vector3.up * animal.Single_7 * height);
             Vector2 error = new Vector2(p.x, p.y) - centre;
-            if (error.magnitude < 3f && GameManger.Instance.Player_0.Weapon_0.Int32_0 == Weapon.IDLE_STATE)
+            // The shot waits for a second frame in a row on target, so the view turns with the animal.
+            bool steady = error.magnitude < 3f && onTarget;
+            onTarget = error.magnitude < 3f;
+            if (steady && GameManger.Instance.Player_0.Weapon_0.Int32_0 == Weapon.IDLE_STATE)
             {
                 Ray ray = cam.ScreenPointToRay(centre);
                 foreach (Animal other in ListedUnity<Animal>.List.Where(a => a != animal && Vector3.Cross(ray.direction, a.MiddlePoint - ray.origin).magnitude < 2.5f))
@@ -86,7 +90,7 @@ public abstract class GameTest : IDisposable
             }
             else
             {
-                PlayerCamera.Instance.OnTouchInput(error * 0.3f);
+                PlayerCamera.Instance.OnTouchInput(error * 0.6f);
             }
             EngineHost.Frame();
         }

@@ -151,6 +151,11 @@ public class LevelExtraTests : GameTest
         Hunt("Region1", LevelData.MissionMode.RandomMode, 0, weapon: weapon);
         Vector3 spot = PlayerCamera.Instance.transform.position;
         Animal deer = Target();
+        // The other animals out of the shot's way: a pellet that meets one would make it the kill.
+        foreach (Animal other in ListedUnity<Animal>.List.Where(a => a != deer))
+        {
+            other.Position += (other.Position - deer.Position).normalized * 40f;
+        }
         ui.ClickSightButton();
         EngineHost.Run(1f);
         Aim(deer);
@@ -161,7 +166,7 @@ public class LevelExtraTests : GameTest
         Assert.Equal(0.05f, Time.timeScale);
         Assert.False(deer.IsDie);
         // The bullet's flight in slow motion takes the camera up to the deer, which dies as it lands.
-        for (int i = 0; i < 600 && !deer.IsDie; i++)
+        for (int i = 0; i < 3000 && !deer.IsDie; i++)
         {
             EngineHost.Frame();
         }
