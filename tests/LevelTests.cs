@@ -86,8 +86,7 @@ public class LevelTests : GameTest
         Assert.True(deer.IsDie);
         Assert.Equal("Lung", deer.GetLastShotInfo(false).bodyData.BodyName);
         Assert.True(player.Weapon_0.Int32_2 < 5);
-        // A shot that meets another deer on the way kills that one too.
-        Assert.True(GameManger.Instance.LevelManager_0.MaxKills >= 1);
+        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
 
         // The bolt is worked out of the sight, then the player is back in it and may reload.
         EngineHost.Run(3f);
