@@ -197,7 +197,8 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	protected override void Awake()
 	{
 		base.Awake();
-		if (SingletonDontDestoryUnity<GameManger>.Boolean_0)
+		// A copy that base.Awake destroyed (another is registered) does not start up again.
+		if (SingletonDontDestoryUnity<GameManger>.Boolean_0 && this != null)
 		{
 			Screen.sleepTimeout = 60;
 			InitPlatform();

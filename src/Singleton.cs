@@ -77,9 +77,8 @@ public class SingletonDontDestoryUnity<T> : MonoBehaviour where T : SingletonDon
 
     protected virtual void Awake()
     {
-        SingletonDontDestoryUnity<T>.Exists = false;
         // A copy that wakes while another is registered destroys its whole GameObject at once.
-        if (mInstance != null)
+        if (mInstance != null && mInstance != this)
         {
             DestroyImmediate(gameObject);
         }
@@ -134,7 +133,7 @@ public class SingletonUnity<T> : MonoBehaviour where T : SingletonUnity<T>
 
     protected virtual void Awake()
     {
-        if (mInstance == null)
+        if (mInstance == null || mInstance == this)
         {
             mInstance = (SingletonUnity<T>)FindObjectOfType(typeof(T));
             SingletonUnity<T>.Exists = true;

@@ -29,4 +29,23 @@ public class EngineTests : GameTest
         Assert.Equal(2f, corners[2].z, 3);
         Assert.Equal(4f, (corners[0] - corners[1]).magnitude, 3);
     }
+
+    [Fact]
+    public void ASingletonReadBeforeItWakesStaysAndACopyLeavesItRegistered()
+    {
+        // One object wakes them in this order: GameManger's Awake reads DataManager, ShowMissionManager's MenuUIManager.
+        GameObject go = new GameObject("Managers");
+        go.active = false;
+        go.AddComponent<GameManger>();
+        go.AddComponent<DataManager>();
+        go.AddComponent<ShowMissionManager>();
+        go.AddComponent<MenuUIManager>();
+        go.active = true;
+        Assert.NotNull(SingletonDontDestoryUnity<DataManager>.Instance);
+        Assert.True(SingletonUnity<MenuUIManager>.Exists);
+        new GameObject("Copy").AddComponent<DataManager>();
+        Assert.True(SingletonDontDestoryUnity<DataManager>.Exists);
+        Assert.Same(go, DataManager.Instance.gameObject);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
