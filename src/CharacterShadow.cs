@@ -208,6 +208,7 @@ public class CharacterShadow : SingletonUnity<CharacterShadow>
 		// registered.
 		shadowProjector.enabled = false;
 		shadowCamera.enabled = false;
+		isUASelfSMap = true;
 	}
 
 	private void LateUpdate()

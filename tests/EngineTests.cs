@@ -48,4 +48,17 @@ public class EngineTests : GameTest
         Assert.Same(go, DataManager.Instance.gameObject);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void AShadowBuiltAgainAfterItsComponentWasDisabledIsDrawn()
+    {
+        Assert.True(EngineHost.Start("Main"));
+        CharacterShadow shadow = CharacterShadow.Instance;
+        shadow.shadowLayers = 1;
+        shadow.enabled = false;
+        shadow.enabled = true;
+        shadow.InitShadow();
+        shadow.RegisterShadow();
+        Assert.True(Object.FindObjectOfType<Projector>().enabled);
+    }
 }
