@@ -863,7 +863,7 @@ public class Player : MonoBehaviour
         {
             mReverseCount++;
             mSightState = 2;
-            mLerpFrom = 1f - mZoomAmount;
+            mLerpFrom = mZoomAmount;
             mLerpTo = 1f;
             mTransitionDuration = mTransitionTimer;
             mTransitionTimer = 0f;

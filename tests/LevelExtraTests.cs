@@ -182,6 +182,28 @@ public class LevelExtraTests : GameTest
     }
 
     [Fact]
+    public void L2_ASightTapWhileTheRifleLeavesTheSightTurnsItBackFromWhereItIs()
+    {
+        Hunt("Region1", LevelData.MissionMode.LevelMode, 0);
+        Player player = GameManger.Instance.Player_0;
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        ui.ClickSightButton();
+        EngineHost.Run(0.1f);
+        // Two frames into the half-second way out, the reticle (clear in the sight) barely shows; turned
+        // back, the rifle goes on from where it is.
+        UISprite reticle = player.Weapon_0.SightReticle_0.ReticleSprite[0];
+        float alpha = reticle.alpha;
+        ui.ClickSightButton();
+        EngineHost.Frame();
+        EngineHost.Frame();
+        Assert.InRange(reticle.alpha, alpha - 0.1f, alpha);
+        EngineHost.Run(1f);
+        Assert.True(player.Boolean_4);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void L2_ARocketFliesAndItsBlastKillsTheAnimalsInItsRangeTowardTheGoal()
     {
         // The launcher's model on the asset server stand-in's folder, packed: a prefab list with the muzzle it fires from.
