@@ -317,6 +317,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.bulletLaunchSpeed = 0f;
 		this.bulletState = -1;
 		this.bulletElapsed = 0f;
+		this.bulletProgress = 0f;
+		this.smoothBulletProgress = 0f;
 		this.currentWeapon = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.Weapon_0;
 		this.bulletTransform = this.currentWeapon.BulletTransform;
 		// The direction is taken once to aim the weapon and again after the rotation, because
