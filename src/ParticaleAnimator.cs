@@ -24,9 +24,9 @@ public class ParticaleAnimator : MonoBehaviour
     private void Update()
     {
         float elapsed = Time.realtimeSinceStartup - (float)this.lastRealTime;
-        // Simulate with restart true rebuilds from the start each frame, so the elapsed value is
+        // Simulate without restart goes on from the last frame's state; the elapsed value is
         // scaled by the 0.1 playback speed set in Awake.
-        this.particles.Simulate(elapsed, true);
+        this.particles.Simulate(elapsed, true, false);
         this.lastRealTime = (double)Time.realtimeSinceStartup;
     }
 }
