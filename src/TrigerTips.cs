@@ -15,8 +15,8 @@ public class TrigerTips : MonoBehaviour {
         }
         else
         {
-            // Collider is abstract, so adding it directly will not yield a usable collider.
-            col = gameObject.AddComponent<Collider>();
+            // Collider is abstract, so a box is added as the zone.
+            col = gameObject.AddComponent<BoxCollider>();
             col.isTrigger = true;
         }
 	}
