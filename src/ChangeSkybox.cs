@@ -18,6 +18,7 @@ public class ChangeSkybox : MonoBehaviour
             {                
                 Destroy(skybox);
                 this.camera.backgroundColor = color;
+                this.camera.clearFlags = CameraClearFlags.SolidColor;
             }
         }
     }

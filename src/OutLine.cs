@@ -167,6 +167,10 @@ public class OutLine : MonoBehaviour
         {
 			UnityEngine.Object.DestroyImmediate(this.blurMaterial);
 		}
+        if (this.cutoffMaterial != null)
+        {
+			UnityEngine.Object.DestroyImmediate(this.cutoffMaterial);
+		}
         // Going through the property here creates a material if none existed, only to destroy it
         // right away.
         if (this.AddMaterial != null)
