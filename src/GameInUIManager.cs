@@ -129,6 +129,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
                NGUITools.SetActive(gameInPause, false);
                NGUITools.SetActive(gamePreView, false);
                NGUITools.SetActive(gameInPlay, true);
+               NGUITools.SetActive(gameBuy, false);
                // Brings back the gameInSight visibility saved when pause, attack or buy was
                // entered. It is false until one of those has run.
                NGUITools.SetActive(gameInSight, isPauseOnlineState);

@@ -108,7 +108,8 @@ public class UISightSlider : MonoBehaviour
 		{
 			value = Mathf.Clamp01(value);
 			float val = upBound - value * pixBound;
-			UpdatePosition(val);
+			// UpdatePosition takes a touch point and takes the grab offset off it.
+			UpdatePosition(val + this.offset);
 		}
 	}
 }
