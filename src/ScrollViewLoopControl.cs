@@ -77,8 +77,9 @@ public class ScrollViewLoopControl : MonoBehaviour
                 {
                     UIWidget w = widgetList[coordinate];
                     // For a horizontal grid with cellWidth 100, scrolling to the start puts the
-                    // last item 100 before the first.
-                    Vector3 offset = new Vector3(direction * vec4Grid.x * vec4Grid.z, direction * vec4Grid.y * vec4Grid.w, 0);
+                    // last item 100 before the first; a vertical grid grows down, so there it
+                    // goes one cell above the first.
+                    Vector3 offset = new Vector3(direction * vec4Grid.x * vec4Grid.z, -direction * vec4Grid.y * vec4Grid.w, 0);
                     w.transform.localPosition = widgetList[target].transform.localPosition + offset;
                     widgetList.RemoveAt(coordinate);
                     widgetList.Insert(target, w);
