@@ -191,8 +191,8 @@ public class EnergySlider : MonoBehaviour
                     {
                         fade = 0f;
                         // Segments from maxCount up to the old count blink out and end fully
-                        // transparent but still enabled.
-                        for (index = max; index < count; index++)
+                        // transparent but still enabled; those restored since are left alone.
+                        for (index = Mathf.Max(max, curCount); index < count; index++)
                         {
                             sprites[index].alpha = fade * 0.5f;
                         }
@@ -200,7 +200,7 @@ public class EnergySlider : MonoBehaviour
                     }
                     break;
             }
-            for (index = max; index < count; index++)
+            for (index = Mathf.Max(max, curCount); index < count; index++)
             {
                 sprites[index].alpha = fade * 0.5f;
             }

@@ -69,6 +69,7 @@ public class UIBuyEnergy : MonoBehaviour {
         }
         else
         {
+            NGUITools.SetActive(buyEnergyDialog, true);
             BuyIcon.enabled = true;
             labelInfo1.text = "Hunting requires Hunting Pass!";
             labelInfo3.text = string.Empty;
