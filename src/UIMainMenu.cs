@@ -199,18 +199,20 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
         else if (achievementState > 9)
         {
+            this.AchievementRedTipsContainer.SetActiveRecursively(true);
             this.RedTipsAchievementLabel.text = "!";
         }
         else
         {
+            this.AchievementRedTipsContainer.SetActiveRecursively(true);
             this.RedTipsAchievementLabel.text = achievementState.ToString();
         }
     }
 
     /// <summary>
-    /// Keeps the earliest deadline among packages that have a limitTime and turns on the per-frame
-    /// countdown. If none has a limit, the label is fixed text. If the list is empty, the container
-    /// is hidden.
+    /// Keeps the earliest deadline not yet passed among packages that have a limitTime and turns on
+    /// the per-frame countdown. If none has a limit still running, the label is fixed text. If the
+    /// list is empty, the container is hidden.
     /// </summary>
     private void InitSpecialOffer()
     {
@@ -224,7 +226,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         {
             for (int i = 0; i < packageDataList.Count; i++)
             {
-                if (packageDataList[i].limitTime > 0)
+                if (packageDataList[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime) > DateTime.UtcNow)
                 {
                     this.needUpdateSpecialOfferTime = true;
                     DateTime time = PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime);
@@ -421,8 +423,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
                 }
                 else
                 {
-                    this.delta_movingpoint = new Vector2(Input.mousePosition.x, Input.mousePosition.z) - this.startMovingPoint;
-                    this.startMovingPoint = new Vector2(Input.mousePosition.x, Input.mousePosition.z);
+                    this.delta_movingpoint = new Vector2(Input.mousePosition.x, Input.mousePosition.y) - this.startMovingPoint;
+                    this.startMovingPoint = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                     this.camPosition -= ((this.delta_movingpoint.x / MyGlobalDefine.GetScreenDPI()) * 2.45f) * 0.1f;
                     this.camPosition = Mathf.Clamp01(this.camPosition);
                 }
@@ -455,6 +457,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             }
             else
             {
+                this.x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
                 this.InitSpecialOffer();
             }
         }
