@@ -188,10 +188,10 @@ public class AchievementManager : Singleton<AchievementManager>
             if (gettingAchievementData != null)
             {
                 // Every queued entry is marked as tipped at its current tier, but only the last
-                // one with isTips is toasted.
+                // one with isTips and a tier not tipped before is toasted.
                 for (int i = 0; i < gettingAchievementData.Count; i++)
                 {
-                    if (gettingAchievementData[i].isTips)
+                    if (gettingAchievementData[i].isTips && gettingAchievementData[i].currentTipsIndex < gettingAchievementData[i].currentGrade)
                     {
                         num = i;
                     }
@@ -209,8 +209,10 @@ public class AchievementManager : Singleton<AchievementManager>
 	
     private void showAchievementTips(AchievementData achievementData_0)
     {
-        // When this check fails, the tips index is neither set nor saved.
-        if (SingletonUnity<UITopMenu>.Boolean_0 && SingletonUnity<UITopMenu>.Prop_0.gameObject.active && achievementData_0.isTips)
+        // When this check fails, the tips index is neither set nor saved. A tier already tipped is
+        // not tipped again.
+        if (SingletonUnity<UITopMenu>.Boolean_0 && SingletonUnity<UITopMenu>.Prop_0.gameObject.active && achievementData_0.isTips
+            && achievementData_0.currentTipsIndex < achievementData_0.currentGrade)
         {
             SingletonUnity<UITopMenu>.Prop_0.Toast(achievementData_0, 2f);
             achievementData_0.currentTipsIndex = achievementData_0.currentGrade;

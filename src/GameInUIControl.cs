@@ -1119,7 +1119,7 @@ public class GameInUIControl : MonoBehaviour
 
                 if (temp.SightPowerFull <= 0.35f && PlayerDataManager.GetHelpUseBattery())
                 {
-                    GameHelperManager.Current.SetTargetObject(UIDrinkGameObject);
+                    GameHelperManager.Current.SetTargetObject(UIBatteryGameObject);
                     GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
 
                     PlayerDataManager.SetHelpUseBattery();

@@ -1504,7 +1504,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     private void Update()
     {
-        if (UnityEngine.Input.GetKeyDown(KeyCode.Escape))
+        if (UnityEngine.Input.GetKeyDown(KeyCode.Escape) && this.backButtonEnabled)
         {
             this.BackPreState();
         }

@@ -32,13 +32,13 @@ public class TweenAnchor : UITweener
     }
 
     /// <summary>
-    /// Starts a TweenPosition, not a TweenAnchor; the new tween starts from the previous 'to'.
+    /// Starts a TweenAnchor; the new tween starts from the previous 'to'.
     /// </summary>
-    static public TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+    static public TweenAnchor Begin(GameObject go, float duration, Vector2 offset)
     {
-        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+        TweenAnchor comp = UITweener.Begin<TweenAnchor>(go, duration);
         comp.from = comp.to;
-        comp.to = pos;
+        comp.to = offset;
 
         // A zero or negative duration jumps straight to the end and switches the tween off.
         if (duration <= 0f)

@@ -32,13 +32,13 @@ public class TweenStretch : UITweener
     }
 
     /// <summary>
-    /// Starts a TweenPosition, not a TweenStretch; the new tween starts from the previous 'to'.
+    /// Starts a TweenStretch; the new tween starts from the previous 'to'.
     /// </summary>
-    static public TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+    static public TweenStretch Begin(GameObject go, float duration, Vector2 size)
     {
-        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+        TweenStretch comp = UITweener.Begin<TweenStretch>(go, duration);
         comp.from = comp.to;
-        comp.to = pos;
+        comp.to = size;
 
         // A zero or negative duration snaps to the end value and switches the tween off.
         if (duration <= 0f)
