@@ -1,5 +1,6 @@
 // The menu's economy and extras (jobs M7 to M14): passes, achievements, purchases, packages, the
-// daily bonus, options, the video ad, links and notifications, through their handlers.
+// daily bonus, options, the video ad, links and notifications, through their handlers; and the
+// level's prop shop and scope slider (L6, L2).
 using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -63,6 +64,32 @@ public class EconomyTests : GameTest
     }
 
     [Fact]
+    public void M7_TheBuyPartComesBackWhenTheDialogOpensShortOfPasses()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        Bar.ClickEnergy();
+        Call("UIBuyEnergy", "ClickCancel");
+        PlayerDataManager.UsePlayerEnergy(1, false);
+        Bar.ClickEnergy();
+        Assert.True(Bar.BuyEnergyDialog.GetComponent<UIBuyEnergy>().buyEnergyDialog.activeSelf);
+    }
+
+    [Fact]
+    public void M7_SegmentsLostAndBackWithinASecondEndLit()
+    {
+        EnergySlider slider = new GameObject("Slider").AddComponent<EnergySlider>();
+        slider.EnergyEffect = new GameObject("Effect");
+        slider.EnergyEffect.AddComponent<UISprite>();
+        slider.CreateSlider(5, 5);
+        slider.UpdateSlider(3);
+        EngineHost.Run(0.3f);
+        slider.UpdateSlider(5);
+        EngineHost.Run(3f);
+        Assert.Equal(0.5f, slider.GetComponentsInChildren<UISprite>()[3].alpha, 3);
+    }
+
+    [Fact]
     public void M8_AReachedGradeIsClaimedOnce()
     {
         Boot();
@@ -84,6 +111,28 @@ public class EconomyTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("Stunner_grade"));
         Assert.Equal(-1, PlayerPrefs.GetInt("Cool Head_grade", -1));
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>The main menu entered again shows the badge of a grade reached since, and when an
+    /// offer's deadline passes while it is open it counts down to the next offer's.</summary>
+    [Fact]
+    public void M8_TheMainMenuShowsANewGradesBadgeAndAPassedOfferGivesWayToTheNext()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        UIMainMenu menu = SingletonUnity<UIMainMenu>.Instance;
+        Assert.False(menu.AchievementRedTipsContainer.activeSelf);
+        Singleton<AchievementManager>.Instance.AddAchievementDrink();
+        PlayerPrefs.SetString("FirstStartTime", DateTime.UtcNow.AddDays(-3).AddSeconds(1).Ticks.ToString());
+        DataManager.GetPackageDataList()[1].limitTime = 4;
+        Call("UIMainMenu", "ClickPlayButton");
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.Equal("1", menu.RedTipsAchievementLabel.text);
+        Assert.True(menu.AchievementRedTipsContainer.activeSelf);
+        System.Threading.Thread.Sleep(1100);
+        EngineHost.Run(0.1f);
+        Assert.StartsWith("23:59:5", menu.label_specialOffer.text);
     }
 
     [Fact]
@@ -249,6 +298,41 @@ public class EconomyTests : GameTest
         Assert.Null(EngineHost.FindLive("UIFiveStarDialog"));
         WinAMissionAndGoBackToTheMainMenu();
         Assert.Null(EngineHost.FindLive("UIFiveStarDialog"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L6_BackFromTheLevelsBuyDialogPutsTheBuyPanelAwayAndTheScopeSliderTakesAProgressSet()
+    {
+        Boot();
+        Call("UISevenDayBouns", "ClickOk");
+        PlayerPrefs.SetInt("Drink", 0);
+        GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[0]);
+        EngineHost.Run(2f);
+        Tap();
+        EngineHost.Run(0.5f);
+        GameInUIManager.Instance.ClickStartGame();
+        EngineHost.Run(2f);
+        GameInUIControl ui = UnityEngine.Object.FindObjectOfType<GameInUIControl>();
+        ui.ClickUseDrink();
+        EngineHost.Frame();
+        Assert.True(GameInUIManager.Instance.gameBuy.activeSelf);
+        Input.FeedKey(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.False(GameInUIManager.Instance.gameBuy.activeSelf);
+        // The scope's slider dragged once off its middle, then set from code.
+        ui.ClickSightButton();
+        EngineHost.Run(1f);
+        Input.FeedTouch(new Vector2(1200f, 370f), Vector2.zero, TouchPhase.Began);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(1200f, 300f), new Vector2(0f, -70f), TouchPhase.Moved);
+        EngineHost.Frame();
+        Input.FeedTouch(new Vector2(1200f, 300f), Vector2.zero, TouchPhase.Ended);
+        EngineHost.Frame();
+        UISightSlider slider = UnityEngine.Object.FindObjectOfType<UISightSlider>();
+        slider.Single_0 = 0.5f;
+        Assert.Equal(0.5f, slider.Single_0, 3);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

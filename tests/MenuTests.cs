@@ -309,4 +309,21 @@ public class MenuTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void AVerticalLoopListPutsTheLastItemAboveTheFirstWhenScrolledBack()
+    {
+        GameObject list = new GameObject("List");
+        list.AddComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
+        ScrollViewLoopControl loop = list.AddComponent<ScrollViewLoopControl>();
+        UISprite[] items = new UISprite[3];
+        for (int i = 0; i < 3; i++)
+        {
+            items[i] = NGUITools.AddSprite(list, null, "row");
+        }
+        list.GetComponent<UIGrid>().Reposition();
+        loop.InitPoolList();
+        items[2].alpha = 0f;
+        EngineHost.Frame();
+        Assert.Equal(200f, items[2].transform.localPosition.y);
+    }
 }
