@@ -68,6 +68,11 @@ public abstract class AssetBase
     public Action<AssetBase> FinishCallback;
 
     /// <summary>
+    /// Called each frame while the file downloads; FileDownLoad.Single_0 tells how far.
+    /// </summary>
+    public Action<AssetBase> ProgressCallback;
+
+    /// <summary>
     /// True once the object is loaded.
     /// </summary>
     public bool Boolean_4

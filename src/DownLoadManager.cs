@@ -68,8 +68,8 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 	private bool startDownLoad = true;
 	
 	/// <summary>
-	/// Android sends pause and resume events one after the other. This flag toggles on each event
-	/// instead of reading isPaused.
+	/// Set false on a pause and true on a resume. The event's isPaused tells which, so a resume that
+	/// comes first or a missed event cannot swap them.
 	/// </summary>
 	private bool IsAppPaused = true;
 
@@ -77,7 +77,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 	{		
 		if (Application.platform == RuntimePlatform.Android) 
 		{
-			if (IsAppPaused) 
+			if (isPaused) 
 			{
 				IsAppPaused = false;
 				startDownLoad = false;
@@ -171,6 +171,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
             return;
         }
         asset.FinishCallback = finishCallback;
+        asset.ProgressCallback = progressCallback;
         lock (waitLocker)
         {
             if (highPriority)
@@ -293,6 +294,10 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 
 		while ( asset.FileDownLoad !=null && asset.FileDownLoad.Boolean_0)
 		{
+			if (asset.ProgressCallback != null)
+			{
+				asset.ProgressCallback(asset);
+			}
 			yield return null;
 		}
 		//如果没有被取消， 没有失败，并且是zip文件

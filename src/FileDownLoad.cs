@@ -62,19 +62,25 @@ public class FileDownLoad
     public void DoDownLoadWork(object sender, DoWorkEventArgs e)
     {
         BackgroundWorker backgroundWorker = sender as BackgroundWorker;
+        // Each run keeps its own target, request, response, buffer and counts, so a cancelled run
+        // that is still ending shares nothing with the next run on this object.
+        string savePath = this.savePath;
+        byte[] buffer = new byte[0x400];
+        long downloadedLength = 0L;
         try
         {
-            this.request = WebRequest.Create(this.url);
-            this.request.Timeout = this.timeout;
-            this.response = this.request.GetResponse();
-            Stream responseStream = this.response.GetResponseStream();
-            FileStream fileStream = new FileStream(this.savePath, FileMode.Create);
+            WebRequest request = WebRequest.Create(this.url);
+            request.Timeout = this.timeout;
+            WebResponse response = request.GetResponse();
+            Stream responseStream = response.GetResponseStream();
+            FileStream fileStream = null;
             try
             {
-                this.Int64_0 = this.response.ContentLength;
-                // With no Content-Length the value is -1, the loop never runs, and the file is
-                // left empty.
-                while (this.downloadedLength < this.Int64_0)
+                fileStream = new FileStream(savePath, FileMode.Create);
+                long contentLength = response.ContentLength;
+                this.Int64_0 = contentLength;
+                // With no Content-Length the value is -1, and the loop runs until the stream ends.
+                while (contentLength < 0L || downloadedLength < contentLength)
                 {
                     if (backgroundWorker.CancellationPending)
                     {
@@ -83,28 +89,36 @@ public class FileDownLoad
                         e.Cancel = true;
                         return;
                     }
-                    int length = responseStream.Read(this.buffer, 0, 0x400);
-                    // A read of 0 means the stream ended before Int64_0 bytes arrived.
+                    int length = responseStream.Read(buffer, 0, 0x400);
+                    // A read of 0 means the stream ended: the whole file without a Content-Length,
+                    // else before Int64_0 bytes arrived, which fails the download.
                     if (length <= 0)
                     {
-                        break;
+                        if (contentLength < 0L)
+                        {
+                            break;
+                        }
+                        throw new IOException("The response ended after " + downloadedLength + " of " + contentLength + " bytes.");
                     }
-                    fileStream.Write(this.buffer, 0, length);
-                    this.downloadedLength += length;
+                    fileStream.Write(buffer, 0, length);
+                    downloadedLength += length;
                     int percentProgress = 0;
-                    if (this.downloadedLength > 0L)
+                    if (contentLength > 0L)
                     {
                         // Float division, so 512000 of 1024000 bytes gives 50.
-                        percentProgress = (int) ((((float) this.downloadedLength) / ((float) this.Int64_0)) * 100f);
+                        percentProgress = (int) ((((float) downloadedLength) / ((float) contentLength)) * 100f);
                     }
                     backgroundWorker.ReportProgress(percentProgress);
                 }
             }
             finally
             {
-                fileStream.Close();
+                if (fileStream != null)
+                {
+                    fileStream.Close();
+                }
                 responseStream.Close();
-                this.response.Close();
+                response.Close();
             }
         }
         catch (Exception exception)
@@ -131,6 +145,10 @@ public class FileDownLoad
             UnityEngine.Debug.Log("DownLoadFile");
             this.savePath = filePath;
             this.timeout = timeoutMilliseconds;
+            // A new run starts with no error, length or progress from the last one.
+            this.String_0 = string.Empty;
+            this.Int64_0 = -1L;
+            this.Single_0 = 0f;
             this.worker = new BackgroundWorker();
             // Set before starting, so further DownLoadFile calls are ignored until DownLoadFinish
             // clears it.
@@ -146,6 +164,11 @@ public class FileDownLoad
 
     public void DownLoadFinish(object sender, RunWorkerCompletedEventArgs e)
     {
+        // A cancelled run that ends after a new one started leaves the new one's state alone.
+        if (sender != this.worker)
+        {
+            return;
+        }
         UnityEngine.Debug.Log("DownLoad Ok!!!!");
         if (this.onFinished != null)
         {
@@ -158,6 +181,10 @@ public class FileDownLoad
 
     public void DownLoadProgressChanged(object sender, ProgressChangedEventArgs e)
     {
+        if (sender != this.worker)
+        {
+            return;
+        }
         // ProgressPercentage 37 becomes 0.37.
         this.Single_0 = ((float) e.ProgressPercentage) * 0.01f;
     }

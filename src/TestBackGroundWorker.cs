@@ -66,9 +66,9 @@ public class TestBackGroundWorker : MonoBehaviour
                         byte[] _num = new byte[1024];
                         TotalLength = _httpWebResponse.ContentLength;
 
-                        // The loop is driven by Content-Length; the file grows only by bytes
-                        // actually read.
-                        while (_totalDownLoadData < TotalLength)
+                        // The loop is driven by Content-Length, or runs to the stream's end when
+                        // there is none (-1); the file grows only by bytes actually read.
+                        while (TotalLength < 0 || _totalDownLoadData < TotalLength)
                         {
                             if (_worker.CancellationPending)
                             {
@@ -78,11 +78,21 @@ public class TestBackGroundWorker : MonoBehaviour
                             }
 
                             int _onceRead = _stream.Read(_num, 0, 1024);
+                            // A read of 0 is the stream's end: the whole file without a length,
+                            // else the connection closed early, which fails this try.
+                            if (_onceRead <= 0)
+                            {
+                                if (TotalLength < 0)
+                                {
+                                    break;
+                                }
+                                throw new IOException("The response ended after " + _totalDownLoadData + " of " + TotalLength + " bytes.");
+                            }
                             _fs.Write(_num, 0, _onceRead);
                             _totalDownLoadData = _totalDownLoadData + _onceRead;
 
                             int _process = 0;
-                            if (_totalDownLoadData > 0)
+                            if (TotalLength > 0)
                             {
                                 // Example: 512 of 2048 bytes gives 25.
                                 _process = (int)((float)_totalDownLoadData / (float)TotalLength * 100);
