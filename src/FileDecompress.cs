@@ -48,6 +48,8 @@ public class FileDecompress
 	/// </summary>
 	public void Decompress()
 	{
+		// A new run starts as succeeded, whatever the last run gave.
+		this.succeeded = true;
 		this.worker = new System.ComponentModel.BackgroundWorker();
 		this.worker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.DoDecompress);
 		this.worker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.DecompressFinish);
@@ -76,8 +78,8 @@ public class FileDecompress
 	{
 		System.ComponentModel.BackgroundWorker backgroundWorker;
 		SevenZip.Compression.LZMA.Decoder decoder;
-		System.IO.FileStream input;
-		System.IO.FileStream output;
+		System.IO.FileStream input = null;
+		System.IO.FileStream output = null;
 		var properties = new byte[5];
 		var sizeBytes = new byte[8];
 		long outSize;
@@ -102,6 +104,18 @@ public class FileDecompress
 		{
 			this.succeeded = false;
 			UnityEngine.Debug.Log("Decompress Erro!" + exception.Message);
+		}
+		finally
+		{
+			// Closes both files when decoding threw too, so neither stays open.
+			if (output != null)
+			{
+				output.Close();
+			}
+			if (input != null)
+			{
+				input.Close();
+			}
 		}
 	}
 
