@@ -20,7 +20,7 @@ public class FileCompress
         Encoder encoder = new Encoder(); 
      using (FileStream stream = new FileStream(this.sourcePath, FileMode.Open))
         {
-            FileStream stream2 = new FileStream(this.targetPath, FileMode.Create);
+            using FileStream stream2 = new FileStream(this.targetPath, FileMode.Create);
             // Header: the coder properties, then the source length as 8 bytes in the machine's
             // byte order, then the LZMA data.
             encoder.WriteCoderProperties(stream2);

@@ -30,6 +30,8 @@ public class TestGo : MonoBehaviour
         AssetBundle _bundle = AssetBundle.CreateFromFile(file);
         Debug.Log(_bundle.Load("rifle_ar27"));
         Instantiate(_bundle.Load("rifle_ar27"), Vector3.zero, Quaternion.identity);
+        // Unloads the bundle but keeps the copy, so loading this scene again can open it anew.
+        _bundle.Unload(false);
     }
 
     /// <summary>
