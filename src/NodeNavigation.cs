@@ -209,6 +209,7 @@ public class NodeNavigation : Navigation
             if (UpdateIndex(animal))
             {
                 m_index++;
+                m_nextNodePosition = (Vector3)(m_nodes[m_index].VectorXZ_0 + m_offset);
             }
             m_isPathClear = DetectCollision(animal);
         }
