@@ -85,7 +85,7 @@ public class Flee : FSMState<Animal>
             VectorXZ direction = (VectorXZ)args[1];
             Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(this.Prop_0.Int32_0, 0);
             Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
-            this.Prop_0.AnimGo(this.Prop_0.Int32_0, 0, node, direction);
+            this.Prop_0.AnimGo(this.Prop_0.Int32_0, this.Prop_0.Boolean_0 ? 2 : 0, node, direction);
             Adjustor[] adjustors = new Adjustor[3];
             adjustors[0] = null;
             ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List);

@@ -43,12 +43,13 @@ public class Stun : FSMState<Animal>
 	}
 
 	/// <summary>
-	/// This overload sets Boolean_7 instead of Boolean_10 and leaves phase unchanged.
+	/// This overload sets Boolean_7 instead of Boolean_10.
 	/// </summary>
 	public override void Enter(int state, params object[] args)
 	{
 		Prop_0.Boolean_7 = true;
 		elapsed = 0f;
+		phase = 1;
 		savedBoolean1 = Prop_0.Boolean_1;
 		Prop_0.Boolean_1 = false;
 		previousState = (Animal.AnimalState)state;
