@@ -247,6 +247,11 @@ public class SkinnedCollisionHelper : MonoBehaviour
 						// After scaling by 1/det, num9 is the distance along direction, and num7
 						// and num8 are the weights of the second and third vertices.
 						float num9 = Vector3.Dot(rhs, vector6);
+						// A triangle met behind the ray's origin is no hit.
+						if (num9 < 0f)
+						{
+							continue;
+						}
 						float num10 = 1f / num6;
 						num9 *= num10;
 						num7 *= num10;

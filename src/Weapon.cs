@@ -803,7 +803,11 @@ public class Weapon : MonoBehaviour
 
             RaycastHit[] results = Physics.RaycastAll(pos, direction, float.MaxValue, mask);
 
-            vHitPoint = pos + direction * 1000f;
+            // The effect point follows the chosen pellet, so a later pellet does not move it.
+            if (iNumShot == 1 || j == randomNum)
+            {
+                vHitPoint = pos + direction * 1000f;
+            }
             if (results != null && results.Length > 0)
             {
                 // RaycastAll returns hits in no set order; the loop below relies on nearest-first
@@ -831,7 +835,7 @@ public class Weapon : MonoBehaviour
                             Messager.onEnvironmentHit(hit);
                             break;
                         }
-                        continue;
+                        break;
                     }
 
                     List<Animal.HitResult> lstHitPoint = new List<Animal.HitResult>();
