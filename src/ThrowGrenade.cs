@@ -61,9 +61,9 @@ public class ThrowGrenade : FSMState<Weapon> {
     }
 	
 	public override void Exit(int stateId) {
-		// On leaving for state 8 before release, the grenade is still held, so the added physics
-		// parts are removed and it is pooled again.
-		if (stateId == 8 && mAttachFrameTime != -1) {
+		// On leaving for state 8 before release, a grenade still held has the added physics parts
+		// removed and is pooled again.
+		if (stateId == 8 && mAttachFrameTime != -1 && mBody != null) {
 			Rigidbody bodyRd = mBody.GetComponent<Rigidbody>();
 			Collider bodyCollider = mBody.GetComponent<BoxCollider>();
 			GameObject.Destroy(bodyRd);
@@ -89,6 +89,7 @@ public class ThrowGrenade : FSMState<Weapon> {
 			mAttachFrameTime += Time.deltaTime;
 			
 			if (mAttachFrameTime >= ATTACH_TIME) {
+				mBody.transform.parent = null;
 				Rigidbody bodyRd = mBody.AddComponent<Rigidbody>();
 				Collider bodyCollider = mBody.AddComponent<BoxCollider>();
 				bodyCollider.isTrigger = true;
