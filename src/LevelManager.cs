@@ -1307,7 +1307,7 @@ public class LevelManager
         AnimalData data = DataManager.GetAnimData(mLevelData.target);
         Node[] regionIndexNodes = GetNodesLand(regionIndex);
 
-        while (spawned < minSpawn)
+        while (regionIndexNodes != null && spawned < minSpawn)
         {
             List<Node> nodes = GetLowestAnimalNodes(regionIndexNodes, 2);
             Node node = nodes[UnityEngine.Random.Range(0, nodes.Count)];

@@ -338,7 +338,8 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 			nodes = GetNodesLand(UnityEngine.Random.Range(1, 3));
 			curentSpawnCount = 0;
 			recoder = UnityEngine.Random.Range(animalSpowanIntervalTimeMin, animalSpowanIntervalTimeMax);
-			while (curentSpawnCount < minSpawn)
+			// With no InState node in the region the batch is skipped and tried again later.
+			while (nodes != null && curentSpawnCount < minSpawn)
 			{
 				curentSpawnCount++;
 				// delayTime counts down by the real time elapsed since the previous spawn.
