@@ -891,12 +891,12 @@ public class LevelManager
     {
         List<LevelData> list = null;
         int remindLevelCount = datas.Count;
-        // With fewer entries than requested, nothing is picked and the result is null, not a
-        // shorter list.
+        // With fewer entries than requested, nothing is picked and each of the size slots is left
+        // empty (null), not a shorter list.
         if (remindLevelCount < size)
         {
             Debug.LogError("Random Level Erro!!!!");
-            return null;
+            return new List<LevelData>(new LevelData[size]);
         }
         for (int i = 0; i < datas.Count; i++)
         {
@@ -1213,7 +1213,7 @@ public class LevelManager
 
     /// <summary>
     /// Builds three picks from levels that fit the player's level: two random missions, then one
-    /// special or challenge mission at even odds. PickUp returns null when too few levels fit.
+    /// special or challenge mission at even odds. A slot that too few levels fit is left empty.
     /// </summary>
     public List<LevelData> UpdateRandomMission(string regionName)
     {
@@ -1243,7 +1243,7 @@ public class LevelManager
 
     /// <summary>
     /// Replaces only the slot of the mission just played and keeps the rest. The cached random pair
-    /// is excluded, so the new pick differs from both.
+    /// is excluded, so the new pick differs from both; when nothing else fits, the slot is kept.
     /// </summary>
     public List<LevelData> UpdateRandomMission(string regionName, LevelData data)
     {
@@ -1264,14 +1264,14 @@ public class LevelManager
             if (data.LevelName == cacheMission[0].LevelName)
             {
                 randomModes = FilterLevelData(DataManager.GetLevelDataList(regionName, LevelData.MissionMode.RandomMode), PlayerDataManager.GetPlayerLevel(), cacheMission[0], cacheMission[1]);
-                list.Add(PickUp(1, randomModes)[0]);
+                list.Add(PickUp(1, randomModes)[0] ?? cacheMission[0]);
                 list.Add(cacheMission[1]);
             }
             else
             {
                 list.Add(cacheMission[0]);
                 randomModes = FilterLevelData(DataManager.GetLevelDataList(regionName, LevelData.MissionMode.RandomMode), PlayerDataManager.GetPlayerLevel(), cacheMission[1], cacheMission[0]);
-                list.Add(PickUp(1, randomModes)[0]);
+                list.Add(PickUp(1, randomModes)[0] ?? cacheMission[1]);
             }
             list.Add(cacheMission[2]);
         }
@@ -1282,12 +1282,12 @@ public class LevelManager
             if (UnityEngine.Random.Range(0, 100) < speciaisMissionRate)
             {
                 randomModes = FilterLevelData(DataManager.GetLevelDataList(regionName, LevelData.MissionMode.SpecialMode), PlayerDataManager.GetPlayerLevel(), cacheMission[2], null);
-                list.Add(PickUp(1, randomModes)[0]);
+                list.Add(PickUp(1, randomModes)[0] ?? cacheMission[2]);
             }
             else
             {
                 randomModes = FilterLevelData(DataManager.GetLevelDataList(regionName, LevelData.MissionMode.ChallengeMode), PlayerDataManager.GetPlayerLevel(), cacheMission[2], null);
-                list.Add(PickUp(1, randomModes)[0]);
+                list.Add(PickUp(1, randomModes)[0] ?? cacheMission[2]);
             }
         }
 
