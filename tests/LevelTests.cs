@@ -9,22 +9,24 @@ public class LevelTests : GameTest
 {
     private GameInUIControl ui;
 
-    /// <summary>Accepts a mission of Region1 (the first and the third: two Deer to kill) and taps
-    /// through the scene between.</summary>
-    private void LoadLevel(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode)
+    /// <summary>Accepts a mission of Region1 (the first and the third: two Deer to kill), in the game
+    /// mode given if any, and taps through the scene between.</summary>
+    private void LoadLevel(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode, LevelData.GameMode? gameMode = null)
     {
         Assert.True(EngineHost.Start("Main"));
         EngineHost.Run(1f);
-        GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", mode)[mission]);
+        LevelData level = DataManager.GetLevelDataList("Region1", mode)[mission];
+        level.gameMode = gameMode ?? level.gameMode;
+        GameManger.Instance.SetLevel(level);
         EngineHost.Run(2f);
         Assert.Equal("Empty", Application.loadedLevelName);
         Tap();
         EngineHost.Run(0.5f);
     }
 
-    private void StartHunt(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode)
+    private void StartHunt(int mission, LevelData.MissionMode mode = LevelData.MissionMode.LevelMode, LevelData.GameMode? gameMode = null)
     {
-        LoadLevel(mission, mode);
+        LoadLevel(mission, mode, gameMode);
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
         ui = Object.FindObjectOfType<GameInUIControl>();
@@ -267,5 +269,129 @@ public class LevelTests : GameTest
         Tap();
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L2_AWallStopsEveryPelletOfASpreadShotAndHoldsItsEffectPoint()
+    {
+        PlayerDataManager.SaveWeaponState("Shotgun01", 1L);
+        PlayerPrefs.SetString("CurrentWeapon", "Shotgun01");
+        StartHunt(2);
+        Animal deer = Target();
+        foreach (Animal other in ListedUnity<Animal>.List.Where(a => a != deer))
+        {
+            other.Position += (other.Position - deer.Position).normalized * 40f;
+        }
+        Aim(deer);
+        Vector3 eye = PlayerCamera.Instance.transform.position;
+        GameObject wall = new GameObject("Wall");
+        wall.layer = 9;
+        wall.transform.position = Vector3.Lerp(eye, deer.MiddlePoint, 0.5f);
+        wall.AddComponent<BoxCollider>().size = Vector3.one * 6f;
+        Vector3 effect = Vector3.zero;
+        System.Action<Weapon, bool, Vector3> seen = (w, b, point) => effect = point;
+        Messager.action_6 += seen;
+        ui.ClickShotButton();
+        EngineHost.Frame();
+        Messager.action_6 -= seen;
+        Assert.Null(deer.GetLastShotInfo(false));
+        Assert.True(Vector3.Distance(eye, effect) < Vector3.Distance(eye, deer.MiddlePoint));
+
+        // The finer test: a ray from past the deer that leads away from it does not meet it.
+        Vector3 away = (deer.MiddlePoint - eye).normalized;
+        List<Animal.HitResult> hits;
+        Assert.True(deer.DoMoreDetect(new Ray(eye, away), out hits));
+        Assert.False(deer.DoMoreDetect(new Ray(deer.MiddlePoint + away * 5f, away), out hits));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L3_AStunWithArgumentsEndsAndAWoundedAnimalSentFleeingLimps()
+    {
+        StartHunt(2);
+        Animal deer = Target();
+        deer.CurrentState.SetState((int)Animal.AnimalState.Stun, 0);
+        EngineHost.Run(PlayerDataManager.float_6 * 1.2f + 1f);
+        Assert.IsNotType<Stun>(deer.CurrentState);
+
+        deer.TestNotifyHitWalk();
+        deer.Flee(0, VectorXZ.VectorXZ_1);
+        EngineHost.Run(1f);
+        Assert.Equal(AnimationType.WoundWalk, deer.AnimationType_0);
+        Assert.True(deer.Single_9 <= deer.walkSpeed);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L3_PastANodeAnAnimalGoesRoundTheNextObstacleTowardTheNextNode()
+    {
+        StartHunt(2);
+        Animal deer = Target();
+        Node[] path = new[] { new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 14f), new Vector3(30f, 0f, 36f) }.Select(p =>
+        {
+            Node node = new GameObject().AddComponent<Node>();
+            node.transform.position = p;
+            return node;
+        }).ToArray();
+        // The first obstacle stands between the first two nodes, the second between the second
+        // node's far side and the third node.
+        foreach (Vector3[] box in new[] { new[] { new Vector3(0f, 0f, 7f), new Vector3(10f, 10f, 2f) }, new[] { new Vector3(20f, 0f, 30f), new Vector3(2f, 10f, 10f) } })
+        {
+            GameObject obstacle = new GameObject();
+            obstacle.layer = 10;
+            obstacle.transform.position = box[0];
+            obstacle.AddComponent<BoxCollider>().size = box[1];
+        }
+        deer.Position = Vector3.zero;
+        NodeNavigation way = new NodeNavigation(deer, path, path[2], VectorXZ.VectorXZ_1);
+        deer.Position = new Vector3(8f, 0f, 30f);
+        way.CalculateDirection(deer);
+        // The corner on the third node's side, not on the second's.
+        Assert.True(way.CalculateDirection(deer).z > 0f);
+    }
+
+    [Fact]
+    public void L6_AThrownGrenadeFliesFreeAndAWeaponChangeBeforeOneIsHeldIsSafe()
+    {
+        StartHunt(2);
+        Player player = GameManger.Instance.Player_0;
+        player.UseStunGrenade();
+        for (int i = 0; i < 30 && player.Weapon_0.Int32_0 != Weapon.THROW_GRENADE_STATE; i++)
+        {
+            EngineHost.Frame();
+        }
+        // A weapon change on the throw's first frame, before the pool's grenade is in the hand.
+        player.ChangeWeapon(0.2f);
+        EngineHost.Run(1f);
+        player.UseStunGrenade();
+        EngineHost.Run(1f);
+        Assert.Null(Object.FindObjectOfType<StungrenadeControl>().transform.parent);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L9_AWaveLevelWithNoNodeToRiseFromSpawnsNothingAndGoesOn()
+    {
+        // Tutorial3's deer in waves: region 0 of Level1 has no InState node.
+        StartHunt(2, gameMode: LevelData.GameMode.Wave_Mode);
+        EngineHost.Run(10f);
+        Assert.Empty(ListedUnity<Animal>.List);
+        Assert.True(GameManger.Instance.LevelManager_0.LeftTime < 50f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void L4_WithTooFewMissionsFittingRandomSlotsStayEmptyAndAWonMissionKeepsItsSlot()
+    {
+        Assert.True(EngineHost.Start("Main"));
+        EngineHost.Run(1f);
+        LevelManager levels = GameManger.Instance.LevelManager_0;
+        List<LevelData> picks = levels.UpdateRandomMission("Region1");
+        // Past every mission's level range, nothing fits.
+        PlayerPrefs.SetInt("PlayerLevel", 100);
+        Assert.Equal(picks, levels.UpdateRandomMission("Region1", picks[2]));
+        Assert.Equal(new LevelData[3], levels.UpdateRandomMission("Region1"));
+        Assert.Null(levels.GetCurrentMissionByMode("Region1", LevelData.MissionMode.RandomMode));
+        LevelManager.allRandomMission.Clear();
     }
 }
