@@ -257,8 +257,8 @@ public class EconomyTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    /// <summary>Wins the first mission and goes back from the mission list to the main menu.</summary>
-    private void WinAMissionAndGoBackToTheMainMenu()
+    /// <summary>Starts the first mission's hunt and returns the level's controls.</summary>
+    private static GameInUIControl StartTheFirstMission()
     {
         GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[0]);
         EngineHost.Run(2f);
@@ -266,7 +266,13 @@ public class EconomyTests : GameTest
         EngineHost.Run(0.5f);
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
-        GameInUIControl ui = UnityEngine.Object.FindObjectOfType<GameInUIControl>();
+        return UnityEngine.Object.FindObjectOfType<GameInUIControl>();
+    }
+
+    /// <summary>Wins the first mission and goes back from the mission list to the main menu.</summary>
+    private void WinAMissionAndGoBackToTheMainMenu()
+    {
+        GameInUIControl ui = StartTheFirstMission();
         ui.ClickSightButton();
         EngineHost.Run(1f);
         ShootDown(Target(), ui);
@@ -307,13 +313,7 @@ public class EconomyTests : GameTest
         Boot();
         Call("UISevenDayBouns", "ClickOk");
         PlayerPrefs.SetInt("Drink", 0);
-        GameManger.Instance.SetLevel(DataManager.GetLevelDataList("Region1", LevelData.MissionMode.LevelMode)[0]);
-        EngineHost.Run(2f);
-        Tap();
-        EngineHost.Run(0.5f);
-        GameInUIManager.Instance.ClickStartGame();
-        EngineHost.Run(2f);
-        GameInUIControl ui = UnityEngine.Object.FindObjectOfType<GameInUIControl>();
+        GameInUIControl ui = StartTheFirstMission();
         ui.ClickUseDrink();
         EngineHost.Frame();
         Assert.True(GameInUIManager.Instance.gameBuy.activeSelf);
