@@ -181,7 +181,7 @@ public class AchievementManager : Singleton<AchievementManager>
     {
         // Runs only while the top menu exists and is active. Otherwise the queue is kept for a
         // later call.
-        if (SingletonUnity<UITopMenu>.Boolean_0 && SingletonUnity<UITopMenu>.Prop_0.gameObject.active)
+        if (SingletonUnity<UITopMenu>.Exists && SingletonUnity<UITopMenu>.Instance.gameObject.active)
         {
             List<AchievementData> gettingAchievementData = GetGetingAchievementList();
             int num = -1;
@@ -200,7 +200,7 @@ public class AchievementManager : Singleton<AchievementManager>
                 }
                 if (num > -1)
                 {
-                    SingletonUnity<UITopMenu>.Prop_0.Toast(gettingAchievementData[num], 2f);
+                    SingletonUnity<UITopMenu>.Instance.Toast(gettingAchievementData[num], 2f);
                 }
                 ClearGetingAchievementList();
             }
@@ -211,10 +211,10 @@ public class AchievementManager : Singleton<AchievementManager>
     {
         // When this check fails, the tips index is neither set nor saved. A tier already tipped is
         // not tipped again.
-        if (SingletonUnity<UITopMenu>.Boolean_0 && SingletonUnity<UITopMenu>.Prop_0.gameObject.active && achievementData_0.isTips
+        if (SingletonUnity<UITopMenu>.Exists && SingletonUnity<UITopMenu>.Instance.gameObject.active && achievementData_0.isTips
             && achievementData_0.currentTipsIndex < achievementData_0.currentGrade)
         {
-            SingletonUnity<UITopMenu>.Prop_0.Toast(achievementData_0, 2f);
+            SingletonUnity<UITopMenu>.Instance.Toast(achievementData_0, 2f);
             achievementData_0.currentTipsIndex = achievementData_0.currentGrade;
             PlayerPrefs.SetInt(achievementData_0.achievementName + achievementPlayerPrefsTipsTag, achievementData_0.currentTipsIndex);
         }
@@ -248,7 +248,7 @@ public class AchievementManager : Singleton<AchievementManager>
         // Each such call sends the analytics event.
         if (achievementData_0.getGrade < achievementData_0.currentGrade)
         {
-            SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_7, achievementData_0.achievementName, achievementData_0.currentGrade.ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_7, achievementData_0.achievementName, achievementData_0.currentGrade.ToString());
             return true;
         }
         return false;

@@ -8,13 +8,13 @@ public class Attack : FSMState<Animal>
 {
     public Attack(Animal animal)
     {
-        Prop_0 = animal;
+        Owner = animal;
     }
 
     public override void Enter(int fromState)
     {
-        Prop_0.PlayAnim(AnimationType.Attack, WrapMode.ClampForever, 0.2f);
-        SingletonDontDestoryUnity<GameManger>.Prop_0.StartAttack(Prop_0);
+        Owner.PlayAnim(AnimationType.Attack, WrapMode.ClampForever, 0.2f);
+        SingletonDontDestoryUnity<GameManger>.Instance.StartAttack(Owner);
     }
 
     /// <summary>
@@ -22,6 +22,6 @@ public class Attack : FSMState<Animal>
     /// </summary>
     public void ReturnAnimaSpeed()
     {
-        Prop_0.SetPlayAnimSpeed(1f);
+        Owner.SetPlayAnimSpeed(1f);
     }
 }

@@ -7,15 +7,15 @@ public class AttackRun : FSMState<Animal>
 {
     public AttackRun(Animal animal)
     {
-        Prop_0 = animal;
+        Owner = animal;
     }
 
     public override void Enter(int fromState)
     {
-        Prop_0.SettingMovePar(0, new TargetNavigation(Prop_0));
-        Prop_0.SetAdjustor(null);
-        Prop_0.Boolean_1 = true;
-        Prop_0.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.3f);
+        Owner.SettingMovePar(0, new TargetNavigation(Owner));
+        Owner.SetAdjustor(null);
+        Owner.Boolean_1 = true;
+        Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.3f);
     }
 
     /// <summary>
@@ -23,13 +23,13 @@ public class AttackRun : FSMState<Animal>
     /// </summary>
     public override void Enter(int fromState, params object[] args)
     {
-        Prop_0.SettingMovePar(0);
-        Prop_0.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.3f);
+        Owner.SettingMovePar(0);
+        Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.3f);
     }
 
     public override void Exit(int toState)
     {
-        Prop_0.Boolean_7 = true;
+        Owner.Boolean_7 = true;
     }
 
     public override void Notify(int message, params object[] args)
@@ -45,8 +45,8 @@ public class AttackRun : FSMState<Animal>
     /// </summary>
     public override void Update()
     {
-        VectorXZ toCamera = SingletonUnity<PlayerCamera>.Prop_0.transform.position - Prop_0.Position;
-        if (toCamera.magnitude <= Prop_0.Single_8 * 2f)
+        VectorXZ toCamera = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Position;
+        if (toCamera.magnitude <= Owner.Single_8 * 2f)
         {
             SetState((int)Animal.AnimalState.Attack);
         }

@@ -13,7 +13,7 @@ public class BirdDie : FSMState<Animal> {
     private Vector3 spinAxis = Vector3.down;
 
     public BirdDie(Animal animal) {
-        Prop_0 = animal;
+        Owner = animal;
     }
 
     public override void Enter(int stateId, params object[] args) {
@@ -22,7 +22,7 @@ public class BirdDie : FSMState<Animal> {
         // Random.Range(-2, 2) returns -2 to 1, and Mathf.Sign maps 0 to 1, so the spin is upward
         // three times in four.
         spinAxis = new Vector3(0f, Mathf.Sign(Random.Range(-2, 2)), 0f);
-        Prop_0.PlayAnim(AnimationType.HitToDrop);
+        Owner.PlayAnim(AnimationType.HitToDrop);
         spinSpeed = Random.Range(20, 35);
         dropAnimStarted = false;
         landed = false;
@@ -32,23 +32,23 @@ public class BirdDie : FSMState<Animal> {
         // Five seconds after entering, the bird is destroyed whether or not it has landed; once
         // landed, nothing else runs until then.
         if (Time.time - enterTime > 5f) {
-            Singleton<AnimalFactroy>.Prop_0.DestroyAnimal(Prop_0);
+            Singleton<AnimalFactroy>.Instance.DestroyAnimal(Owner);
         } else if (!landed) {
-            if (Prop_0.IsAnimDone() && !dropAnimStarted) {
+            if (Owner.IsAnimDone() && !dropAnimStarted) {
                 dropAnimStarted = true;
-                Prop_0.PlayAnim(AnimationType.Drop, WrapMode.Loop, 0.1f);
+                Owner.PlayAnim(AnimationType.Drop, WrapMode.Loop, 0.1f);
             }
             spinSpeed += 30f * Time.deltaTime;
-            ((Component)Prop_0).transform.Rotate(spinAxis * Time.deltaTime * spinSpeed, Space.World);
+            ((Component)Owner).transform.Rotate(spinAxis * Time.deltaTime * spinSpeed, Space.World);
             //Scale 是相乘的关系
             velocity -= Vector3.Scale(velocity, drag * Time.deltaTime);
             velocity.y -= gravity * Time.deltaTime;
-            Animal animal = Prop_0;
+            Animal animal = Owner;
             animal.Vector3_1 += velocity * Time.deltaTime;
             // The ray only looks 1.5 units down, so landing is detected just before contact.
-            if (Physics.Raycast(Prop_0.Vector3_1, Vector3.down, out groundHit, 1.5f, groundLayerMask)) {
-                Prop_0.Vector3_1 = groundHit.point + Vector3.up * Prop_0.Single_7 * 0.5f;
-                Prop_0.PlayAnim(AnimationType.Impact);
+            if (Physics.Raycast(Owner.Vector3_1, Vector3.down, out groundHit, 1.5f, groundLayerMask)) {
+                Owner.Vector3_1 = groundHit.point + Vector3.up * Owner.Single_7 * 0.5f;
+                Owner.PlayAnim(AnimationType.Impact);
                 landed = true;
             }
         }

@@ -23,7 +23,7 @@ public class ChangeShader : MonoBehaviour
         if (Application.isPlaying)
         {
             // True when the device level is below NeedLevel.
-            if (NeedLevel>PerformanceManager.Prop_0.GetCurrentPerFormanceLevel())
+            if (NeedLevel>PerformanceManager.Instance.GetCurrentPerFormanceLevel())
             {
                 if(TheChangeType == ChangeType.Animal)
                 {

@@ -11,7 +11,7 @@ public class ChangeSkybox : MonoBehaviour
     /// </summary>
     void Start()
     {
-        if ( NeedLevel>PerformanceManager.Prop_0.GetCurrentPerFormanceLevel())
+        if ( NeedLevel>PerformanceManager.Instance.GetCurrentPerFormanceLevel())
         {
             Skybox skybox = this.GetComponent<Skybox>();
             if(skybox != null)

@@ -140,7 +140,7 @@ public class CharacterShadow : SingletonUnity<CharacterShadow>
 	{
         // Any early return leaves isUASelfSMap false, which turns every other public method into a
         // no-op.
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < minPerformanceLevel)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < minPerformanceLevel)
         {
             isUASelfSMap = false;
             return;

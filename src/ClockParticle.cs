@@ -37,7 +37,7 @@ public class ClockParticle : MonoBehaviour {
     {
         // Objects that need a higher performance level than the current one are deactivated,
         // together with all their children, and never play.
-        if ((int)NeedLevel > (int)Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel())
+        if ((int)NeedLevel > (int)Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel())
         {
             gameObject.SetActiveRecursively(false);
         }

@@ -7,13 +7,13 @@ public class Die : FSMState<Animal>
 
     public Die(Animal machine)
     {
-        this.Prop_0 = machine;
+        this.Owner = machine;
     }
 
 	public override void Enter(int param)
     {
         mRecyleLeft = false;
-        Prop_0.IsDie = true;
+        Owner.IsDie = true;
 
         // param is the state the animal was in when it died, and it chooses the animation family
         // below.
@@ -33,24 +33,24 @@ public class Die : FSMState<Animal>
                     {
                         // DeathLeft is optional per animal, so DeathFront is the fallback; every
                         // branch ends in an animation present on all animals.
-                        if (Prop_0.HasAnim(AnimationType.DeathLeft))
+                        if (Owner.HasAnim(AnimationType.DeathLeft))
                         {
-                            Prop_0.PlayAnim(AnimationType.DeathLeft, 0.2f);
+                            Owner.PlayAnim(AnimationType.DeathLeft, 0.2f);
                         }
                         else
                         {
-                            Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+                            Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
                         }
                     }
                     else
                     {
-                        if (Prop_0.HasAnim(AnimationType.DeathRight))
+                        if (Owner.HasAnim(AnimationType.DeathRight))
                         {
-                            Prop_0.PlayAnim(AnimationType.DeathRight, 0.2f);
+                            Owner.PlayAnim(AnimationType.DeathRight, 0.2f);
                         }
                         else
                         {
-                            Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+                            Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
                         }
                     }
                 }
@@ -60,30 +60,30 @@ public class Die : FSMState<Animal>
                     // whatever side it is on.
                     if (isMiddle())
                     {
-                        Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+                        Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
                     }
                     else
                     {
                         if (isFront())
                         {
-                            if (Prop_0.HasAnim(AnimationType.DeathLeft))
+                            if (Owner.HasAnim(AnimationType.DeathLeft))
                             {
-                                Prop_0.PlayAnim(AnimationType.DeathLeft, 0.2f);
+                                Owner.PlayAnim(AnimationType.DeathLeft, 0.2f);
                             }
                             else
                             {
-                                Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+                                Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
                             }
                         }
                         else
                         {
-                            if (Prop_0.HasAnim(AnimationType.DeathRight))
+                            if (Owner.HasAnim(AnimationType.DeathRight))
                             {
-                                Prop_0.PlayAnim(AnimationType.DeathRight, 0.2f);
+                                Owner.PlayAnim(AnimationType.DeathRight, 0.2f);
                             }
                             else
                             {
-                                Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+                                Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
                             }
                         }
                     }
@@ -93,13 +93,13 @@ public class Die : FSMState<Animal>
             case Animal.AnimalState.Alert:
             {
                 // VigilanceToDeath is optional; RunDeath stands in for it.
-                if (Prop_0.HasAnim(AnimationType.VigilanceToDeath))
+                if (Owner.HasAnim(AnimationType.VigilanceToDeath))
                 {
-                    Prop_0.PlayAnim(AnimationType.VigilanceToDeath, 0.2f);
+                    Owner.PlayAnim(AnimationType.VigilanceToDeath, 0.2f);
                 }
                 else
                 {
-                    Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+                    Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
                 }
 
                 break;
@@ -113,31 +113,31 @@ public class Die : FSMState<Animal>
                 {
                     if(isFront())
                     {
-                        if (Prop_0.HasAnim(AnimationType.RunDeathHeadLeft))
+                        if (Owner.HasAnim(AnimationType.RunDeathHeadLeft))
                         {
-                            Prop_0.PlayAnim(AnimationType.RunDeathHeadLeft, 0.2f);
+                            Owner.PlayAnim(AnimationType.RunDeathHeadLeft, 0.2f);
                         }
                         else
                         {
-                            Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+                            Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
                         }
                     }
                     else
                     {
-                        if(Prop_0.HasAnim(AnimationType.RunDeathHeadRight))
+                        if(Owner.HasAnim(AnimationType.RunDeathHeadRight))
                         {
-                            Prop_0.PlayAnim(AnimationType.RunDeathHeadRight, 0.2f);
+                            Owner.PlayAnim(AnimationType.RunDeathHeadRight, 0.2f);
                         }
                         else
                         {
-                            Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+                            Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
                         }
                     }
                    
                 }
                 else
                 {
-                    Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+                    Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
                 }
                  
                 break;
@@ -146,7 +146,7 @@ public class Die : FSMState<Animal>
             {
                 // An animal killed mid-attack is recycled once the animation ends; see Update.
                 mRecyleLeft = true;
-                Prop_0.PlayAnim(AnimationType.AttackDie, 0.2f);
+                Owner.PlayAnim(AnimationType.AttackDie, 0.2f);
                 break;
             }
         }
@@ -154,7 +154,7 @@ public class Die : FSMState<Animal>
 
     private int GetHitType()
     {
-        Animal.ShotInfo LastShotInfo = Prop_0.GetLastShotInfo(false);
+        Animal.ShotInfo LastShotInfo = Owner.GetLastShotInfo(false);
         // The body part names are compared exactly, with case counted; any other part counts as a
         // body shot.
         if (LastShotInfo.bodyData.BodyName.CompareTo("Head") == 0 || LastShotInfo.bodyData.BodyName.CompareTo("Neck") == 0)
@@ -168,8 +168,8 @@ public class Die : FSMState<Animal>
     private bool isFront()
     {
         Vector3 cpos = PlayerCamera.Instance.transform.position;
-        Vector3 ray = (Prop_0.MiddlePoint - cpos);
-        Vector3 right = Prop_0.transform.right;
+        Vector3 ray = (Owner.MiddlePoint - cpos);
+        Vector3 right = Owner.transform.right;
         // A negative dot with the animal's right axis means the camera lies to the animal's right,
         // and isFront then returns true.
         if(Vector3.Dot(ray, right) < 0f)
@@ -182,10 +182,10 @@ public class Die : FSMState<Animal>
 
     private bool isMiddle()
     {
-        Vector3 ray = (PlayerCamera.Instance.transform.position - Prop_0.MiddlePoint);
+        Vector3 ray = (PlayerCamera.Instance.transform.position - Owner.MiddlePoint);
         ray.Normalize();
 
-        Vector3 forward = Prop_0.transform.forward;
+        Vector3 forward = Owner.transform.forward;
         // 0.7 is about cos 45°, so the camera must sit within about 45° of the animal's forward
         // axis.
         if(Vector3.Dot(ray, forward) > 0.7f)
@@ -200,14 +200,14 @@ public class Die : FSMState<Animal>
     {
         // Runs on every frame after the animation ends, so RemoveDieShadow has to tolerate being
         // called again.
-        if (Prop_0.IsAnimDone())
+        if (Owner.IsAnimDone())
         {
-            ViewManager.Instance.RemoveDieShadow(Prop_0);
+            ViewManager.Instance.RemoveDieShadow(Owner);
             if (mRecyleLeft)
             {
                 // Cleared first so the recycle is requested only once.
                 mRecyleLeft = false;
-                Prop_0.RecyleNearKillAnimal(1.5f);
+                Owner.RecyleNearKillAnimal(1.5f);
             }
         }
     }

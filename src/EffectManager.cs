@@ -16,10 +16,10 @@ public class EffectManager : SingletonUnity<EffectManager>
     {
         HitDic.Add("Untagged", "Environment/groundImpact");
         HitDic.Add("Water", "Environment/water_bullet_impact");
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
         {
             // Preloads one ground impact so the first environment hit does not have to create it.
-            SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject(HitDic["Untagged"], 1);
+            SingletonUnity<PoolManager>.Instance.PreLoadGameObject(HitDic["Untagged"], 1);
         }
     }
 
@@ -37,7 +37,7 @@ public class EffectManager : SingletonUnity<EffectManager>
 
         public void onAnimalHit(Animal animal, List<Animal.HitResult> hitResults, bool speedUp)
         {
-            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
+            if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
             {
                 if (hitResults != null)
                 {
@@ -45,12 +45,12 @@ public class EffectManager : SingletonUnity<EffectManager>
                     Vector3 HitPoint;
                     HitPoint = Animal.GetShowBloodHitPoint(hitResults);
                     string effectName = "AnimalHitFx/Blood_FX";
-                    GameObject obj = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(effectName);
+                    GameObject obj = SingletonUnity<PoolManager>.Instance.ActiveGameObject(effectName);
                     if (obj != null)
                     {
                         obj.transform.position = HitPoint;
                         // Points the blood effect toward the player camera.
-                        obj.transform.forward = SingletonUnity<PlayerCamera>.Prop_0.transform.position - HitPoint;
+                        obj.transform.forward = SingletonUnity<PlayerCamera>.Instance.transform.position - HitPoint;
                         obj.SetActiveRecursively(true);
                         ParticleSystem[] pss = obj.GetComponentsInChildren<ParticleSystem>();
                         if (speedUp)
@@ -77,7 +77,7 @@ public class EffectManager : SingletonUnity<EffectManager>
 
        public void onEnvironmentHit(RaycastHit hit)
         {
-            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
+            if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
             {
                 string EffectName = null;
                 string tag = hit.collider.gameObject.tag;
@@ -87,7 +87,7 @@ public class EffectManager : SingletonUnity<EffectManager>
                 {
                     EffectName = "Environment/groundImpact";
                 }
-                GameObject obj = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(EffectName);
+                GameObject obj = SingletonUnity<PoolManager>.Instance.ActiveGameObject(EffectName);
                 if (obj != null)
                 {
                     // The effect is lifted 0.05 units above the hit point.
@@ -103,14 +103,14 @@ public class EffectManager : SingletonUnity<EffectManager>
     {
 
         // Stops the launch sound started in OnStartRocket before the impact sound plays.
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.Stop(AudioManager.HandedWeapon_Boom);
-            GameObject obj = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(name);
+        SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.HandedWeapon_Boom);
+            GameObject obj = SingletonUnity<PoolManager>.Instance.ActiveGameObject(name);
             if (obj != null)
             {
                 obj.transform.position = pos;
                 obj.SetActiveRecursively(true);
                 RecyleObject(2f, obj, name);
-                SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.GrenadeTouch);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.GrenadeTouch);
             }
 
         // Every listed animal is told to flee, even when no explosion effect could be taken from
@@ -121,7 +121,7 @@ public class EffectManager : SingletonUnity<EffectManager>
     public void OnStartRocket(Weapon weapon,Vector3 endPos)
     {
         string effectName = "WeaponBullets/rocket";
-        GameObject obj = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(effectName);
+        GameObject obj = SingletonUnity<PoolManager>.Instance.ActiveGameObject(effectName);
         if (obj != null)
         {
             // The rocket starts parented to the weapon's bullet transform, at its local origin.
@@ -130,12 +130,12 @@ public class EffectManager : SingletonUnity<EffectManager>
             obj.transform.localEulerAngles = Vector3.zero;
             obj.SetActiveRecursively(true);
             obj.GetComponent<RocketControl>().Init(weapon, weapon.BulletTransform.position, endPos);
-            SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.HandedWeapon_Boom);
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.HandedWeapon_Boom);
         }
     }
     public void OnWeaponEffect(Weapon weapon, bool firstPerson, Vector3 hitPos)
         {
-            if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
+            if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
             {
                 string effectName = "WeaponFire/" + weapon.WeaponData_0.weaponfireName;
                 if (firstPerson)
@@ -151,7 +151,7 @@ public class EffectManager : SingletonUnity<EffectManager>
                 {
                     return;
                 }
-                GameObject obj = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(effectName);
+                GameObject obj = SingletonUnity<PoolManager>.Instance.ActiveGameObject(effectName);
                 if (obj != null)
                 {
                     obj.transform.parent = weapon.BulletTransform;
@@ -168,7 +168,7 @@ public class EffectManager : SingletonUnity<EffectManager>
     /// </summary>
     private void RecyleObject(float time, GameObject go, string key)
     {
-        SingletonUnity<PoolManager>.Prop_0.Destory(go, key, time);
+        SingletonUnity<PoolManager>.Instance.Destory(go, key, time);
     }
     private void SetFlee()
     {

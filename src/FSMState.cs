@@ -7,7 +7,7 @@ public class FSMState<T>
     T baseObject;
     StateMachine<T> stateMachine;
     /// <summary>
-    /// One shared instance per type T, created on first use of FSMState_0.
+    /// One shared instance per type T, created on first use of Instance.
     /// </summary>
     static FSMState<T> mInstance;
 
@@ -22,7 +22,7 @@ public class FSMState<T>
     /// <summary>
     /// 引用实例是否被引用
     /// </summary>
-    public static bool Boolean_0
+    public static bool Exists
     {
         get
         {
@@ -33,7 +33,7 @@ public class FSMState<T>
     /// <summary>
     /// 单件，实例化状态
     /// </summary>
-    public static FSMState<T> FSMState_0
+    public static FSMState<T> Instance
     {
         get
         {
@@ -48,7 +48,7 @@ public class FSMState<T>
     /// <summary>
     /// 状态对象
     /// </summary>
-    public T Prop_0
+    public T Owner
     {
         get
         {
@@ -63,7 +63,7 @@ public class FSMState<T>
     /// <summary>
     /// 状态机
     /// </summary>
-    public StateMachine<T> StateMachine_0
+    public StateMachine<T> Machine
     {
         get
         {
@@ -115,8 +115,8 @@ public class FSMState<T>
     /// <param name="stateId"></param>
     public void SetState(int stateId)
     {
-        // StateMachine_0 must be assigned before a state switch is asked for.
-        StateMachine_0.SetState(stateId);
+        // Machine must be assigned before a state switch is asked for.
+        Machine.SetState(stateId);
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ public class FSMState<T>
     /// <param name="args"></param>
     public void SetState(int stateId, params object[] args)
     {
-        StateMachine_0.SetState(stateId, args);
+        Machine.SetState(stateId, args);
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ public class Flee : FSMState<Animal>
 
     public Flee(Animal animal)
     {
-        this.Prop_0 = animal;
+        this.Owner = animal;
     }
 
     private void CollisionEvent(Animal self, Animal other, VectorXZ direction)
@@ -22,41 +22,41 @@ public class Flee : FSMState<Animal>
     public override void Enter(int fromState)
     {
         this.isHitReacting = false;
-        Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(this.Prop_0.Int32_0, 0);
+        Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(this.Owner.Int32_0, 0);
         // Integer Range excludes Length, so every node can be chosen. An empty node list throws
         // here.
         Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
         // Boolean_0 pairs mode 2 with WoundWalk, and otherwise mode 0 with Run. Keep these pairs
         // matched.
-        if (this.Prop_0.Boolean_0)
+        if (this.Owner.Boolean_0)
         {
             // If AnimGo fails with the node, it retries with 0 in the node's place.
-            if (!this.Prop_0.AnimGo(this.Prop_0.Int32_0, 2, node))
+            if (!this.Owner.AnimGo(this.Owner.Int32_0, 2, node))
             {
-                this.Prop_0.AnimGo(this.Prop_0.Int32_0, 2, 0);
+                this.Owner.AnimGo(this.Owner.Int32_0, 2, 0);
             }
         }
-        else if (!this.Prop_0.AnimGo(this.Prop_0.Int32_0, 0, node))
+        else if (!this.Owner.AnimGo(this.Owner.Int32_0, 0, node))
         {
-            this.Prop_0.AnimGo(this.Prop_0.Int32_0, 0, 0);
+            this.Owner.AnimGo(this.Owner.Int32_0, 0, 0);
         }
         Adjustor[] adjustors = new Adjustor[3];
         adjustors[0] = null;
-        ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List);
+        ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Owner.Single_6 * 2f, ListedUnity<Animal>.List);
         objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
         adjustors[1] = objectAdjustor;
         adjustors[2] = null;
-        this.Prop_0.SetAdjustor(adjustors);
-        this.Prop_0.Boolean_1 = true;
+        this.Owner.SetAdjustor(adjustors);
+        this.Owner.Boolean_1 = true;
         // Coming from state 5, the crossfade is shorter and Single_9 is taken from Single_13.
         if (fromState == 5)
         {
-            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
-            this.Prop_0.Single_9 = this.Prop_0.Single_13;
+            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
+            this.Owner.Single_9 = this.Owner.Single_13;
         }
         else
         {
-            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
         }
         // Reset so the exit check in Update fires once for this flee.
         this.hasExited = false;
@@ -69,46 +69,46 @@ public class Flee : FSMState<Animal>
         int mode = (int) args[0];
         if (mode == 1)
         {
-            if (this.Prop_0.Boolean_0)
+            if (this.Owner.Boolean_0)
             {
-                this.Prop_0.SettingMovePar(2);
+                this.Owner.SettingMovePar(2);
             }
             else
             {
-                this.Prop_0.SettingMovePar(0);
+                this.Owner.SettingMovePar(0);
             }
-            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
         }
         else
         {
             this.isHitReacting = false;
             VectorXZ direction = (VectorXZ)args[1];
-            Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(this.Prop_0.Int32_0, 0);
+            Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(this.Owner.Int32_0, 0);
             Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
-            this.Prop_0.AnimGo(this.Prop_0.Int32_0, this.Prop_0.Boolean_0 ? 2 : 0, node, direction);
+            this.Owner.AnimGo(this.Owner.Int32_0, this.Owner.Boolean_0 ? 2 : 0, node, direction);
             Adjustor[] adjustors = new Adjustor[3];
             adjustors[0] = null;
-            ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List);
+            ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Owner.Single_6 * 2f, ListedUnity<Animal>.List);
             objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
             adjustors[1] = objectAdjustor;
             adjustors[2] = null;
-            this.Prop_0.SetAdjustor(adjustors);
-            this.Prop_0.Boolean_1 = true;
-            this.Prop_0.PlayAnim(!this.Prop_0.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+            this.Owner.SetAdjustor(adjustors);
+            this.Owner.Boolean_1 = true;
+            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
             this.hasExited = false;
         }
     }
 
     public override void Exit(int toState)
     {
-        this.Prop_0.Boolean_7 = true;
+        this.Owner.Boolean_7 = true;
     }
 
     private bool isFront()
     {
-        Vector3 position = SingletonUnity<PlayerCamera>.Prop_0.transform.position;
+        Vector3 position = SingletonUnity<PlayerCamera>.Instance.transform.position;
         // True when the animal faces away from the camera.
-        return (Vector3.Dot(this.Prop_0.Vector3_1 - position, this.Prop_0.transform.forward) > 0f);
+        return (Vector3.Dot(this.Owner.Vector3_1 - position, this.Owner.transform.forward) > 0f);
     }
 
     public override void Notify(int message, params object[] args)
@@ -118,18 +118,18 @@ public class Flee : FSMState<Animal>
             this.isHitReacting = true;
             // A running animal with Boolean_0 set switches to mode 2 movement as well as the
             // wounded animation.
-            if (this.Prop_0.AnimationType_0 != AnimationType.Run)
+            if (this.Owner.AnimationType_0 != AnimationType.Run)
             {
-                this.Prop_0.PlayAnim(AnimationType.WoundedWalkHitReact);
+                this.Owner.PlayAnim(AnimationType.WoundedWalkHitReact);
             }
-            else if (this.Prop_0.Boolean_0)
+            else if (this.Owner.Boolean_0)
             {
-                this.Prop_0.PlayAnim(AnimationType.RunHitToWounded);
-                this.Prop_0.SettingMovePar(2);
+                this.Owner.PlayAnim(AnimationType.RunHitToWounded);
+                this.Owner.SettingMovePar(2);
             }
             else
             {
-                this.Prop_0.PlayAnim(AnimationType.RunToHitReactToRun);
+                this.Owner.PlayAnim(AnimationType.RunToHitReactToRun);
             }
         }
         else if (message == 2)
@@ -141,40 +141,40 @@ public class Flee : FSMState<Animal>
     private IEnumerator NotifyOtherIdleFlee()
     {
         yield return new WaitForSeconds(3.5f);
-        if (this.Prop_0.Boolean_6 && !this.Prop_0.Boolean_4)
+        if (this.Owner.Boolean_6 && !this.Owner.Boolean_4)
         {
-            this.Prop_0.Flee(0, VectorXZ.VectorXZ_1);
+            this.Owner.Flee(0, VectorXZ.VectorXZ_1);
         }
     }
 
     public override void Update()
     {
         // SetState does not leave Update, so the checks below still run this frame.
-        if ((this.Prop_0.Boolean_10 && (this.Prop_0.Single_9 == 0f)) || this.Prop_0.Boolean_7)
+        if ((this.Owner.Boolean_10 && (this.Owner.Single_9 == 0f)) || this.Owner.Boolean_7)
         {
             this.SetState(0);
         }
         // Returns to the looping clip at 80% of the hit reaction, with a 0.2 crossfade.
-        if (this.isHitReacting && (this.Prop_0.AnimationState_0.normalizedTime > 0.8f))
+        if (this.isHitReacting && (this.Owner.AnimationState_0.normalizedTime > 0.8f))
         {
-            if (this.Prop_0.Boolean_0)
+            if (this.Owner.Boolean_0)
             {
-                this.Prop_0.PlayAnim(AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
+                this.Owner.PlayAnim(AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
             }
             else
             {
-                this.Prop_0.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.2f);
+                this.Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.2f);
             }
             this.isHitReacting = false;
         }
         // hasExited makes the exit message and the destruction happen only once.
-        if (((this.Prop_0.Node_0 != null) && this.Prop_0.Node_0.ContainInside((VectorXZ)this.Prop_0.Vector3_1, 0.6f)) && !this.hasExited)
+        if (((this.Owner.Node_0 != null) && this.Owner.Node_0.ContainInside((VectorXZ)this.Owner.Vector3_1, 0.6f)) && !this.hasExited)
         {
             this.hasExited = true;
             // The node is cleared and the exit announced before the animal is destroyed.
-            this.Prop_0.SetNode(null);
-            Messager.onAnimalExited(this.Prop_0);
-            Singleton<AnimalFactroy>.Prop_0.DestroyAnimal(this.Prop_0);
+            this.Owner.SetNode(null);
+            Messager.onAnimalExited(this.Owner);
+            Singleton<AnimalFactroy>.Instance.DestroyAnimal(this.Owner);
         }
     }
 }

@@ -12,15 +12,15 @@ public class GameBuyControl : MonoBehaviour
     {
         if (state == GameInUIManager.State.GameBuyState)
         {
-            this.buyIndex = SingletonUnity<GameInUIManager>.Prop_0.BuyValue;
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            this.buyIndex = SingletonUnity<GameInUIManager>.Instance.BuyValue;
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             if (this.buyIndex == 0)
             {
-                SingletonUnity<UITopMenu>.Prop_0.ClickGameInBuyDrink();
+                SingletonUnity<UITopMenu>.Instance.ClickGameInBuyDrink();
             }
             else
             {
-                SingletonUnity<UITopMenu>.Prop_0.ClickGameInBuyBattery();
+                SingletonUnity<UITopMenu>.Instance.ClickGameInBuyBattery();
             }
         }
     }
@@ -29,18 +29,18 @@ public class GameBuyControl : MonoBehaviour
     {
         // Delegate.Remove matches by target and method, so the new delegate removes the one added
         // in OnEnable.
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.Exists)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Remove(SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
+            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Remove(SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
         }
     }
 
     private void OnEnable()
     {
         // If the manager is missing at enable time, this component never subscribes.
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.Exists)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Combine(SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
+            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Combine(SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
         }
     }
 

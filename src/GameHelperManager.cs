@@ -165,16 +165,16 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
 
     public bool NeedStopLevelTime()
     {
-        LevelData lvlData = GameManger.Prop_0.LevelManager_0.LevelData_0;
+        LevelData lvlData = GameManger.Instance.LevelManager_0.LevelData_0;
         bool levelNormal = (lvlData.missionMode == LevelData.MissionMode.LevelMode);
         int param_6 = PlayerDataManager.GetRegionLevelProgress(lvlData.RegionName + lvlData.missionMode);
-        var level = Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel();
+        var level = Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel();
         // The thermal lesson pauses the timer only if its helper flag is set, the region progress
         // equals PlayerDataManager.int_20, and the performance level is not Low. It also needs
         // LevelMode (checked on the next line). A pending shot lesson pauses the timer in any
         // mission mode.
-        bool needThemeral = SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (param_6 == PlayerDataManager.int_20 && level != PerformanceManager.PerformanceLevel.Low);
-        bool needShot = SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE);
+        bool needThemeral = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (param_6 == PlayerDataManager.int_20 && level != PerformanceManager.PerformanceLevel.Low);
+        bool needShot = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE);
         return (levelNormal && needThemeral) || needShot;
     }
 
@@ -405,7 +405,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             case HELPINDEXSTATE.SHOT_STATE_GO_WEAPON_STORE_STATE:
                 // Lowers the top-menu object back to depth 12 so it is no longer raised over the
                 // overlay.
-                RemovePanel(SingletonUnity<UITopMenu>.Prop_0.GameObject_0);
+                RemovePanel(SingletonUnity<UITopMenu>.Instance.GameObject_0);
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                 helpDialog_Script.InitDialog(state, param_4, true);
@@ -431,13 +431,13 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 OnlyShowHelpBg();
                 // Only the dimmed background is shown, with no text. The return button is lifted
                 // to depth 14 so that it sits above the background.
-                AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
+                AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                 break;
             case HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE:
                 OnlyShowHelpBg();
-                AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
+                AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                 break;
@@ -656,9 +656,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
                         {
-                            SingletonUnity<UITopMenu>.Prop_0.nNewbieStep = 1;
+                            SingletonUnity<UITopMenu>.Instance.nNewbieStep = 1;
                             SetDialogEnable(false);
-                            AddPanel(SingletonUnity<UITopMenu>.Prop_0.GameObject_0, 14);
+                            AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
                             mIsShowStep_0_1_2 = 1;
                         }
                     }
@@ -909,9 +909,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                             {
                                 // Tells the top menu the newbie step is active, then raises its
                                 // object above the background so it can be tapped.
-                                SingletonUnity<UITopMenu>.Prop_0.nNewbieStep = 1;
+                                SingletonUnity<UITopMenu>.Instance.nNewbieStep = 1;
                                 OnlyShowHelpBg();
-                                AddPanel(SingletonUnity<UITopMenu>.Prop_0.GameObject_0, 14);
+                                AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
                                 SetHandEnable(true);
                                 internalState = INTERNALSTATE.SHOW_HAND;
                             }
@@ -950,7 +950,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                 SetHandEnable(false);
                                 // Resets the top menu's newbie step, which ends the guided menu
                                 // flow.
-                                SingletonUnity<UITopMenu>.Prop_0.nNewbieStep = 0;
+                                SingletonUnity<UITopMenu>.Instance.nNewbieStep = 0;
                                 internalState = INTERNALSTATE.SHOW_HAND;
                             }
                         }

@@ -20,14 +20,14 @@ public class GameInAttackControl : MonoBehaviour
 
     private void OnEnable()
     {
-        SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent += EnterState;
+        SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent += EnterState;
     }
 
     private void OnDisable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.Exists)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent -= EnterState;
+            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent -= EnterState;
         }
     }
 
@@ -42,15 +42,15 @@ public class GameInAttackControl : MonoBehaviour
             NGUITools.SetActive(gameObject, false);
             return;
         }
-        animal = SingletonUnity<GameInUIManager>.Prop_0.animal;
+        animal = SingletonUnity<GameInUIManager>.Instance.animal;
         clickCount = 0;
-        Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+        Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
         player.AttackChangeSightTurnState(0.2f);
         player.ShowNearWeapon(true);
-        SingletonUnity<PlayerCamera>.Prop_0.LookAttackAnimal(animal.MiddlePoint, 0.3f);
-        SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.AttackRun);
+        SingletonUnity<PlayerCamera>.Instance.LookAttackAnimal(animal.MiddlePoint, 0.3f);
+        SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.AttackRun);
         // The first attack teaches the tap: the animal holds its blow until the ring is tapped.
-        if (SingletonUnity<GameHelperManager>.Prop_0.GetAttackState())
+        if (SingletonUnity<GameHelperManager>.Instance.GetAttackState())
         {
             animal.SetPlayAnimSpeed(0f);
         }
@@ -63,7 +63,7 @@ public class GameInAttackControl : MonoBehaviour
     /// </summary>
     private void ShowRing()
     {
-        float wait = SingletonUnity<GameHelperManager>.Prop_0.GetAttackState() ? 0f : 0.3f;
+        float wait = SingletonUnity<GameHelperManager>.Instance.GetAttackState() ? 0f : 0.3f;
         Vector3 position = new Vector3(UnityEngine.Random.Range(-300f, 300f), UnityEngine.Random.Range(-150f, 150f), 0f);
         attackButton.ShowDialog(position, wait, 0.8f, 1f);
     }
@@ -73,10 +73,10 @@ public class GameInAttackControl : MonoBehaviour
     /// </summary>
     public void AttackFailure()
     {
-        Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+        Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
         player.NearWeapon_0.SetState(2);
         player.PlayCameraAnim(animal.AnimalData_0);
-        SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, 2f);
+        SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, 2f);
     }
 
     /// <summary>
@@ -85,12 +85,12 @@ public class GameInAttackControl : MonoBehaviour
     /// </summary>
     public void AttackSucceed()
     {
-        if (clickCount < SingletonDontDestoryUnity<GameManger>.Prop_0.NumButton)
+        if (clickCount < SingletonDontDestoryUnity<GameManger>.Instance.NumButton)
         {
             ShowRing();
             return;
         }
-        SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.NearWeapon_0.SetState(1);
+        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.NearWeapon_0.SetState(1);
         animal.NotifyHit();
         animal.SpecialProcessingHit(false);
     }
@@ -101,9 +101,9 @@ public class GameInAttackControl : MonoBehaviour
     public void ButtonClick()
     {
         clickCount++;
-        if (SingletonUnity<GameHelperManager>.Prop_0.GetAttackState())
+        if (SingletonUnity<GameHelperManager>.Instance.GetAttackState())
         {
-            SingletonUnity<GameHelperManager>.Prop_0.CloseAttack(0f);
+            SingletonUnity<GameHelperManager>.Instance.CloseAttack(0f);
             PlayerDataManager.SetHelpAttackState();
         }
     }

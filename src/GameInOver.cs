@@ -23,7 +23,7 @@ public class GameInOver : MonoBehaviour
     {
         if (state == GameInUIManager.State.GameOverState)
         {
-            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
             bool won = levelManager.CurrentLeveState == LevelManager.LevelState.Won;
             TitleLabel.text = won ? "Mission complete" : "Mission failed";
             ObjectLabel.text = StringUtil.GetPlayingObjectInfoStr(levelManager);
@@ -39,7 +39,7 @@ public class GameInOver : MonoBehaviour
             BrainRewardLabel.text = brain.ToString();
             TotalRewardLabel.text = (level + quality + heart + lung + brain).ToString();
             NGUITools.SetActive(NextButton, won);
-            Singleton<AchievementManager>.Prop_0.showAchievement();
+            Singleton<AchievementManager>.Instance.showAchievement();
             if (won)
             {
                 this.ShowHelp();
@@ -53,7 +53,7 @@ public class GameInOver : MonoBehaviour
     /// </summary>
     private void ShowHelp()
     {
-        GameHelperManager helper = GameHelperManager.Current;
+        GameHelperManager helper = GameHelperManager.Instance;
         GameHelperManager.HELPINDEXSTATE next;
         if (helper.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE))
         {
@@ -79,7 +79,7 @@ public class GameInOver : MonoBehaviour
 
     public void ClickNext()
     {
-        SingletonDontDestoryUnity<GameManger>.Prop_0.SetNext();
+        SingletonDontDestoryUnity<GameManger>.Instance.SetNext();
     }
 
     /// <summary>
@@ -88,35 +88,35 @@ public class GameInOver : MonoBehaviour
     /// </summary>
     public void ClickRetry()
     {
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
         if (PlayerDataManager.GetPlayerEnergy() < levelData.energyCost)
         {
-            SingletonUnity<UITopMenu>.Prop_0.ClickEnergy();
+            SingletonUnity<UITopMenu>.Instance.ClickEnergy();
             return;
         }
-        SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
-        SingletonDontDestoryUnity<GameManger>.Prop_0.SetLevel(levelData);
+        SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
+        SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(levelData);
     }
 
     public void ClickExit()
     {
         Time.timeScale = 1;
-        SingletonDontDestoryUnity<GameManger>.Prop_0.ExitGamein();
+        SingletonDontDestoryUnity<GameManger>.Instance.ExitGamein();
     }
 
     private void OnDisable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.Exists)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent -= EnterState;
+            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent -= EnterState;
         }
     }
 
     private void OnEnable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.Exists)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent += EnterState;
+            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent += EnterState;
         }
     }
 }

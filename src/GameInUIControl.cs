@@ -86,7 +86,7 @@ public class GameInUIControl : MonoBehaviour
         buttonRightGoButton = this.RightGoGameObject.GetComponent<UIButton>();
         buttonSightButton = SightButtonGameObject.GetComponent<UIButton>();
 
-        PlayerCamera.Current.VelocityX = 0.0f;
+        PlayerCamera.Instance.VelocityX = 0.0f;
     }
     #endregion
 
@@ -94,7 +94,7 @@ public class GameInUIControl : MonoBehaviour
     public void ClickPauseButton()
     {
         //改变游戏状态
-        GameInUIManager.Current.SetState(GameInUIManager.State.GamePauseState);
+        GameInUIManager.Instance.SetState(GameInUIManager.State.GamePauseState);
         UnityAdsHelper.ShowInterstitial();
     }
     #endregion
@@ -142,7 +142,7 @@ public class GameInUIControl : MonoBehaviour
     #region ClickLoadButton
     public void ClickLoadButton()
     {
-        GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Load);
+        GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Load);
 
     }
     #endregion
@@ -150,37 +150,37 @@ public class GameInUIControl : MonoBehaviour
     #region OnClickShotButton
     public void ClickShotButton()
     {
-        if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE)
-            || GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)
-            || GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE))
+        if (GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE)
+            || GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)
+            || GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE))
         {
-            GameHelperManager.Current.SetHandEnable(false);
-            GameHelperManager.Current.SetDialogEnable(false);
+            GameHelperManager.Instance.SetHandEnable(false);
+            GameHelperManager.Instance.SetDialogEnable(false);
         }
 
-        GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+        GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
     }
     #endregion
 
     #region OnClickSightButton
     public void ClickSightButton()
     {
-        if (!GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) ||
-            GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
+        if (!GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) ||
+            GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
         {
-            GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
+            GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
 
             // In the shot lesson the sight brings up the shot button.
-            if (GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
+            if (GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
             {
-                GameHelperManager.Current.SetTargetObject(ShotButtonGameObject);
-                GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SHOT_STATE);
+                GameHelperManager.Instance.SetTargetObject(ShotButtonGameObject);
+                GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SHOT_STATE);
             }
-            else if (GameHelperManager.Current.IsHelpIndexState(
+            else if (GameHelperManager.Instance.IsHelpIndexState(
                 GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
             {
-                GameHelperManager.Current.SetTargetObject(ShotButtonGameObject);
-                GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE, 0.6f, 0, false);
+                GameHelperManager.Instance.SetTargetObject(ShotButtonGameObject);
+                GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE, 0.6f, 0, false);
             }
         }
 
@@ -196,9 +196,9 @@ public class GameInUIControl : MonoBehaviour
     {
         if (!PlayerDataManager.UseCurrentBattery())
         {
-            GameInUIManager.Current.BuyValue = 1;
+            GameInUIManager.Instance.BuyValue = 1;
 
-            GameInUIManager.Current.SetState(GameInUIManager.State.GameBuyState);
+            GameInUIManager.Instance.SetState(GameInUIManager.State.GameBuyState);
         }
         else
         {
@@ -214,10 +214,10 @@ public class GameInUIControl : MonoBehaviour
 
             UIBatteryButton.enabled = false;
 
-            AchievementManager.Current.AddAchievementBattery();
+            AchievementManager.Instance.AddAchievementBattery();
 
-            LevelData sLevelData = GameManger.Current.LevelManager_0.CurrentLevelData;
-            GameManger.Current.FlurrySend(GameManger.string_10, GameManger.string_11, sLevelData.LevelName);
+            LevelData sLevelData = GameManger.Instance.LevelManager_0.CurrentLevelData;
+            GameManger.Instance.FlurrySend(GameManger.string_10, GameManger.string_11, sLevelData.LevelName);
         }
     }
     #endregion
@@ -231,12 +231,12 @@ public class GameInUIControl : MonoBehaviour
     {
         if (PlayerDataManager.GetHelpUseEnergy())
         {
-            if (GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE))
+            if (GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE))
             {
                 Time.timeScale = 1.0f;
-                GameHelperManager.Current.SetDialogEnable(false);
-                GameHelperManager.Current.SetHandEnable(false);
-                GameInUIManager.Current.bTutorial = false;
+                GameHelperManager.Instance.SetDialogEnable(false);
+                GameHelperManager.Instance.SetHandEnable(false);
+                GameInUIManager.Instance.bTutorial = false;
 
                 UIPauseGameObject.SetActive(true);
 
@@ -250,19 +250,19 @@ public class GameInUIControl : MonoBehaviour
         {
             if (!PlayerDataManager.UseCurrentDrink())
             {
-                GameInUIManager.Current.BuyValue = 0;
+                GameInUIManager.Instance.BuyValue = 0;
 
-                GameInUIManager.Current.SetState(GameInUIManager.State.GameBuyState);
+                GameInUIManager.Instance.SetState(GameInUIManager.State.GameBuyState);
             }
             else
             {
                 player.UseStunGrenade();
-                PlayerCamera.Current.VelocityX = 0.0f;
+                PlayerCamera.Instance.VelocityX = 0.0f;
 
-                AchievementManager.Current.AddAchievementDrink();
+                AchievementManager.Instance.AddAchievementDrink();
 
-                LevelData sLevelData = GameManger.Current.LevelManager_0.CurrentLevelData;
-                GameManger.Current.FlurrySend(GameManger.string_10, GameManger.string_13, sLevelData.LevelName);
+                LevelData sLevelData = GameManger.Instance.LevelManager_0.CurrentLevelData;
+                GameManger.Instance.FlurrySend(GameManger.string_10, GameManger.string_13, sLevelData.LevelName);
             }
 
         }
@@ -275,7 +275,7 @@ public class GameInUIControl : MonoBehaviour
     {
         if (player.isCanUseProp())
         {
-            if (ViewManager.Current.ViewMode_0 == InfraredManager.ViewMode.Infrared)
+            if (ViewManager.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared)
             {
                 player.UseNightVision(false);
             }
@@ -283,11 +283,11 @@ public class GameInUIControl : MonoBehaviour
             {
                 player.UseNightVision(true);
 
-                if (GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL))
+                if (GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL))
                 {
                     SightButtonGameObject.SetActive(true);
-                    GameHelperManager.Current.AddPanel(SightButtonGameObject, 14);
-                    GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE, 1.0f, 0f, false);
+                    GameHelperManager.Instance.AddPanel(SightButtonGameObject, 14);
+                    GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE, 1.0f, 0f, false);
                 }
             }
         }
@@ -326,12 +326,12 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void SetGameHelper()
     {
-        LevelData sLevelData = GameManger.Current.LevelManager_0.CurrentLevelData;
-        if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        LevelData sLevelData = GameManger.Instance.LevelManager_0.CurrentLevelData;
+        if (GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
-            GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2.0f, 0f, false);
+            GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2.0f, 0f, false);
 
-            GameInUIManager.Current.bTutorial = true;
+            GameInUIManager.Instance.bTutorial = true;
 
             UIInfraredGameObject.SetActive(false);
             UIBatteryGameObject.SetActive(false);
@@ -343,11 +343,11 @@ public class GameInUIControl : MonoBehaviour
             UILoadGameObject.SetActive(false);
             BulletInfoGameObject.SetActive(false);
         }
-        else if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+        else if (GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
         {
             UIInfraredGameObject.SetActive(false);
             UIBatteryGameObject.SetActive(false);
-            GameInUIManager.Current.bTutorial = true;
+            GameInUIManager.Instance.bTutorial = true;
 
             ShotButtonGameObject.SetActive(false);
             ShotButtonBgGameObject.SetActive(false);
@@ -356,18 +356,18 @@ public class GameInUIControl : MonoBehaviour
             UILoadGameObject.SetActive(false);
             BulletInfoGameObject.SetActive(false);
 
-            GameHelperManager.Current.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
+            GameHelperManager.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
 
-            GameHelperManager.Current.SetTargetObject(SightButtonGameObject);
-            GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
+            GameHelperManager.Instance.SetTargetObject(SightButtonGameObject);
+            GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
         }
         else if (LevelData.MissionMode.LevelMode == sLevelData.missionMode)
         {
             // The thermal tutorial needs the exact thermal progress level and a device above
             // Lowest, because the thermal controls are removed at low performance.
-            if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) &&
+            if (GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) &&
                 PlayerDataManager.GetRegionLevelProgress(sLevelData.RegionName + sLevelData.missionMode) == PlayerDataManager.nThermal &&
-                PerformanceManager.Current.GetCurrentPerFormanceLevel() !=
+                PerformanceManager.Instance.GetCurrentPerFormanceLevel() !=
                 PerformanceManager.PerformanceLevel.Lowest)
             {
                 SightButtonGameObject.SetActive(false);
@@ -381,14 +381,14 @@ public class GameInUIControl : MonoBehaviour
                 UIDrinkGameObject.SetActive(false);
 
 
-                GameHelperManager.Current.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
+                GameHelperManager.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
 
-                GameInUIManager.Current.bTutorial = true;
+                GameInUIManager.Instance.bTutorial = true;
 
-                GameHelperManager.Current.SetCallBack(ThermalGiveTips);
+                GameHelperManager.Instance.SetCallBack(ThermalGiveTips);
 
-                GameHelperManager.Current.SetTargetObject(UIInfraredGameObject);
-                GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS);
+                GameHelperManager.Instance.SetTargetObject(UIInfraredGameObject);
+                GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS);
             }
             else if (PlayerDataManager.GetHelpUseEnergy() &&
                      PlayerDataManager.GetRegionLevelProgress(sLevelData.RegionName + sLevelData.missionMode) == PlayerDataManager.nStunLevel)
@@ -397,9 +397,9 @@ public class GameInUIControl : MonoBehaviour
                 UIPauseGameObject.SetActive(false);
                 UIDrinkGameObject.SetActive(false);
             }
-            else if (GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
+            else if (GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
             {
-                if (PerformanceManager.Current.GetCurrentPerFormanceLevel() !=
+                if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() !=
                     PerformanceManager.PerformanceLevel.Lowest &&
                     PlayerDataManager.GetRegionLevelProgress(sLevelData.RegionName + sLevelData.missionMode) > PlayerDataManager.nThermal)
                 {
@@ -433,7 +433,7 @@ public class GameInUIControl : MonoBehaviour
             }
         }
 
-        if (GameManger.Current.LevelManager_0.CurrentLevelData.animType == LevelData.AnimType.None)
+        if (GameManger.Instance.LevelManager_0.CurrentLevelData.animType == LevelData.AnimType.None)
         {
             UIDrinkButton.enabled = false;
 
@@ -458,16 +458,16 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        if (GameInUIManager.Current)
+        if (GameInUIManager.Instance)
         {
-            GameInUIManager.Current.onStateEnterEvent -= EnterState;
+            GameInUIManager.Instance.onStateEnterEvent -= EnterState;
         }
     }
     void OnEnable()
     {
-        if (GameInUIManager.Current)
+        if (GameInUIManager.Instance)
         {
-            GameInUIManager.Current.onStateEnterEvent += EnterState;
+            GameInUIManager.Instance.onStateEnterEvent += EnterState;
         }
     }
     #endregion
@@ -533,7 +533,7 @@ public class GameInUIControl : MonoBehaviour
             InSightChange();
             return null;
         }
-        Camera cam = PlayerCamera.Current.camera;
+        Camera cam = PlayerCamera.Instance.camera;
         // The ray starts at the exact centre of the camera's pixel rect, where the crosshair is
         // drawn, and runs 1000 units as a segment; animals beyond that are measured against the
         // far end point.
@@ -611,12 +611,12 @@ public class GameInUIControl : MonoBehaviour
         {
             // While the camera plays its last show, the reticle is collapsed to zero length and
             // the in-sight flag is left unchanged.
-            if (PlayerCamera.Current.IsDoingLastShow())
+            if (PlayerCamera.Instance.IsDoingLastShow())
             {
                 player.Weapon.SightReticle_0.CurrentLenght = 0;
                 return;
             }
-            Camera cam = PlayerCamera.Current.camera;
+            Camera cam = PlayerCamera.Instance.camera;
             Ray ray = cam.ScreenPointToRay(new Vector3(cam.pixelWidth / 2f, cam.pixelHeight / 2f, 0));
 
             Vector3 pointstart = ray.origin;//射线的起点
@@ -683,8 +683,8 @@ public class GameInUIControl : MonoBehaviour
             UIInfraredGameObject.SetActive(true);
             player.Weapon.Sight_0.UserBatterLife = true;
 
-            GameHelperManager.Current.AddPanel(UIInfraredGameObject, 14);
-            GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
+            GameHelperManager.Instance.AddPanel(UIInfraredGameObject, 14);
+            GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
         }
     }
     #endregion
@@ -696,7 +696,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (PlayerCamera.Current)
+        if (PlayerCamera.Instance)
         { 
             // Int32_0 is reset every frame, so it is non-zero only while exactly one of the two
             // walk toggles is held; both held or neither held leaves the player still.
@@ -786,7 +786,7 @@ public class GameInUIControl : MonoBehaviour
             || (player.Weapon.CurWeaponType == 7 && !player.isShowReloadAndSight)
             || player.Weapon.CurWeaponType == 6
             || player.isUsingProp
-            || !PlayerCamera.Current.Boolean_1)
+            || !PlayerCamera.Instance.Boolean_1)
         {
             // For type 2 the fire button is turned off only when the pistol uses an external
             // magazine; for other type-2 pistols it keeps its current enabled state.
@@ -828,7 +828,7 @@ public class GameInUIControl : MonoBehaviour
     {
         if (bIsShot && player.Weapon.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
         {
-             GameManger.Current.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+             GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
         }
     }
     #endregion
@@ -873,11 +873,11 @@ public class GameInUIControl : MonoBehaviour
                                 {
                                     delta = Vector2.zero;
                                 }
-                                PlayerCamera.Current.OnTouchInput(delta);
+                                PlayerCamera.Instance.OnTouchInput(delta);
                                 //指引移动 
-                                if (GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && delta.sqrMagnitude > 100.0f)
+                                if (GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && delta.sqrMagnitude > 100.0f)
                                 {
-                                    GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
+                                    GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
 
                                     ShotButtonGameObject.SetActive(true);
                                     BulletInfoGameObject.SetActive(true);
@@ -927,12 +927,12 @@ public class GameInUIControl : MonoBehaviour
                         delta = Input.mousePosition - (Vector3)mouseLastPostion;
                         mouseLastPostion = Input.mousePosition;
 
-                        PlayerCamera.Current.OnTouchInput(delta);
+                        PlayerCamera.Instance.OnTouchInput(delta);
                         //指引移动 
-                        if (GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && delta.sqrMagnitude > 100.0f)
+                        if (GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && delta.sqrMagnitude > 100.0f)
                         {
-                            GameHelperManager.Current.SetTargetObject(ShotButtonGameObject);
-                            GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
+                            GameHelperManager.Instance.SetTargetObject(ShotButtonGameObject);
+                            GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
 
                             ShotButtonGameObject.SetActive(true);
                             BulletInfoGameObject.SetActive(true);
@@ -964,7 +964,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void UpdateGameProgress()
     {
-        LevelManager lvm = GameManger.Current.LevelManager_0;
+        LevelManager lvm = GameManger.Instance.LevelManager_0;
 
         stringBuilder.Length = 0;
 
@@ -993,7 +993,7 @@ public class GameInUIControl : MonoBehaviour
         {
             gameTime = Time.time;
 
-            AudioManager.Current.PlaySound(AudioManager.AUDIO_CLOCK);
+            AudioManager.Instance.PlaySound(AudioManager.AUDIO_CLOCK);
 
             if (msec <= 0)
             {
@@ -1004,9 +1004,9 @@ public class GameInUIControl : MonoBehaviour
         // shorter on Lowest; the flag is cleared so Invoke is scheduled only once.
         if (lvm.Progress >= 1.0f && bHelpRightAction)
         {
-            GameInUIManager.Current.bTutorial = true;
+            GameInUIManager.Instance.bTutorial = true;
 
-            if (PerformanceManager.Current.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Lowest)
+            if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Lowest)
                 Invoke("StunGrenadeTips", 2.5f);
             else
                 Invoke("StunGrenadeTips", 4.5f);
@@ -1026,8 +1026,8 @@ public class GameInUIControl : MonoBehaviour
         if (this.gameObject.active)
         {
             UIDrinkGameObject.SetActive(true);
-            GameHelperManager.Current.AddPanel(UIDrinkGameObject, 14);
-            GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE);
+            GameHelperManager.Instance.AddPanel(UIDrinkGameObject, 14);
+            GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE);
             Time.timeScale = 0.0f;
         }
     }
@@ -1056,15 +1056,15 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     public void ShowObjectInfo()
     {
-        LevelManager levelmanager = GameManger.Current.LevelManager_0;
+        LevelManager levelmanager = GameManger.Instance.LevelManager_0;
         if (shotCount != levelmanager.PlayerShotCount)
         {
             UILabelshowObjectData.text = StringUtil.GetPlayingObjectInfoStr(levelmanager);
             shotCount = levelmanager.PlayerShotCount;
 
-            if (shotCount == 1 && GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
+            if (shotCount == 1 && GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
             {
-                GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
+                GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
             }
         }
     }
@@ -1119,8 +1119,8 @@ public class GameInUIControl : MonoBehaviour
 
                 if (temp.SightPowerFull <= 0.35f && PlayerDataManager.GetHelpUseBattery())
                 {
-                    GameHelperManager.Current.SetTargetObject(UIBatteryGameObject);
-                    GameHelperManager.Current.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
+                    GameHelperManager.Instance.SetTargetObject(UIBatteryGameObject);
+                    GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
 
                     PlayerDataManager.SetHelpUseBattery();
                 }
@@ -1138,7 +1138,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void Start()
     {
-        player = GameManger.Current.Player_0;
+        player = GameManger.Instance.Player_0;
         player.GameObject_0 = ScopeSight;
     }
 
@@ -1169,7 +1169,7 @@ public class GameInUIControl : MonoBehaviour
                 UIBatteryLabel.text = "+";
         }
 
-        if (PerformanceManager.Current.GetCurrentPerFormanceLevel() <= 0)
+        if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() <= 0)
         {
             NGUITools.SetActive(UIInfraredGameObject, false);
             NGUITools.SetActive(UIBatteryGameObject, false);

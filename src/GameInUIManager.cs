@@ -77,8 +77,8 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     {
         // Music is chosen from the current level's data, so the level must be loaded before Start
         // runs.
-        LevelData levelData = GameManger.Prop_0.LevelManager_0.LevelData_0;
-        AudioManager.Prop_0.PlayMusicClock(levelData.audioName, 1.0f, 1.0f, 2.0f,16);
+        LevelData levelData = GameManger.Instance.LevelManager_0.LevelData_0;
+        AudioManager.Instance.PlayMusicClock(levelData.audioName, 1.0f, 1.0f, 2.0f,16);
     }
 
     public void GameInPauseExit()
@@ -87,7 +87,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
         // before leaving so the next scene is not frozen.
         PlayerDataManager.int_16++;
         Time.timeScale = 1;
-        GameManger.Prop_0.ExitGamein();
+        GameManger.Instance.ExitGamein();
     }
 
     /// <summary>
@@ -95,7 +95,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     /// </summary>
     public void ClickStartGame()
     {
-        GameManger.Prop_0.StartLevel();
+        GameManger.Instance.StartLevel();
     }
 
     public void ReturnPause()
@@ -180,7 +180,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
             case State.GameOverState:
                 {
                     // The result screen pays the mission's reward into the save data.
-                    GameManger.Prop_0.LevelManager_0.GetReward();
+                    GameManger.Instance.LevelManager_0.GetReward();
                     NGUITools.SetActive(gameInPlay, false);
                     NGUITools.SetActive(gameAttack, false);
                     NGUITools.SetActive(gameInOver, true);
@@ -232,35 +232,35 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
                 SetState(State.GamePauseState);
         }
         else if (state == State.GamePauseState) {           
-            if (!UITopMenu.Prop_0.Boolean_1) {
-                UITopMenu.Prop_0.CloseDialog();
+            if (!UITopMenu.Instance.Boolean_1) {
+                UITopMenu.Instance.CloseDialog();
             } else {
-                GameManger.Prop_0.DisableFeatureView();               
+                GameManger.Instance.DisableFeatureView();               
                 Time.timeScale = 1;
                 SetState(State.GamePlayState);
             }
         }
         else if (state == State.GameOverState) {            
             if (!noShowAd) {                
-                if (!UITopMenu.Prop_0.Boolean_1) {
-                    UITopMenu.Prop_0.CloseDialog();
+                if (!UITopMenu.Instance.Boolean_1) {
+                    UITopMenu.Instance.CloseDialog();
                 } else {
                     Time.timeScale = 1;
-                    GameManger.Prop_0.ExitGamein();
+                    GameManger.Instance.ExitGamein();
                 }
             }
         }
         else if (state == State.GameHelpOverState) {
             // The lost lesson's tips: back closes them as their close button does.
-            if (!UITopMenu.Prop_0.Boolean_1) {
-                UITopMenu.Prop_0.CloseDialog();
+            if (!UITopMenu.Instance.Boolean_1) {
+                UITopMenu.Instance.CloseDialog();
             } else {
                 gameOverHelp.GetComponent<UIOrganTipsDialog>().CloseDialog();
             }
         }
         else if (state == State.GameBuyState) {            
-           if (!UITopMenu.Prop_0.Boolean_1) {
-               UITopMenu.Prop_0.CloseDialog();
+           if (!UITopMenu.Instance.Boolean_1) {
+               UITopMenu.Instance.CloseDialog();
            } else {
                Time.timeScale = 1;
                SetState(State.GamePlayState);
@@ -268,9 +268,9 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
         } 
         else if (state == State.GamePreOverState) 
         {
-            if (UITopMenu.Prop_0.Boolean_2)
+            if (UITopMenu.Instance.Boolean_2)
             {
-                UITopMenu.Prop_0.CloseDialog();
+                UITopMenu.Instance.CloseDialog();
             }
         }
     }

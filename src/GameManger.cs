@@ -198,15 +198,15 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		base.Awake();
 		// A copy that base.Awake destroyed (another is registered) does not start up again.
-		if (SingletonDontDestoryUnity<GameManger>.Boolean_0 && this != null)
+		if (SingletonDontDestoryUnity<GameManger>.Exists && this != null)
 		{
 			Screen.sleepTimeout = 60;
 			InitPlatform();
-			Singleton<PerformanceManager>.Prop_0.Init();
-			SingletonDontDestoryUnity<DataManager>.Prop_0.InitData();
+			Singleton<PerformanceManager>.Instance.Init();
+			SingletonDontDestoryUnity<DataManager>.Instance.InitData();
 			PlayerDataManager.Init();
-			Singleton<AchievementManager>.Prop_0.InitAchievement();
-			Singleton<ImportUpdateManager>.Prop_0.Read();
+			Singleton<AchievementManager>.Instance.InitAchievement();
+			Singleton<ImportUpdateManager>.Instance.Read();
 			gameState = GameState.NONE;
 			levelManager = new LevelManager();
 			Messager.action_5 += OnLevelEnd;
@@ -276,13 +276,13 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void EndCaseCamera()
 	{
-		SingletonUnity<PlayerCamera>.Prop_0.EndShowCase();
+		SingletonUnity<PlayerCamera>.Instance.EndShowCase();
 	}
 
 	public void ExitGamein()
 	{
 		gameState = GameState.NONE;
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
 		{
 			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
@@ -296,7 +296,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void ExitGamein(MenuUIManager.UIState uiState)
 	{
 		gameState = GameState.NONE;
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
 		{
 			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
@@ -378,37 +378,37 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		{
 			PlayerDataManager.int_16++;
 		}
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.Stop(AudioManager.string_15, 0.5f);
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.Stop(AudioManager.string_16, 0.5f);
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.Stop(AudioManager.string_14, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_15, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_16, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_14, 0.5f);
 		gameState = GameState.NONE;
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.Exists)
 		{
 			if (levelState != LevelManager.LevelState.Won)
 			{
 				PlayerDataManager.AddGameFaiure();
-				if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_43 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_44 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_45))
+				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_43 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_44 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_45))
 				{
-					SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameHelpOverState);
+					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameHelpOverState);
 				}
-				else if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+				else if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 				{
-					SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_2, 0.5f, 0f);
-					SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePreOverState);
+					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
+					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePreOverState);
 				}
 				else
 				{
-					SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_2, 0.5f, 0f);
-					SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
+					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
+					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				}
-				SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.missionMode.ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.missionMode.ToString());
 			}
 			else
 			{
-				SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_1, 0.5f, 0f);
+				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1, 0.5f, 0f);
 				PlayerDataManager.RemoveGameFaiure();
-				SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.missionMode.ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.missionMode.ToString());
 				if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.CampaignMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode)
 				{
 					if (PlayerDataManager.bool_6)
@@ -423,8 +423,8 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 				else if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
 				{
 					PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
-					Singleton<AchievementManager>.Prop_0.AddChievementRegionFinish(LevelManager_0.LevelData_0);
-					if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
+					Singleton<AchievementManager>.Instance.AddChievementRegionFinish(LevelManager_0.LevelData_0);
+					if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
 					{
 						List<RegionData> regionDataList = DataManager.GetRegionDataList();
 						string currentRegionName = PlayerDataManager.GetCurrentRegionName();
@@ -450,13 +450,13 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 				Player_0.LevelEnd();
 			}
 		}
-		SingletonUnity<PlayerCamera>.Prop_0.Single_5 = 0f;
-		SingletonUnity<PlayerCamera>.Prop_0.transform.parent = null;
-		SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.Play);
-		SingletonUnity<ViewManager>.Prop_0.SetDefaultMode();
-		if (SingletonUnity<SpecialLevelManager>.Boolean_0)
+		SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
+		SingletonUnity<PlayerCamera>.Instance.transform.parent = null;
+		SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
+		SingletonUnity<ViewManager>.Instance.SetDefaultMode();
+		if (SingletonUnity<SpecialLevelManager>.Exists)
 		{
-			UnityEngine.Object.Destroy(SingletonUnity<SpecialLevelManager>.Prop_0.gameObject);
+			UnityEngine.Object.Destroy(SingletonUnity<SpecialLevelManager>.Instance.gameObject);
 		}
 	}
 
@@ -487,7 +487,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void OnLevelEnd(LevelManager.LevelState levelState)
 	{
-		if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
+		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
 		{
 			UnloadResources();
 			StartCoroutine(WaitShow(levelState));
@@ -517,9 +517,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			{
 				string empty = string.Empty;
 				empty = ((!productId.Contains("_499")) ? "Legdary Hunter Pack" : "Newbie Pack");
-				if (SingletonUnity<MenuUIManager>.Boolean_0)
+				if (SingletonUnity<MenuUIManager>.Exists)
 				{
-					SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(empty);
+					SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(empty);
 				}
 				else
 				{
@@ -560,7 +560,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void RegisterImportTimeNotification()
 	{
 		ImportUpdateManager.UpdateWeaponInfo updi = null;
-		long num = Singleton<ImportUpdateManager>.Prop_0.AlramManagerRegister(out updi) * 1000L;
+		long num = Singleton<ImportUpdateManager>.Instance.AlramManagerRegister(out updi) * 1000L;
 		if (num > 0)
 		{
 			SetNotification(nextNotificationId++, num, string_36, "Your hunting gear upgrade is finished.");
@@ -616,15 +616,15 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void SetLevel(LevelData levelData, float delay)
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		NeedState = MenuUIManager.UIState.MainMenuState;
 		LevelManager_0.LevelData_0 = levelData;
 		PlayerDataManager.UsePlayerEnergy(levelData.energyCost, false);
 		String_0 = LevelManager_0.LevelData_0.ScenceName;
 		PlayerDataManager.string_40 = string.Empty;
-		if (SingletonUnity<MenuUIManager>.Boolean_0)
+		if (SingletonUnity<MenuUIManager>.Exists)
 		{
-			SingletonUnity<MenuUIManager>.Prop_0.SetEventDisEnable();
+			SingletonUnity<MenuUIManager>.Instance.SetEventDisEnable();
 		}
 		else
 		{
@@ -635,7 +635,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void SetNext()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
 		NeedState = MenuUIManager.UIState.ShowWeaponState;
 		String_0 = "Main";
@@ -697,8 +697,8 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void StartAttack(Animal animal)
 	{
 		NumButton = UnityEngine.Random.Range(2, 5);
-		SingletonUnity<GameInUIManager>.Prop_0.animal = animal;
-		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameAttackState);
+		SingletonUnity<GameInUIManager>.Instance.animal = animal;
+		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameAttackState);
 	}
 
 	public void StartGc()
@@ -710,7 +710,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void StartLevel()
 	{
 		EndCaseCamera();
-		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePlayState);
+		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
 		LevelManager_0.StartLevel();
 		gameState = GameState.PLAYING;
 		player.SetWeaponIn();
@@ -756,11 +756,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			UnityEngine.Object.Destroy(player.gameObject);
 			player = null;
 		}
-		Singleton<AnimalFactroy>.Prop_0.Unload();
-		Singleton<WeaponFactroy>.Prop_0.UnloadCurrentUse();
-		if (SingletonUnity<PoolManager>.Boolean_0)
+		Singleton<AnimalFactroy>.Instance.Unload();
+		Singleton<WeaponFactroy>.Instance.UnloadCurrentUse();
+		if (SingletonUnity<PoolManager>.Exists)
 		{
-			SingletonUnity<PoolManager>.Prop_0.DestroyGameObject();
+			SingletonUnity<PoolManager>.Instance.DestroyGameObject();
 		}
 		Resources.UnloadUnusedAssets();
 		GC.Collect();

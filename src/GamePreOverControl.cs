@@ -6,24 +6,24 @@ public class GamePreOverControl : MonoBehaviour
 	{
 		if (state == GameInUIManager.State.GamePreOverState)
 		{
-			SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
-			SingletonUnity<UITopMenu>.Prop_0.ClikcPreOverDialog();
+			SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
+			SingletonUnity<UITopMenu>.Instance.ClikcPreOverDialog();
 		}
 	}
 
 	private void OnDisable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.Exists)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent -= EnterState;
+			SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent -= EnterState;
 		}
 	}
 
 	private void OnEnable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.Exists)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.onStateEnterEvent += EnterState;
+			SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent += EnterState;
 		}
 	}
 }

@@ -10,49 +10,49 @@ public class Hit : FSMState<Animal>
     private bool turnToHunter;
     public Hit(Animal animal)
     {
-        Prop_0 = animal;
+        Owner = animal;
     }
     public override void Enter(int fromState)
     {
         // _index drives a two-phase sequence in Update: 0 means turning, 1 means idling before the
         // charge.
         _index = 0;
-        if (Prop_0.AttackPlayer)
+        if (Owner.AttackPlayer)
         {
             turnToHunter = true;
-            _currentQuaternion = Prop_0.transform.rotation;
+            _currentQuaternion = Owner.transform.rotation;
             // Direction from the animal to the player camera. The animal's own Vector3_1 is the
             // origin of this vector.
-            Vector3 forward = SingletonUnity<PlayerCamera>.Prop_0.transform.position - Prop_0.Vector3_1;
+            Vector3 forward = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Vector3_1;
             _targetQuaternion = Quaternion.LookRotation(forward, Vector3.up);
             // Turn time in seconds is the angle divided by 180 with a floor of 0.5. A 90 degree
             // turn gives 0.5 s and a 180 degree turn gives 1 s.
             float angle = Mathf.Max(Quaternion.Angle(_currentQuaternion, _targetQuaternion) / 180f, 0.5f);
-            if (Vector3.Cross(Prop_0.transform.forward, forward).y >= 0)
+            if (Vector3.Cross(Owner.transform.forward, forward).y >= 0)
             {
-                Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+                Owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
             }
             else
             {
-                Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+                Owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
             }
             // Stretches the turn clip to fill the turn time. A 1.2 s clip with a 0.5 s turn plays
             // at speed 2.4.
-            float speed = Prop_0.GetAnimLength() / angle;
-            Prop_0.SetPlayAnimSpeed(speed);
+            float speed = Owner.GetAnimLength() / angle;
+            Owner.SetPlayAnimSpeed(speed);
 
             _currentTime = 0f;
             _turnToTime = angle;
         }
         else
         {
-            if (Prop_0.Boolean_0)
+            if (Owner.Boolean_0)
             {
-                Prop_0.PlayAnim(AnimationType.HitToWound);
+                Owner.PlayAnim(AnimationType.HitToWound);
             }
             else
             {
-                Prop_0.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
+                Owner.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
             }
             turnToHunter = false;
         }
@@ -102,10 +102,10 @@ public class Hit : FSMState<Animal>
                 _currentTime += Time.deltaTime;
                 if (_currentTime >= _turnToTime)
                 {
-                    Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
+                    Owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
                     // The wait is 80 percent of the idle clip, so a 2 s clip waits 1.6 s before
                     // the first attack check.
-                    _idleWaitTime = Prop_0.GetAnimLength() * 0.8f;
+                    _idleWaitTime = Owner.GetAnimLength() * 0.8f;
                     _index = 1;
                 }
             }
@@ -128,14 +128,14 @@ public class Hit : FSMState<Animal>
             }
             // The turn is driven by elapsed time, not by the animation. The clamp holds the
             // rotation at the target while _index is 1 and _currentTime stops growing.
-            Prop_0.transform.rotation = Quaternion.Slerp(_currentQuaternion, _targetQuaternion, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(_currentTime / _turnToTime)));
-            Prop_0.UpdateGround();
+            Owner.transform.rotation = Quaternion.Slerp(_currentQuaternion, _targetQuaternion, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(_currentTime / _turnToTime)));
+            Owner.UpdateGround();
         }
         else
         {
             // Leaves once the hit clip is 80 percent played, so the return does not wait for the
             // tail of the clip.
-            if (Prop_0.AnimationState_0.normalizedTime > 0.8f)
+            if (Owner.AnimationState_0.normalizedTime > 0.8f)
             {
                 this.SetState((int)Animal.AnimalState.Flee);
             }

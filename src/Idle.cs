@@ -12,14 +12,14 @@ public class Idle : FSMState<Animal>
 
     public Idle(Animal animal)
     {
-        Prop_0 = animal;
+        Owner = animal;
     }
     public override void Enter(int fromState)
     {
-        Prop_0.PlayAnim(AnimationType.Idle1,
+        Owner.PlayAnim(AnimationType.Idle1,
             WrapMode.ClampForever).speed = UnityEngine.Random.Range(0.9f, 1.1f);
         _stateTime = Time.time;
-        Prop_0.Boolean_10 = false;
+        Owner.Boolean_10 = false;
         _skipPlay = false;
         // Reseeds Unity's global random generator from the clock. This affects every other user of
         // UnityEngine.Random, not only this animal. The cast keeps only the low 32 bits of the
@@ -32,10 +32,10 @@ public class Idle : FSMState<Animal>
     /// </summary>
     public override void Enter(int fromState, params object[] param)
     {
-        Prop_0.PlayAnim((AnimationType)(int)param[0],
+        Owner.PlayAnim((AnimationType)(int)param[0],
             WrapMode.ClampForever).speed = UnityEngine.Random.Range(0.9f, 1.1f);
         _stateTime = Time.time;
-        Prop_0.Boolean_10 = false;
+        Owner.Boolean_10 = false;
         _skipPlay = false;
     }
     public override void Exit(int toState)
@@ -49,17 +49,17 @@ public class Idle : FSMState<Animal>
         int animIndex = 0;
         // Checks only animals in the owner's Node_1 when it has one, otherwise every listed
         // animal.
-        System.Collections.Generic.List<Animal> list = Prop_0.Node_1 == null ? ListedUnity<Animal>.List : Prop_0.Node_1.List_1;
+        System.Collections.Generic.List<Animal> list = Owner.Node_1 == null ? ListedUnity<Animal>.List : Owner.Node_1.List_1;
         for (animIndex = 0; animIndex < list.Count; ++animIndex)
         {
-            if (list[animIndex] != Prop_0)
+            if (list[animIndex] != Owner)
             {
-                Vector3 dirVec = list[animIndex].Vector3_1 - Prop_0.Vector3_1;
+                Vector3 dirVec = list[animIndex].Vector3_1 - Owner.Vector3_1;
                 float sqrMag = dirVec.sqrMagnitude;
                 // Two animals count as too close when their distance is under 75 percent of the
                 // sum of their Single_8 values. Squared values are compared to avoid a square
                 // root; for sizes 2 and 2 the limit is 3, so 9 is compared with sqrMag.
-                float allow = (list[animIndex].Single_8 + Prop_0.Single_8) * 0.75f;
+                float allow = (list[animIndex].Single_8 + Owner.Single_8) * 0.75f;
                 if (sqrMag < allow * allow)
                 {
                     return true;
@@ -85,9 +85,9 @@ public class Idle : FSMState<Animal>
     }
     private void PlayAnim(AnimationType type)
     {
-        Prop_0.PlayAnim(type, WrapMode.ClampForever).speed = UnityEngine.Random.Range(0.9f, 1.1f);
+        Owner.PlayAnim(type, WrapMode.ClampForever).speed = UnityEngine.Random.Range(0.9f, 1.1f);
         _stateTime = Time.time;
-        Prop_0.Boolean_10 = false;
+        Owner.Boolean_10 = false;
     }
     public override void Update()
     {
@@ -95,14 +95,14 @@ public class Idle : FSMState<Animal>
         // another one.
         if (isNearWithOther() == true)
         {
-            this.SetState((int)Animal.AnimalState.Walk, new WalkNavigation(Prop_0));
+            this.SetState((int)Animal.AnimalState.Walk, new WalkNavigation(Owner));
         }
         else
         {
             // A fourth choice, walking away, is possible only when Boolean_8 is false and the
             // animal is not the showcase animal. Otherwise the animal only cycles through idles.
             int count = 3;
-            if (Prop_0.Boolean_8 == false && Prop_0.isShowCaseAnimal == false)
+            if (Owner.Boolean_8 == false && Owner.isShowCaseAnimal == false)
             {
                 count = 4;
             }
@@ -110,7 +110,7 @@ public class Idle : FSMState<Animal>
             // variations never play back to back.
             if (_skipPlay)
             {
-                if (Prop_0.IsAnimDone())
+                if (Owner.IsAnimDone())
                 {
                     PlayAnim(AnimationType.Idle1);
                     _skipPlay = false;
@@ -123,30 +123,30 @@ public class Idle : FSMState<Animal>
                 switch (UnityEngine.Random.Range(0, count))
                 {
                     case 0:
-                        if (Prop_0.IsAnimDone())
+                        if (Owner.IsAnimDone())
                         {
                             PlayAnim(AnimationType.Idle2);
                             _skipPlay = true;
                         }
                         break;
                     case 1:
-                        if (Prop_0.IsAnimDone())
+                        if (Owner.IsAnimDone())
                         {
                             PlayAnim(AnimationType.Idle3);
                             _skipPlay = true;
                         }
                         break;
                     case 2:
-                        if (Prop_0.IsAnimDone())
+                        if (Owner.IsAnimDone())
                         {
                             PlayAnim(AnimationType.Idle4);
                             _skipPlay = true;
                         }
                         break;
                     case 3:
-                        if (Prop_0.IsAnimDone())
+                        if (Owner.IsAnimDone())
                         {
-                            this.SetState((int)Animal.AnimalState.Walk, new WalkNavigation(Prop_0));
+                            this.SetState((int)Animal.AnimalState.Walk, new WalkNavigation(Owner));
                         }
                         break;
                 }

@@ -11,7 +11,7 @@ public class ImportTimeOkDialog : UiDialog
 	internal void Start()
 	{
 		// On the lowest performance level (below 1), gameObject_0 and all its children are hidden.
-		if ((int)Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < 1)
+		if ((int)Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < 1)
 		{
 			this.gameObject_0.SetActiveRecursively(false);
 		}
@@ -21,7 +21,7 @@ public class ImportTimeOkDialog : UiDialog
     {
         base.InitDialog(onYes, onNo, args);
         LabelTitlel.text = (string)args[1];
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_26);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_26);
       
     }
 

@@ -49,8 +49,8 @@ public class ImportTipsDialog : MonoBehaviour
 
     public void ClickWaiting()
     {
-        SingletonUnity<UITopMenu>.Prop_0.CloseDialog();//关闭本窗口
-        SingletonUnity<UITopMenu>.Prop_0.ShowNotifyTips(1);
+        SingletonUnity<UITopMenu>.Instance.CloseDialog();//关闭本窗口
+        SingletonUnity<UITopMenu>.Instance.ShowNotifyTips(1);
 
     }
 
@@ -61,7 +61,7 @@ public class ImportTipsDialog : MonoBehaviour
         int result = PlayerDataManager.UseCoinsTwo(cost);
         if (result < 0)
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -result);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -result);
         }
         else
         {
@@ -71,7 +71,7 @@ public class ImportTipsDialog : MonoBehaviour
             }
             // This flag stops CloseDialog from also firing onCancel after a purchase.
             this.confirmed = true;
-            SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+            SingletonUnity<UITopMenu>.Instance.CloseDialog();
         }
     }
 

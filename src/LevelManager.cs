@@ -154,9 +154,9 @@ public class LevelManager
 
     public void EndLevel(LevelState level)
     {
-        if (SingletonUnity<SpecialLevelManager>.Boolean_0)
+        if (SingletonUnity<SpecialLevelManager>.Exists)
         {
-            GameObject.Destroy(SingletonUnity<SpecialLevelManager>.Prop_0.gameObject);
+            GameObject.Destroy(SingletonUnity<SpecialLevelManager>.Instance.gameObject);
         }
     }
 
@@ -259,7 +259,7 @@ public class LevelManager
     /// </summary>
     public int GetAnimalFillCount(int level)
     {
-        int perfomanceLevel = (int)Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel();
+        int perfomanceLevel = (int)Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel();
         return AnimFillCount[perfomanceLevel, level];
     }
 
@@ -563,7 +563,7 @@ public class LevelManager
 
     private Node[] GetNodesLand(int regionIndex)
     {
-        Node[] all = Singleton<NodeManager>.Prop_0.GetRegionIndexNodes(regionIndex);
+        Node[] all = Singleton<NodeManager>.Instance.GetRegionIndexNodes(regionIndex);
         List<Node> temp = new List<Node>();
 
         for (int i = 0; i < all.Length; i++)
@@ -741,7 +741,7 @@ public class LevelManager
         {
             SetGameEnd();
 
-            if (CurrentLevelData.animType != LevelData.AnimType.None && (int)Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > 1)
+            if (CurrentLevelData.animType != LevelData.AnimType.None && (int)Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() > 1)
             {
                 isNeedStart = true;
                 return true;
@@ -779,7 +779,7 @@ public class LevelManager
         }
         if ((num4 < minSpawn) && (mLevelData.PlaceNodeLevel > -1))
         {
-            Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(regionIndex, mLevelData.PlaceNodeLevel);
+            Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(regionIndex, mLevelData.PlaceNodeLevel);
             if (levelNodes != null)
             {
                 RandomSpwanAnim(levelNodes, data, minSpawn - num4, regionIndex);
@@ -788,7 +788,7 @@ public class LevelManager
         }
         if (num4 < minSpawn)
         {
-            Node[] nodeArray = Singleton<NodeManager>.Prop_0.GetAnimPlaceNode(regionIndex);
+            Node[] nodeArray = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
             if (nodeArray != null)
             {
                 RandomSpwanAnim(nodeArray, data, minSpawn - num4, regionIndex);
@@ -827,23 +827,23 @@ public class LevelManager
             }
             if ((info.list_0[i].string_0.Contains("Brain") && isFirstBrain))
             {
-                Singleton<AchievementManager>.Prop_0.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Brain");
+                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Brain");
                 isFirstBrain = false;
             }
             if ((info.list_0[i].string_0.Contains("Heart") && isFirstHeart))
             {
-                Singleton<AchievementManager>.Prop_0.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Heart");
+                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Heart");
                 isFirstHeart = false;
             }
             if ((info.list_0[i].string_0.Contains("Lung") && isFirstLung))
             {
-                Singleton<AchievementManager>.Prop_0.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Lung");
+                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Lung");
                 isFirstLung = false;
             }
 
 
         }
-        Singleton<AchievementManager>.Prop_0.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, string.Empty);
+        Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, string.Empty);
     }
 
     public void OnDestroy()
@@ -1002,7 +1002,7 @@ public class LevelManager
             }
 
             // A failed creation stops the whole batch, and the remaining count is not retried.
-            if (Singleton<AnimalFactroy>.Prop_0.CreateAnim(data, temp1[j], regionIndex, level) == null)
+            if (Singleton<AnimalFactroy>.Instance.CreateAnim(data, temp1[j], regionIndex, level) == null)
             {
                 return;
             }
@@ -1050,7 +1050,7 @@ public class LevelManager
                 continue;
             }
 
-            if (Singleton<AnimalFactroy>.Prop_0.CreateAnim(func.Invoke(), temp1[j], regionIndex, informationLevel) == null)
+            if (Singleton<AnimalFactroy>.Instance.CreateAnim(func.Invoke(), temp1[j], regionIndex, informationLevel) == null)
             {
                 return;
             }
@@ -1108,7 +1108,7 @@ public class LevelManager
         // set.
         if ((num4 < minSpawn) && (mLevelData.PlaceNodeLevel > -1))
         {
-            Node[] levelNodes = Singleton<NodeManager>.Prop_0.GetLevelNodes(regionIndex, mLevelData.PlaceNodeLevel);
+            Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(regionIndex, mLevelData.PlaceNodeLevel);
             if (levelNodes != null)
             {
                 RandomSpwanAnim(levelNodes, data, minSpawn - num4, regionIndex);
@@ -1117,7 +1117,7 @@ public class LevelManager
         }
         if (num4 < minSpawn)
         {
-            Node[] nodeArray = Singleton<NodeManager>.Prop_0.GetAnimPlaceNode(regionIndex);
+            Node[] nodeArray = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
             if (nodeArray != null)
             {
                 RandomSpwanAnim(nodeArray, data, minSpawn - num4, regionIndex);
@@ -1128,7 +1128,7 @@ public class LevelManager
         int num5 = GetAnimalFillCount(mLevelData.CurrentAnimalLevel);
         if (num4 < num5)
         {
-            Node[] nodeArray2 = Singleton<NodeManager>.Prop_0.GetAnimPlaceNode(regionIndex);
+            Node[] nodeArray2 = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
             RandomSpwanAnim(nodeArray2, new Func<AnimalData>(RandomAnimal), num5 - num4, regionIndex);
         }
 
@@ -1151,7 +1151,7 @@ public class LevelManager
             MaxKills = 0;
         }
 
-        currentWeapon = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.mWeaponTableData.WeaponData_1;
+        currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.mWeaponTableData.WeaponData_1;
         CurrentLeveState = LevelState.Playing;
         currentProgress = 0.0f;
         clearLevelDelayTime = -1.0f;
@@ -1161,16 +1161,16 @@ public class LevelManager
 
         GameObject pathObj = GameObject.Instantiate(Resources.Load(mLevelData.layoutName)) as GameObject;
         // Nodes are initialised before spawning, because spawning reads node animal counts.
-        Singleton<NodeManager>.Prop_0.InitNode();
+        Singleton<NodeManager>.Instance.InitNode();
         CameraPath path = pathObj.GetComponentInChildren<CameraPath>();
-        SingletonUnity<PlayerCamera>.Prop_0.SetPathPosition(mLevelData.startPostion, path);
+        SingletonUnity<PlayerCamera>.Instance.SetPathPosition(mLevelData.startPostion, path);
         if (mLevelData.gameMode == LevelData.GameMode.Hunt_Mode)
         {
             SpwanAnim(mLevelData.regionIndex);
         }
         else
         {
-            SingletonUnity<SpecialLevelManager>.Prop_0.SpecialLevelManagerInit(this);
+            SingletonUnity<SpecialLevelManager>.Instance.SpecialLevelManagerInit(this);
         }
     }
 
@@ -1195,7 +1195,7 @@ public class LevelManager
                 LeftTime = 0f;
                 // The time-end message can be held back while the game helper asks to stop the
                 // level clock.
-                if (!SingletonUnity<GameHelperManager>.Prop_0.NeedStopLevelTime())
+                if (!SingletonUnity<GameHelperManager>.Instance.NeedStopLevelTime())
                 {
                     Messager.OnLevelTimeEnd(null);
                 }
@@ -1312,7 +1312,7 @@ public class LevelManager
             List<Node> nodes = GetLowestAnimalNodes(regionIndexNodes, 2);
             Node node = nodes[UnityEngine.Random.Range(0, nodes.Count)];
 
-            Animal anim = Singleton<AnimalFactroy>.Prop_0.CreateAnim(data, node, regionIndex, informationLevel);
+            Animal anim = Singleton<AnimalFactroy>.Instance.CreateAnim(data, node, regionIndex, informationLevel);
             spawned++;
             if (anim != null)
             {

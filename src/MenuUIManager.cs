@@ -168,11 +168,11 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
         // When the top menu reports Boolean_1 false, the back key closes its dialog. Otherwise,
         // screens are navigated only while int_5 is at most 1.
-        if (!SingletonUnity<UITopMenu>.Prop_0.Boolean_1)
+        if (!SingletonUnity<UITopMenu>.Instance.Boolean_1)
         {
-            SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+            SingletonUnity<UITopMenu>.Instance.CloseDialog();
         }
-        else if (SingletonUnity<UITopMenu>.Prop_0.int_5 <= 1)
+        else if (SingletonUnity<UITopMenu>.Instance.int_5 <= 1)
         {
             switch (this.currentState)
             {
@@ -306,7 +306,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.sightLevel = 0;
             this.magazineLevel = 0;
             string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
-            GameObject obj2 = Singleton<WeaponFactroy>.Prop_0.LoadAsset(weaponName);
+            GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
             this.weaponObject = UnityEngine.Object.Instantiate(obj2, position, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
             this.UpdateWeaponPartTransfrom();
         }
@@ -361,7 +361,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     public void DisableShadows()
     {
-        SingletonUnity<CharacterShadow>.Prop_0.RemoveShadow();
+        SingletonUnity<CharacterShadow>.Instance.RemoveShadow();
     }
 
     private void ExternalEnterState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
@@ -591,7 +591,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     {
         this.EnterFourParmState = null;
         this.ExitState = null;
-        SingletonUnity<MenuUIManager>.Prop_0.DestroyWeapon();
+        SingletonUnity<MenuUIManager>.Instance.DestroyWeapon();
         base.OnDestroy();
     }
 
@@ -708,20 +708,20 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             // dialog list and destroyed before the confirmation dialog opens.
             if (this.specialOfferTipsDialog != null)
             {
-                SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(7);
+                SingletonUnity<MenuUIManager>.Instance.RemoveDialog(7);
                 UnityEngine.Object.Destroy(this.specialOfferTipsDialog);
             }
             object[] objArray3 = new object[] { 8, packageData };
             this.OpenDialog(null, null, objArray3);
         }
-        SingletonDontDestoryUnity<GameManger>.Prop_0.AddBuyPackage(packageData);
+        SingletonDontDestoryUnity<GameManger>.Instance.AddBuyPackage(packageData);
     }
 
     public void RegisterShadow()
     {
         if (this.weaponObject != null)
         {
-            SingletonUnity<CharacterShadow>.Prop_0.RegisterShadow(this.weaponObject.GetComponentsInChildren<UnityEngine.Renderer>(), true);
+            SingletonUnity<CharacterShadow>.Instance.RegisterShadow(this.weaponObject.GetComponentsInChildren<UnityEngine.Renderer>(), true);
         }
     }
 
@@ -744,7 +744,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.backButtonEnabled = true;
             if (UIState_0 == MenuUIManager.UIState.ShowMissionState)
             {
-                SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(0);
+                SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(0);
 
             }
         }
@@ -761,10 +761,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.UIShowWeaponMenu.GetComponent<MissionRequireManager>().UpdateShowMissionSpecial(data, this.ChangeMissionWeapon);
         }
         // The shot lesson, back from the shop with its rifle: on to the mission list.
-        if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE))
         {
-            SingletonUnity<GameHelperManager>.Prop_0.AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_GO_HUNTING_STATE);
+            SingletonUnity<GameHelperManager>.Instance.AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_GO_HUNTING_STATE);
         }
     }
 
@@ -796,7 +796,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     {
         // The outline camera is switched only when the performance level is above Hight. On lower
         // levels it stays unchanged.
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > PerformanceManager.PerformanceLevel.Hight)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() > PerformanceManager.PerformanceLevel.Hight)
         {
             this.outLineCamera.enabled = enable;
         }
@@ -839,7 +839,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 break;
 
             case MenuUIManager.UIState.ShowWeaponState:
-                SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+                SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
                 this.SetOutLineEffect(false);
                 this.UIShowWeaponMenu.SetActive(false);
                 this.ExternalExitState(MenuUIManager.UIState.ShowWeaponState);
@@ -1050,8 +1050,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                                     break;
                             }
                         }
-                        SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(this.currentWeaponData, this.weaponShowPosition, this.weaponShowRotation, 1f);
-                        SingletonUnity<MenuUIManager>.Prop_0.RegisterShadow();
+                        SingletonUnity<MenuUIManager>.Instance.CreateWeapon(this.currentWeaponData, this.weaponShowPosition, this.weaponShowRotation, 1f);
+                        SingletonUnity<MenuUIManager>.Instance.RegisterShadow();
                         this.GetCameraPosition(this.mainCameraObject.camera, this.weaponObject);
                         // cameraWeaponOffset is the camera position relative to the weapon show
                         // position. GetMoveWeaponPartPosition adds it to a part's world position
@@ -1072,8 +1072,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     case MenuUIManager.UIState.NONE:
                         this.cameraMoveTime = 0f;
                         this.currentWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
-                        SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(this.currentWeaponData, this.weaponShowPosition, this.weaponShowRotation, 1f);
-                        SingletonUnity<MenuUIManager>.Prop_0.RegisterShadow();
+                        SingletonUnity<MenuUIManager>.Instance.CreateWeapon(this.currentWeaponData, this.weaponShowPosition, this.weaponShowRotation, 1f);
+                        SingletonUnity<MenuUIManager>.Instance.RegisterShadow();
                         this.GetCameraPosition(this.mainCameraObject.camera, this.weaponObject);
                         this.cameraWeaponOffset = this.weaponCameraPosition - this.weaponShowPosition;
                         this.mainCameraObject.transform.position = this.weaponCameraPosition;
@@ -1084,8 +1084,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                         {
                             this.cameraMoveTime = 1.5f;
                             this.currentWeaponData = DataManager.GetWeaponTableData(this.pendingUpdateWeaponInfo.string_0);
-                            SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(this.currentWeaponData, this.weaponShowPosition, this.weaponShowRotation, 1f);
-                            SingletonUnity<MenuUIManager>.Prop_0.RegisterShadow();
+                            SingletonUnity<MenuUIManager>.Instance.CreateWeapon(this.currentWeaponData, this.weaponShowPosition, this.weaponShowRotation, 1f);
+                            SingletonUnity<MenuUIManager>.Instance.RegisterShadow();
                             this.GetCameraPosition(this.mainCameraObject.camera, this.weaponObject);
                             this.cameraWeaponOffset = this.weaponCameraPosition - this.weaponShowPosition;
                             // If the upgrade screen is already showing, the camera is left where
@@ -1210,7 +1210,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 break;
 
             case MenuUIManager.UIState.SpecilaPackageInfoState:
-                SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+                SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
                 this.UISpecilaPackageInfoMenu.SetActive(true);
                 this.ExternalEnterState1(newState, lastState, param1, param2);
                 break;
@@ -1425,7 +1425,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 this.sightLevel = 0;
                 this.magazineLevel = 0;
                 string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
-                GameObject obj2 = Singleton<WeaponFactroy>.Prop_0.LoadAsset(weaponName);
+                GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
                 this.weaponObject = UnityEngine.Object.Instantiate(obj2, endValue, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
                 this.UpdateWeaponPartTransfrom();
             }
@@ -1468,20 +1468,20 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         this.mainCameraObject = this.mainCameraTransform.gameObject;
         // The loading state skips building the menu weapon and music, and enters the state without
         // parameters.
-        if (SingletonDontDestoryUnity<GameManger>.Prop_0.NeedState != MenuUIManager.UIState.LoadingState)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.NeedState != MenuUIManager.UIState.LoadingState)
         {
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
-            SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(weaponTableData, this.menuWeaponPosition, this.menuWeaponRotation, 1f);
-            SingletonUnity<MenuUIManager>.Prop_0.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
-            SingletonDontDestoryUnity<AudioManager>.Prop_0.PlayMusic(AudioManager.string_0, true, 1f, 0f, 1f);
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            SingletonUnity<MenuUIManager>.Instance.CreateWeapon(weaponTableData, this.menuWeaponPosition, this.menuWeaponRotation, 1f);
+            SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f, 0f, 1f);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             // Starting from NONE makes the upgrade screen place its camera instantly. The level
             // data goes in as param1, and 0 as param2, which selects the current weapon.
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Prop_0.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0, 0);
+            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0, 0);
         }
         else
         {
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Prop_0.NeedState);
+            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState);
         }
     }
 
@@ -1524,13 +1524,13 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             case MenuUIManager.UIState.LoadingState:
                 return;
         }
-        if ((this.backButtonEnabled && SingletonUnity<UITopMenu>.Prop_0.Boolean_1) && (SingletonUnity<UITopMenu>.Prop_0.int_5 == 0))
+        if ((this.backButtonEnabled && SingletonUnity<UITopMenu>.Instance.Boolean_1) && (SingletonUnity<UITopMenu>.Instance.int_5 == 0))
         {
             // The finished-upgrade dialog is offered only when no dialog blocks the back key, the
             // top menu reports Boolean_1, and int_5 is 0. It also waits until updateDialogTime has
             // passed. Whenever those checks fail, the else branch pushes updateDialogTime to now,
             // so the delay restarts each time the blocking condition ends.
-            if (Singleton<ImportUpdateManager>.Prop_0.UpdateWaitTimeOk(out this.pendingUpdateWeaponInfo) && ((this.updateDialogTime - UnityEngine.Time.realtimeSinceStartup) < 0f))
+            if (Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out this.pendingUpdateWeaponInfo) && ((this.updateDialogTime - UnityEngine.Time.realtimeSinceStartup) < 0f))
             {
                 object[] objArray2 = new object[] { 3, this.pendingUpdateWeaponInfo.string_1 };
                 this.OpenDialog(new Action<object>(this.UpdateWeaponWaitTimeOk), new Action<object>(this.UpdateWeaponWaitTimeOk), objArray2);
@@ -1745,7 +1745,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.sightLevel = upgrade;
         }
         // Shadows are re-registered because the renderers under the weapon may have changed.
-        SingletonUnity<CharacterShadow>.Prop_0.RegisterShadow(this.weaponObject.GetComponentsInChildren<Renderer>(), true);
+        SingletonUnity<CharacterShadow>.Instance.RegisterShadow(this.weaponObject.GetComponentsInChildren<Renderer>(), true);
     }
 
     public void UpdatePart(string tableName, bool animate)
@@ -1817,7 +1817,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         // The pending entry is deleted before the upgrade is applied, so UpdateWaitTimeOk will not
         // return it again on the next frame. Both dialog buttons are routed here, so either button
         // applies the upgrade.
-        Singleton<ImportUpdateManager>.Prop_0.DeletaWeaponInfo(this.pendingUpdateWeaponInfo);
+        Singleton<ImportUpdateManager>.Instance.DeletaWeaponInfo(this.pendingUpdateWeaponInfo);
         long weaponState = PlayerDataManager.GetWeaponState(this.pendingUpdateWeaponInfo.string_0);
         int upgrade = PlayerDataManager.GetUpgrade(weaponState, this.pendingUpdateWeaponInfo.int_0);
         // The part slot given by int_0 goes up exactly one level from what is stored now. The new

@@ -61,10 +61,10 @@ public class MissionRequireManager : MonoBehaviour
         if (numRequired > 0 && PlayerDataManager.GetUpgradeHelpTips() && PlayerDataManager.GetRegionLevelProgress(levelData.RegionName + levelData.missionMode) == 2)
         {
             PlayerDataManager.SetUpgradeHelpTips();
-            SingletonUnity<UITopMenu>.Prop_0.int_5 = 0;
-            SingletonUnity<GameHelperManager>.Prop_0.RemovePanel(UIRequireObject[0], 10);
-            SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
-            SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+            SingletonUnity<UITopMenu>.Instance.int_5 = 0;
+            SingletonUnity<GameHelperManager>.Instance.RemovePanel(UIRequireObject[0], 10);
+            SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
+            SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
         }
 
         // A pending weapon change goes to DirectChangWeapon; otherwise the shop opens on the tab
@@ -75,8 +75,8 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[0] + 1);
-            SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[0] + 1);
+            SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
 
@@ -84,8 +84,8 @@ public class MissionRequireManager : MonoBehaviour
     public void ClickOtherButton()
     {
         // Opens the tab stored for slot 1.
-        SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[1] + 1);
-        SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[1] + 1);
+        SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
     }
 
     //level upgrade
@@ -99,8 +99,8 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 0);
-            SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 0);
+            SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
 
@@ -113,8 +113,8 @@ public class MissionRequireManager : MonoBehaviour
         else
         {
 
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
-            SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
+            SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
 
@@ -126,8 +126,8 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 2);
-            SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 2);
+            SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
 
@@ -139,8 +139,8 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 3);
-            SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 3);
+            SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
 
@@ -152,10 +152,10 @@ public class MissionRequireManager : MonoBehaviour
     {
         WeaponTableData lastWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
 
-        Singleton<WeaponIntelligenceCheckManager>.Prop_0.CheckNeedChangeWeaponNoUpgrade(levelData, lastWeaponData);  //result cached for reuse
+        Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeaponNoUpgrade(levelData, lastWeaponData);  //result cached for reuse
 
         // This is empty when no better weapon was found, which leads to the shop.
-        string weaponType = Singleton<WeaponIntelligenceCheckManager>.Prop_0.String_0;
+        string weaponType = Singleton<WeaponIntelligenceCheckManager>.Instance.String_0;
 
         bool needToUpgrade = true;
 
@@ -164,7 +164,7 @@ public class MissionRequireManager : MonoBehaviour
         {
             string assetname = DataManager.GetWeaponTableData(weaponType).WeaponData_1.weaponName;
 
-            if (SingletonDontDestoryUnity<AssetManager>.Prop_0.IsCanLoadAsset(assetname))
+            if (SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(assetname))
             {
                 PlayerDataManager.SetCurrentUseWeapon(weaponType);
                 needToUpgrade = false;
@@ -175,17 +175,17 @@ public class MissionRequireManager : MonoBehaviour
                     levelCallBack(levelData);
                 }
                 
-                SingletonUnity<MenuUIManager>.Prop_0.Toast("The most suitable weapon you own has been equipped.", 2.0f);
+                SingletonUnity<MenuUIManager>.Instance.Toast("The most suitable weapon you own has been equipped.", 2.0f);
             }
         }
 
         if (needToUpgrade)
         {
             // Both values come from the check run above and select what the shop shows.
-            int itemId = Singleton<WeaponIntelligenceCheckManager>.Prop_0.Int32_0;
-            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Prop_0.Int32_1;
+            int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
+            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
 
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
         }
     }
     #endregion
@@ -266,7 +266,7 @@ public class MissionRequireManager : MonoBehaviour
         numRequired = 0;
 
         // Any nonzero mask means a weapon requirement, which always takes slot 0.
-        levelControl = Singleton<LevelRequireManager>.Prop_0.UpdateLevelGunState(ld);
+        levelControl = Singleton<LevelRequireManager>.Instance.UpdateLevelGunState(ld);
 
         if (levelControl > 0)
         {
@@ -286,7 +286,7 @@ public class MissionRequireManager : MonoBehaviour
             numRequired++;
         }
 
-        int otherState = Singleton<LevelRequireManager>.Prop_0.UpdateOtherState(ld);
+        int otherState = Singleton<LevelRequireManager>.Instance.UpdateOtherState(ld);
 
         // Only one other requirement is shown. Goggles take precedence over the truck flags, and
         // both truck flags show the same entry. It lands in slot 0 or 1, depending on whether a
@@ -335,16 +335,16 @@ public class MissionRequireManager : MonoBehaviour
         // is exactly 2. It points at slot 0.
         if (numRequired > 0 && PlayerDataManager.GetUpgradeHelpTips() && PlayerDataManager.GetRegionLevelProgress(levelData.RegionName + levelData.missionMode) == 2)
         {
-            SingletonUnity<GameHelperManager>.Prop_0.AddPanel(UIRequireObject[0], 14);
+            SingletonUnity<GameHelperManager>.Instance.AddPanel(UIRequireObject[0], 14);
             if (isMainHuntingUI)
             {
-                SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.UPGRADE_HELP_TIPS_ONE, 1f, 0f, false);
+                SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.UPGRADE_HELP_TIPS_ONE, 1f, 0f, false);
             }
             else
             {
-                SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.UPGRADE_HELP_TIPS_TWO);
+                SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.UPGRADE_HELP_TIPS_TWO);
             }
-            SingletonUnity<UITopMenu>.Prop_0.int_5 = 2;
+            SingletonUnity<UITopMenu>.Instance.int_5 = 2;
         }
         else
         {
@@ -365,7 +365,7 @@ public class MissionRequireManager : MonoBehaviour
     public bool Boolean_0
     {
         get {
-            return Singleton<LevelRequireManager>.Prop_0.hasErrorInfo;
+            return Singleton<LevelRequireManager>.Instance.hasErrorInfo;
         }
     }
 
@@ -386,7 +386,7 @@ public class MissionRequireManager : MonoBehaviour
     }
     public string String_1 {
         get {
-            return Singleton<LevelRequireManager>.Prop_0.result;
+            return Singleton<LevelRequireManager>.Instance.result;
         }
     }
 
@@ -401,17 +401,17 @@ public class MissionRequireManager : MonoBehaviour
         {
             WeaponTableData lastWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
 
-            Singleton<WeaponIntelligenceCheckManager>.Prop_0.CheckNeedChangeWeapon(levelData, lastWeaponData);  //result cached for reuse
+            Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeapon(levelData, lastWeaponData);  //result cached for reuse
 
-            int itemId = Singleton<WeaponIntelligenceCheckManager>.Prop_0.Int32_0;
-            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Prop_0.Int32_1;
+            int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
+            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
 
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
-            SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
+            SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
 }

@@ -18,7 +18,7 @@ public class MotionBullet : MonoBehaviour {
         dist = fa.magnitude;
         dir = fa.normalized;
 
-        fov = SingletonUnity<PlayerCamera>.Prop_0.Vector3_0;
+        fov = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
         fov.y = 0; 
 	}
 	
@@ -37,7 +37,7 @@ public class MotionBullet : MonoBehaviour {
         // return it to the pool after 0.5 s.
         if (Time.time > deadTime|| dist < 0.0f) 
         {
-            SingletonUnity<PoolManager>.Prop_0.DeactiveGameObject("WeaponFire/InstantBullet", gameObject);
+            SingletonUnity<PoolManager>.Instance.DeactiveGameObject("WeaponFire/InstantBullet", gameObject);
         }
 	}
 }

@@ -9,7 +9,7 @@ public class MyUIPlaySound : MonoBehaviour
         // NGUI sends OnClick as a message, which also reaches disabled components.
         if( enabled && !string.IsNullOrEmpty(audioName) )
         {
-            SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound( audioName );
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound( audioName );
         }
     }
 }

@@ -189,7 +189,7 @@ public static class NavPath
     public static Node[] GetPath(int region, Node start, Node target)
     {
         List<Node> nodes =
-            new List<Node>(Singleton<NodeManager>.Prop_0.GetRegionIndexNodes(region));
+            new List<Node>(Singleton<NodeManager>.Instance.GetRegionIndexNodes(region));
 
         return NavPath.GetPath(nodes, start, target);
     }
@@ -288,7 +288,7 @@ public static class NavPath
     public static Node[] GetPath(int region, Node start, int targetIndex)
     {
         List<Node> nodes =
-            new List<Node>(Singleton<NodeManager>.Prop_0.GetRegionIndexNodes(region));
+            new List<Node>(Singleton<NodeManager>.Instance.GetRegionIndexNodes(region));
 
         return NavPath.GetPath(nodes, start, targetIndex);
     }

@@ -4,7 +4,7 @@ public class NearWeaponFailure : FSMState<NearWeapon>
 {
     public NearWeaponFailure(NearWeapon nearWeapon)
     {
-        this.Prop_0 = nearWeapon;
+        this.Owner = nearWeapon;
     }
 
     /// <summary>
@@ -12,6 +12,6 @@ public class NearWeaponFailure : FSMState<NearWeapon>
     /// </summary>
     public override void Enter(int stateId)
     {
-        base.Prop_0.animation.Play("FailureCounter");
+        base.Owner.animation.Play("FailureCounter");
     }
 }

@@ -4,7 +4,7 @@ public class NearWeaponIn : FSMState<NearWeapon>
 {
     public NearWeaponIn(NearWeapon nearWeapon)
     {
-        Prop_0 = nearWeapon;
+        Owner = nearWeapon;
     }
 
     /// <summary>
@@ -12,6 +12,6 @@ public class NearWeaponIn : FSMState<NearWeapon>
     /// </summary>
     public override void Enter(int stateId)
     {
-        Prop_0.animation.Play("StartCounter");
+        Owner.animation.Play("StartCounter");
     }
 }

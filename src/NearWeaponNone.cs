@@ -5,6 +5,6 @@ public class NearWeaponNone : FSMState<NearWeapon>
 {
     public NearWeaponNone(NearWeapon nearWeapon)
     {
-        this.Prop_0 = nearWeapon;
+        this.Owner = nearWeapon;
     }
 }

@@ -7,24 +7,24 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
 
     public NearWeaponSuccess(NearWeapon nearWeapon)
     {
-        this.Prop_0 = nearWeapon;
+        this.Owner = nearWeapon;
     }
 
     public override void Enter(int stateId)
     {
         // The blood effect fires 0.15 s after entry, once per entry.
         bloodFxTime = 0.15f;
-        succTime = Prop_0.animation["SuccessfulCounter"].length;
-        Prop_0.animation.Play("SuccessfulCounter");
+        succTime = Owner.animation["SuccessfulCounter"].length;
+        Owner.animation.Play("SuccessfulCounter");
     }
 
     public void PlayBloodFx()
     {
         // Skipped on the Low performance level. The pooled effect is returned after 1.5 s.
-        if(Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
+        if(Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
         {
             string fxpath = "FX/AnimalBloodEffect";
-            GameObject fxObj = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(fxpath);
+            GameObject fxObj = SingletonUnity<PoolManager>.Instance.ActiveGameObject(fxpath);
             
             if(null != fxObj)
             {
@@ -36,7 +36,7 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
 
     void RecyleObject(float lifeTime, GameObject obj, string path)
     {
-        SingletonUnity<PoolManager>.Prop_0.Destory(obj, path, lifeTime);
+        SingletonUnity<PoolManager>.Instance.Destory(obj, path, lifeTime);
     }
 
 
@@ -44,14 +44,14 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
     {
         // When the clip finishes, the attack ends, the weapon is hidden and the camera and the
         // in-game UI return to play (unless the result is up already) before switching to state 3.
-        if (!Prop_0.animation.isPlaying)
+        if (!Owner.animation.isPlaying)
         {
-            SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.FinishAttackState();
-            SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ShowNearWeapon(false);
-            SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.Play);
-            if (SingletonUnity<GameInUIManager>.Prop_0.State_0 == GameInUIManager.State.GameAttackState)
+            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.FinishAttackState();
+            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ShowNearWeapon(false);
+            SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
+            if (SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GameAttackState)
             {
-                SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePlayState);
+                SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
             }
             SetState(3);
         }

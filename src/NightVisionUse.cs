@@ -21,20 +21,20 @@ public class NightVisionUse : FSMState<Weapon>
 
     public NightVisionUse(Weapon weapon)
     {
-        this.Prop_0 = weapon;
+        this.Owner = weapon;
     }
 
     private void AttachNightVision()
     {
-        if (Prop_0.SightVisionObject == null)
+        if (Owner.SightVisionObject == null)
         {
-            Prop_0.InitSightUse();
+            Owner.InitSightUse();
         }
-        this.m_sightVisObject = this.Prop_0.SightVisionObject;
+        this.m_sightVisObject = this.Owner.SightVisionObject;
         if (this.m_sightVisObject != null)
         {
             this.m_sightVisObject.SetActiveRecursively(true);
-            this.m_sightVisObject.transform.parent = Prop_0.NightVisionTransform;
+            this.m_sightVisObject.transform.parent = Owner.NightVisionTransform;
             this.m_sightVisObject.transform.localPosition = Vector3.zero;
             this.m_sightVisObject.transform.localEulerAngles = Vector3.zero;
         }
@@ -42,18 +42,18 @@ public class NightVisionUse : FSMState<Weapon>
 
     public void ChangPosition()
     {
-        if (Prop_0.isHasChild)
+        if (Owner.isHasChild)
         {
-            Transform transform = PlayerCamera.Prop_0.transform;
-            m_wepaonOriTran = Prop_0.transform.GetChild(0);
+            Transform transform = PlayerCamera.Instance.transform;
+            m_wepaonOriTran = Owner.transform.GetChild(0);
             m_wepaonOriTran.parent = transform;
             m_wepaonOriTran.localPosition = m_positionClose;
             m_wepaonOriTran.localEulerAngles = m_rotationClose;
         }
         else
         {
-            Prop_0.transform.localPosition = m_positionClose;
-            Prop_0.transform.localEulerAngles = m_rotationClose;
+            Owner.transform.localPosition = m_positionClose;
+            Owner.transform.localEulerAngles = m_rotationClose;
         }
     }
 
@@ -61,7 +61,7 @@ public class NightVisionUse : FSMState<Weapon>
     {
         this.m_time = 0.0f;
         this.m_sightVisObject = null;
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
+        Owner.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
     }
 
     /// <summary>
@@ -79,15 +79,15 @@ public class NightVisionUse : FSMState<Weapon>
 
         m_sightVisObject = null;
 
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
+        Owner.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
 
-        float animLength = Prop_0.GetAnimLength();
+        float animLength = Owner.GetAnimLength();
 
         // The speed factor makes the clip last useTime seconds: a 1.2 s clip with useTime 0.6
         // plays at speed 2. A useTime of zero gives an infinite factor.
         float factor = -1f;
         factor = animLength / useTime;
-        Prop_0.SetPlayAnimSpeed(factor);
+        Owner.SetPlayAnimSpeed(factor);
 
         // Moves the weapon before the first Update, so Exit can restore the child it cached here.
         ChangPosition();
@@ -99,12 +99,12 @@ public class NightVisionUse : FSMState<Weapon>
     /// </summary>
     public override void Exit(int stateId)
     {
-        if (Prop_0.isHasChild)
+        if (Owner.isHasChild)
         {
-            m_wepaonOriTran.parent = Prop_0.transform;
-            m_wepaonOriTran.transform.localPosition = Prop_0.orginal1;
-            m_wepaonOriTran.transform.localEulerAngles = Prop_0.orgianl2;
-            Prop_0.SetWeaponOriginPositionIdle();
+            m_wepaonOriTran.parent = Owner.transform;
+            m_wepaonOriTran.transform.localPosition = Owner.orginal1;
+            m_wepaonOriTran.transform.localEulerAngles = Owner.orgianl2;
+            Owner.SetWeaponOriginPositionIdle();
         }
     }
 
@@ -112,12 +112,12 @@ public class NightVisionUse : FSMState<Weapon>
     {
         // Once the clip ends, the scene index and fade time go on to state 6, the infrared sight
         // turns on and the black overlay is cleared.
-        if (Prop_0.IsAnimDone())
+        if (Owner.IsAnimDone())
         {
             object[] objArray = new object[] { m_curSceneIndex, m_visionFadeTime };
             SetState(6, objArray);
-            Prop_0.Sight_0.SightInfraredEnable(true);
-            SingletonUnity<GameInUIManager>.Prop_0.SetBkGameObject(false);
+            Owner.Sight_0.SightInfraredEnable(true);
+            SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(false);
             if (m_sightVisObject != null)
             {
                 m_sightVisObject.SetActiveRecursively(false);
@@ -127,10 +127,10 @@ public class NightVisionUse : FSMState<Weapon>
         {
             AttachNightVision();
         }
-        else if (Prop_0.AnimationState_0 != null && Prop_0.AnimationState_0.normalizedTime > 0.6f && this.m_time == 0f)
+        else if (Owner.AnimationState_0 != null && Owner.AnimationState_0.normalizedTime > 0.6f && this.m_time == 0f)
         {
             this.m_time = 1; //归一化时间大于0.6显示黑屏
-            SingletonUnity<GameInUIManager>.Prop_0.SetBkGameObject(true);
+            SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(true);
         }
     }
 }

@@ -62,7 +62,7 @@ public class NodeManager : Singleton<NodeManager>
         if (this.m_lineNode == null)
         {
             GameObject lineObject = new GameObject();
-            lineObject.transform.position = PlayerCamera.Prop_0.transform.position;
+            lineObject.transform.position = PlayerCamera.Instance.transform.position;
             this.m_lineNode = lineObject.AddComponent<Node>();
         }
         return this.m_lineNode;

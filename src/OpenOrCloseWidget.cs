@@ -28,10 +28,10 @@ public class OpenOrCloseWidget : MonoBehaviour
     private void LoadDynamic(PerformanceManager.PerformanceLevel dynamicLevel)
     {
         // The list key is the scene name plus the level enum's name.
-        var DLDict = DataManager.GetDynamicLoadList(SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.ScenceName + dynamicLevel);
+        var DLDict = DataManager.GetDynamicLoadList(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.ScenceName + dynamicLevel);
 
         // Scenes whose name contains "scene_forest_day" never load extra parts.
-        if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.ScenceName.Contains("scene_forest_day"))
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.ScenceName.Contains("scene_forest_day"))
             return;
         if (DLDict != null)
         {
@@ -50,7 +50,7 @@ public class OpenOrCloseWidget : MonoBehaviour
     void QualitySet()
     {
 
-        switch (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel())
+        switch (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel())
         {
             case PerformanceManager.PerformanceLevel.Lowest:
                 // On Windows the objects are only deactivated, so the scene still holds them.
@@ -150,7 +150,7 @@ public class OpenOrCloseWidget : MonoBehaviour
             }
         }
         else
-            LoadDynamic(Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel());
+            LoadDynamic(Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel());
     }
     public GameObject[] array;
     public GameObject[] lowArray;

@@ -225,7 +225,7 @@ public class Player : MonoBehaviour
             if (gameObject != null)
             {
                 AnimationClip clip = gameObject.animation.clip;
-                GameObject gameObject2 = SingletonUnity<PlayerCamera>.Prop_0.gameObject;
+                GameObject gameObject2 = SingletonUnity<PlayerCamera>.Instance.gameObject;
                 if (gameObject2.GetComponent<Animation>() == null)
                 {
                     gameObject2.AddComponent<Animation>();
@@ -273,10 +273,10 @@ public class Player : MonoBehaviour
     private void Awake()
     {
         mSightState = -1;
-        mPlayerCamera = SingletonUnity<PlayerCamera>.Prop_0;
+        mPlayerCamera = SingletonUnity<PlayerCamera>.Instance;
         string currentUseWeapon = PlayerDataManager.GetCurrentUseWeapon();
         mWeaponTableData = DataManager.GetWeaponTableData(currentUseWeapon);
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         mLevelData = levelManager.LevelData_0;
         WeaponData weaponData = mWeaponTableData.WeaponData_1;
         if (mHandComponent == null)
@@ -286,10 +286,10 @@ public class Player : MonoBehaviour
         // CreateWeapon replaces the hip and scope pose fields with the weapon's own values, so
         // they must be read after this call.
         CreateWeapon(weaponData);
-        mWeapon.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        mWeapon.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         mWeapon.transform.localPosition = WeaponLocalPosition1;
         mWeapon.transform.localEulerAngles = WeaponLocalEuler1;
-        mHandComponent.mHand.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        mHandComponent.mHand.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         mHandComponent.mHand.transform.position = mWeapon.transform.position;
         mHandComponent.AttachToWeapon(mWeapon.gameObject);
         SetWeaponVisual(false);
@@ -318,20 +318,20 @@ public class Player : MonoBehaviour
     /// </summary>
     private void CreateNearWeapon()
     {
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
         {
             UnityEngine.Debug.Log("Test");
         }
         else
         {
-            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
             if (levelManager.LevelData_0.attackPlayerValue >= 0 && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
             {
                 if (mNearWeapon == null)
                 {
                     mNearWeapon = (UnityEngine.Object.Instantiate(Resources.Load("NeedRecord/Weapon/melee_axe1")) as GameObject).GetComponent<NearWeapon>();
                 }
-                mNearWeapon.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+                mNearWeapon.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
                 mNearWeapon.transform.localPosition = mNearWeaponLocalPosition;
                 mNearWeapon.transform.localEulerAngles = mNearWeaponLocalEuler;
                 mNearWeapon.SetWeaponVisual(false);
@@ -352,7 +352,7 @@ public class Player : MonoBehaviour
     private void CreateWeapon(WeaponData weaponData)
     {
         string weaponName = weaponData.weaponName;
-        GameObject gameObject = UnityEngine.Object.Instantiate(Singleton<WeaponFactroy>.Prop_0.LoadAsset(weaponName)) as GameObject;
+        GameObject gameObject = UnityEngine.Object.Instantiate(Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName)) as GameObject;
         if (gameObject != null)
         {
             mWeapon = gameObject.AddComponent<Weapon>();
@@ -363,7 +363,7 @@ public class Player : MonoBehaviour
         WeaponLocalEuler1 = new Vector3(weaponData.oneEulerX, weaponData.oneEulerY, weaponData.oneEulerZ);
         WeaponLocalPosition1 = new Vector3(weaponData.onePosX, weaponData.onePosY, weaponData.onePosZ);
         WeaponLocalPosition2 = new Vector3(weaponData.twoPosX, weaponData.twoPosY, weaponData.twoPosZ);
-        Singleton<WeaponFactroy>.Prop_0.Unload(weaponName);
+        Singleton<WeaponFactroy>.Instance.Unload(weaponName);
     }
 
     /// <summary>
@@ -436,10 +436,10 @@ public class Player : MonoBehaviour
 
     public void InitPlayer()
     {
-        mWeapon.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        mWeapon.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         mWeapon.transform.localPosition = WeaponLocalPosition1;
         mWeapon.transform.localEulerAngles = WeaponLocalEuler1;
-        mHandComponent.mHand.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        mHandComponent.mHand.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         mHandComponent.mHand.transform.position = mWeapon.transform.position;
         mHandComponent.AttachToWeapon(mWeapon.gameObject);
         SetWeaponVisual(true);
@@ -491,12 +491,12 @@ public class Player : MonoBehaviour
     public void PlayCameraAnim(AnimalData animalData)
     {
         AddClipToPlayerCamera(animalData);
-        SingletonUnity<PlayerCamera>.Prop_0.gameObject.animation.Play("attackCamera_" + animalData.resName);
+        SingletonUnity<PlayerCamera>.Instance.gameObject.animation.Play("attackCamera_" + animalData.resName);
     }
 
     public void ReturnToSight()
     {
-        if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
         {
             IdleToSight(-1f);
         }
@@ -504,7 +504,7 @@ public class Player : MonoBehaviour
 
     public void ReturnToSight(float idleTime)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
         {
             IdleToSight(idleTime);
         }
@@ -607,9 +607,9 @@ public class Player : MonoBehaviour
         {
             GameObject_0.SetActiveRecursively(false);
             SetWeaponVisual(true);
-            SingletonUnity<PlayerCamera>.Prop_0.SetFovFromPower(1f);
+            SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(1f);
         }
-        SingletonUnity<PlayerCamera>.Prop_0.Single_5 = 0f;
+        SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
         mSightState = 3;
     }
 
@@ -687,7 +687,7 @@ public class Player : MonoBehaviour
                 }
                 if (Boolean_2 && !Boolean_6)
                 {
-                    SingletonUnity<PlayerCamera>.Prop_0.Move(Int32_0);
+                    SingletonUnity<PlayerCamera>.Instance.Move(Int32_0);
                 }
                 break;
             case 1:
@@ -780,7 +780,7 @@ public class Player : MonoBehaviour
                 // the sway.
                 if (!IsUseProp(PropType.Drink))
                 {
-                    SingletonUnity<PlayerCamera>.Prop_0.Single_5 = Weapon_0.WeaponData_0.Shake;
+                    SingletonUnity<PlayerCamera>.Instance.Single_5 = Weapon_0.WeaponData_0.Shake;
                 }
                 mSightState = 1;
                 Weapon_0.Sight_0.SetToSight();
@@ -885,7 +885,7 @@ public class Player : MonoBehaviour
             if (mTransitionTimer >= mTransitionDuration)
             {
                 mReverseCount = 0;
-                SingletonUnity<PlayerCamera>.Prop_0.SetFovFromPower(1f);
+                SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(1f);
                 mSightState = 0;
             }
             // The weapon's sighting flag is cleared on every frame of the outward move, not only
@@ -896,7 +896,7 @@ public class Player : MonoBehaviour
 
     private void UseNearWeapon()
     {
-        mHandComponent.mHand.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        mHandComponent.mHand.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         mHandComponent.AttachToWeapon(mNearWeapon.gameObject);
         mHandComponent.mHand.transform.position = mNearWeapon.transform.position;
         mNearWeapon.SetState(0);
@@ -941,7 +941,7 @@ public class Player : MonoBehaviour
             }
             else
             {
-                SingletonDontDestoryUnity<GameManger>.Prop_0.Toatast("Overheated. Wait for TVG cooling down. Try Efficient Coolant!");
+                SingletonDontDestoryUnity<GameManger>.Instance.Toatast("Overheated. Wait for TVG cooling down. Try Efficient Coolant!");
             }
         }
         else

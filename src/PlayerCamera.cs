@@ -172,9 +172,9 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.InitFovSetting(50f, 1f, 50f);
 		this.InitShadke();
 		this.touchDelta = Vector2.zero;
-		this.BulletMotionCurve = SingletonDontDestoryUnity<GameManger>.Prop_0.BulletMotionCurve;
-		this.CameraMotionCurve = SingletonDontDestoryUnity<GameManger>.Prop_0.CameraMotionCurve;
-		if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
+		this.BulletMotionCurve = SingletonDontDestoryUnity<GameManger>.Instance.BulletMotionCurve;
+		this.CameraMotionCurve = SingletonDontDestoryUnity<GameManger>.Instance.CameraMotionCurve;
+		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
 		{
 			this.motionBlur = base.gameObject.AddComponent<MotionBlur>();
 			this.motionBlur.blurAmount = 0f;
@@ -184,7 +184,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		{
 			// In the reserve layout the car uses its alternate offset. Otherwise the car's first
 			// child is turned 180 degrees.
-			if (!SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.isReserve)
+			if (!SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.isReserve)
 			{
 				Transform child = this.carTransform.GetChild(0);
 				Vector3 localEulerAngles = child.localEulerAngles;
@@ -280,8 +280,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	}
 	public void EndShowCase()
 	{
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0 ;
-		Singleton<AnimalFactroy>.Prop_0.DestroyAllAnimal();
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0 ;
+		Singleton<AnimalFactroy>.Instance.DestroyAllAnimal();
 		this.SetCameraState(PlayerCamera.State.Play);
 		this.SetPathPosition(levelManager.LevelData_0.startPostion);
 	}
@@ -301,13 +301,13 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.hitAnimals = animals;
 		this.shotInfo = info;
 		this.NotifyAnimalStartLastShow();
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.LastShowStart();
+		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowStart();
 		// The game drops to 5% speed right away. Last-show code uses real delta to keep moving.
 		this.SetGameSpeed(0.05f);
 		this.bloodHitPoint = Animal.GetShowBloodHitPoint(info.list_0);
 		this.InitBullet(this.bloodHitPoint);
 		this.currentShowFov = this.Single_0;
-		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameLastShowState);
+		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameLastShowState);
 		this.StartBlur();
 	}
 	
@@ -319,7 +319,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.bulletElapsed = 0f;
 		this.bulletProgress = 0f;
 		this.smoothBulletProgress = 0f;
-		this.currentWeapon = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.Weapon_0;
+		this.currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0;
 		this.bulletTransform = this.currentWeapon.BulletTransform;
 		// The direction is taken once to aim the weapon and again after the rotation, because
 		// rotating the weapon moves the bullet transform.
@@ -348,23 +348,23 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		{
 			if (weaponType != WeaponData.WeaponType.Pistol)
 			{
-				this.muzzleObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Gunshoot_Rifle");
-				this.bulletObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Bullet");
+				this.muzzleObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Rifle");
+				this.bulletObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Bullet");
 				this.bulletStart = this.bulletTransform.position - this.bulletDirection * 0.03f;
 				this.bulletSpinSpeed = 500f;
 			}
 			else
 			{
-				this.muzzleObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Gunshoot_Pistol");
-				this.bulletObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Bullet_pistol");
+				this.muzzleObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Pistol");
+				this.bulletObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Bullet_pistol");
 				this.bulletStart = this.bulletTransform.position - this.bulletDirection * 0.03f;
 				this.bulletSpinSpeed = 500f;
 			}
 		}
 		else
 		{
-			this.muzzleObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Gunshoot_Shotgun");
-			this.bulletObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Bullet_ball");
+			this.muzzleObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Shotgun");
+			this.bulletObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Bullet_ball");
 			this.bulletStart = this.bulletTransform.position;
 			this.bulletObject.GetComponent<ShotGunBullets>().InitBullets(this.bulletFlightTime);
 			this.bulletSpinSpeed = 300f;
@@ -475,8 +475,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 					if (this.afterShowTimer > this.afterShowDuration)
 					{
 						this.SetGameSpeed(1f);
-						SingletonUnity<PlayerCamera>.Prop_0.EndLastShow();
-						SingletonUnity<ViewManager>.Prop_0.DisableShadows();
+						SingletonUnity<PlayerCamera>.Instance.EndLastShow();
+						SingletonUnity<ViewManager>.Instance.DisableShadows();
 					}
 					base.transform.position = this.afterShowPosition;
 					base.transform.rotation = Quaternion.LookRotation(this.lookAtPoint - base.transform.position);
@@ -565,7 +565,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 				this.bulletCameraDistance = (this.bulletCameraStartDistance = this.bulletCameraOffset.magnitude);
 				this.bulletLookRotation = Quaternion.LookRotation(this.bulletObject.transform.position - base.transform.position);
 				base.transform.rotation = Quaternion.Slerp(base.transform.rotation, this.bulletLookRotation, this.realDeltaTime * 0.3f);
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_23);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_23);
 			}
 			else
 			{
@@ -593,7 +593,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			}
 			this.SetFlee();
 			this.lastShowStep = 1;
-			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.LastShowFinish();
+			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowFinish();
 			this.lastShowCounter = 0;
 			this.afterShowDuration = 2.5f;
 			this.afterShowTimer = 0f;
@@ -602,7 +602,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.SetGameSpeed(0.1f);
 			this.SetGameSpeed(1f, 1f, 1f);
 			this.currentShowFov = this.lastShowFov;
-			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetWeaponVisual(false);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetWeaponVisual(false);
 		}
 	}
 	/// <summary>
@@ -661,7 +661,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.muzzleParticles = this.muzzleObject.GetComponentsInChildren<ParticleSystem>();
 		base.StartCoroutine(this.WaitForPlay(this.muzzleParticles));
 		this.UpdateCamera(this.bulletDirection, muzzlePoint);
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_22);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_22);
 		this.lastShowStep = 0;
 	}
 	public void NotifyAnimalEndLastShow()
@@ -777,17 +777,17 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	{
 		this.currentCameraState = PlayerCamera.State.LastShow;
 		this.Init(animal, animals, info);
-		SingletonUnity<ViewManager>.Prop_0.SetDefaultMode();
+		SingletonUnity<ViewManager>.Instance.SetDefaultMode();
 	}
 	public void StartShowCase()
 	{
-		if (SingletonUnity<ShowCase>.Boolean_0)
+		if (SingletonUnity<ShowCase>.Exists)
 		{
 			this.SetCameraState(PlayerCamera.State.StartShow);
-			Transform spawnPoint = SingletonUnity<ShowCase>.Prop_0.transform_0 ;
-			Vector3 viewPoint = SingletonUnity<ShowCase>.Prop_0.transform_1.position ;
-			AnimalData animData = DataManager.GetAnimData(SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.target) ;
-			Animal showAnimal = Singleton<AnimalFactroy>.Prop_0.CreateAnim(animData);
+			Transform spawnPoint = SingletonUnity<ShowCase>.Instance.transform_0 ;
+			Vector3 viewPoint = SingletonUnity<ShowCase>.Instance.transform_1.position ;
+			AnimalData animData = DataManager.GetAnimData(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.target) ;
+			Animal showAnimal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
 			showAnimal.SetAnimalData(animData);
 			showAnimal.isShowCaseAnimal = true;
 			showAnimal.Vector3_1 = spawnPoint.position;

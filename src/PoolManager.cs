@@ -219,11 +219,11 @@ public class PoolManager : SingletonUnity<PoolManager>
         WeaponData weaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1;
         string weaponFire = "WeaponFire/" + weaponData.weaponfireName;
 
-        switch (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel())
+        switch (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel())
         {
             case PerformanceManager.PerformanceLevel.Low:
 
-                SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject(weaponFire, 3);
+                SingletonUnity<PoolManager>.Instance.PreLoadGameObject(weaponFire, 3);
                 break;
             case PerformanceManager.PerformanceLevel.Medium:
             case PerformanceManager.PerformanceLevel.Hight:
@@ -231,20 +231,20 @@ public class PoolManager : SingletonUnity<PoolManager>
                 switch (weaponData.weaponType)
                 {
                     case WeaponData.WeaponType.Shotgun:
-                        SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject("WeaponBullets/Gunshoot_Shotgun", 1);
-                        SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject("WeaponBullets/Bullet_ball", 1);
+                        SingletonUnity<PoolManager>.Instance.PreLoadGameObject("WeaponBullets/Gunshoot_Shotgun", 1);
+                        SingletonUnity<PoolManager>.Instance.PreLoadGameObject("WeaponBullets/Bullet_ball", 1);
                         break;
                     case WeaponData.WeaponType.Pistol:
-                        SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject("WeaponBullets/Gunshoot_Pistol", 1);
-                        SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject("WeaponBullets/Bullet_pistol", 1);
+                        SingletonUnity<PoolManager>.Instance.PreLoadGameObject("WeaponBullets/Gunshoot_Pistol", 1);
+                        SingletonUnity<PoolManager>.Instance.PreLoadGameObject("WeaponBullets/Bullet_pistol", 1);
                         break;
                     default:
-                        SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject("WeaponBullets/Gunshoot_Rifle", 1);
-                        SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject("WeaponBullets/Bullet", 1);
+                        SingletonUnity<PoolManager>.Instance.PreLoadGameObject("WeaponBullets/Gunshoot_Rifle", 1);
+                        SingletonUnity<PoolManager>.Instance.PreLoadGameObject("WeaponBullets/Bullet", 1);
                         break;
                 }
 
-                SingletonUnity<PoolManager>.Prop_0.PreLoadGameObject(weaponFire, 3);
+                SingletonUnity<PoolManager>.Instance.PreLoadGameObject(weaponFire, 3);
 
                 break;
         }

@@ -11,12 +11,12 @@ public class PreOverDialog : MonoBehaviour
 
     private void OnEnable()
     {
-        InfoLabel.text = StringUtil.GetPlayingObjectInfoStr(SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0);
+        InfoLabel.text = StringUtil.GetPlayingObjectInfoStr(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0);
     }
 
     public void ClickContinue()
     {
-        GameManger gameManger = SingletonDontDestoryUnity<GameManger>.Prop_0;
+        GameManger gameManger = SingletonDontDestoryUnity<GameManger>.Instance;
         LevelData levelData = gameManger.LevelManager_0.LevelData_0;
         NGUITools.SetActive(base.gameObject, false);
         PlayerDataManager.string_40 = levelData.LevelName;
@@ -29,6 +29,6 @@ public class PreOverDialog : MonoBehaviour
     public void ClickGiveUp()
     {
         NGUITools.SetActive(base.gameObject, false);
-        SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
+        SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
     }
 }

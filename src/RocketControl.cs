@@ -28,7 +28,7 @@ public class RocketControl : MonoBehaviour
     public void Init(Weapon weaponData, Vector3 from, Vector3 to)
     {
         // The camera vector, flattened to the ground plane, is added to every step as drift.
-        selfVec3Position = SingletonUnity<PlayerCamera>.Prop_0.Vector3_0;
+        selfVec3Position = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
         selfVec3Position.y = 0;
 
         thisTransform = transform;
@@ -74,7 +74,7 @@ public class RocketControl : MonoBehaviour
             if (isBoom == false)
             {
                 Messager.OnExplosion(target, "WeaponFire/Explosion");
-                SingletonUnity<PoolManager>.Prop_0.DeactiveGameObject("WeaponBullets/rocket", this.gameObject);
+                SingletonUnity<PoolManager>.Instance.DeactiveGameObject("WeaponBullets/rocket", this.gameObject);
                 isBoom = true;
             }
         }
@@ -90,7 +90,7 @@ public class RocketControl : MonoBehaviour
 
                 Messager.OnExplosion(target, "WeaponFire/Explosion");
 
-                SingletonUnity<PoolManager>.Prop_0.DeactiveGameObject("WeaponBullets/rocket", this.gameObject);
+                SingletonUnity<PoolManager>.Instance.DeactiveGameObject("WeaponBullets/rocket", this.gameObject);
 
                 isBoom = true;
             }

@@ -16,16 +16,16 @@ public class ShowMissionManager : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
     }
 
     private void OnDestroy()
     {
         if (SingletonUnity<MenuUIManager>.Exists)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
         }
     }
 
@@ -55,7 +55,7 @@ public class ShowMissionManager : MonoBehaviour
     private void InitItem()
     {
         string regionName = PlayerDataManager.GetCurrentRegionName();
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         foreach (LevelData.MissionMode mode in Enum.GetValues(typeof(LevelData.MissionMode)))
         {
             if (levelManager.GetCurrentLevelModeCount(regionName, mode) == 0)
@@ -84,15 +84,15 @@ public class ShowMissionManager : MonoBehaviour
     /// </summary>
     private void CheckGameHelper()
     {
-        GameHelperManager helper = SingletonUnity<GameHelperManager>.Prop_0;
+        GameHelperManager helper = SingletonUnity<GameHelperManager>.Instance;
         if (!helper.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
         {
             return;
         }
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
-        if (Singleton<LevelRequireManager>.Prop_0.UpdateLevelGunState(levelData) > 0)
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
+        if (Singleton<LevelRequireManager>.Instance.UpdateLevelGunState(levelData) > 0)
         {
-            helper.AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
+            helper.AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
             helper.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_RETURN_MAIN_HUNTING_MENU_STATE);
         }
         else
@@ -108,7 +108,7 @@ public class ShowMissionManager : MonoBehaviour
     private void ClickItem(GameObject item)
     {
         LevelData levelData = this.listLevel[this.listItem.IndexOf(item)];
-        SingletonUnity<MenuUIManager>.Prop_0.LevelData_0 = levelData;
-        SingletonUnity<UITopMenu>.Prop_0.MissionTipsDialog.GetComponent<UIMissionTips>().ShowTips(levelData, item.GetComponent<UIWidget>());
+        SingletonUnity<MenuUIManager>.Instance.LevelData_0 = levelData;
+        SingletonUnity<UITopMenu>.Instance.MissionTipsDialog.GetComponent<UIMissionTips>().ShowTips(levelData, item.GetComponent<UIWidget>());
     }
 }

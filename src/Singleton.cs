@@ -40,10 +40,6 @@ public class Singleton<T> where T : class, new()
             return (mInstance != null);
         }
     }
-
-    public static T Prop_0 { get { return Instance; } }
-
-    public static T Current { get { return Instance; } }
 }
 
 public class SingletonDontDestoryUnity<T> : MonoBehaviour where T : SingletonDontDestoryUnity<T>
@@ -68,12 +64,6 @@ public class SingletonDontDestoryUnity<T> : MonoBehaviour where T : SingletonDon
         get;
         private set;
     }
-
-    public static T Prop_0 { get { return Instance; } }
-
-    public static T Current { get { return Instance; } }
-
-    public static bool Boolean_0 { get { return Exists; } }
 
     protected virtual void Awake()
     {
@@ -124,12 +114,6 @@ public class SingletonUnity<T> : MonoBehaviour where T : SingletonUnity<T>
         get;
         private set;
     }
-
-    public static T Prop_0 { get { return Instance; } }
-
-    public static T Current { get { return Instance; } }
-
-    public static bool Boolean_0 { get { return Exists; } }
 
     protected virtual void Awake()
     {

@@ -47,7 +47,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		{
 			index = 3;
 		}
-		Node[] AllNodes = Singleton<NodeManager>.Prop_0.GetRegionIndexNodes(index);
+		Node[] AllNodes = Singleton<NodeManager>.Instance.GetRegionIndexNodes(index);
 		List<Node> ableNodes = new List<Node>();
 		for (int i = 0; i < AllNodes.Length; i++)
 		{
@@ -124,14 +124,14 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	{
 		this.levelManager = levelManager;
 		this.regionIndex = levelManager.LevelData_0.regionIndex;
-		player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+		player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
 		newWaveTime = Time.time + 1.0f;
 		switch (levelManager.LevelData_0.gameMode)
 		{
 			case LevelData.GameMode.Wave_Mode:
 				isStart = false;
 				StartCoroutine(WaveGenerate());
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlayMusic(AudioManager.string_16, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_16, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Wave_Mode:
 				shock *= player.Weapon_0.WeaponData_2.shock;
@@ -139,23 +139,23 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				// 0.5 gives 350.
 				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.Weapon_0.WeaponData_2.frequency);
 				moveMaxFrame = Mathf.CeilToInt(attackPlayerTime);
-				SingletonUnity<ViewManager>.Prop_0.DisableShadowsBeforeRegister();
+				SingletonUnity<ViewManager>.Instance.DisableShadowsBeforeRegister();
 				StartCoroutine(levelManager.WaveSpwanAnim(regionIndex));
 				isStart = true;
 				// MaxRegionIndex is exclusive: start 2 with regionCount 3 covers regions 2, 3 and
 				// 4.
 				MaxRegionIndex = regionIndex + levelManager.LevelData_0.regionCount;
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Hunt_Mode:
 				shock *= player.Weapon_0.WeaponData_2.shock;
 				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.Weapon_0.WeaponData_2.frequency);
 				moveMaxFrame = Mathf.CeilToInt(attackPlayerTime);
-				SingletonUnity<ViewManager>.Prop_0.DisableShadowsBeforeRegister();
+				SingletonUnity<ViewManager>.Instance.DisableShadowsBeforeRegister();
 				levelManager.MotionSpwanAnim(levelManager.LevelData_0.regionIndex);
 				isStart = true;
 				MaxRegionIndex = regionIndex + levelManager.LevelData_0.regionCount;
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
 				break;
 		}
 	}
@@ -229,7 +229,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 			// "A".
 			string NodeName = regoinName.Replace("Tip", string.Empty);
 
-			var regionNodes = Singleton<NodeManager>.Prop_0.GetRegionIndexNodes(regionIndex);
+			var regionNodes = Singleton<NodeManager>.Instance.GetRegionIndexNodes(regionIndex);
 			Node placeNode = null;
 			for (int i = 0; i < regionNodes.Length; i++)
 			{
@@ -255,13 +255,13 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 			levelProgress += Time.deltaTime / levelManager.LevelData_0.levelTime;
 			levelProgress = Mathf.Clamp01(levelProgress);
 			speedRatio = SpeedCurve.Evaluate(levelProgress);
-			SingletonUnity<PlayerCamera>.Prop_0.MoveSpeed(speedRatio);
+			SingletonUnity<PlayerCamera>.Instance.MoveSpeed(speedRatio);
 			UpdateJolt();
 			// Clearing isStart makes the level-end message fire at most once. It is not sent while
 			// the camera is in its last show.
 			if (levelProgress >= 1.0f)
 			{
-				if (!SingletonUnity<PlayerCamera>.Prop_0.IsDoingLastShow())
+				if (!SingletonUnity<PlayerCamera>.Instance.IsDoingLastShow())
 				{
 					Messager.OnLevelTimeEnd(null);
 				}
@@ -276,20 +276,20 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	/// </summary>
 	private void UpdateJolt()
 	{
-		if (Time.timeScale > 0.2f && !SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+		if (Time.timeScale > 0.2f && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 		{
 			moveFrame++;
 			if (moveFrame > moveMaxFrame)
 			{
 				if (moveFrame == moveMaxFrame + 1)
 				{
-					SingletonUnity<PlayerCamera>.Prop_0.ApplyJolt(shock * UnityEngine.Random.Range(0.85f, 1.05f));
+					SingletonUnity<PlayerCamera>.Instance.ApplyJolt(shock * UnityEngine.Random.Range(0.85f, 1.05f));
 				}
 				else
 				{
 					if (moveFrame == moveMaxFrame + 16)
 					{
-						SingletonUnity<PlayerCamera>.Prop_0.ApplyJolt(shock * UnityEngine.Random.Range(0.3f, 0.5f));
+						SingletonUnity<PlayerCamera>.Instance.ApplyJolt(shock * UnityEngine.Random.Range(0.3f, 0.5f));
 						moveFrame = 0;
 					}
 				}
@@ -346,7 +346,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				delayTime -= Time.time - attackTime;
 				attackTime = Time.time;
 				Node ableNode = nodes[UnityEngine.Random.Range(0, nodes.Length)];
-				var animal = Singleton<AnimalFactroy>.Prop_0.CreateAnim(animalData, ableNode, levelManager.LevelData_0.regionIndex, fillCount);
+				var animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animalData, ableNode, levelManager.LevelData_0.regionIndex, fillCount);
 				if (animal != null)
 				{
 					if (animalData.animalType == AnimalType.Duck)

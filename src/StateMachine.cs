@@ -22,8 +22,8 @@ public class StateMachine<T>
     /// </summary>
     public void AddState(FSMState<T> state, int stateId)
     {
-        state.Prop_0 = this.owner;
-        state.StateMachine_0 = this;
+        state.Owner = this.owner;
+        state.Machine = this;
         this.states[stateId] = state;
     }
 

@@ -17,7 +17,7 @@ public class Stun : FSMState<Animal>
 
 	public Stun(Animal animal)
 	{
-		Prop_0 = animal;
+		Owner = animal;
 	}
 
 	public override void Enter(int state)
@@ -26,19 +26,19 @@ public class Stun : FSMState<Animal>
 		previousState = (Animal.AnimalState)state;
 		// Phase 1 starts timing at once, with no wait for the previous animation to end.
 		phase = 1;
-		Prop_0.Boolean_10 = true;
-		savedBoolean1 = Prop_0.Boolean_1;
-		Prop_0.Boolean_1 = false;
-		if (!Prop_0.HasAnim(AnimationType.Stun))
+		Owner.Boolean_10 = true;
+		savedBoolean1 = Owner.Boolean_1;
+		Owner.Boolean_1 = false;
+		if (!Owner.HasAnim(AnimationType.Stun))
 		{
-			Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
+			Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
 		}
 		else
 		{
-			Prop_0.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
+			Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
 		}
 		// A random speed keeps stunned animals out of sync with each other.
-		Prop_0.SetPlayAnimSpeed(Random.Range(0.85f, 1.15f));
+		Owner.SetPlayAnimSpeed(Random.Range(0.85f, 1.15f));
 		stunDuration = PlayerDataManager.float_6 * Random.Range(0.9f, 1.2f);
 	}
 
@@ -47,27 +47,27 @@ public class Stun : FSMState<Animal>
 	/// </summary>
 	public override void Enter(int state, params object[] args)
 	{
-		Prop_0.Boolean_7 = true;
+		Owner.Boolean_7 = true;
 		elapsed = 0f;
 		phase = 1;
-		savedBoolean1 = Prop_0.Boolean_1;
-		Prop_0.Boolean_1 = false;
+		savedBoolean1 = Owner.Boolean_1;
+		Owner.Boolean_1 = false;
 		previousState = (Animal.AnimalState)state;
-		if (!Prop_0.HasAnim(AnimationType.Stun))
+		if (!Owner.HasAnim(AnimationType.Stun))
 		{
-			Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
+			Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
 		}
 		else
 		{
-			Prop_0.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
+			Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
 		}
 		stunDuration = PlayerDataManager.float_6 * Random.Range(0.9f, 1.2f);
 	}
 
 	public override void Exit(int state)
 	{
-		Prop_0.Boolean_10 = false;
-		Prop_0.Boolean_1 = savedBoolean1;
+		Owner.Boolean_10 = false;
+		Owner.Boolean_1 = savedBoolean1;
 	}
 
 	public override void Notify(int message, params object[] args)
@@ -85,15 +85,15 @@ public class Stun : FSMState<Animal>
 		{
 		// Phase 0 waits for the current animation to finish before looping the stun animation.
 		case 0:
-			if (Prop_0.IsAnimDone())
+			if (Owner.IsAnimDone())
 			{
-				if (!Prop_0.HasAnim(AnimationType.Stun))
+				if (!Owner.HasAnim(AnimationType.Stun))
 				{
-					Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
+					Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
 				}
 				else
 				{
-					Prop_0.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
+					Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
 				}
 				phase = 1;
 			}
@@ -101,7 +101,7 @@ public class Stun : FSMState<Animal>
 		case 1:
 			elapsed += Time.deltaTime;
 			// During the last show, the animal stays stunned past its duration.
-			if (!(elapsed >= stunDuration) || Prop_0.isStartLastShow)
+			if (!(elapsed >= stunDuration) || Owner.isStartLastShow)
 			{
 				break;
 			}

@@ -49,19 +49,19 @@ public class StungrenadeControl : MonoBehaviour
 
 	private void StartExplosion()
 	{
-		SingletonUnity<PoolManager>.Prop_0.Destory(base.gameObject, BodyPoolPath, -1f);
+		SingletonUnity<PoolManager>.Instance.Destory(base.gameObject, BodyPoolPath, -1f);
 		Object.Destroy(base.rigidbody);
 		Object.Destroy(base.collider);
-		GameObject gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(ExplosionPoolPath);
+		GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(ExplosionPoolPath);
 		if (gameObject != null)
 		{
 			gameObject.transform.position = base.gameObject.transform.position;
 			gameObject.SetActiveRecursively(true);
 			// The explosion effect returns to the pool after 2 seconds.
-			SingletonUnity<PoolManager>.Prop_0.Destory(gameObject, ExplosionPoolPath, 2f);
-			SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_12);
+			SingletonUnity<PoolManager>.Instance.Destory(gameObject, ExplosionPoolPath, 2f);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_12);
 		}
-		SingletonUnity<PoolManager>.Prop_0.Destory(base.gameObject, BodyPoolPath, -1f);
+		SingletonUnity<PoolManager>.Instance.Destory(base.gameObject, BodyPoolPath, -1f);
 		// Disarming stops Update from exploding the grenade a second time.
 		isArmed = false;
 	}

@@ -40,9 +40,9 @@ public class StungrenadeExplosion : MonoBehaviour
                     _animalsList[_i].Notify((int)Animal.MessageID.HitByWeapon, null);
                 }
 
-                SingletonUnity<GameInUIManager>.Prop_0.SetFlashObject();
+                SingletonUnity<GameInUIManager>.Instance.SetFlashObject();
                 // The shake strength is picked fresh for each blast, between 0.6 and 0.8.
-                SingletonUnity<PlayerCamera>.Prop_0.ApplyWeaponVelocity(Random.Range(0.6f, 0.8f));
+                SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(Random.Range(0.6f, 0.8f));
                 // Cleared last so the whole blast runs exactly once per enable.
                 m_NeedNotify = false;
             }

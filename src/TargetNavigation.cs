@@ -84,7 +84,7 @@ public class TargetNavigation : Navigation
     {
         get
         {
-            return SingletonUnity<PlayerCamera>.Prop_0.transform.position;
+            return SingletonUnity<PlayerCamera>.Instance.transform.position;
         }
     }
 

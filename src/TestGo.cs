@@ -9,12 +9,12 @@ public class TestGo : MonoBehaviour
     public void Go()
     {
         LevelData _leve =
-            SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.GetCurrentMissionByMode(
+            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(
                 "Desert",
                 LevelData.MissionMode.LevelMode);
-        SingletonDontDestoryUnity<GameManger>.Prop_0.SetLevel(_leve);
+        SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(_leve);
 
-        SingletonDontDestoryUnity<GameManger>.Prop_0.ScenceName = "desert_day1";
+        SingletonDontDestoryUnity<GameManger>.Instance.ScenceName = "desert_day1";
         Application.LoadLevel("Empty");
     }
 

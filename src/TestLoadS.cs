@@ -18,7 +18,7 @@ public class TestLoadS : MonoBehaviour
         m_i++;
         if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
         {
-            Application.LoadLevel(SingletonDontDestoryUnity<GameManger>.Prop_0.ScenceName);
+            Application.LoadLevel(SingletonDontDestoryUnity<GameManger>.Instance.ScenceName);
         }
     }
 }

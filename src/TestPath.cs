@@ -136,7 +136,7 @@ public class TestPath : MonoBehaviour
         System.IO.File.Delete(_link);
         for (int _i = 0; _i < m_LayoutInquire; _i++)
         {
-            Node[] _nodes = Singleton<NodeManager>.Prop_0.GetRegionIndexNodes(_i);
+            Node[] _nodes = Singleton<NodeManager>.Instance.GetRegionIndexNodes(_i);
             GetPath(_nodes, _i);
         }
     }

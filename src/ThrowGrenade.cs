@@ -20,7 +20,7 @@ public class ThrowGrenade : FSMState<Weapon> {
 	private GameObject mBody = null;
 	
 	public ThrowGrenade(Weapon weapon) {
-		Prop_0 = weapon;
+		Owner = weapon;
 	}
 	
 	void AttachGrenade() {
@@ -28,14 +28,14 @@ public class ThrowGrenade : FSMState<Weapon> {
 		if (grenaBody != null) {
 			grenaBody.SetActiveRecursively(true);
 			mBody = grenaBody;
-			grenaBody.transform.parent = Prop_0.StungrenadeBodyTransform;
+			grenaBody.transform.parent = Owner.StungrenadeBodyTransform;
 			grenaBody.transform.localPosition = Vector3.zero;
 			grenaBody.transform.localEulerAngles = Vector3.zero;
 		}
 
 		GameObject grenaRing = SingletonUnity<PoolManager>.Instance.ActiveGameObject(RING);
 		if (grenaRing != null) {
-			grenaRing.transform.parent = Prop_0.StungrenadeRingTransform;
+			grenaRing.transform.parent = Owner.StungrenadeRingTransform;
 			grenaRing.transform.localPosition = Vector3.zero;
 			grenaRing.transform.localEulerAngles = Vector3.zero;
 			grenaRing.SetActiveRecursively(true);
@@ -45,7 +45,7 @@ public class ThrowGrenade : FSMState<Weapon> {
 	}
 	
 	public override void Enter(int stateId) {
-		Prop_0.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
+		Owner.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
 		mAttachFrameTime = 0;
 		mBody = null;
 	}
@@ -55,7 +55,7 @@ public class ThrowGrenade : FSMState<Weapon> {
         // Callers must pass the index as the first argument; it is handed on to state 6 when the
         // animation ends.
         index = (int)args[0];
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
+        Owner.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
         mAttachFrameTime = 0;
         mBody = null;
     }
@@ -74,7 +74,7 @@ public class ThrowGrenade : FSMState<Weapon> {
 
 	public override void Update() {
 		// The transition is requested, but this update still runs to the end.
-		if (Prop_0.IsAnimDone()) {
+		if (Owner.IsAnimDone()) {
 			object[] objArgs = { index };
             SetState(6, objArgs);
 		}

@@ -21,8 +21,8 @@ public class UILoadControl : MonoBehaviour
     /// </summary>
     void Start()
     {
-        SingletonDontDestoryUnity<GameManger>.Prop_0.CreaterPlayer();
-        SingletonUnity<PlayerCamera>.Prop_0.StartShowCase();
+        SingletonDontDestoryUnity<GameManger>.Instance.CreaterPlayer();
+        SingletonUnity<PlayerCamera>.Instance.StartShowCase();
     }
 
     public void LoadScrits()

@@ -303,7 +303,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     /// </summary>
     protected override void OnDestroy()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.Exists)
         {
             MenuUIManager instance = SingletonUnity<MenuUIManager>.Instance;
             instance.ExitState = (Action<MenuUIManager.UIState, int>) System.Delegate.Remove((System.Delegate) instance.ExitState, new Action<MenuUIManager.UIState, int>(this.ExitState));

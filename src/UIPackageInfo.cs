@@ -72,8 +72,8 @@ public class UIPackageInfo : MonoBehaviour
 	{
 		// Subscribed in Awake rather than OnEnable so the screen still hears the enter event while
 		// it is inactive.
-		SingletonUnity<MenuUIManager>.Prop_0.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-		SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+		SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
+		SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
 	}
 
 	public void ClickBuy()
@@ -83,7 +83,7 @@ public class UIPackageInfo : MonoBehaviour
 		if (this.currentPackage.isHaveBuy)
 		{
 			int weaponClass = this.currentPackage.weaponClass;
-			SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, this.currentPackage);
+			SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, this.currentPackage);
 		}
 		else if (!(this.currentPackage.dollarCost <= -1))
 		{
@@ -91,11 +91,11 @@ public class UIPackageInfo : MonoBehaviour
 			// dollar bundle uses product 13, whatever its price tier.
 			if (this.currentPackage.packageName.Contains("Newbie"))
 			{
-				SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(12);
+				SingletonDontDestoryUnity<GameManger>.Instance.Purchase(12);
 			}
 			else
 			{
-				SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(13);
+				SingletonDontDestoryUnity<GameManger>.Instance.Purchase(13);
 			}
 		}
 		else
@@ -105,15 +105,15 @@ public class UIPackageInfo : MonoBehaviour
 			int remaining = this.UseTwoCoins(this.currentPackage.diamondCost);
 			if (remaining < 0)
 			{
-				SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -remaining);
+				SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -remaining);
 			}
 			else if (!string.IsNullOrEmpty(this.currentPackage.packageName))
 			{
-				SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(this.currentPackage.packageName);
+				SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(this.currentPackage.packageName);
 			}
 			else
 			{
-				SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(this.currentPackage.weaponName);
+				SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(this.currentPackage.weaponName);
 			}
 		}
 	}
@@ -128,7 +128,7 @@ public class UIPackageInfo : MonoBehaviour
 			{
 				this.currentPackage = (PackageData)param1;
 			}
-			SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+			SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
 			this.InitInfo();
 			this.InitItem();
 		}
@@ -244,10 +244,10 @@ public class UIPackageInfo : MonoBehaviour
 	{
 		// During scene teardown the manager may be gone already, so unsubscribe only while it
 		// exists.
-		if (SingletonUnity<MenuUIManager>.Boolean_0)
+		if (SingletonUnity<MenuUIManager>.Exists)
 		{
-			SingletonUnity<MenuUIManager>.Prop_0.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-			SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+			SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+			SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
 		}
 	}
 

@@ -8,7 +8,7 @@ public class UIPlayerLevelUp : MonoBehaviour
 
 	public void ClickoK()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 	}
 
 	public void CloseDialog()
@@ -26,7 +26,7 @@ public class UIPlayerLevelUp : MonoBehaviour
 		base.animation.Play();
 		this.ShowInfo.text = PlayerDataManager.GetPlayerLevel().ToString();
 		this.ShowRewardInfo.text = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_25);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_25);
 		base.Invoke("ClickoK", 2.5f);
 	}
 }

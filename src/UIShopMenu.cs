@@ -11,8 +11,8 @@ public class UIShopMenu : MonoBehaviour
 
 	private void Awake()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-		SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+		SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
+		SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
 	}
 
 	/// <summary>
@@ -21,31 +21,31 @@ public class UIShopMenu : MonoBehaviour
 	/// </summary>
 	private void CheckGameHelper(MenuUIManager.UIState previousState)
 	{
-		if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+		if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
 		{
 			if (previousState == MenuUIManager.UIState.ShopShowWeaponState)
 			{
-				SingletonUnity<GameHelperManager>.Prop_0.AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
-				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE);
-				SingletonUnity<UITopMenu>.Prop_0.int_5 = 1;
+				SingletonUnity<GameHelperManager>.Instance.AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
+				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE);
+				SingletonUnity<UITopMenu>.Instance.int_5 = 1;
 			}
 			else
 			{
-				SingletonUnity<GameHelperManager>.Prop_0.AddPanel(this.RifleButtonGameObject, 14);
-				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE);
-				SingletonUnity<UITopMenu>.Prop_0.int_5 = 2;
+				SingletonUnity<GameHelperManager>.Instance.AddPanel(this.RifleButtonGameObject, 14);
+				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE);
+				SingletonUnity<UITopMenu>.Instance.int_5 = 2;
 			}
 		}
 		else if (PlayerDataManager.bool_1)
 		{
 			// A one-time flag, cleared so the thermal hint is shown only once.
 			PlayerDataManager.bool_1 = false;
-			SingletonUnity<UITopMenu>.Prop_0.int_5 = 2;
-			SingletonUnity<GameHelperManager>.Prop_0.AddPanel(this.TvGButtonGameObject, 14);
-			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE);
+			SingletonUnity<UITopMenu>.Instance.int_5 = 2;
+			SingletonUnity<GameHelperManager>.Instance.AddPanel(this.TvGButtonGameObject, 14);
+			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE);
 		}
 		// While the thermal tutorial is still active the TvG button stays hidden.
-		if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
+		if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
 		{
 			NGUITools.SetActive(this.TvGButtonGameObject, false);
 		}
@@ -53,53 +53,53 @@ public class UIShopMenu : MonoBehaviour
 
 	public void ClickWeaponClassA()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.MainMenuState, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.MainMenuState, 0);
 	}
 
 	public void ClickWeaponClassB()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 1, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 1, 0);
 	}
 
 	public void ClickWeaponClassC()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 2, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 2, 0);
 	}
 
 	public void ClickWeaponClassD()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 3, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 3, 0);
 	}
 
 	public void ClickWeaponClassE()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 6, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 6, 0);
 	}
 
 	public void ClickWeaponClassF()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 4, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 4, 0);
 		// Tapping the TvG category finishes the thermal hint step: the pointer, dialog and hand
 		// are removed.
-		if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE))
+		if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE))
 		{
-			SingletonUnity<UITopMenu>.Prop_0.int_5 = 0;
-			SingletonUnity<GameHelperManager>.Prop_0.RemovePanel(this.TvGButtonGameObject, 10);
-			SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
-			SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+			SingletonUnity<UITopMenu>.Instance.int_5 = 0;
+			SingletonUnity<GameHelperManager>.Instance.RemovePanel(this.TvGButtonGameObject, 10);
+			SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
+			SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
 		}
 	}
 
 	public void ClickWeaponClassG()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 5, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 5, 0);
 	}
 
 	private void EnterState1(MenuUIManager.UIState newState, MenuUIManager.UIState previousState, object param1, object param2)
 	{
 		if (newState == MenuUIManager.UIState.ShopMenuState)
 		{
-			SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+			SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
 			this.CheckGameHelper(previousState);
 		}
 	}
@@ -110,10 +110,10 @@ public class UIShopMenu : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if (SingletonUnity<MenuUIManager>.Boolean_0)
+		if (SingletonUnity<MenuUIManager>.Exists)
 		{
-			SingletonUnity<MenuUIManager>.Prop_0.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-			SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+			SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+			SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
 		}
 	}
 }

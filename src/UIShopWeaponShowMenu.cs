@@ -25,16 +25,16 @@ public class UIShopWeaponShowMenu : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
     }
 
     private void OnDestroy()
     {
         if (SingletonUnity<MenuUIManager>.Exists)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
         }
     }
 
@@ -72,10 +72,10 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         this.uiGrid.Reposition();
         this.ShowWeapon(show);
         // The shot lesson goes on from the rifle class to the buy button.
-        if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE))
         {
-            SingletonUnity<GameHelperManager>.Prop_0.AddPanel(this.BuyButton, 14);
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_BUY_WEAPON_STATE);
+            SingletonUnity<GameHelperManager>.Instance.AddPanel(this.BuyButton, 14);
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_BUY_WEAPON_STATE);
         }
     }
 
@@ -105,7 +105,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         int left = weaponData.cost > 0 ? PlayerDataManager.UseCoinsOne(weaponData.cost) : PlayerDataManager.UseCoinsTwo(weaponData.cost2);
         if (left < 0)
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(weaponData.cost > 0 ? 0 : 1, -left);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(weaponData.cost > 0 ? 0 : 1, -left);
             return false;
         }
         return true;
@@ -122,14 +122,14 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         WeaponTableData tableData = DataManager.GetWeaponTableData(name);
         WeaponData weaponData = tableData.WeaponData_1;
         // A model that is not here yet is fetched (as a weapon change does) and shown once it is.
-        if (SingletonDontDestoryUnity<AssetManager>.Prop_0.IsCanLoadAsset(weaponData.weaponName))
+        if (SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(weaponData.weaponName))
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ShopCreateWeapon(tableData, this.weaponPosition, this.weaponRotation, 1f);
-            SingletonUnity<MenuUIManager>.Prop_0.InitWeapon3D(this.weaponRotation);
+            SingletonUnity<MenuUIManager>.Instance.ShopCreateWeapon(tableData, this.weaponPosition, this.weaponRotation, 1f);
+            SingletonUnity<MenuUIManager>.Instance.InitWeapon3D(this.weaponRotation);
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Prop_0.DestroyWeapon();
+            SingletonUnity<MenuUIManager>.Instance.DestroyWeapon();
         }
         this.NameLabel.text = weaponData.weaponDisplayName;
         this.StatsLabel.text = string.Format("Damage {0}  Stability {1}  Capacity {2}  Zoom {3}", weaponData.damage, 1f - weaponData.Shake, weaponData.magazineCapacity, weaponData.maxPower);
@@ -152,13 +152,13 @@ public class UIShopWeaponShowMenu : MonoBehaviour
             return;
         }
         PlayerDataManager.SaveWeaponState(this.tableName, 1L);
-        Singleton<AchievementManager>.Prop_0.AddAchievementBuyWeapon(tableData);
+        Singleton<AchievementManager>.Instance.AddAchievementBuyWeapon(tableData);
         this.ShowWeapon(this.tableName);
-        if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_BUY_WEAPON_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_BUY_WEAPON_STATE))
         {
-            SingletonUnity<GameHelperManager>.Prop_0.RemovePanel(this.BuyButton, 10);
-            SingletonUnity<GameHelperManager>.Prop_0.AddPanel(this.EquipButton, 14);
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE);
+            SingletonUnity<GameHelperManager>.Instance.RemovePanel(this.BuyButton, 10);
+            SingletonUnity<GameHelperManager>.Instance.AddPanel(this.EquipButton, 14);
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE);
         }
     }
 
@@ -168,18 +168,18 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     /// </summary>
     public void ClickEquip()
     {
-        if (!SingletonDontDestoryUnity<AssetManager>.Prop_0.IsCanLoadAsset(DataManager.GetWeaponTableData(this.tableName).WeaponData_0.weaponName))
+        if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(DataManager.GetWeaponTableData(this.tableName).WeaponData_0.weaponName))
         {
             return;
         }
         PlayerDataManager.SetCurrentUseWeapon(this.tableName);
         this.ShowWeapon(this.tableName);
         // The shot lesson lets the player back to the shop's classes.
-        if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE))
         {
-            SingletonUnity<UITopMenu>.Prop_0.int_5 = 1;
-            SingletonUnity<GameHelperManager>.Prop_0.RemovePanel(this.EquipButton, 10);
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_STATE);
+            SingletonUnity<UITopMenu>.Instance.int_5 = 1;
+            SingletonUnity<GameHelperManager>.Instance.RemovePanel(this.EquipButton, 10);
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_STATE);
         }
     }
 
@@ -188,14 +188,14 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     /// </summary>
     public void ClickUpgrade()
     {
-        if (SingletonUnity<MenuUIManager>.Prop_0.String_0 == this.tableName)
+        if (SingletonUnity<MenuUIManager>.Instance.String_0 == this.tableName)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState);
         }
     }
 
     public void ClickView3D()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.Show3DWeaponTwoState);
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.Show3DWeaponTwoState);
     }
 }

@@ -23,16 +23,16 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
     }
 
     private void OnDestroy()
     {
         if (SingletonUnity<MenuUIManager>.Exists)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
         }
     }
 
@@ -46,7 +46,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
         {
             return;
         }
-        this.tableData = SingletonUnity<MenuUIManager>.Prop_0.WeaponTableData_0;
+        this.tableData = SingletonUnity<MenuUIManager>.Instance.WeaponTableData_0;
         this.ShowParts();
     }
 
@@ -115,7 +115,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
     private WeaponData NextLevel(int part)
     {
         string tableName = this.tableData.WeaponData_0.tableName;
-        if (Singleton<ImportUpdateManager>.Prop_0.IsUpdating(tableName, part))
+        if (Singleton<ImportUpdateManager>.Instance.IsUpdating(tableName, part))
         {
             return null;
         }
@@ -126,7 +126,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
     {
         this.part = this.listPart[this.listItem.IndexOf(item)];
         Vector3 partPosition;
-        SingletonUnity<MenuUIManager>.Prop_0.MoveToWeaponPart(this.part, out partPosition);
+        SingletonUnity<MenuUIManager>.Instance.MoveToWeaponPart(this.part, out partPosition);
         this.ShowPart();
     }
 
@@ -154,9 +154,9 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
         }
         string tableName = this.tableData.WeaponData_0.tableName;
         string title = this.tableData.WeaponData_0.weaponDisplayName + " " + this.PartName(part);
-        SingletonUnity<UITopMenu>.Prop_0.ImportTipsDialog.GetComponent<ImportTipsDialog>().OpenDialog(result => this.Upgrade(part), result =>
+        SingletonUnity<UITopMenu>.Instance.ImportTipsDialog.GetComponent<ImportTipsDialog>().OpenDialog(result => this.Upgrade(part), result =>
         {
-            Singleton<ImportUpdateManager>.Prop_0.AddWeaponInfo(tableName, part, title, next.importTime);
+            Singleton<ImportUpdateManager>.Instance.AddWeaponInfo(tableName, part, title, next.importTime);
             this.ShowLevels();
         }, title, next.importCost, next.importTime);
     }
@@ -166,8 +166,8 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
         string tableName = this.tableData.WeaponData_0.tableName;
         long weaponState = PlayerDataManager.GetWeaponState(tableName);
         PlayerDataManager.SaveWeaponState(tableName, PlayerDataManager.SetUpgrade(weaponState, part, PlayerDataManager.GetUpgrade(weaponState, part) + 1));
-        SingletonUnity<MenuUIManager>.Prop_0.UpdatePart(tableName, true);
-        Singleton<AchievementManager>.Prop_0.AddAchievementUpgradeWeapon(this.tableData);
+        SingletonUnity<MenuUIManager>.Instance.UpdatePart(tableName, true);
+        Singleton<AchievementManager>.Instance.AddAchievementUpgradeWeapon(this.tableData);
         this.ShowLevels();
     }
 }

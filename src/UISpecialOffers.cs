@@ -18,14 +18,14 @@ public class UISpecialOffers : MonoBehaviour
 
 	private void Awake()
 	{
-		if (SingletonUnity<MenuUIManager>.Boolean_0)
+		if (SingletonUnity<MenuUIManager>.Exists)
 		{
-			MenuUIManager exitManager = SingletonUnity<MenuUIManager>.Prop_0;
+			MenuUIManager exitManager = SingletonUnity<MenuUIManager>.Instance;
 			// Subscribes to the menu manager's state callbacks; OnDestroy removes the same
 			// handlers so the manager keeps no callback to a destroyed component.
 			exitManager.ExitState = (Action<MenuUIManager.UIState, int>)Delegate.Combine(exitManager.ExitState, new Action<MenuUIManager.UIState, int>(this.ExitState));
 
-			MenuUIManager enterManager = SingletonUnity<MenuUIManager>.Prop_0;
+			MenuUIManager enterManager = SingletonUnity<MenuUIManager>.Instance;
 			enterManager.EnterFourParmState = (Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>)Delegate.Combine(enterManager.EnterFourParmState, new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1));
 		}
 	}
@@ -44,7 +44,7 @@ public class UISpecialOffers : MonoBehaviour
 	{
 		if (state == MenuUIManager.UIState.SpecialOfferState)
 		{
-			SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+			SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
 			this.InitItem();
 		}
 	}
@@ -89,11 +89,11 @@ public class UISpecialOffers : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if (SingletonUnity<MenuUIManager>.Boolean_0)
+		if (SingletonUnity<MenuUIManager>.Exists)
 		{
-			MenuUIManager exitManager = SingletonUnity<MenuUIManager>.Prop_0;
+			MenuUIManager exitManager = SingletonUnity<MenuUIManager>.Instance;
 			exitManager.ExitState = (Action<MenuUIManager.UIState, int>)Delegate.Remove(exitManager.ExitState, new Action<MenuUIManager.UIState, int>(this.ExitState));
-			MenuUIManager enterManager = SingletonUnity<MenuUIManager>.Prop_0;
+			MenuUIManager enterManager = SingletonUnity<MenuUIManager>.Instance;
 			enterManager.EnterFourParmState = (Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>)Delegate.Remove(enterManager.EnterFourParmState, new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1));
 		}
 	}

@@ -23,19 +23,19 @@ public class UISpecilaOfferTipsDialog : MonoBehaviour
 
 	public void ClickBuy()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(12);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(12);
 
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_8, pd.packageName, "ClickBuy");
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, pd.packageName, "ClickBuy");
 		if (hasLimitTime)
 		{
-			SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_8, pd.packageName, "Time_" + limitLeftTimeSpan.TotalHours.ToString());
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, pd.packageName, "Time_" + limitLeftTimeSpan.TotalHours.ToString());
 		}
 	}
 
 	public void ClickCancel()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(0);
-		SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(7);
+		SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(0);
+		SingletonUnity<MenuUIManager>.Instance.RemoveDialog(7);
 		UnityEngine.Object.Destroy(base.gameObject);
 	}
 
@@ -50,7 +50,7 @@ public class UISpecilaOfferTipsDialog : MonoBehaviour
 
 		// packageData is dereferenced here, so a null argument throws even though the check above
 		// allows it.
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_8, packageData.packageName, "Open");
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, packageData.packageName, "Open");
 	}
 
 	private void Start()

@@ -105,7 +105,7 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     /// </summary>
     private void Start()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         }
@@ -183,13 +183,13 @@ public class UITopMenu : SingletonUnity<UITopMenu>
 
     public void ClickReturn()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.Exists)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.BackPreState();
+            SingletonUnity<MenuUIManager>.Instance.BackPreState();
         }
         else
         {
-            SingletonUnity<GameInUIManager>.Prop_0.ClickBackState();
+            SingletonUnity<GameInUIManager>.Instance.ClickBackState();
         }
     }
 
@@ -213,9 +213,9 @@ public class UITopMenu : SingletonUnity<UITopMenu>
             dialog.transform.parent = base.transform;
             dialog.transform.localScale = Vector3.one;
             dialog.GetComponent<UiDialog>().InitDialog(new Action<object>(this.TurnOnNotify), null, 11 + tipsType);
-            if (SingletonUnity<MenuUIManager>.Boolean_0)
+            if (SingletonUnity<MenuUIManager>.Exists)
             {
-                SingletonUnity<MenuUIManager>.Prop_0.AddDialog(11 + tipsType);
+                SingletonUnity<MenuUIManager>.Instance.AddDialog(11 + tipsType);
             }
         }
     }

@@ -24,9 +24,9 @@ public class UiDialog : MonoBehaviour
         {
             this.noCallback((int) this.dialogType);
         }
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.Exists)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(this.dialogType);
+            SingletonUnity<MenuUIManager>.Instance.RemoveDialog(this.dialogType);
         }
     }
 
@@ -37,9 +37,9 @@ public class UiDialog : MonoBehaviour
         {
             this.yesCallback((int) this.dialogType);
         }
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.Exists)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(this.dialogType);
+            SingletonUnity<MenuUIManager>.Instance.RemoveDialog(this.dialogType);
         }
     }
 

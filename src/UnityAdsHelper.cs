@@ -98,6 +98,6 @@ public class UnityAdsHelper
 
     public static void ToastText(string text)
     {
-        SingletonDontDestoryUnity<GameManger>.Prop_0.Toatast(text);
+        SingletonDontDestoryUnity<GameManger>.Instance.Toatast(text);
     }
 }

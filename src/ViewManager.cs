@@ -17,7 +17,7 @@ public class ViewManager : SingletonUnity<ViewManager>
 
     public void DisableShadows()
     {
-        SingletonUnity<CharacterShadow>.Prop_0.RemoveShadow();
+        SingletonUnity<CharacterShadow>.Instance.RemoveShadow();
     }
 
     /// <summary>
@@ -26,10 +26,10 @@ public class ViewManager : SingletonUnity<ViewManager>
     /// </summary>
     public void DisableShadowsBeforeRegister()
     {
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Hight)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Hight)
         {
             this.shadowsEnabled = false;
-            SingletonUnity<CharacterShadow>.Prop_0.RemoveShadow();
+            SingletonUnity<CharacterShadow>.Instance.RemoveShadow();
         }
     }
 
@@ -45,7 +45,7 @@ public class ViewManager : SingletonUnity<ViewManager>
                 // them to layer 9.
                 renderer.gameObject.layer = 12;
             }
-            SingletonUnity<CharacterShadow>.Prop_0.RegisterShadow(componentsInChildren, false);
+            SingletonUnity<CharacterShadow>.Instance.RegisterShadow(componentsInChildren, false);
         }
     }
 
@@ -59,7 +59,7 @@ public class ViewManager : SingletonUnity<ViewManager>
                 Renderer renderer = componentsInChildren[i];
                 renderer.gameObject.layer = 9;
             }
-            SingletonUnity<CharacterShadow>.Prop_0.RemoveShadow(componentsInChildren);
+            SingletonUnity<CharacterShadow>.Instance.RemoveShadow(componentsInChildren);
         }
     }
 
@@ -77,7 +77,7 @@ public class ViewManager : SingletonUnity<ViewManager>
     {
         // Infrared is entered only if the current performance level is at least
         // performanceLevel_0. Otherwise the call is ignored and the mode is unchanged.
-        if (((this.viewMode != InfraredManager.ViewMode.Infrared) && (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() >= this.performanceLevel_0)) == true)
+        if (((this.viewMode != InfraredManager.ViewMode.Infrared) && (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= this.performanceLevel_0)) == true)
         {
             this.viewMode = InfraredManager.ViewMode.Infrared;
             Messager.SetViewMode(true);

@@ -24,15 +24,15 @@ public class Vigilance : FSMState<Animal>
         this.pauseRanges = new float[] { 0.01f, 0.3f, 0.5f, 0.8f, 1f, 1.3f };
         this.startRotation = Quaternion.identity;
         this.targetRotation = Quaternion.identity;
-        base.Prop_0 = animal;
+        base.Owner = animal;
     }
 
     public override void Enter(int previousState)
     {
         this.attackCheckTimer = 0f;
-        if (base.Prop_0.AnimationState_0 != null)
+        if (base.Owner.AnimationState_0 != null)
         {
-            base.Prop_0.AnimationState_0.wrapMode = WrapMode.Once;
+            base.Owner.AnimationState_0.wrapMode = WrapMode.Once;
         }
         // Int Random.Range excludes its maximum, so the index is 0, 2 or 4. That picks a wait of
         // 0.8–1.2, 1.5–2 or 2.5–3.2 s.
@@ -44,7 +44,7 @@ public class Vigilance : FSMState<Animal>
         if (((Animal.AnimalState) previousState) == Animal.AnimalState.Stun)
         {
             this.waitTimer = 0f;
-            base.Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
+            base.Owner.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
             this.step = 1;
         }
     }
@@ -69,16 +69,16 @@ public class Vigilance : FSMState<Animal>
         {
             case 0:
                 this.waitTimer -= Time.deltaTime;
-                if (!base.Prop_0.IsAnimDone())
+                if (!base.Owner.IsAnimDone())
                 {
                     if (this.waitTimer <= 0f)
                     {
-                        base.Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever, 0.33f);
+                        base.Owner.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever, 0.33f);
                         // Speed 0.01 nearly freezes the pose during the pause. Step 1 restores a
                         // normal speed when the pause ends.
-                        base.Prop_0.SetPlayAnimSpeed(0.01f);
+                        base.Owner.SetPlayAnimSpeed(0.01f);
                         this.step = 1;
-                        Prop_0.SetPlayAnimSpeed(0.01f);
+                        Owner.SetPlayAnimSpeed(0.01f);
                         int index = UnityEngine.Random.Range(0, 3) * 2;
                         // Pause pairs are 0.01–0.3, 0.5–0.8 or 1–1.3 s.
                         this.waitTimer = UnityEngine.Random.Range(this.pauseRanges[index], this.pauseRanges[index + 1]);
@@ -89,37 +89,37 @@ public class Vigilance : FSMState<Animal>
                 // looping Idle1.
                 if (this.waitTimer <= 0f)
                 {
-                    base.Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
-                    base.Prop_0.SetPlayAnimSpeed(0.01f);
+                    base.Owner.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
+                    base.Owner.SetPlayAnimSpeed(0.01f);
                     this.step = 1;
                     int i = UnityEngine.Random.Range(0, 3) * 2;
                     this.waitTimer = UnityEngine.Random.Range(this.pauseRanges[i], this.pauseRanges[i + 1]);
                     break;
                 }
-                base.Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                base.Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
                 break;
 
             case 1:
                 this.waitTimer -= Time.deltaTime;
                 if (this.waitTimer <= 0f)
                 {
-                    base.Prop_0.SetPlayAnimSpeed(UnityEngine.Random.Range((float) 0.7f, (float) 1.8f));
+                    base.Owner.SetPlayAnimSpeed(UnityEngine.Random.Range((float) 0.7f, (float) 1.8f));
                     this.step = 2;
                 }
                 break;
 
             case 2:
-                if (base.Prop_0.IsAnimDone())
+                if (base.Owner.IsAnimDone())
                 {
                     // Non-attackers leave through state 3 on the next update. Attackers begin the
                     // turn at step 4.
-                    if (!base.Prop_0.AttackPlayer)
+                    if (!base.Owner.AttackPlayer)
                     {
                         this.step = 3;
                     }
                     else
                     {
-                        base.Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                        base.Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
                         this.step = 4;
                     }
                 }
@@ -131,8 +131,8 @@ public class Vigilance : FSMState<Animal>
 
             case 4:
             {
-                this.startRotation = base.Prop_0.transform.rotation;
-                Vector3 rhs = SingletonUnity<PlayerCamera>.Prop_0.transform.position - base.Prop_0.Vector3_1;
+                this.startRotation = base.Owner.transform.rotation;
+                Vector3 rhs = SingletonUnity<PlayerCamera>.Instance.transform.position - base.Owner.Vector3_1;
                 this.targetRotation = Quaternion.LookRotation(rhs, Vector3.up);
                 float num = Quaternion.Angle(this.startRotation, this.targetRotation);
                 float num2 = 0f;
@@ -145,13 +145,13 @@ public class Vigilance : FSMState<Animal>
                     num2 = Mathf.Clamp((float) (num / 90f), (float) 2f, (float) 3f);
                     // In Unity's left-handed frame, a non-negative y of forward × target direction
                     // means the target is to the right.
-                    if (Vector3.Cross(base.Prop_0.transform.forward, rhs).y >= 0f)
+                    if (Vector3.Cross(base.Owner.transform.forward, rhs).y >= 0f)
                     {
-                        base.Prop_0.PlayAnim(AnimationType.TurnRight, WrapMode.Loop, 0.3f);
+                        base.Owner.PlayAnim(AnimationType.TurnRight, WrapMode.Loop, 0.3f);
                     }
                     else
                     {
-                        base.Prop_0.PlayAnim(AnimationType.TurnLeft, WrapMode.Loop, 0.3f);
+                        base.Owner.PlayAnim(AnimationType.TurnLeft, WrapMode.Loop, 0.3f);
                     }
                 }
                 this.turnElapsed = 0f;
@@ -165,7 +165,7 @@ public class Vigilance : FSMState<Animal>
                 float num3 = 0f;
                 if (this.turnElapsed > this.turnDuration)
                 {
-                    base.Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);
+                    base.Owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);
                     this.waitTimer = UnityEngine.Random.Range((float) 0.3f, (float) 1f);
                     // A zero check timer lets the first attack check run as soon as the 0.3–1 s
                     // wait ends.
@@ -178,8 +178,8 @@ public class Vigilance : FSMState<Animal>
                 {
                     num3 = this.turnElapsed / this.turnDuration;
                 }
-                base.Prop_0.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerpTo(0f, 1f, num3));
-                base.Prop_0.UpdateGround();
+                base.Owner.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerpTo(0f, 1f, num3));
+                base.Owner.UpdateGround();
                 break;
             }
             case 6:
@@ -190,7 +190,7 @@ public class Vigilance : FSMState<Animal>
                     // Attack eligibility is polled every 0.1–0.25 s once the wait is over, not
                     // every frame.
                     this.attackCheckTimer = UnityEngine.Random.Range((float) 0.1f, (float) 0.25f);
-                    if (Animal.isCanStartAttack(base.Prop_0))
+                    if (Animal.isCanStartAttack(base.Owner))
                     {
                         base.SetState(6, new object[0]);
                     }

@@ -15,7 +15,7 @@ public class Walk : FSMState<Animal>
 
     public Walk(Animal animal)
     {
-        base.Prop_0 = animal;
+        base.Owner = animal;
     }
 
     private void CollisionEvent(Animal self, Animal other, VectorXZ direction)
@@ -24,8 +24,8 @@ public class Walk : FSMState<Animal>
         // the collision direction.
         if (VectorXZ.Dot(other.VectorXZ_0, direction) > 0f)
         {
-            base.Prop_0.PlayAnim(AnimationType.WalkToIdle);
-            base.Prop_0.Boolean_10 = true;
+            base.Owner.PlayAnim(AnimationType.WalkToIdle);
+            base.Owner.Boolean_10 = true;
             this.step = 2;
         }
     }
@@ -33,44 +33,44 @@ public class Walk : FSMState<Animal>
     public override void Enter(int previousState, params object[] args)
     {
         this.isStopping = false;
-        base.Prop_0.Boolean_8 = true;
+        base.Owner.Boolean_8 = true;
         // args[0] must be a Navigation. It goes to SettingMovePar before the adjustors are built.
         Navigation navigation = (Navigation) args[0];
-        base.Prop_0.SettingMovePar(1, navigation);
+        base.Owner.SettingMovePar(1, navigation);
         // Slot 0 is always null, and slot 2 stays null when Node_1 is null. SetAdjustor gets all
         // three slots either way.
         Adjustor[] adjustors = new Adjustor[3];
         adjustors[0] = null;
-        ObjectAdjustor adjustor = new ObjectAdjustor(base.Prop_0.Single_6 * 2f, ListedUnity<Animal>.List);
+        ObjectAdjustor adjustor = new ObjectAdjustor(base.Owner.Single_6 * 2f, ListedUnity<Animal>.List);
         adjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
         adjustors[1] = adjustor;
-        if (base.Prop_0.Node_1 != null)
+        if (base.Owner.Node_1 != null)
         {
-            adjustors[2] = new NodeEdgeReturn(base.Prop_0.Node_1, 0.2f);
+            adjustors[2] = new NodeEdgeReturn(base.Owner.Node_1, 0.2f);
         }
-        base.Prop_0.SetAdjustor(adjustors);
-        base.Prop_0.Boolean_1 = false;
-        if (base.Prop_0.HasAnim(AnimationType.IdleToWalk))
+        base.Owner.SetAdjustor(adjustors);
+        base.Owner.Boolean_1 = false;
+        if (base.Owner.HasAnim(AnimationType.IdleToWalk))
         {
-            base.Prop_0.PlayAnim(AnimationType.IdleToWalk, WrapMode.ClampForever, 0.2f);
+            base.Owner.PlayAnim(AnimationType.IdleToWalk, WrapMode.ClampForever, 0.2f);
             this.step = 0;
         }
         else
         {
-            base.Prop_0.PlayAnim(AnimationType.Walk, WrapMode.Loop, 0.333f);
+            base.Owner.PlayAnim(AnimationType.Walk, WrapMode.Loop, 0.333f);
             this.step = 1;
         }
         this.stopLoopStart = 0f;
         // Once the current direction to the target has a non-positive dot with this one, the
         // target has been passed.
-        this.startDirection = (VectorXZ) (base.Prop_0.Navigation_0.Vector3_0 - base.Prop_0.Vector3_1);
+        this.startDirection = (VectorXZ) (base.Owner.Navigation_0.Vector3_0 - base.Owner.Vector3_1);
         this.walkTimer = UnityEngine.Random.Range((float) 3f, (float) 5f);
     }
 
     public override void Exit(int nextState)
     {
-        base.Prop_0.Boolean_7 = true;
-        base.Prop_0.Boolean_10 = false;
+        base.Owner.Boolean_7 = true;
+        base.Owner.Boolean_10 = false;
     }
 
     public override void Notify(int message, params object[] args)
@@ -100,9 +100,9 @@ public class Walk : FSMState<Animal>
         switch (this.step)
         {
             case 0:
-                if (base.Prop_0.IsAnimDone())
+                if (base.Owner.IsAnimDone())
                 {
-                    base.Prop_0.PlayAnim(AnimationType.Walk, WrapMode.Loop);
+                    base.Owner.PlayAnim(AnimationType.Walk, WrapMode.Loop);
                     this.step = 1;
                 }
                 break;
@@ -110,36 +110,36 @@ public class Walk : FSMState<Animal>
             case 1:
             {
                 this.walkTimer -= Time.deltaTime;
-                VectorXZ rhs = (VectorXZ) (Prop_0.Navigation_0.Vector3_0 - Prop_0.Vector3_1);
+                VectorXZ rhs = (VectorXZ) (Owner.Navigation_0.Vector3_0 - Owner.Vector3_1);
                 if (!this.isStopping && ((VectorXZ.Dot(this.startDirection, rhs) <= 0f) || (this.walkTimer <= 0f)))
                 {
                     this.isStopping = true;
                     // Store the whole loop count so stopping waits for the current cycle to end.
                     // At normalizedTime 2.4 this stores 2, and the stop happens at 3.0.
-                    this.stopLoopStart = Mathf.FloorToInt(base.Prop_0.AnimationState_0.normalizedTime);
+                    this.stopLoopStart = Mathf.FloorToInt(base.Owner.AnimationState_0.normalizedTime);
                 }
-                if (this.isStopping && ((base.Prop_0.AnimationState_0.normalizedTime - this.stopLoopStart) >= 1f))
+                if (this.isStopping && ((base.Owner.AnimationState_0.normalizedTime - this.stopLoopStart) >= 1f))
                 {
-                    if (base.Prop_0.HasAnim(AnimationType.WalkToIdle))
+                    if (base.Owner.HasAnim(AnimationType.WalkToIdle))
                     {
-                        base.Prop_0.PlayAnim(AnimationType.WalkToIdle);
+                        base.Owner.PlayAnim(AnimationType.WalkToIdle);
                         this.step = 2;
-                        base.Prop_0.Boolean_10 = true;
+                        base.Owner.Boolean_10 = true;
                     }
                     else
                     {
                         // Without a WalkToIdle clip the state ends as soon as the cycle completes.
                         base.SetState(0, new object[0]);
-                        base.Prop_0.Boolean_7 = true;
+                        base.Owner.Boolean_7 = true;
                     }
                 }
                 break;
             }
             case 2:
-                if (base.Prop_0.IsAnimDone())
+                if (base.Owner.IsAnimDone())
                 {
                     base.SetState(0, new object[0]);
-                    base.Prop_0.Boolean_7 = true;
+                    base.Owner.Boolean_7 = true;
                 }
                 break;
         }

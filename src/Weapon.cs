@@ -392,7 +392,7 @@ public class Weapon : MonoBehaviour
 	public void InitWeapon(WeaponData weaponData)
 	{
 		this.weaponData = weaponData;
-		this.levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+		this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
 		this.weaponAudioData = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
 
         string currentvision = PlayerDataManager.GetCurrentUseVision();
@@ -765,7 +765,7 @@ public class Weapon : MonoBehaviour
 
         int mask = (1 << 4) | (1 << 9) | (1 << 11) | (1 << 21);
 
-        PlayerCamera cameraInstance = SingletonUnity<PlayerCamera>.Prop_0;
+        PlayerCamera cameraInstance = SingletonUnity<PlayerCamera>.Instance;
 
         Vector3 direction = cameraInstance.transform.forward;
         Vector3 pos = cameraInstance.transform.position;
@@ -867,7 +867,7 @@ public class Weapon : MonoBehaviour
         // path.
         if (!isHasShadowEyeList) //没动物
         {
-            SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(this.weaponAudioData.shotAudio);
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.weaponAudioData.shotAudio);
             for (int i = 0; i < shootList.Count; i++)
             {
                 shootList[i].ProcessingHit(false);
@@ -883,9 +883,9 @@ public class Weapon : MonoBehaviour
 
         // Recoil scales with camera Single_3 / Single_0, kept within 0.1 to 1, so it never drops
         // below a tenth of maxRecoil.
-        float velocityScale = SingletonUnity<PlayerCamera>.Prop_0.Single_3 / SingletonUnity<PlayerCamera>.Prop_0.Single_0;
+        float velocityScale = SingletonUnity<PlayerCamera>.Instance.Single_3 / SingletonUnity<PlayerCamera>.Instance.Single_0;
         velocityScale = Mathf.Clamp(velocityScale, 0.1f,1f);
-        SingletonUnity<PlayerCamera>.Prop_0.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
+        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
     }
 
@@ -938,7 +938,7 @@ public class Weapon : MonoBehaviour
 
         int mask = (1 << 9) | (1 << 10) | (1 << 11);
 
-        PlayerCamera cameraInstance = SingletonUnity<PlayerCamera>.Prop_0;
+        PlayerCamera cameraInstance = SingletonUnity<PlayerCamera>.Instance;
 
         Vector3 direction = cameraInstance.transform.forward;
         Vector3 pos = cameraInstance.transform.position;
@@ -976,12 +976,12 @@ public class Weapon : MonoBehaviour
 
         Animal.SettingBoundEnable(false);
 
-        float velocityScale = SingletonUnity<PlayerCamera>.Prop_0.Single_3 / SingletonUnity<PlayerCamera>.Prop_0.Single_0;
+        float velocityScale = SingletonUnity<PlayerCamera>.Instance.Single_3 / SingletonUnity<PlayerCamera>.Instance.Single_0;
         velocityScale = Mathf.Clamp(velocityScale, 0.1f,1f);
-        SingletonUnity<PlayerCamera>.Prop_0.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
+        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
 
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(this.weaponAudioData.shotAudio);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.weaponAudioData.shotAudio);
     }
 
 	/// <summary>
@@ -1027,7 +1027,7 @@ public class Weapon : MonoBehaviour
         List<Animal> lstAnimal = ListedUnity<Animal>.List;
         // Animals flee at the shot unless the shot-helper state is on or the mode is a motion hunt
         // or wave mode.
-        if (!SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)
+        if (!SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)
             && this.levelData.gameMode != LevelData.GameMode.Motion_Hunt_Mode
 			&& this.levelData.gameMode != LevelData.GameMode.Motion_Wave_Mode)
 		{
@@ -1041,13 +1041,13 @@ public class Weapon : MonoBehaviour
     public void InitSightUse()
     {
         // At the top performance level no separate sight object is made.
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Hight)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Hight)
         {
             return;
         }  
 
         string cSightUseName = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseVision()).WeaponData_0.weaponName;
-        AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(cSightUseName);
+        AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(cSightUseName);
 
         // The bundle is loaded only when needed, and after the instance is made it is released
         // with UnLoad(false), which keeps the loaded assets in use.

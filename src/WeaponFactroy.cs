@@ -16,7 +16,7 @@ public class WeaponFactroy
     /// </summary>
     public GameObject LoadAsset(string weaponName)
     {
-        AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(weaponName);
+        AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(weaponName);
         if (assetBase.Boolean_5 && !assetBase.Boolean_4)
         {
             assetBase.Load();

@@ -8,29 +8,29 @@ public class WeaponIdle : FSMState<Weapon>
 {
     public WeaponIdle(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Enter(int stateId)
     {
         // In the sight the weapon keeps the pose the player set.
-        if (!Prop_0.Boolean_0)
+        if (!Owner.Boolean_0)
         {
-            Prop_0.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop);
-            Prop_0.SetAnimSpeed(Prop_0.GetIdleSpeed());
+            Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop);
+            Owner.SetAnimSpeed(Owner.GetIdleSpeed());
         }
     }
 
     public override void Update()
     {
-        switch (Prop_0.EventState_0)
+        switch (Owner.EventState_0)
         {
             case Weapon.EventState.Shoot:
-                if (Prop_0.Boolean_3)
+                if (Owner.Boolean_3)
                 {
-                    SetState(Weapon.LOAD_STATE, LeaveSight(Prop_0));
+                    SetState(Weapon.LOAD_STATE, LeaveSight(Owner));
                 }
-                else if (Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
+                else if (Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
                 {
                     SetState(Weapon.MORESHOT_STATE);
                 }
@@ -40,15 +40,15 @@ public class WeaponIdle : FSMState<Weapon>
                 }
                 break;
             case Weapon.EventState.Load:
-                if (!Prop_0.Boolean_4)
+                if (!Owner.Boolean_4)
                 {
-                    SetState(Weapon.LOAD_STATE, LeaveSight(Prop_0));
+                    SetState(Weapon.LOAD_STATE, LeaveSight(Owner));
                 }
                 break;
             case Weapon.EventState.WalkOne:
             case Weapon.EventState.WalkTwo:
                 // WeaponWalk is entered only with arguments; it gets the walk's event.
-                SetState(Weapon.WEAPON_WALK_STATE, Prop_0.EventState_0);
+                SetState(Weapon.WEAPON_WALK_STATE, Owner.EventState_0);
                 break;
         }
     }

@@ -10,30 +10,30 @@ public class WeaponIn : FSMState<Weapon>
 
     public WeaponIn(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Enter(int stateId)
     {
         mSighted = 0;
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut);
+        Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut);
     }
 
     public override void Enter(int stateId, params object[] args)
     {
         mSighted = (int)args[0];
         mSightTime = args.Length > 1 ? (float)args[1] : -1f;
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut);
+        Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut);
     }
 
     public override void Update()
     {
-        if (Prop_0.IsAnimDone())
+        if (Owner.IsAnimDone())
         {
             SetState(Weapon.IDLE_STATE);
             if (mSighted == 1)
             {
-                Prop_0.Player_0.ReturnToSight(mSightTime);
+                Owner.Player_0.ReturnToSight(mSightTime);
             }
         }
     }

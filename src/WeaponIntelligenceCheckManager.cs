@@ -65,7 +65,7 @@ public class WeaponIntelligenceCheckManager
     private bool IsEnough(LevelData levelData, WeaponData weaponData)
     {
         WeaponData.WeaponType weaponType = WeaponData.GetWeaonType(levelData.requireTypeOne);
-        return Singleton<LevelRequireManager>.Prop_0.isMatchingWeapon(weaponType, weaponData) && weaponData.damage >= levelData.requireTypeOneValue;
+        return Singleton<LevelRequireManager>.Instance.isMatchingWeapon(weaponType, weaponData) && weaponData.damage >= levelData.requireTypeOneValue;
     }
 
     /// <summary>
@@ -80,7 +80,7 @@ public class WeaponIntelligenceCheckManager
             List<string> list = DataManager.GetWeaponTypeList(shopClass);
             for (int i = 0; list != null && i < list.Count; i++)
             {
-                if (Singleton<LevelRequireManager>.Prop_0.isMatchingWeapon(weaponType, DataManager.GetWeaponTableData(list[i]).WeaponData_0))
+                if (Singleton<LevelRequireManager>.Instance.isMatchingWeapon(weaponType, DataManager.GetWeaponTableData(list[i]).WeaponData_0))
                 {
                     weapons.Add(list[i]);
                 }

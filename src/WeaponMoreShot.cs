@@ -11,43 +11,43 @@ public class WeaponMoreShot : FSMState<Weapon>
 
     public WeaponMoreShot(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Enter(int stateId)
     {
         mEnding = false;
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.DartlenStart, WrapMode.ClampForever, 0f);
-        Prop_0.SetAnimLength(Prop_0.GetAnimTime(Prop_0.WeaponData_0.shotStartTime, Weapon.WeaponAnimType.DartlenStart));
-        Prop_0.Shoot();
+        Owner.PlayAnim(Weapon.WeaponAnimType.DartlenStart, WrapMode.ClampForever, 0f);
+        Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotStartTime, Weapon.WeaponAnimType.DartlenStart));
+        Owner.Shoot();
     }
 
     public override void Update()
     {
-        if (!mEnding && (Prop_0.EventState_0 != Weapon.EventState.Shoot || Prop_0.Boolean_3 || Prop_0.isNeedStopShot))
+        if (!mEnding && (Owner.EventState_0 != Weapon.EventState.Shoot || Owner.Boolean_3 || Owner.isNeedStopShot))
         {
             mEnding = true;
-            Prop_0.PlayAnim(Weapon.WeaponAnimType.DartleEnd);
-            Prop_0.SetAnimLength(Prop_0.GetAnimTime(Prop_0.WeaponData_0.shotEndTime, Weapon.WeaponAnimType.DartleEnd));
-            SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(Prop_0.WeaponAudioData.shotEndAudio);
+            Owner.PlayAnim(Weapon.WeaponAnimType.DartleEnd);
+            Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotEndTime, Weapon.WeaponAnimType.DartleEnd));
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData.shotEndAudio);
         }
-        if (!Prop_0.IsAnimDone())
+        if (!Owner.IsAnimDone())
         {
             return;
         }
         if (!mEnding)
         {
-            Prop_0.PlayAnim(Weapon.WeaponAnimType.Dartle, WrapMode.ClampForever, 0f);
-            Prop_0.SetAnimLength(Prop_0.GetAnimTime(Prop_0.WeaponData_0.shotloopTime, Weapon.WeaponAnimType.Dartle));
-            Prop_0.Shoot();
+            Owner.PlayAnim(Weapon.WeaponAnimType.Dartle, WrapMode.ClampForever, 0f);
+            Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotloopTime, Weapon.WeaponAnimType.Dartle));
+            Owner.Shoot();
         }
-        else if (Prop_0.Boolean_3)
+        else if (Owner.Boolean_3)
         {
-            SetState(Weapon.LOAD_STATE, WeaponIdle.LeaveSight(Prop_0));
+            SetState(Weapon.LOAD_STATE, WeaponIdle.LeaveSight(Owner));
         }
-        else if (Prop_0.EventState_0 == Weapon.EventState.WalkOne || Prop_0.EventState_0 == Weapon.EventState.WalkTwo)
+        else if (Owner.EventState_0 == Weapon.EventState.WalkOne || Owner.EventState_0 == Weapon.EventState.WalkTwo)
         {
-            SetState(Weapon.WEAPON_WALK_STATE, Prop_0.EventState_0);
+            SetState(Weapon.WEAPON_WALK_STATE, Owner.EventState_0);
         }
         else
         {

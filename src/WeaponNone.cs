@@ -5,12 +5,12 @@ public class WeaponNone : FSMState<Weapon>
 {
     public WeaponNone(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Update()
     {
-        if (Prop_0.EventState_0 == Weapon.EventState.WeaponIn)
+        if (Owner.EventState_0 == Weapon.EventState.WeaponIn)
         {
             SetState(Weapon.WEAPON_IN_STATE);
         }

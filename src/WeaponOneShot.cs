@@ -8,36 +8,36 @@ public class WeaponOneShot : FSMState<Weapon>
 {
     public WeaponOneShot(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Enter(int stateId)
     {
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.Shoot, WrapMode.ClampForever, 0f);
-        Prop_0.SetAnimLength(Prop_0.GetAnimTime(Prop_0.WeaponData_0.shotfireTime, Weapon.WeaponAnimType.Shoot));
-        if (Prop_0.WeaponType_0 == WeaponData.WeaponType.Rocket)
+        Owner.PlayAnim(Weapon.WeaponAnimType.Shoot, WrapMode.ClampForever, 0f);
+        Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotfireTime, Weapon.WeaponAnimType.Shoot));
+        if (Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
         {
-            Prop_0.SpecialShoot();
+            Owner.SpecialShoot();
         }
         else
         {
-            Prop_0.Shoot();
+            Owner.Shoot();
         }
     }
 
     public override void Update()
     {
-        if (!Prop_0.IsAnimDone())
+        if (!Owner.IsAnimDone())
         {
             return;
         }
-        if (Prop_0.Boolean_3 || Prop_0.Boolean_2)
+        if (Owner.Boolean_3 || Owner.Boolean_2)
         {
-            SetState(Prop_0.Boolean_3 ? Weapon.LOAD_STATE : Weapon.RECHAMBER_STATE, WeaponIdle.LeaveSight(Prop_0));
+            SetState(Owner.Boolean_3 ? Weapon.LOAD_STATE : Weapon.RECHAMBER_STATE, WeaponIdle.LeaveSight(Owner));
         }
-        else if (Prop_0.EventState_0 == Weapon.EventState.WalkOne || Prop_0.EventState_0 == Weapon.EventState.WalkTwo)
+        else if (Owner.EventState_0 == Weapon.EventState.WalkOne || Owner.EventState_0 == Weapon.EventState.WalkTwo)
         {
-            SetState(Weapon.WEAPON_WALK_STATE, Prop_0.EventState_0);
+            SetState(Weapon.WEAPON_WALK_STATE, Owner.EventState_0);
         }
         else
         {

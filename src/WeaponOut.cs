@@ -14,7 +14,7 @@ public class WeaponOut : FSMState<Weapon>
 
     public WeaponOut(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Enter(int stateId, params object[] args)
@@ -23,7 +23,7 @@ public class WeaponOut : FSMState<Weapon>
         mDelayTime = (float)args[0];
         mNext = args.Length > 1 ? (int)args[1] : 0;
         mSighted = args.Length > 2 ? (int)args[2] : 0;
-        Prop_0.RewindAnim(Weapon.WeaponAnimType.TakeOut);
+        Owner.RewindAnim(Weapon.WeaponAnimType.TakeOut);
     }
 
     /// <summary>
@@ -43,7 +43,7 @@ public class WeaponOut : FSMState<Weapon>
         }
         else if (mNext == 2)
         {
-            SetState(Weapon.NIGHT_VISION_USE, mSighted, Prop_0.WeaponData_1.animTime, mDelayTime);
+            SetState(Weapon.NIGHT_VISION_USE, mSighted, Owner.WeaponData_1.animTime, mDelayTime);
         }
         else
         {

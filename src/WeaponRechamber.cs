@@ -10,7 +10,7 @@ public class WeaponRechamber : FSMState<Weapon>
 
     public WeaponRechamber(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Enter(int stateId)
@@ -27,24 +27,24 @@ public class WeaponRechamber : FSMState<Weapon>
 
     private void PullBolt()
     {
-        float speed = Prop_0.GetRechamberSpeed();
+        float speed = Owner.GetRechamberSpeed();
         if (speed <= 0f)
         {
             speed = 1f;
         }
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.PullBolt);
-        Prop_0.SetAnimSpeed(speed);
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(Prop_0.WeaponAudioData.rechamber);
+        Owner.PlayAnim(Weapon.WeaponAnimType.PullBolt);
+        Owner.SetAnimSpeed(speed);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData.rechamber);
     }
 
     public override void Update()
     {
-        if (Prop_0.IsAnimDone())
+        if (Owner.IsAnimDone())
         {
             SetState(Weapon.IDLE_STATE);
             if (mReason == 1)
             {
-                Prop_0.Player_0.ReturnToSight();
+                Owner.Player_0.ReturnToSight();
             }
         }
     }

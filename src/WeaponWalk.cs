@@ -16,7 +16,7 @@ public class WeaponWalk : FSMState<Weapon>
 
     public WeaponWalk(Weapon weapon)
     {
-        Prop_0 = weapon;
+        Owner = weapon;
     }
 
     public override void Enter(int previousState, params object[] args)
@@ -27,7 +27,7 @@ public class WeaponWalk : FSMState<Weapon>
         {
             // 播放前摇
             walkPhase = 1;
-            Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveStart);
+            Owner.PlayAnim(Weapon.WeaponAnimType.MoveStart);
         }
         else
         {
@@ -44,8 +44,8 @@ public class WeaponWalk : FSMState<Weapon>
 
     public override void Update()
     {
-        bool eventMove = Prop_0.EventState_0 == Weapon.EventState.WalkOne || Prop_0.EventState_0 == Weapon.EventState.WalkTwo;
-        bool isAnimDone = Prop_0.IsAnimDone();
+        bool eventMove = Owner.EventState_0 == Weapon.EventState.WalkOne || Owner.EventState_0 == Weapon.EventState.WalkTwo;
+        bool isAnimDone = Owner.IsAnimDone();
 
         switch (walkPhase)
         {
@@ -58,7 +58,7 @@ public class WeaponWalk : FSMState<Weapon>
                     {
                         // 后摇到头后播放走路
                         walkPhase = 1;
-                        Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveStart, WrapMode.ClampForever);
+                        Owner.PlayAnim(Weapon.WeaponAnimType.MoveStart, WrapMode.ClampForever);
                     }
                 }
                 else
@@ -75,14 +75,14 @@ public class WeaponWalk : FSMState<Weapon>
                     {
                         // Move restarts each time the current clip finishes while movement
                         // continues.
-                        Prop_0.PlayAnim(Weapon.WeaponAnimType.Move);
+                        Owner.PlayAnim(Weapon.WeaponAnimType.Move);
                     }
                 }
                 else
                 {
                     // 停止前摇
                     // 播放后摇
-                    Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
+                    Owner.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
                     // 检查到切换事件后，切换到指定状态
                     SetState(Weapon.IDLE_STATE);
                     // Phase 3 has no case, so later Updates do nothing until Enter runs again.

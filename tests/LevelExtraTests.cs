@@ -67,21 +67,21 @@ public class LevelExtraTests : GameTest
         Material ground = Object.FindObjectOfType<UILoadControl>().gameObject.AddComponent<MeshRenderer>().material;
         ui.InfraredOnClick();
         EngineHost.Run(1f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Current.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
         Assert.Equal("Custom/ThermalEnvironment", ground.shader.name);
         // The goggles' 30 s of charge, then the warning's 4 s.
         EngineHost.Run(35f);
-        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Current.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode_0);
         Assert.Equal("Diffuse", ground.shader.name);
         // Overheated, the goggles stay off until the coolant.
         ui.InfraredOnClick();
         EngineHost.Run(1f);
-        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Current.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode_0);
         ui.ClickUseBattery();
         EngineHost.Frame();
         ui.InfraredOnClick();
         EngineHost.Run(2f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Current.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
         Assert.Equal(0, PlayerDataManager.GetCurrentBattery());
 
         ShootInTheAir();
@@ -308,12 +308,12 @@ public class LevelExtraTests : GameTest
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
         Assert.Null(HelpText());
         // The shot lesson's first step: the hand on the result screen's Exit.
-        Assert.True(GameHelperManager.Current.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE));
+        Assert.True(GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE));
         // Won, the truck lesson is done: the shot lesson is next, after a restart too.
         Restart();
         Assert.True(EngineHost.Start("Main"));
         EngineHost.Frame();
-        Assert.True(GameHelperManager.Current.GetHelperState(GameHelperManager.HelpState.SHOT_STATE));
+        Assert.True(GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE));
         Assert.Empty(EngineHost.Exceptions);
     }
 
