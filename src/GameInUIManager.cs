@@ -40,7 +40,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
         GameLastShowState = 8,
     }
 
-    public State State_0 {
+    public State CurrentState {
         get { 
             return state;
         }

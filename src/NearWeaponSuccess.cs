@@ -49,7 +49,7 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
             SingletonDontDestoryUnity<GameManger>.Instance.Player_0.FinishAttackState();
             SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ShowNearWeapon(false);
             SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
-            if (SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GameAttackState)
+            if (SingletonUnity<GameInUIManager>.Instance.CurrentState == GameInUIManager.State.GameAttackState)
             {
                 SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
             }

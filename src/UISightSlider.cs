@@ -20,7 +20,7 @@ public class UISightSlider : MonoBehaviour
 
 	void Awake ()
 	{
-		// Full travel span, 0.35 - (-0.36) = 0.71, used to map Single_0 to a position.
+		// Full travel span, 0.35 - (-0.36) = 0.71, used to map Progress to a position.
 		pixBound = upBound - downBound;
 		curPixValue = upBound;
 		originalPos = transform.position;
@@ -90,13 +90,13 @@ public class UISightSlider : MonoBehaviour
 		v3.y = value;
 		transform.position = v3;
 		// The scope's zoom follows the slider.
-		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0.Sight_0.SetZoomAmount(Single_0, true);
+		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0.Sight_0.SetZoomAmount(Progress, true);
 	}
 
 	/// <summary>
 	/// 设置进度 0～1 From 上 -> 下 发散点在上
 	/// </summary>
-	public float Single_0
+	public float Progress
 	{
 		get
 		{

@@ -319,7 +319,7 @@ public class EconomyTests : GameTest
         Assert.True(GameInUIManager.Instance.gameBuy.activeSelf);
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
-        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.CurrentState);
         Assert.False(GameInUIManager.Instance.gameBuy.activeSelf);
         // The scope's slider dragged once off its middle, then set from code.
         ui.ClickSightButton();
@@ -331,8 +331,8 @@ public class EconomyTests : GameTest
         Input.FeedTouch(new Vector2(1200f, 300f), Vector2.zero, TouchPhase.Ended);
         EngineHost.Frame();
         UISightSlider slider = UnityEngine.Object.FindObjectOfType<UISightSlider>();
-        slider.Single_0 = 0.5f;
-        Assert.Equal(0.5f, slider.Single_0, 3);
+        slider.Progress = 0.5f;
+        Assert.Equal(0.5f, slider.Progress, 3);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -91,11 +91,11 @@ public class LevelExtraTests : GameTest
         Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
         ui.ClickUseDrink();
         EngineHost.Frame();
-        Assert.Equal(GameInUIManager.State.GameBuyState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameBuyState, GameInUIManager.Instance.CurrentState);
         Assert.Equal(0f, Time.timeScale);
         Object.FindObjectOfType<UIGameInBuy>().ClickBuy();
         EngineHost.Frame();
-        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.CurrentState);
         Assert.Equal(0, PlayerDataManager.GetCoinsOne());
         Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
         Assert.Empty(EngineHost.Exceptions);
@@ -105,7 +105,7 @@ public class LevelExtraTests : GameTest
     private static void AnswerTheAttack(bool tap)
     {
         UIAttackButton ring = null;
-        for (int i = 0; i < 30 * 30 && GameInUIManager.Instance.State_0 != GameInUIManager.State.GameOverState; i++)
+        for (int i = 0; i < 30 * 30 && GameInUIManager.Instance.CurrentState != GameInUIManager.State.GameOverState; i++)
         {
             EngineHost.Frame();
             ring = ring ?? Object.FindObjectOfType<UIAttackButton>();
@@ -162,7 +162,7 @@ public class LevelExtraTests : GameTest
         ui.ClickShotButton();
         EngineHost.Frame();
         Assert.Equal(PlayerCamera.State.LastShow, PlayerCamera.Instance.currentCameraState);
-        Assert.Equal(GameInUIManager.State.GameLastShowState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameLastShowState, GameInUIManager.Instance.CurrentState);
         Assert.Equal(0.05f, Time.timeScale);
         Assert.False(deer.IsDie);
         // The bullet's flight in slow motion takes the camera up to the deer, which dies as it lands.
@@ -176,7 +176,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(5f);
         Assert.Equal(PlayerCamera.State.Play, PlayerCamera.Instance.currentCameraState);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -269,7 +269,7 @@ public class LevelExtraTests : GameTest
         Assert.Contains(ListedUnity<Animal>.List, a => a.Int32_0 == 1);
         EngineHost.Run(30f);
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -305,7 +305,7 @@ public class LevelExtraTests : GameTest
         // The other deer runs at the shot: the view follows it.
         ShootDown(Target(), ui);
         EngineHost.Run(3f);
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         Assert.Null(HelpText());
         // The shot lesson's first step: the hand on the result screen's Exit.
         Assert.True(GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE));

@@ -45,7 +45,7 @@ public class LevelTests : GameTest
 
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
-        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.CurrentState);
         // Two of the target at least, and the rest up to the count the device takes (4 at its top
         // level) picked at random.
         Assert.Equal(4, ListedUnity<Animal>.List.Count);
@@ -155,7 +155,7 @@ public class LevelTests : GameTest
         ShootDown(Target(), ui);
         ShootDown(Target(), ui);
         EngineHost.Run(3f);
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
         Assert.Equal("Mission complete", over.TitleLabel.text);
         Assert.Equal("1000", over.LevelRewardLabel.text);
@@ -182,10 +182,10 @@ public class LevelTests : GameTest
         StartHunt(0);
         EngineHost.Run(59f);
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
-        Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.CurrentState);
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
         Assert.Equal("Mission failed", over.TitleLabel.text);
         Assert.False(over.NextButton.activeInHierarchy);
@@ -214,7 +214,7 @@ public class LevelTests : GameTest
         ShootDown(Target(), ui);
         EngineHost.Run(40f);
         Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
-        Assert.Equal(GameInUIManager.State.GamePreOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePreOverState, GameInUIManager.Instance.CurrentState);
         PreOverDialog offer = SingletonUnity<UITopMenu>.Instance.PreOverDialog.GetComponent<PreOverDialog>();
         Assert.True(offer.gameObject.activeInHierarchy);
 
@@ -235,7 +235,7 @@ public class LevelTests : GameTest
         int cash = PlayerDataManager.GetCoinsOne();
         offer.ClickGiveUp();
         EngineHost.Frame();
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         GameInOver over = GameInUIManager.Instance.gameInOver.GetComponent<GameInOver>();
         Assert.Equal("Mission failed", over.TitleLabel.text);
         // A fifth of the bonus for a lost mission with a kill.
@@ -251,17 +251,17 @@ public class LevelTests : GameTest
         ui.ClickPauseButton();
         float left = GameManger.Instance.LevelManager_0.LeftTime;
         EngineHost.Run(2f);
-        Assert.Equal(GameInUIManager.State.GamePauseState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePauseState, GameInUIManager.Instance.CurrentState);
         Assert.Equal(left, GameManger.Instance.LevelManager_0.LeftTime);
 
         GameInUIManager.Instance.ReturnPause();
         EngineHost.Run(1f);
-        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.CurrentState);
         Assert.True(GameManger.Instance.LevelManager_0.LeftTime < left - 0.9f);
 
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
-        Assert.Equal(GameInUIManager.State.GamePauseState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePauseState, GameInUIManager.Instance.CurrentState);
         GameInUIManager.Instance.GameInPauseExit();
         EngineHost.Run(0.5f);
         Assert.Equal(1f, Time.timeScale);
