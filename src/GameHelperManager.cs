@@ -75,7 +75,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// </summary>
     public  int mType = -1;
 
-    public bool Boolean_1
+    public bool IsWaitingForTap
     {
         // True when the step counter is 0 or 2. This class only ever assigns 0 and 1.
         get { return mIsShowStep_0_1_2 == 0 || mIsShowStep_0_1_2 == 2; }
@@ -99,7 +99,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     int mIsShowStep_0_1_2 = 0;
     int mFrameCount = 0;
 
-    float deltaTime = 0;
+    float showDelay = 0;
 
     float showTime;
 
@@ -167,13 +167,13 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     {
         LevelData lvlData = GameManger.Instance.LevelManager_0.LevelData_0;
         bool levelNormal = (lvlData.missionMode == LevelData.MissionMode.LevelMode);
-        int param_6 = PlayerDataManager.GetRegionLevelProgress(lvlData.RegionName + lvlData.missionMode);
+        int regionProgress = PlayerDataManager.GetRegionLevelProgress(lvlData.RegionName + lvlData.missionMode);
         var level = Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel();
         // The thermal lesson pauses the timer only if its helper flag is set, the region progress
         // equals PlayerDataManager.int_20, and the performance level is not Low. It also needs
         // LevelMode (checked on the next line). A pending shot lesson pauses the timer in any
         // mission mode.
-        bool needThemeral = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (param_6 == PlayerDataManager.int_20 && level != PerformanceManager.PerformanceLevel.Low);
+        bool needThemeral = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (regionProgress == PlayerDataManager.int_20 && level != PerformanceManager.PerformanceLevel.Low);
         bool needShot = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE);
         return (levelNormal && needThemeral) || needShot;
     }
@@ -319,16 +319,16 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     {
         ShowHelpState(state, 0, 0, false);
     }
-    public void ShowHelpState(HELPINDEXSTATE state, bool param_4)
+    public void ShowHelpState(HELPINDEXSTATE state, bool replayFade)
     {
-        ShowHelpState(state, 0, 0, param_4);
+        ShowHelpState(state, 0, 0, replayFade);
     }
 
     /// <summary>
     /// Creates the dialog and hand on first use, then sets up the given step. xtime is the pre-show
     /// delay for the steps that use a countdown.
     /// </summary>
-    public void ShowHelpState(HELPINDEXSTATE state, float xtime, float time2, bool param_4)
+    public void ShowHelpState(HELPINDEXSTATE state, float xtime, float time2, bool replayFade)
     {
         if (helpDialog == null)
         {
@@ -352,18 +352,18 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 xtime = 0;
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.TRUCK_SHOW_CASE_STATE:
                 showTime = Time.time + 1f;
                 SetHandEnable(false);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE:
-                // xtime is the delay in seconds before the dialog appears. Update1 counts
-                // deltaTime down to zero.
-                deltaTime = xtime;
+                // xtime is the delay in seconds before the dialog appears. UpdateStep counts
+                // showDelay down to zero.
+                showDelay = xtime;
                 showX = 0.2f;
                 SetHandEnable(false);
                 SetDialogEnable(false);
@@ -372,18 +372,18 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             case HELPINDEXSTATE.TRUCK_SHOT_STATE:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_HAND;
-                helpDialog_Script.InitDialog(state, param_4, false);
+                helpDialog_Script.InitDialog(state, replayFade, false);
                 break;
             case HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE:
                 SetHandEnable(false);
-                helpDialog_Script.InitDialog(state, param_4, false);
+                helpDialog_Script.InitDialog(state, replayFade, false);
                 // The tip closes itself. After two seconds Wait hides the dialog and hand, and no
                 // tap is needed.
                 StartCoroutine(Wait(2f));
                 break;
             case HELPINDEXSTATE.TRUCK_SHOT_WON_STATE:
             case HELPINDEXSTATE.TRUCK_SHOT_FAIL_STATE:
-                deltaTime = xtime;
+                showDelay = xtime;
                 // showTime here is overwritten when the countdown ends, so the one-second tap
                 // lockout starts from when the dialog actually appears.
                 showTime = Time.time + 1f;
@@ -394,13 +394,13 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             case HELPINDEXSTATE.SHOT_STATE_CLICK_STATE:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_HAND;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_RETURN_MAIN_HUNTING_MENU_STATE:
                 showTime = Time.time + 1f;
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_GO_WEAPON_STORE_STATE:
                 // Lowers the top-menu object back to depth 12 so it is no longer raised over the
@@ -408,24 +408,24 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 RemovePanel(SingletonUnity<UITopMenu>.Instance.GameObject_0);
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
 
             case HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_BUY_WEAPON_STATE:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE:
                 SetHandEnable(true);
                 showTime = Time.time + 1f;
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_STATE:
                 OnlyShowHelpBg();
@@ -444,18 +444,18 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             case HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_GO_HUNTING_STATE:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_SELECT_MISSSION_STATE:
                 SetHandEnable(false);
                 showTime = Time.time + 1f;
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, false);
+                helpDialog_Script.InitDialog(state, replayFade, false);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_SHOT_STATE:
                 SetHandEnable(true);
@@ -464,50 +464,50 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 mObjWeaponStore.SetActive(true);
                 mObjScope.SetActive(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, false);
+                helpDialog_Script.InitDialog(state, replayFade, false);
                 break;
             case HELPINDEXSTATE.SHOT_STATE_OK_STATE:
                 SetHandEnable(false);
-                deltaTime = xtime;
+                showDelay = xtime;
                 internalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
                 break;
             case HELPINDEXSTATE.CHANGE_MISSION_TIPS_STATE:
                 SetHandEnable(false);
                 showTime = Time.time + 1f;
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS:
                 SetHandEnable(false);
                 showTime = Time.time + 1f;
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, false);
+                helpDialog_Script.InitDialog(state, replayFade, false);
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE:
-                deltaTime = xtime;
+                showDelay = xtime;
                 SetDialogEnable(false);
                 SetHandEnable(false);
                 internalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE:
-                deltaTime = xtime;
+                showDelay = xtime;
                 SetHandEnable(false);
                 internalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
                 // The dialog is filled in now but hidden straight after. It becomes visible only
-                // once the deltaTime countdown in Update1 runs out.
-                helpDialog_Script.InitDialog(state, param_4, true);
+                // once the showDelay countdown in UpdateStep runs out.
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 SetDialogEnable(false);
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_GO_WEAPON_STATE:
-                deltaTime = xtime;
+                showDelay = xtime;
                 // The background is shown at once. The text and hand follow after the xtime
-                // countdown in Update1.
+                // countdown in UpdateStep.
                 OnlyShowHelpBg();
 
                 internalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
@@ -520,12 +520,12 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             case HELPINDEXSTATE.STUN_GRENADE_STATE:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.BATTERY_USE_TIPS:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, false);
+                helpDialog_Script.InitDialog(state, replayFade, false);
                 // Like the truck-shot step, the dialog and hand hide themselves after two seconds.
                 StartCoroutine(Wait(2f));
                 break;
@@ -535,15 +535,15 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 // the hand onto targetObject and would overwrite it.
                 uiHelpHand.localPosition = new Vector3(290, -190f, 0);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
             case HELPINDEXSTATE.UPGRADE_HELP_TIPS_TWO:
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                helpDialog_Script.InitDialog(state, param_4, true);
+                helpDialog_Script.InitDialog(state, replayFade, true);
                 break;
         }
-        // The step is stored only after the switch. Update1 then picks it up next frame, with the
+        // The step is stored only after the switch. UpdateStep then picks it up next frame, with the
         // internalState each case set.
         this.state = state;
     }
@@ -560,7 +560,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     // Update is called once per frame
     void Update()
     {
-        Update1();
+        UpdateStep();
         #region 新手中断部分================================
         // Any touch or left-click counts, wherever it lands. The tap is not tested against the
         // target.
@@ -596,7 +596,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
 
             case 2: //提示第三步  迷你地图上的雷达
                 {
-                    // Same one-second sweep as in Update1: showX runs from 0.2 down to -0.2, and x
+                    // Same one-second sweep as in UpdateStep: showX runs from 0.2 down to -0.2, and x
                     // runs from 100 to -100. Both loops share showX, so if both are active in a
                     // frame it decreases twice as fast.
                     showX -= Time.deltaTime * 0.4f;
@@ -709,7 +709,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// Moves the current step along from timers and taps. Each step keeps to its own internalState
     /// path.
     /// </summary>
-    void Update1()
+    void UpdateStep()
     {
         switch (state)
         {
@@ -739,10 +739,10 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 switch (internalState)
                 {
                     case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
-                        deltaTime -= Time.deltaTime;
+                        showDelay -= Time.deltaTime;
                         // Once the countdown reaches zero, the next frame shows the dialog and
                         // starts the hand sweep from x = 100.
-                        if (deltaTime <= 0)
+                        if (showDelay <= 0)
                         {
                             internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                         }
@@ -780,8 +780,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 {
                     case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
 
-                        deltaTime -= Time.deltaTime;
-                        if (deltaTime <= 0)
+                        showDelay -= Time.deltaTime;
+                        if (showDelay <= 0)
                         {
                             showTime = Time.time + 1f;
                             // The one-second lockout starts when the dialog appears, not when the
@@ -815,8 +815,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 {
                     case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
 
-                        deltaTime -= Time.deltaTime;
-                        if (deltaTime <= 0)
+                        showDelay -= Time.deltaTime;
+                        if (showDelay <= 0)
                         {
                             showTime = Time.time + 1f;
                             internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
@@ -925,8 +925,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 switch (internalState)
                 {
                     case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
-                        deltaTime -= Time.deltaTime;
-                        if (deltaTime <= 0)
+                        showDelay -= Time.deltaTime;
+                        if (showDelay <= 0)
                         {
                             showTime = Time.time + 1f;
                             internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
@@ -988,8 +988,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 switch (internalState)
                 {
                     case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
-                        deltaTime -= Time.deltaTime;
-                        if (deltaTime <= 0)
+                        showDelay -= Time.deltaTime;
+                        if (showDelay <= 0)
                         {
                             internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                             SetHandEnable(true);
@@ -1006,8 +1006,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 switch (internalState)
                 {
                     case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
-                        deltaTime -= Time.deltaTime;
-                        if (deltaTime <= 0)
+                        showDelay -= Time.deltaTime;
+                        if (showDelay <= 0)
                         {
                             SetHandEnable(true);
                             // The scope and weapon-store buttons are shown only when the countdown
@@ -1025,8 +1025,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 switch (internalState)
                 {
                     case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
-                        deltaTime -= Time.deltaTime;
-                        if (deltaTime <= 0)
+                        showDelay -= Time.deltaTime;
+                        if (showDelay <= 0)
                         {
                             showTime = Time.time + 1f;
                             internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
@@ -1058,8 +1058,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// </summary>
     IEnumerator Wait(float time)
     {
-        float x = time;
-        yield return new WaitForSeconds(x);
+        yield return new WaitForSeconds(time);
         SetDialogEnable(false);
         SetHandEnable(false);
     }
