@@ -775,22 +775,22 @@ public class GameInUIControl : MonoBehaviour
             fMoveLeft = 0;
         }
 
-        // These weapon types, a prop in use, or a locked camera turn off fire, sight and reload
-        // together with the reticle. Type 7 is blocked only while the reload/sight controls are
+        // These weapon states, a prop in use, or a locked camera turn off fire, sight and reload
+        // together with the reticle. Walking is blocked only while the reload/sight controls are
         // hidden.
-        if (player.Weapon.CurWeaponType == 2
-            || player.Weapon.CurWeaponType == 3
-            || player.Weapon.CurWeaponType == 8
-            || player.Weapon.CurWeaponType == 9
-            || player.Weapon.CurWeaponType == 10
-            || (player.Weapon.CurWeaponType == 7 && !player.isShowReloadAndSight)
-            || player.Weapon.CurWeaponType == 6
+        if (player.Weapon.CurWeaponType == Weapon.LOAD_STATE
+            || player.Weapon.CurWeaponType == Weapon.RECHAMBER_STATE
+            || player.Weapon.CurWeaponType == Weapon.WEAPON_OUT_STATE
+            || player.Weapon.CurWeaponType == Weapon.THROW_GRENADE_STATE
+            || player.Weapon.CurWeaponType == Weapon.NIGHT_VISION_USE
+            || (player.Weapon.CurWeaponType == Weapon.WEAPON_WALK_STATE && !player.isShowReloadAndSight)
+            || player.Weapon.CurWeaponType == Weapon.WEAPON_IN_STATE
             || player.isUsingProp
             || !PlayerCamera.Instance.Boolean_1)
         {
-            // For type 2 the fire button is turned off only when the pistol uses an external
-            // magazine; for other type-2 pistols it keeps its current enabled state.
-            if (player.Weapon.CurWeaponType == 2)
+            // While loading, the fire button is turned off only when the weapon uses an external
+            // magazine; otherwise it keeps its current enabled state.
+            if (player.Weapon.CurWeaponType == Weapon.LOAD_STATE)
             {
                 if (player.Weapon.MagazineType_0 == WeaponData.MagazineType.External
                     && buttonShotButton.enabled)
@@ -958,7 +958,7 @@ public class GameInUIControl : MonoBehaviour
 
     #region UpdateGameProgress
     /// <summary>
-    /// Timer text as mm:ss.hh from lvm.LeftTime in seconds. For 125.37, msec 125, hundreds 36 or 37
+    /// Timer text as mm:ss.hh from lvm.LeftTime in seconds. For 125.37, sec 125, hundreds 36 or 37
     /// depending on float rounding, min 2, so "02:05.37". Building into a reused StringBuilder and
     /// assigning only on change avoids a relabel every frame.
     /// </summary>
@@ -969,14 +969,14 @@ public class GameInUIControl : MonoBehaviour
         stringBuilder.Length = 0;
 
         float fProcess = lvm.LeftTime;
-        int msec = Mathf.FloorToInt(fProcess);
-        int hundreds = Mathf.FloorToInt((fProcess - msec) * 100);
-        int min = msec / 60;
+        int sec = Mathf.FloorToInt(fProcess);
+        int hundreds = Mathf.FloorToInt((fProcess - sec) * 100);
+        int min = sec / 60;
 
-        msec -= min * 60;
+        sec -= min * 60;
         stringBuilder.AppendFormat("{0}:{1}.{2}",
                                    min.ToString("D2"),
-                                   msec.ToString("D2"),
+                                   sec.ToString("D2"),
                                    hundreds.ToString("D2"));
 
         string strPassTime = stringBuilder.ToString();
@@ -989,13 +989,13 @@ public class GameInUIControl : MonoBehaviour
 
         // In the last five seconds a clock tick plays at most once per second. Reaching zero moves
         // gameTime to MaxValue, so no more ticks play for the rest of the run.
-        if (min <= 0 && msec <= 5 && Time.time - gameTime >= 1.0f)
+        if (min <= 0 && sec <= 5 && Time.time - gameTime >= 1.0f)
         {
             gameTime = Time.time;
 
             AudioManager.Instance.PlaySound(AudioManager.AUDIO_CLOCK);
 
-            if (msec <= 0)
+            if (sec <= 0)
             {
                 gameTime = float.MaxValue;
             }
