@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class GameBuyControl : MonoBehaviour
@@ -27,11 +26,11 @@ public class GameBuyControl : MonoBehaviour
 
     private void OnDisable()
     {
-        // Delegate.Remove matches by target and method, so the new delegate removes the one added
-        // in OnEnable.
+        // Removal matches by target and method, so the new delegate removes the one added in
+        // OnEnable.
         if (SingletonUnity<GameInUIManager>.Exists)
         {
-            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Remove(SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
+            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent -= this.EnterState;
         }
     }
 
@@ -40,7 +39,7 @@ public class GameBuyControl : MonoBehaviour
         // If the manager is missing at enable time, this component never subscribes.
         if (SingletonUnity<GameInUIManager>.Exists)
         {
-            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent = (Action<GameInUIManager.State>) Delegate.Combine(SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent, new Action<GameInUIManager.State>(this.EnterState));
+            SingletonUnity<GameInUIManager>.Instance.onStateEnterEvent += this.EnterState;
         }
     }
 

@@ -61,10 +61,9 @@ public class UIGameInBuy : MonoBehaviour {
         if (mGameInToolType == 0)
         {
             iconSprite.spriteName = "icon_boom";
-            // The price here and the label text must be kept in step: 2000 for grenades, 1000 for
-            // coolant.
+            // The label shows the price just set: 2000 for grenades, 1000 for coolant.
             mPriceValue = 2000;
-            priceLabel.text = 2000.ToString() + " BUY";
+            priceLabel.text = mPriceValue.ToString() + " BUY";
             showInfoLable.text = "You don't have any Stun Grenades left.";
             showInfoDetailInfoLabel.text = "Stun Grenade is designed to make a loud noise to make animals dizzy.";
         }
@@ -72,7 +71,7 @@ public class UIGameInBuy : MonoBehaviour {
         {
             iconSprite.spriteName = "icon_coolant";
             mPriceValue = 1000;
-            priceLabel.text = 1000.ToString() + " BUY";
+            priceLabel.text = mPriceValue.ToString() + " BUY";
             showInfoLable.text = "You don't have any Efficient Coolant left.";
             showInfoDetailInfoLabel.text = "Efficient Coolant can instantly cool your overheated TVG and make Thermal Vision available immediately.";
         }

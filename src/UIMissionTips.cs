@@ -60,9 +60,9 @@ public class UIMissionTips : MonoBehaviour
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             if (Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeapon(this.Data, weaponTableData))
             {
-                int int32_ = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
-                int int32_2 = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
-                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, int32_, int32_2);
+                int shopClass = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
+                int weaponIndex = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
+                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, shopClass, weaponIndex);
             }
             else
             {
