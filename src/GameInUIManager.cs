@@ -23,7 +23,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     [HideInInspector]
     public bool noShowAd = false;
 
-    private bool isPauseOnlineState;
+    private bool wasSightShown;
     private State state = State.GamePreViewState;
     private State stateOld;
     private bool isGameUIClicked = true;
@@ -132,7 +132,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
                NGUITools.SetActive(gameBuy, false);
                // Brings back the gameInSight visibility saved when pause, attack or buy was
                // entered. It is false until one of those has run.
-               NGUITools.SetActive(gameInSight, isPauseOnlineState);
+               NGUITools.SetActive(gameInSight, wasSightShown);
                NGUITools.SetActive(GameInMask, false);
                InternalEnterState(stateArg);
                 break;
@@ -142,7 +142,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
                Time.timeScale = 0;
                // Remembers whether gameInSight was showing, so that a later GamePlayState can show
                // it again. This must run before gameInSight is switched off on the next line.
-               isPauseOnlineState = gameInSight.active;
+               wasSightShown = gameInSight.active;
                NGUITools.SetActive(gameInPlay, false);
                NGUITools.SetActive(gameInSight, false);
                NGUITools.SetActive(gameInPause, true);
@@ -169,7 +169,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
             case State.GameAttackState:
                // Attack keeps game time running even when reached from pause or buy.
                Time.timeScale = 1;
-               isPauseOnlineState = gameInSight.active;
+               wasSightShown = gameInSight.active;
                NGUITools.SetActive(gameInPlay, false);
                NGUITools.SetActive(gameInSight, false);
                NGUITools.SetActive(gameInPause, false);
@@ -190,7 +190,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
             break;
             case State.GameBuyState:
                Time.timeScale = 0;
-               isPauseOnlineState = gameInSight.active;
+               wasSightShown = gameInSight.active;
                NGUITools.SetActive(gameInPlay, false);
                NGUITools.SetActive(gameInSight, false);
                NGUITools.SetActive(gameInPause, false);

@@ -244,11 +244,11 @@ public class UIMissionTips : MonoBehaviour
         switch (requireIndex)
         {
             case 1:
-                this.UIRequireObject[0].transform.localPosition = this.UIRequirePos_1;
+                this.UIRequireObject[0].transform.localPosition = this.UIRequirePosOneRow;
                 break;
 
             case 2:
-                this.UIRequireObject[0].transform.localPosition = this.UIRequirePos_2;
+                this.UIRequireObject[0].transform.localPosition = this.UIRequirePosTwoRows;
                 break;
         }
         // posArray is indexed by the number of detail items minus one. For example, 2 items gives
@@ -274,7 +274,7 @@ public class UIMissionTips : MonoBehaviour
     private int missionState;
     private UIWidget hiddenWidget;
     private int[] UIRequireType = new int[2];
-    private Vector3 UIRequirePos_2 = new Vector3(-150f, -125f, 0f);
-    private Vector3 UIRequirePos_1 = new Vector3(0f, -125f, 0f);
+    private Vector3 UIRequirePosTwoRows = new Vector3(-150f, -125f, 0f);
+    private Vector3 UIRequirePosOneRow = new Vector3(0f, -125f, 0f);
     private Vector3[] posArray = new Vector3[] { new Vector3(150f, -9f, 0f), new Vector3(100f, -9f, 0f), new Vector3(50f, -9f, 0f), new Vector3(0f, -9f, 0f) };
 }

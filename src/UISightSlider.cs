@@ -36,8 +36,8 @@ public class UISightSlider : MonoBehaviour
 
 			if (m_Plane.Raycast (ray, out dist)) 
 			{	
-				Vector3 offset = ray.GetPoint (dist);
-				UpdatePosition(offset.y);
+				Vector3 point = ray.GetPoint (dist);
+				UpdatePosition(point.y);
 			}
 		}
 	}
@@ -61,10 +61,10 @@ public class UISightSlider : MonoBehaviour
 					float dist = 0f;
 					if (m_Plane.Raycast (ray, out dist)) 
 					{	
-						Vector3 offset = ray.GetPoint (dist);
+						Vector3 point = ray.GetPoint (dist);
 						// Keeps the grab point under the finger, so the object does not jump its
 						// pivot to the touch on the first drag.
-						this.offset = offset.y - this.transform.position.y;
+						this.offset = point.y - this.transform.position.y;
 						
 					}
 				}
