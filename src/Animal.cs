@@ -43,14 +43,14 @@ public class Animal : ListedUnity<Animal>
     }
 
     /// <summary>
-    /// One body part a shot went through; string_0 is the part's name, vector3_0 where the ray
-    /// met it and float_0 how far along the ray.
+    /// One body part a shot went through; bodyName is the part's name, point where the ray
+    /// met it and distance how far along the ray.
     /// </summary>
     public class HitResult
     {
-        public string string_0;
-        public Vector3 vector3_0;
-        public float float_0;
+        public string bodyName;
+        public Vector3 point;
+        public float distance;
     }
 
     /// <summary>
@@ -59,7 +59,7 @@ public class Animal : ListedUnity<Animal>
     public class ShotInfo
     {
         public BodyData bodyData;
-        public List<HitResult> list_0;
+        public List<HitResult> hitResults;
     }
 
     private const int STATE_COUNT = 11;
@@ -69,12 +69,12 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     private static List<BodyData> mBodyDatas;
 
-    public int Int32_0;
-    public bool Boolean_1;
-    public bool Boolean_7;
-    public bool Boolean_8;
-    public bool Boolean_10;
-    public float Single_9;
+    public int RegionIndex;
+    public bool IsRunning;
+    public bool IsMoveStopped;
+    public bool HasWalked;
+    public bool IsBraking;
+    public float CurrentSpeed;
     public bool IsDie;
     public bool isShowCaseAnimal;
     public bool isStartLastShow;
@@ -114,7 +114,7 @@ public class Animal : ListedUnity<Animal>
     private bool mIsGameEnd;
     private bool mHitPending;
 
-    public AnimalData AnimalData_0
+    public AnimalData AnimalData
     {
         get
         {
@@ -122,7 +122,7 @@ public class Animal : ListedUnity<Animal>
         }
     }
 
-    public AnimationState AnimationState_0
+    public AnimationState AnimState
     {
         get
         {
@@ -130,7 +130,7 @@ public class Animal : ListedUnity<Animal>
         }
     }
 
-    public AnimationType AnimationType_0
+    public AnimationType AnimType
     {
         get
         {
@@ -160,7 +160,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Wounded: half its health or less is left, so it limps instead of running.
     /// </summary>
-    public bool Boolean_0
+    public bool IsWounded
     {
         get
         {
@@ -171,7 +171,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Charging or attacking the player.
     /// </summary>
-    public bool Boolean_3
+    public bool IsAttacking
     {
         get
         {
@@ -182,7 +182,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Already running off.
     /// </summary>
-    public bool Boolean_4
+    public bool IsFleeing
     {
         get
         {
@@ -193,7 +193,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// A living animal of the level's target kind: the ones the goal counts.
     /// </summary>
-    public bool Boolean_6
+    public bool IsLiveTarget
     {
         get
         {
@@ -213,7 +213,7 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            return mStates[mStateMachine.Int32_0];
+            return mStates[mStateMachine.CurrentStateId];
         }
     }
 
@@ -225,7 +225,7 @@ public class Animal : ListedUnity<Animal>
         }
     }
 
-    public Navigation Navigation_0
+    public Navigation Navigation
     {
         get
         {
@@ -236,18 +236,18 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// The node the current route ends at, null when it heads for a position.
     /// </summary>
-    public Node Node_0
+    public Node TargetNode
     {
         get
         {
-            return mNavigation == null ? null : mNavigation.Node_0;
+            return mNavigation == null ? null : mNavigation.TargetNode;
         }
     }
 
     /// <summary>
     /// The node the animal is in.
     /// </summary>
-    public Node Node_1
+    public Node CurrentNode
     {
         get
         {
@@ -267,20 +267,10 @@ public class Animal : ListedUnity<Animal>
         }
     }
 
-    public Vector3 Vector3_1 { get { return Position; } set { Position = value; } }
-
-    public float Radius
-    {
-        get
-        {
-            return mRadius;
-        }
-    }
-
     /// <summary>
     /// Health left; zero or less is dead.
     /// </summary>
-    public float Single_2
+    public float CurrentHealth
     {
         get
         {
@@ -291,7 +281,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Body radius: half the narrow side of the hit bounds.
     /// </summary>
-    public float Single_6
+    public float Radius
     {
         get
         {
@@ -302,7 +292,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Height of the hit bounds.
     /// </summary>
-    public float Single_7
+    public float Height
     {
         get
         {
@@ -313,7 +303,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Size: half the long side of the hit bounds.
     /// </summary>
-    public float Single_8
+    public float Size
     {
         get
         {
@@ -324,7 +314,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Running speed.
     /// </summary>
-    public float Single_13
+    public float RunSpeed
     {
         get
         {
@@ -335,7 +325,7 @@ public class Animal : ListedUnity<Animal>
     /// <summary>
     /// Heading on the ground.
     /// </summary>
-    public VectorXZ VectorXZ_0
+    public VectorXZ Heading
     {
         get
         {
@@ -347,7 +337,7 @@ public class Animal : ListedUnity<Animal>
     {
         get
         {
-            return (AnimalState)mStateMachine.Int32_0;
+            return (AnimalState)mStateMachine.CurrentStateId;
         }
     }
 
@@ -363,7 +353,7 @@ public class Animal : ListedUnity<Animal>
         List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
-            if (animals[i] != animal && animals[i].Boolean_3)
+            if (animals[i] != animal && animals[i].IsAttacking)
             {
                 return false;
             }
@@ -376,7 +366,7 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public static Vector3 GetShowBloodHitPoint(List<HitResult> hitResults)
     {
-        return hitResults[0].vector3_0;
+        return hitResults[0].point;
     }
 
     /// <summary>
@@ -408,7 +398,7 @@ public class Animal : ListedUnity<Animal>
         mRadius = Mathf.Min(size.x, size.z) * 0.5f;
         collider.enabled = false;
         mHealth = health;
-        Boolean_7 = true;
+        IsMoveStopped = true;
 
         mStateMachine = new StateMachine<Animal>(this, STATE_COUNT);
         mStates = new FSMState<Animal>[STATE_COUNT];
@@ -449,11 +439,12 @@ public class Animal : ListedUnity<Animal>
 
     /// <summary>
     /// Steers toward the route's direction plus the adjustors', turning at turnSpeed, and moves
-    /// forward at Single_9, which eases to the mode's speed, or to zero while Boolean_10 stops it.
+    /// forward at CurrentSpeed, which eases to the mode's speed, or to zero while IsBraking
+    /// stops it.
     /// </summary>
     private void UpdateMove()
     {
-        if (mNavigation == null || Boolean_7 || IsDie)
+        if (mNavigation == null || IsMoveStopped || IsDie)
         {
             return;
         }
@@ -468,9 +459,9 @@ public class Animal : ListedUnity<Animal>
                 }
             }
         }
-        float targetSpeed = Boolean_10 ? 0f : mMoveSpeed;
+        float targetSpeed = IsBraking ? 0f : mMoveSpeed;
         float step = runSpeed * Time.deltaTime;
-        Single_9 = Single_9 < targetSpeed ? Mathf.Min(Single_9 + step, targetSpeed) : Mathf.Max(Single_9 - step, targetSpeed);
+        CurrentSpeed = CurrentSpeed < targetSpeed ? Mathf.Min(CurrentSpeed + step, targetSpeed) : Mathf.Max(CurrentSpeed - step, targetSpeed);
         if (direction.sqrMagnitude > 0.0001f)
         {
             Quaternion rotation = Quaternion.LookRotation(direction.toVector3(0f), Vector3.up);
@@ -478,7 +469,7 @@ public class Animal : ListedUnity<Animal>
         }
         Vector3 forward = transform.forward;
         forward.y = 0f;
-        Position += forward.normalized * Single_9 * Time.deltaTime;
+        Position += forward.normalized * CurrentSpeed * Time.deltaTime;
         UpdateGround();
     }
 
@@ -488,7 +479,7 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public bool AnimGo(int region, int moveMode, Node node)
     {
-        return AnimGo(region, moveMode, node, VectorXZ.VectorXZ_1);
+        return AnimGo(region, moveMode, node, VectorXZ.zero);
     }
 
     /// <summary>
@@ -500,7 +491,7 @@ public class Animal : ListedUnity<Animal>
         {
             return false;
         }
-        return GoPath(NavPath.GetPath(region, mNode, nodeIndex), moveMode, VectorXZ.VectorXZ_1);
+        return GoPath(NavPath.GetPath(region, mNode, nodeIndex), moveMode, VectorXZ.zero);
     }
 
     public bool AnimGo(int region, int moveMode, Node node, VectorXZ direction)
@@ -545,12 +536,12 @@ public class Animal : ListedUnity<Animal>
                 }
             }
             HitResult result = new HitResult();
-            result.string_0 = mCollisionHelpers[i].FindRegionByTextureCoordinate(nearest.texCoord);
-            result.vector3_0 = nearest.m_Point;
-            result.float_0 = nearest.m_Distance;
+            result.bodyName = mCollisionHelpers[i].FindRegionByTextureCoordinate(nearest.texCoord);
+            result.point = nearest.m_Point;
+            result.distance = nearest.m_Distance;
             hitResults.Add(result);
         }
-        hitResults.Sort((a, b) => a.float_0.CompareTo(b.float_0));
+        hitResults.Sort((a, b) => a.distance.CompareTo(b.distance));
         return hitResults.Count > 0;
     }
 
@@ -574,7 +565,7 @@ public class Animal : ListedUnity<Animal>
     public void Fly()
     {
         mIsFly = true;
-        Flee(0, VectorXZ.VectorXZ_1);
+        Flee(0, VectorXZ.zero);
     }
 
     public float GetAnimLength()
@@ -603,7 +594,7 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public void InitAttackPlayer()
     {
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
         mAttackPlayer = false;
         if (levelData.attackPlayerValue > -1 && mAnimalData.attackChance > -1)
         {
@@ -628,7 +619,7 @@ public class Animal : ListedUnity<Animal>
     {
         if (!mIsGameEnd)
         {
-            mStates[mStateMachine.Int32_0].Notify(messageId, args);
+            mStates[mStateMachine.CurrentStateId].Notify(messageId, args);
         }
     }
 
@@ -638,12 +629,12 @@ public class Animal : ListedUnity<Animal>
     public void NotifyHit()
     {
         HitResult result = new HitResult();
-        result.string_0 = "Body";
-        result.vector3_0 = MiddlePoint;
+        result.bodyName = "Body";
+        result.point = MiddlePoint;
         List<HitResult> results = new List<HitResult>();
         results.Add(result);
         mLastShotInfo = new ShotInfo();
-        mLastShotInfo.list_0 = results;
+        mLastShotInfo.hitResults = results;
         mLastShotInfo.bodyData = GetBodyData(results);
         mHealth = 0f;
         mHitPending = true;
@@ -657,7 +648,7 @@ public class Animal : ListedUnity<Animal>
     public void NotifyHit(Weapon.WeaponShotInfo info, List<Animal> shootList, ref bool isHasShadowEyeList)
     {
         mLastShotInfo = new ShotInfo();
-        mLastShotInfo.list_0 = info.list_0;
+        mLastShotInfo.hitResults = info.list_0;
         mLastShotInfo.bodyData = GetBodyData(info.list_0);
         mHealth -= info.float_0 * mLastShotInfo.bodyData.DamgeMultiple;
         mHitPending = true;
@@ -679,7 +670,7 @@ public class Animal : ListedUnity<Animal>
         {
             for (int j = 0; j < mBodyDatas.Count; j++)
             {
-                if (mBodyDatas[j].BodyName == results[i].string_0 && (best == null || mBodyDatas[j].DamgeMultiple > best.DamgeMultiple))
+                if (mBodyDatas[j].BodyName == results[i].bodyName && (best == null || mBodyDatas[j].DamgeMultiple > best.DamgeMultiple))
                 {
                     best = mBodyDatas[j];
                 }
@@ -737,7 +728,7 @@ public class Animal : ListedUnity<Animal>
             return;
         }
         mHitPending = false;
-        Messager.onAnimalHit(this, mLastShotInfo.list_0, processHit);
+        Messager.onAnimalHit(this, mLastShotInfo.hitResults, processHit);
         if (mHealth > 0f)
         {
             Notify((int)MessageID.BeAttack);
@@ -746,7 +737,7 @@ public class Animal : ListedUnity<Animal>
         IsDie = true;
         if (mIsFly)
         {
-            mStateMachine.SetState((int)AnimalState.BirdDie, transform.forward * Single_9);
+            mStateMachine.SetState((int)AnimalState.BirdDie, transform.forward * CurrentSpeed);
         }
         else
         {
@@ -776,7 +767,7 @@ public class Animal : ListedUnity<Animal>
     public void SetAnimalData(AnimalData animalData)
     {
         mAnimalData = animalData;
-        mIsTarget = animalData.AnimalName == SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.target;
+        mIsTarget = animalData.AnimalName == SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData.target;
     }
 
     /// <summary>
@@ -794,12 +785,12 @@ public class Animal : ListedUnity<Animal>
     {
         if (mNode != null)
         {
-            mNode.List_1.Remove(this);
+            mNode.Animals.Remove(this);
         }
         mNode = node;
         if (mNode != null)
         {
-            mNode.List_1.Add(this);
+            mNode.Animals.Add(this);
         }
     }
 
@@ -820,7 +811,7 @@ public class Animal : ListedUnity<Animal>
     {
         SettingMovePar(moveMode);
         mNavigation = navigation;
-        Boolean_7 = false;
+        IsMoveStopped = false;
     }
 
     public void SpecialProcessingHit(bool processHit)

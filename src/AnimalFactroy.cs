@@ -33,9 +33,9 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
             return null;
         }
         Animal animal = CreateAnim(animalData);
-        animal.Int32_0 = regionIndex;
+        animal.RegionIndex = regionIndex;
         animal.SetNode(node);
-        animal.Vector3_1 = node.GetRandomEmptyPosition(animal.Single_8).toVector3(node.transform.position.y);
+        animal.Position = node.GetRandomEmptyPosition(animal.Size).toVector3(node.transform.position.y);
         animal.transform.eulerAngles = new Vector3(0f, Random.Range(0f, 360f), 0f);
         animal.InitGround();
         return animal;

@@ -14,7 +14,7 @@ public class AttackRun : FSMState<Animal>
     {
         Owner.SettingMovePar(0, new TargetNavigation(Owner));
         Owner.SetAdjustor(null);
-        Owner.Boolean_1 = true;
+        Owner.IsRunning = true;
         Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.3f);
     }
 
@@ -29,7 +29,7 @@ public class AttackRun : FSMState<Animal>
 
     public override void Exit(int toState)
     {
-        Owner.Boolean_7 = true;
+        Owner.IsMoveStopped = true;
     }
 
     public override void Notify(int message, params object[] args)
@@ -46,7 +46,7 @@ public class AttackRun : FSMState<Animal>
     public override void Update()
     {
         VectorXZ toCamera = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Position;
-        if (toCamera.magnitude <= Owner.Single_8 * 2f)
+        if (toCamera.magnitude <= Owner.Size * 2f)
         {
             SetState((int)Animal.AnimalState.Attack);
         }

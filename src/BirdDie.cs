@@ -44,10 +44,10 @@ public class BirdDie : FSMState<Animal> {
             velocity -= Vector3.Scale(velocity, drag * Time.deltaTime);
             velocity.y -= gravity * Time.deltaTime;
             Animal animal = Owner;
-            animal.Vector3_1 += velocity * Time.deltaTime;
+            animal.Position += velocity * Time.deltaTime;
             // The ray only looks 1.5 units down, so landing is detected just before contact.
-            if (Physics.Raycast(Owner.Vector3_1, Vector3.down, out groundHit, 1.5f, groundLayerMask)) {
-                Owner.Vector3_1 = groundHit.point + Vector3.up * Owner.Single_7 * 0.5f;
+            if (Physics.Raycast(Owner.Position, Vector3.down, out groundHit, 1.5f, groundLayerMask)) {
+                Owner.Position = groundHit.point + Vector3.up * Owner.Height * 0.5f;
                 Owner.PlayAnim(AnimationType.Impact);
                 landed = true;
             }

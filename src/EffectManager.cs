@@ -27,11 +27,11 @@ public class EffectManager : SingletonUnity<EffectManager>
     {
         // Every handler added here is removed in OnDestroy, so a destroyed manager receives no
         // more events.
-        Messager.action_0 += onAnimalHit;
-        Messager.action_3 += onEnvironmentHit;
-        Messager.action_6 += OnWeaponEffect;
-        Messager.action_7 += OnStartRocket;
-        Messager.action_8 += OnExplosion;
+        Messager.AnimalHit += onAnimalHit;
+        Messager.EnvironmentHit += onEnvironmentHit;
+        Messager.WeaponEffect += OnWeaponEffect;
+        Messager.RocketStarted += OnStartRocket;
+        Messager.Exploded += OnExplosion;
         Init();
     }
 
@@ -181,10 +181,10 @@ public class EffectManager : SingletonUnity<EffectManager>
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        Messager.action_0 -= onAnimalHit;
-        Messager.action_3 -= onEnvironmentHit;
-        Messager.action_6 -= OnWeaponEffect;
-        Messager.action_7 -= OnStartRocket;
-        Messager.action_8 -= OnExplosion;
+        Messager.AnimalHit -= onAnimalHit;
+        Messager.EnvironmentHit -= onEnvironmentHit;
+        Messager.WeaponEffect -= OnWeaponEffect;
+        Messager.RocketStarted -= OnStartRocket;
+        Messager.Exploded -= OnExplosion;
     }
 }

@@ -22,11 +22,11 @@ public class Explosion : MonoBehaviour
 
         for (int i = 0; i < animalsList.Count; i++)
         {
-            float range = this.XZRange + animalsList[i].Single_8;
-            float rangeY = animalsList[i].Single_7 + this.YRange;
-            if (VectorXZ.SqrMagnitude(animalsList[i].Vector3_1 - tPos) < range * range)
+            float range = this.XZRange + animalsList[i].Size;
+            float rangeY = animalsList[i].Height + this.YRange;
+            if (VectorXZ.SqrMagnitude(animalsList[i].Position - tPos) < range * range)
             {
-                if (Mathf.Abs(animalsList[i].Vector3_1.y - tPos.y) < rangeY)
+                if (Mathf.Abs(animalsList[i].Position.y - tPos.y) < rangeY)
                 {
                     hitedList.Add(animalsList[i]);
                     animalsList[i].NotifyHit();

@@ -22,41 +22,41 @@ public class Flee : FSMState<Animal>
     public override void Enter(int fromState)
     {
         this.isHitReacting = false;
-        Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(this.Owner.Int32_0, 0);
+        Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(this.Owner.RegionIndex, 0);
         // Integer Range excludes Length, so every node can be chosen. An empty node list throws
         // here.
         Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
-        // Boolean_0 pairs mode 2 with WoundWalk, and otherwise mode 0 with Run. Keep these pairs
+        // IsWounded pairs mode 2 with WoundWalk, and otherwise mode 0 with Run. Keep these pairs
         // matched.
-        if (this.Owner.Boolean_0)
+        if (this.Owner.IsWounded)
         {
             // If AnimGo fails with the node, it retries with 0 in the node's place.
-            if (!this.Owner.AnimGo(this.Owner.Int32_0, 2, node))
+            if (!this.Owner.AnimGo(this.Owner.RegionIndex, 2, node))
             {
-                this.Owner.AnimGo(this.Owner.Int32_0, 2, 0);
+                this.Owner.AnimGo(this.Owner.RegionIndex, 2, 0);
             }
         }
-        else if (!this.Owner.AnimGo(this.Owner.Int32_0, 0, node))
+        else if (!this.Owner.AnimGo(this.Owner.RegionIndex, 0, node))
         {
-            this.Owner.AnimGo(this.Owner.Int32_0, 0, 0);
+            this.Owner.AnimGo(this.Owner.RegionIndex, 0, 0);
         }
         Adjustor[] adjustors = new Adjustor[3];
         adjustors[0] = null;
-        ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Owner.Single_6 * 2f, ListedUnity<Animal>.List);
+        ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Owner.Radius * 2f, ListedUnity<Animal>.List);
         objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
         adjustors[1] = objectAdjustor;
         adjustors[2] = null;
         this.Owner.SetAdjustor(adjustors);
-        this.Owner.Boolean_1 = true;
-        // Coming from state 5, the crossfade is shorter and Single_9 is taken from Single_13.
+        this.Owner.IsRunning = true;
+        // Coming from state 5, the crossfade is shorter and CurrentSpeed is taken from RunSpeed.
         if (fromState == 5)
         {
-            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
-            this.Owner.Single_9 = this.Owner.Single_13;
+            this.Owner.PlayAnim(!this.Owner.IsWounded ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
+            this.Owner.CurrentSpeed = this.Owner.RunSpeed;
         }
         else
         {
-            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+            this.Owner.PlayAnim(!this.Owner.IsWounded ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
         }
         // Reset so the exit check in Update fires once for this flee.
         this.hasExited = false;
@@ -69,7 +69,7 @@ public class Flee : FSMState<Animal>
         int mode = (int) args[0];
         if (mode == 1)
         {
-            if (this.Owner.Boolean_0)
+            if (this.Owner.IsWounded)
             {
                 this.Owner.SettingMovePar(2);
             }
@@ -77,38 +77,38 @@ public class Flee : FSMState<Animal>
             {
                 this.Owner.SettingMovePar(0);
             }
-            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+            this.Owner.PlayAnim(!this.Owner.IsWounded ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
         }
         else
         {
             this.isHitReacting = false;
             VectorXZ direction = (VectorXZ)args[1];
-            Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(this.Owner.Int32_0, 0);
+            Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(this.Owner.RegionIndex, 0);
             Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
-            this.Owner.AnimGo(this.Owner.Int32_0, this.Owner.Boolean_0 ? 2 : 0, node, direction);
+            this.Owner.AnimGo(this.Owner.RegionIndex, this.Owner.IsWounded ? 2 : 0, node, direction);
             Adjustor[] adjustors = new Adjustor[3];
             adjustors[0] = null;
-            ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Owner.Single_6 * 2f, ListedUnity<Animal>.List);
+            ObjectAdjustor objectAdjustor = new ObjectAdjustor(this.Owner.Radius * 2f, ListedUnity<Animal>.List);
             objectAdjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
             adjustors[1] = objectAdjustor;
             adjustors[2] = null;
             this.Owner.SetAdjustor(adjustors);
-            this.Owner.Boolean_1 = true;
-            this.Owner.PlayAnim(!this.Owner.Boolean_0 ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
+            this.Owner.IsRunning = true;
+            this.Owner.PlayAnim(!this.Owner.IsWounded ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.3f);
             this.hasExited = false;
         }
     }
 
     public override void Exit(int toState)
     {
-        this.Owner.Boolean_7 = true;
+        this.Owner.IsMoveStopped = true;
     }
 
     private bool isFront()
     {
         Vector3 position = SingletonUnity<PlayerCamera>.Instance.transform.position;
         // True when the animal faces away from the camera.
-        return (Vector3.Dot(this.Owner.Vector3_1 - position, this.Owner.transform.forward) > 0f);
+        return (Vector3.Dot(this.Owner.Position - position, this.Owner.transform.forward) > 0f);
     }
 
     public override void Notify(int message, params object[] args)
@@ -116,13 +116,13 @@ public class Flee : FSMState<Animal>
         if (message == 1)
         {
             this.isHitReacting = true;
-            // A running animal with Boolean_0 set switches to mode 2 movement as well as the
+            // A running animal with IsWounded set switches to mode 2 movement as well as the
             // wounded animation.
-            if (this.Owner.AnimationType_0 != AnimationType.Run)
+            if (this.Owner.AnimType != AnimationType.Run)
             {
                 this.Owner.PlayAnim(AnimationType.WoundedWalkHitReact);
             }
-            else if (this.Owner.Boolean_0)
+            else if (this.Owner.IsWounded)
             {
                 this.Owner.PlayAnim(AnimationType.RunHitToWounded);
                 this.Owner.SettingMovePar(2);
@@ -141,23 +141,23 @@ public class Flee : FSMState<Animal>
     private IEnumerator NotifyOtherIdleFlee()
     {
         yield return new WaitForSeconds(3.5f);
-        if (this.Owner.Boolean_6 && !this.Owner.Boolean_4)
+        if (this.Owner.IsLiveTarget && !this.Owner.IsFleeing)
         {
-            this.Owner.Flee(0, VectorXZ.VectorXZ_1);
+            this.Owner.Flee(0, VectorXZ.zero);
         }
     }
 
     public override void Update()
     {
         // SetState does not leave Update, so the checks below still run this frame.
-        if ((this.Owner.Boolean_10 && (this.Owner.Single_9 == 0f)) || this.Owner.Boolean_7)
+        if ((this.Owner.IsBraking && (this.Owner.CurrentSpeed == 0f)) || this.Owner.IsMoveStopped)
         {
             this.SetState(0);
         }
         // Returns to the looping clip at 80% of the hit reaction, with a 0.2 crossfade.
-        if (this.isHitReacting && (this.Owner.AnimationState_0.normalizedTime > 0.8f))
+        if (this.isHitReacting && (this.Owner.AnimState.normalizedTime > 0.8f))
         {
-            if (this.Owner.Boolean_0)
+            if (this.Owner.IsWounded)
             {
                 this.Owner.PlayAnim(AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
             }
@@ -168,7 +168,7 @@ public class Flee : FSMState<Animal>
             this.isHitReacting = false;
         }
         // hasExited makes the exit message and the destruction happen only once.
-        if (((this.Owner.Node_0 != null) && this.Owner.Node_0.ContainInside((VectorXZ)this.Owner.Vector3_1, 0.6f)) && !this.hasExited)
+        if (((this.Owner.TargetNode != null) && this.Owner.TargetNode.ContainInside((VectorXZ)this.Owner.Position, 0.6f)) && !this.hasExited)
         {
             this.hasExited = true;
             // The node is cleared and the exit announced before the animal is destroyed.

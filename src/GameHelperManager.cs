@@ -165,7 +165,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
 
     public bool NeedStopLevelTime()
     {
-        LevelData lvlData = GameManger.Instance.LevelManager_0.LevelData_0;
+        LevelData lvlData = GameManger.Instance.LevelManager_0.CurrentLevelData;
         bool levelNormal = (lvlData.missionMode == LevelData.MissionMode.LevelMode);
         int param_6 = PlayerDataManager.GetRegionLevelProgress(lvlData.RegionName + lvlData.missionMode);
         var level = Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel();

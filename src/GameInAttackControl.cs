@@ -75,7 +75,7 @@ public class GameInAttackControl : MonoBehaviour
     {
         Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
         player.NearWeapon_0.SetState(2);
-        player.PlayCameraAnim(animal.AnimalData_0);
+        player.PlayCameraAnim(animal.AnimalData);
         SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, 2f);
     }
 

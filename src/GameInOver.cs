@@ -88,7 +88,7 @@ public class GameInOver : MonoBehaviour
     /// </summary>
     public void ClickRetry()
     {
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
         if (PlayerDataManager.GetPlayerEnergy() < levelData.energyCost)
         {
             SingletonUnity<UITopMenu>.Instance.ClickEnergy();

@@ -664,7 +664,7 @@ public class GameInUIControl : MonoBehaviour
             {
                 if (tempAnimal != null)
                 {
-                    ShowAnimaNameLabel.text = tempAnimal.AnimalData_0.GetDisplayName(1);
+                    ShowAnimaNameLabel.text = tempAnimal.AnimalData.GetDisplayName(1);
                 }
                 else
                 {

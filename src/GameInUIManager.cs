@@ -77,7 +77,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     {
         // Music is chosen from the current level's data, so the level must be loaded before Start
         // runs.
-        LevelData levelData = GameManger.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = GameManger.Instance.LevelManager_0.CurrentLevelData;
         AudioManager.Instance.PlayMusicClock(levelData.audioName, 1.0f, 1.0f, 2.0f,16);
     }
 

@@ -209,7 +209,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			Singleton<ImportUpdateManager>.Instance.Read();
 			gameState = GameState.NONE;
 			levelManager = new LevelManager();
-			Messager.action_5 += OnLevelEnd;
+			Messager.LevelEnded += OnLevelEnd;
 		}
 	}
 
@@ -285,7 +285,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
 		{
-			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+			LevelManager_0.CurrentLevelData = LevelManager_0.GetNextLevelData(LevelManager_0.CurrentLevelData);
 		}
 		NeedState = MenuUIManager.UIState.ShowMissionState;
 		UnloadResources();
@@ -299,7 +299,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
 		{
-			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+			LevelManager_0.CurrentLevelData = LevelManager_0.GetNextLevelData(LevelManager_0.CurrentLevelData);
 		}
 		NeedState = uiState;
 		UnloadResources();
@@ -387,11 +387,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			if (levelState != LevelManager.LevelState.Won)
 			{
 				PlayerDataManager.AddGameFaiure();
-				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_43 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_44 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_45))
+				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.CurrentLevelData.LevelName == PlayerDataManager.string_43 || LevelManager_0.CurrentLevelData.LevelName == PlayerDataManager.string_44 || LevelManager_0.CurrentLevelData.LevelName == PlayerDataManager.string_45))
 				{
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameHelpOverState);
 				}
-				else if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+				else if (LevelManager_0.CurrentLevelData.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 				{
 					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePreOverState);
@@ -401,30 +401,30 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				}
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.missionMode.ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager_0.CurrentLevelData.missionMode.ToString());
 			}
 			else
 			{
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1, 0.5f, 0f);
 				PlayerDataManager.RemoveGameFaiure();
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.missionMode.ToString());
-				if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.CampaignMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode)
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager_0.CurrentLevelData.missionMode.ToString());
+				if (LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.CampaignMode || LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.SpecialMode || LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.ChallengeMode)
 				{
 					if (PlayerDataManager.bool_6)
 					{
-						PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
+						PlayerDataManager.AddRegionLevelName(LevelManager_0.CurrentLevelData.RegionName + LevelManager_0.CurrentLevelData.missionMode);
 					}
 					else
 					{
-						LevelManager_0.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager_0.LevelData_0);
+						LevelManager_0.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager_0.CurrentLevelData);
 					}
 				}
-				else if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+				else if (LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.LevelMode)
 				{
-					PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
-					Singleton<AchievementManager>.Instance.AddChievementRegionFinish(LevelManager_0.LevelData_0);
-					if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
+					PlayerDataManager.AddRegionLevelName(LevelManager_0.CurrentLevelData.RegionName + LevelManager_0.CurrentLevelData.missionMode);
+					Singleton<AchievementManager>.Instance.AddChievementRegionFinish(LevelManager_0.CurrentLevelData);
+					if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.CurrentLevelData.RegionName, LevelData.MissionMode.LevelMode) == null)
 					{
 						List<RegionData> regionDataList = DataManager.GetRegionDataList();
 						string currentRegionName = PlayerDataManager.GetCurrentRegionName();
@@ -474,9 +474,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	protected override void OnDestroy()
 	{
-		if (Messager.action_5 != null)
+		if (Messager.LevelEnded != null)
 		{
-			Messager.action_5 -= OnLevelEnd;
+			Messager.LevelEnded -= OnLevelEnd;
 		}
 		if (levelManager != null)
 		{
@@ -618,9 +618,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		NeedState = MenuUIManager.UIState.MainMenuState;
-		LevelManager_0.LevelData_0 = levelData;
+		LevelManager_0.CurrentLevelData = levelData;
 		PlayerDataManager.UsePlayerEnergy(levelData.energyCost, false);
-		String_0 = LevelManager_0.LevelData_0.ScenceName;
+		String_0 = LevelManager_0.CurrentLevelData.ScenceName;
 		PlayerDataManager.string_40 = string.Empty;
 		if (SingletonUnity<MenuUIManager>.Exists)
 		{
@@ -636,7 +636,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void SetNext()
 	{
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
-		LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+		LevelManager_0.CurrentLevelData = LevelManager_0.GetNextLevelData(LevelManager_0.CurrentLevelData);
 		NeedState = MenuUIManager.UIState.ShowWeaponState;
 		String_0 = "Main";
 		UnloadResources();

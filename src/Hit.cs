@@ -21,9 +21,9 @@ public class Hit : FSMState<Animal>
         {
             turnToHunter = true;
             _currentQuaternion = Owner.transform.rotation;
-            // Direction from the animal to the player camera. The animal's own Vector3_1 is the
+            // Direction from the animal to the player camera. The animal's own Position is the
             // origin of this vector.
-            Vector3 forward = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Vector3_1;
+            Vector3 forward = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Position;
             _targetQuaternion = Quaternion.LookRotation(forward, Vector3.up);
             // Turn time in seconds is the angle divided by 180 with a floor of 0.5. A 90 degree
             // turn gives 0.5 s and a 180 degree turn gives 1 s.
@@ -46,7 +46,7 @@ public class Hit : FSMState<Animal>
         }
         else
         {
-            if (Owner.Boolean_0)
+            if (Owner.IsWounded)
             {
                 Owner.PlayAnim(AnimationType.HitToWound);
             }
@@ -67,7 +67,7 @@ public class Hit : FSMState<Animal>
     private int _index = 0;
 
     /// <summary>
-    /// True only when no animal in the shared list has Boolean_3 set. An empty list also gives
+    /// True only when no animal in the shared list has IsAttacking set. An empty list also gives
     /// true.
     /// </summary>
     public bool IsStartAttacking()
@@ -75,7 +75,7 @@ public class Hit : FSMState<Animal>
         List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
-            if (animals[i].Boolean_3)
+            if (animals[i].IsAttacking)
             {
                 return false;
             }
@@ -135,7 +135,7 @@ public class Hit : FSMState<Animal>
         {
             // Leaves once the hit clip is 80 percent played, so the return does not wait for the
             // tail of the clip.
-            if (Owner.AnimationState_0.normalizedTime > 0.8f)
+            if (Owner.AnimState.normalizedTime > 0.8f)
             {
                 this.SetState((int)Animal.AnimalState.Flee);
             }

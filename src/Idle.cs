@@ -19,7 +19,7 @@ public class Idle : FSMState<Animal>
         Owner.PlayAnim(AnimationType.Idle1,
             WrapMode.ClampForever).speed = UnityEngine.Random.Range(0.9f, 1.1f);
         _stateTime = Time.time;
-        Owner.Boolean_10 = false;
+        Owner.IsBraking = false;
         _skipPlay = false;
         // Reseeds Unity's global random generator from the clock. This affects every other user of
         // UnityEngine.Random, not only this animal. The cast keeps only the low 32 bits of the
@@ -35,7 +35,7 @@ public class Idle : FSMState<Animal>
         Owner.PlayAnim((AnimationType)(int)param[0],
             WrapMode.ClampForever).speed = UnityEngine.Random.Range(0.9f, 1.1f);
         _stateTime = Time.time;
-        Owner.Boolean_10 = false;
+        Owner.IsBraking = false;
         _skipPlay = false;
     }
     public override void Exit(int toState)
@@ -47,19 +47,19 @@ public class Idle : FSMState<Animal>
     bool isNearWithOther()
     {
         int animIndex = 0;
-        // Checks only animals in the owner's Node_1 when it has one, otherwise every listed
+        // Checks only animals in the owner's CurrentNode when it has one, otherwise every listed
         // animal.
-        System.Collections.Generic.List<Animal> list = Owner.Node_1 == null ? ListedUnity<Animal>.List : Owner.Node_1.List_1;
+        System.Collections.Generic.List<Animal> list = Owner.CurrentNode == null ? ListedUnity<Animal>.List : Owner.CurrentNode.Animals;
         for (animIndex = 0; animIndex < list.Count; ++animIndex)
         {
             if (list[animIndex] != Owner)
             {
-                Vector3 dirVec = list[animIndex].Vector3_1 - Owner.Vector3_1;
+                Vector3 dirVec = list[animIndex].Position - Owner.Position;
                 float sqrMag = dirVec.sqrMagnitude;
                 // Two animals count as too close when their distance is under 75 percent of the
-                // sum of their Single_8 values. Squared values are compared to avoid a square
+                // sum of their Size values. Squared values are compared to avoid a square
                 // root; for sizes 2 and 2 the limit is 3, so 9 is compared with sqrMag.
-                float allow = (list[animIndex].Single_8 + Owner.Single_8) * 0.75f;
+                float allow = (list[animIndex].Size + Owner.Size) * 0.75f;
                 if (sqrMag < allow * allow)
                 {
                     return true;
@@ -87,7 +87,7 @@ public class Idle : FSMState<Animal>
     {
         Owner.PlayAnim(type, WrapMode.ClampForever).speed = UnityEngine.Random.Range(0.9f, 1.1f);
         _stateTime = Time.time;
-        Owner.Boolean_10 = false;
+        Owner.IsBraking = false;
     }
     public override void Update()
     {
@@ -99,10 +99,10 @@ public class Idle : FSMState<Animal>
         }
         else
         {
-            // A fourth choice, walking away, is possible only when Boolean_8 is false and the
+            // A fourth choice, walking away, is possible only when HasWalked is false and the
             // animal is not the showcase animal. Otherwise the animal only cycles through idles.
             int count = 3;
-            if (Owner.Boolean_8 == false && Owner.isShowCaseAnimal == false)
+            if (Owner.HasWalked == false && Owner.isShowCaseAnimal == false)
             {
                 count = 4;
             }

@@ -23,12 +23,12 @@ public class InfraredManager : MonoBehaviour
 
     private void OnEnable()
     {
-        Messager.action_9 += SetViewMode;
+        Messager.ViewModeSet += SetViewMode;
     }
 
     private void OnDisable()
     {
-        Messager.action_9 -= SetViewMode;
+        Messager.ViewModeSet -= SetViewMode;
     }
 
     /// <summary>

@@ -78,12 +78,6 @@ public class LevelManager
         set { mLevelData = value; }
     }
 
-    public LevelData LevelData_0
-    {
-        get { return CurrentLevelData; }
-        set { CurrentLevelData = value; }
-    }
-
     private List<AllShotInfo> allShotInfo = new List<AllShotInfo>();
     private string mCurScenceInfo;
 
@@ -123,8 +117,8 @@ public class LevelManager
         public AllShotInfo(Animal animal)
         {
             shotInfo = animal.GetLastShotInfo(false);
-            isKill = animal.Single_2 <= 0.0f;
-            animalData = animal.AnimalData_0;
+            isKill = animal.CurrentHealth <= 0.0f;
+            animalData = animal.AnimalData;
         }
 
     }
@@ -135,12 +129,12 @@ public class LevelManager
     /// </summary>
     public LevelManager()
     {
-        Messager.action_0 += onAnimalHit;
-        Messager.action_1 += onAnimalKilled;
-        Messager.action_2 += onAnimalExited;
-        Messager.action_5 += EndLevel;
+        Messager.AnimalHit += onAnimalHit;
+        Messager.AnimalKilled += onAnimalKilled;
+        Messager.AnimalExited += onAnimalExited;
+        Messager.LevelEnded += EndLevel;
 
-        Messager.action_4 += OnLevelTimeEnd;
+        Messager.LevelTimeEnded += OnLevelTimeEnd;
     }
 
     /// <summary>
@@ -224,23 +218,23 @@ public class LevelManager
                 bool isFirstHeart = true;
                 bool isFirstBrain = true;
                 bool isFirstLung = true;
-                for (int j = 0; info.list_0 != null; j++)
+                for (int j = 0; info.hitResults != null; j++)
                 {
-                    if (j >= info.list_0.Count)
+                    if (j >= info.hitResults.Count)
                     {
                         break;
                     }
-                    if (info.list_0[j].string_0.Contains("Heart") && isFirstHeart)
+                    if (info.hitResults[j].bodyName.Contains("Heart") && isFirstHeart)
                     {
                         heartCoffe += bountCoffe * heartRatio;
                         isFirstHeart = false;
                     }
-                    if (info.list_0[j].string_0.Contains("Brain") && isFirstBrain)
+                    if (info.hitResults[j].bodyName.Contains("Brain") && isFirstBrain)
                     {
                         brainCoffe += bountCoffe * brainRatio;
                         isFirstBrain = false;
                     }
-                    if (info.list_0[j].string_0.Contains("Lung") && isFirstLung)
+                    if (info.hitResults[j].bodyName.Contains("Lung") && isFirstLung)
                     {
                         lungCoffe += bountCoffe * lungRatio;
                         isFirstLung = false;
@@ -507,14 +501,14 @@ public class LevelManager
 
 
     /// <summary>
-    /// Spawn weight per node priority, indexed by Node.Int32_0.
+    /// Spawn weight per node priority, indexed by Node.Region.
     /// </summary>
     static float[] priority = {0, 10, 20, 30, 30, 10 };
 
     /// <summary>
     /// Returns the summed priority weights of the candidate nodes, which is the total the roulette
     /// in RandomSpwanAnim draws from. The minimum is taken over all nodes, including nodes whose
-    /// Int32_0 is 0, but only nodes with Int32_0 &gt; 0 can be candidates.
+    /// Region is 0, but only nodes with Region &gt; 0 can be candidates.
     /// </summary>
     private float GetLowestAnimalNodes(Node[] levelNodes, int minAnimalKills, out List<Node> result)
     {
@@ -533,15 +527,15 @@ public class LevelManager
         priortys = 0.0f;
         for (int j = 0; j < levelNodes.Length; j++)
         {
-            // Int32_0 indexes the priority table, so it must stay within 0..5. A value of 0 would
+            // Region indexes the priority table, so it must stay within 0..5. A value of 0 would
             // add no weight.
-            if( levelNodes[j].Int32_0 > 0)
+            if( levelNodes[j].Region > 0)
             {
                 // With minAnimalKills 1, only nodes holding exactly the current minimum count
                 // qualify, so animals are spread evenly.
                 if (levelNodes[j].GetAnimaCount() < minAnimals + minAnimalKills)
                 {
-                    priortys +=  priority[levelNodes[j].Int32_0];
+                    priortys +=  priority[levelNodes[j].Region];
                     result.Add(levelNodes[j]);
                 }
             }
@@ -694,7 +688,7 @@ public class LevelManager
         {
             if (allAnimal[i] != emptyAnimal)
             {
-                if (allAnimal[i].Boolean_6)
+                if (allAnimal[i].IsLiveTarget)
                 {
                     return false;
                 }
@@ -805,7 +799,7 @@ public class LevelManager
 
     public void onAnimalHit(Animal animal, List<Animal.HitResult> hits, bool killed)
     {
-        if (animal.Boolean_6)
+        if (animal.IsLiveTarget)
         {
             allShotInfo.Add(new AllShotInfo(animal));
         }
@@ -819,40 +813,40 @@ public class LevelManager
         bool isFirstBrain = true;
         bool isFirstHeart = true;
         bool isFirstLung = true;
-        for (int i = 0; info.list_0 != null; i++)
+        for (int i = 0; info.hitResults != null; i++)
         {
-            if (i >= info.list_0.Count)
+            if (i >= info.hitResults.Count)
             {
                 break;
             }
-            if ((info.list_0[i].string_0.Contains("Brain") && isFirstBrain))
+            if ((info.hitResults[i].bodyName.Contains("Brain") && isFirstBrain))
             {
-                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Brain");
+                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData, mLevelData, currentWeapon, "Brain");
                 isFirstBrain = false;
             }
-            if ((info.list_0[i].string_0.Contains("Heart") && isFirstHeart))
+            if ((info.hitResults[i].bodyName.Contains("Heart") && isFirstHeart))
             {
-                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Heart");
+                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData, mLevelData, currentWeapon, "Heart");
                 isFirstHeart = false;
             }
-            if ((info.list_0[i].string_0.Contains("Lung") && isFirstLung))
+            if ((info.hitResults[i].bodyName.Contains("Lung") && isFirstLung))
             {
-                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, "Lung");
+                Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData, mLevelData, currentWeapon, "Lung");
                 isFirstLung = false;
             }
 
 
         }
-        Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData_0, mLevelData, currentWeapon, string.Empty);
+        Singleton<AchievementManager>.Instance.AddAchievement(animal.AnimalData, mLevelData, currentWeapon, string.Empty);
     }
 
     public void OnDestroy()
     {
-        Messager.action_0 -= onAnimalHit;
-        Messager.action_1 -= onAnimalKilled;
-        Messager.action_2 -= onAnimalExited;
-        Messager.action_5 -= EndLevel;
-        Messager.action_4 -= OnLevelTimeEnd;
+        Messager.AnimalHit -= onAnimalHit;
+        Messager.AnimalKilled -= onAnimalKilled;
+        Messager.AnimalExited -= onAnimalExited;
+        Messager.LevelEnded -= EndLevel;
+        Messager.LevelTimeEnded -= OnLevelTimeEnd;
     }
 
     /// <summary>
@@ -980,7 +974,7 @@ public class LevelManager
             {
                 // The walk subtracts each node's weight until the draw falls inside one. The last
                 // node takes any remainder, so rounding can never run past the end.
-                if (random1 < priority[temp1[j].Int32_0])
+                if (random1 < priority[temp1[j].Region])
                 {
                     break;
                 }
@@ -990,7 +984,7 @@ public class LevelManager
                 }
                 else
                 {
-                    random1 -= priority[temp1[j].Int32_0];
+                    random1 -= priority[temp1[j].Region];
                 }
             }
 
@@ -1031,7 +1025,7 @@ public class LevelManager
 
             for (j = 0; j < temp1.Count; j++)
             {
-                if (random1 < priority[temp1[j].Int32_0])
+                if (random1 < priority[temp1[j].Region])
                 {
                     break;
                 }
@@ -1041,7 +1035,7 @@ public class LevelManager
                 }
                 else
                 {
-                    random1 -= priority[temp1[j].Int32_0];
+                    random1 -= priority[temp1[j].Region];
                 }
             }
 
@@ -1317,10 +1311,10 @@ public class LevelManager
             if (anim != null)
             {
                 anim.SetAnimalData(data);
-                anim.Int32_0 = regionIndex;
+                anim.RegionIndex = regionIndex;
                 anim.SetNode(node);
-                VectorXZ pos = node.GetRandomEmptyPosition(anim.Single_8);
-                anim.Vector3_1 = pos.toVector3(0f);
+                VectorXZ pos = node.GetRandomEmptyPosition(anim.Size);
+                anim.Position = pos.toVector3(0f);
                 anim.transform.eulerAngles = new Vector3(0f, (float)UnityEngine.Random.Range(0, 360), 0f);
                 if (data.animalType == AnimalType.Deer)
                 {

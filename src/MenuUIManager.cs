@@ -1472,12 +1472,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             SingletonUnity<MenuUIManager>.Instance.CreateWeapon(weaponTableData, this.menuWeaponPosition, this.menuWeaponRotation, 1f);
-            SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+            SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
             SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f, 0f, 1f);
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             // Starting from NONE makes the upgrade screen place its camera instantly. The level
             // data goes in as param1, and 0 as param2, which selects the current weapon.
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0, 0);
+            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData, 0);
         }
         else
         {

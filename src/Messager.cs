@@ -5,30 +5,30 @@ using System.Collections.Generic;
 public static class Messager
 {
     // 野兽
-    public static System.Action<Animal, System.Collections.Generic.List<Animal.HitResult>,bool>        action_0;
+    public static System.Action<Animal, System.Collections.Generic.List<Animal.HitResult>,bool>        AnimalHit;
     /// <summary>
-    /// Raised by onAnimalKilled. action_2 is raised by onAnimalExited and action_0 by onAnimalHit.
+    /// Raised by onAnimalKilled. AnimalExited is raised by onAnimalExited and AnimalHit by onAnimalHit.
     /// </summary>
-    public static System.Action<Animal>        action_1;
-    public static System.Action<Animal>        action_2;
+    public static System.Action<Animal>        AnimalKilled;
+    public static System.Action<Animal>        AnimalExited;
 
     /// <summary>
-    /// Raised by onEnvironmentHit. action_4 is raised by OnLevelTimeEnd.
+    /// Raised by onEnvironmentHit. LevelTimeEnded is raised by OnLevelTimeEnd.
     /// </summary>
-    public static System.Action<RaycastHit>      action_3;
-    public static System.Action<object>          action_4;
+    public static System.Action<RaycastHit>      EnvironmentHit;
+    public static System.Action<object>          LevelTimeEnded;
 
 
     //关卡管理器
-    public static System.Action<LevelManager.LevelState> action_5;
+    public static System.Action<LevelManager.LevelState> LevelEnded;
     /// <summary>
-    /// Raised by OnWeaponEffect. action_5 is raised by OnLevelEnd, action_7 by OnStartRocket,
-    /// action_8 by OnExplosion and action_9 by SetViewMode.
+    /// Raised by OnWeaponEffect. LevelEnded is raised by OnLevelEnd, RocketStarted by OnStartRocket,
+    /// Exploded by OnExplosion and ViewModeSet by SetViewMode.
     /// </summary>
-    public static System.Action<Weapon, bool, Vector3> action_6;
-    public static System.Action<Weapon, Vector3> action_7;
-    public static System.Action<Vector3, string> action_8;
-    public static System.Action<bool> action_9;
+    public static System.Action<Weapon, bool, Vector3> WeaponEffect;
+    public static System.Action<Weapon, Vector3> RocketStarted;
+    public static System.Action<Vector3, string> Exploded;
+    public static System.Action<bool> ViewModeSet;
 
     /// <summary>
     /// Each relay checks for null first, because a delegate with no subscribers is null and
@@ -36,74 +36,74 @@ public static class Messager
     /// </summary>
     public static void onAnimalExited(Animal animal)
     {
-        if ( action_2 != null )
-            action_2(animal);
+        if ( AnimalExited != null )
+            AnimalExited(animal);
     }
 
     public static void onAnimalHit(Animal animal, List<Animal.HitResult> results, bool processHit)
     {
-        if ( action_0 != null )
-            action_0(animal, results, processHit);
+        if ( AnimalHit != null )
+            AnimalHit(animal, results, processHit);
     }
 
     public static void onAnimalKilled(Animal animal)
     {
-        if ( action_1 != null )
-            action_1(animal);
+        if ( AnimalKilled != null )
+            AnimalKilled(animal);
     }
 
     //attack environment make missing in bullet trace
     public static void onEnvironmentHit(RaycastHit hit)
     {
-        if ( action_3 != null )
-            action_3(hit);
+        if ( EnvironmentHit != null )
+            EnvironmentHit(hit);
     }
 
     public static void OnExplosion(Vector3 pos, string type)
     {
-        if (action_8 != null)
+        if (Exploded != null)
         {
-            action_8(pos, type);
+            Exploded(pos, type);
         }
     }
 
     //关卡管理器
     public static void OnLevelEnd(LevelManager.LevelState state)
     {
-        if (action_5 != null)
+        if (LevelEnded != null)
         {
-            action_5(state);
+            LevelEnded(state);
         }
     }
 
     public static void OnLevelTimeEnd(object arg0)
     {
-        if ( action_4 != null )
-            action_4(arg0);
+        if ( LevelTimeEnded != null )
+            LevelTimeEnded(arg0);
     }
 
     // 武器攻击
     public static void OnStartRocket(Weapon weapon, Vector3 firePoint)
     {
-        if (action_7 != null)
+        if (RocketStarted != null)
         {
-            action_7(weapon, firePoint);
+            RocketStarted(weapon, firePoint);
         }
     }
 
     public static void OnWeaponEffect(Weapon weapon,bool isMaterialChange, Vector3 random)
     {
-        if (action_6 != null)
+        if (WeaponEffect != null)
         {
-            action_6(weapon, isMaterialChange, random);
+            WeaponEffect(weapon, isMaterialChange, random);
         }
     }
 
     public static void SetViewMode(bool isForward)
     {
-        if (action_9 != null)
+        if (ViewModeSet != null)
         {
-            action_9(isForward);
+            ViewModeSet(isForward);
         }
     }
 }

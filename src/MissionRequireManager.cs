@@ -362,29 +362,29 @@ public class MissionRequireManager : MonoBehaviour
         return levelControl;
     }
 
-    public bool Boolean_0
+    public bool HasErrorInfo
     {
         get {
             return Singleton<LevelRequireManager>.Instance.hasErrorInfo;
         }
     }
 
-    public int Int32_0 {
+    public int LevelControl {
         get {
             return levelControl;
         }
     }
-    public LevelData LevelData_0 {
+    public LevelData CurrentLevelData {
         get {
             return levelData;
         }
     }
-    public string String_0 {
+    public string MissionNameKey {
         get {
             return _missionNameKey;
         }
     }
-    public string String_1 {
+    public string RequireResult {
         get {
             return Singleton<LevelRequireManager>.Instance.result;
         }

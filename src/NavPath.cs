@@ -85,7 +85,7 @@ public static class NavPath
     }
 
     /// <summary>
-    /// Dijkstra search over nodes that stops at the first settled node whose Int32_0 equals
+    /// Dijkstra search over nodes that stops at the first settled node whose Region equals
     /// targetIndex. Returns null if that node is never reached.
     /// </summary>
     public static Node[] GetPath(List<Node> nodes, Node start, int targetIndex)
@@ -136,7 +136,7 @@ public static class NavPath
             dictionary[pathNode2.node] = 1;
 
             // A target still at float.MaxValue is unreachable, so no path is built for it.
-            if (pathNode2.node.Int32_0 == targetIndex && pathNode2.cost < float.MaxValue)
+            if (pathNode2.node.Region == targetIndex && pathNode2.cost < float.MaxValue)
             {
                 return NavPath.BulidPath(pathNode2);
             }

@@ -8,9 +8,9 @@ public interface Navigation
 {
     VectorXZ CalculateDirection(Animal animal);
 
-    Node Node_0 { get; }
+    Node TargetNode { get; }
 
-    Vector3 Vector3_0 { get; }
+    Vector3 TargetPosition { get; }
 
-    Vector3 Vector3_1 { get; }
+    Vector3 TargetPositionNav { get; }
 }

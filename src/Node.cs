@@ -83,7 +83,7 @@ public class Node : ListedUnity<Node>
     /// </summary>
     public VectorXZ CalculateDirection(VectorXZ position, float radius)
     {
-        VectorXZ retVel = VectorXZ_0 - position;
+        VectorXZ retVel = Position - position;
         // sqrMagnitude is squared length, which is why it is compared with a squared radius.
         float dirLen = retVel.sqrMagnitude;  // 计算路径长度
 
@@ -95,7 +95,7 @@ public class Node : ListedUnity<Node>
             float factor = 1f - Mathf.Clamp01((m_radius - len) / radius);
             return retVel / len * factor;
         }
-        return VectorXZ.VectorXZ_1;
+        return VectorXZ.zero;
 
     }
 
@@ -178,7 +178,7 @@ public class Node : ListedUnity<Node>
 
             if (isValid || factor < 0.1f)
             {
-                return posOffset + VectorXZ_0;
+                return posOffset + Position;
             }
             factor *= 0.97f;
         }
@@ -190,7 +190,7 @@ public class Node : ListedUnity<Node>
     public VectorXZ GetRandomPosition(float radius)
     {
         Vector2 vector = UnityEngine.Random.insideUnitCircle * Mathf.Max(this.m_radius - radius * 0.5f, 0.2f);
-        return VectorXZ_0 + new VectorXZ(vector.x, vector.y);
+        return Position + new VectorXZ(vector.x, vector.y);
     }
 
     /// <summary>
@@ -198,13 +198,13 @@ public class Node : ListedUnity<Node>
     /// </summary>
     public float GetTraverseCost(Node node)
     {
-        VectorXZ vector = VectorXZ_0;
+        VectorXZ vector = Position;
         // Nodes that are not linked cost float.MaxValue, so a path search never takes that edge.
         if (!m_connectDict.ContainsKey(node))
         {
             return float.MaxValue;
         }
-        VectorXZ vector2 = node.VectorXZ_0;
+        VectorXZ vector2 = node.Position;
         return (vector - vector2).magnitude;
     }
 
@@ -280,8 +280,8 @@ public class Node : ListedUnity<Node>
             VectorXZ vector = new VectorXZ(v1.x, v1.z);
             // The offset is relative to this node, so the node centre is added back before
             // comparing.
-            VectorXZ vectorOffset = vector - offset - VectorXZ_0;
-            float minDistance = radius + animal.Single_8;
+            VectorXZ vectorOffset = vector - offset - Position;
+            float minDistance = radius + animal.Size;
             if (vectorOffset.sqrMagnitude < minDistance * minDistance)
             {
                 return false;
@@ -331,7 +331,7 @@ public class Node : ListedUnity<Node>
             Gizmos.DrawLine(base.transform.position, m_connections[i].transform.position);
         }
     }
-    public int Int32_0
+    public int Region
     {
         get
         {
@@ -342,7 +342,7 @@ public class Node : ListedUnity<Node>
     /// <summary>
     /// 动物列表
     /// </summary>
-    public List<Animal> List_1
+    public List<Animal> Animals
     {
         get
         {
@@ -353,7 +353,7 @@ public class Node : ListedUnity<Node>
     /// <summary>
     /// 连接节点
     /// </summary>
-    public Node[] Node_0
+    public Node[] Connections
     {
         get
         {
@@ -364,18 +364,7 @@ public class Node : ListedUnity<Node>
     /// <summary>
     /// 获得半径
     /// </summary>
-    public Single Single_0
-    {
-        get
-        {
-            return this.m_radius;
-        }
-    }
-
-    /// <summary>
-    /// 半径
-    /// </summary>
-    public float Single_1
+    public Single Radius
     {
         get
         {
@@ -386,7 +375,7 @@ public class Node : ListedUnity<Node>
     /// <summary>
     /// 单位的位置/转换位置 
     /// </summary>
-    public VectorXZ VectorXZ_0
+    public VectorXZ Position
     {
         get
         {

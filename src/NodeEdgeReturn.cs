@@ -12,11 +12,11 @@ public class NodeEdgeReturn : Adjustor
         this.m_node = node;
         // The radius is capped at the node radius, so CalculateDirection's division and ramp stay
         // in range.
-        this.m_radius = Mathf.Min(radius, this.m_node.Single_1);
+        this.m_radius = Mathf.Min(radius, this.m_node.Radius);
     }
 
     public VectorXZ CalculateDirection(Animal animal)
     {
-        return this.m_node.CalculateDirection((VectorXZ)animal.Vector3_1, this.m_radius);
+        return this.m_node.CalculateDirection((VectorXZ)animal.Position, this.m_radius);
     }
 }

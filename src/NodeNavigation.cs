@@ -16,7 +16,7 @@ public class NodeNavigation : Navigation
     private Vector3 m_targetPoint; // 当前的目标点
     private Vector3 m_nextNodePosition; // 当前节点的偏移位置
     private VectorXZ m_offset; // 节点的偏移
-    private VectorXZ m_direction = VectorXZ.VectorXZ_1; // 朝向
+    private VectorXZ m_direction = VectorXZ.zero; // 朝向
 
     ///// 构造函数
     public NodeNavigation(Animal animal, Node[] nodes, Node endNode, VectorXZ offset)
@@ -24,11 +24,11 @@ public class NodeNavigation : Navigation
         this.m_nodes = nodes; // 节点数组
         m_nodeCount = nodes.Length;
         this.m_endNode = endNode;
-        this.m_endPosition = (Vector3)endNode.VectorXZ_0; // 最终节点的位置
+        this.m_endPosition = (Vector3)endNode.Position; // 最终节点的位置
         this.m_offset = offset;
         // Index 0 is taken as the start node, so the path needs at least two nodes.
         this.m_index = 1;
-        this.m_nextNodePosition = (Vector3)(m_nodes[m_index].VectorXZ_0 + m_offset);
+        this.m_nextNodePosition = (Vector3)(m_nodes[m_index].Position + m_offset);
         m_isPathClear = DetectCollision(animal);
     }
 
@@ -36,7 +36,7 @@ public class NodeNavigation : Navigation
     {
         // The direction is taken before UpdateCurrentPoint moves the target, so a new target acts
         // from the next frame.
-        VectorXZ target = new VectorXZ((VectorXZ)(m_targetPoint - animal.Vector3_1));
+        VectorXZ target = new VectorXZ((VectorXZ)(m_targetPoint - animal.Position));
 
         UpdateCurrentPoint(animal);
         return target.normalized;
@@ -48,18 +48,18 @@ public class NodeNavigation : Navigation
     private Boolean DetectCollision(Animal animal)
     {
         RaycastHit hitInfo;
-        Vector3 vector = (Vector3)(m_nodes[m_index].VectorXZ_0 - (VectorXZ)animal.Vector3_1 + m_offset);
+        Vector3 vector = (Vector3)(m_nodes[m_index].Position - (VectorXZ)animal.Position + m_offset);
         float maxDistance = vector.magnitude;
-        Ray ray = new Ray(animal.Vector3_1, vector);
+        Ray ray = new Ray(animal.Position, vector);
 
         // The sphere is 0.7 of the animal radius, so grazing an obstacle does not count as a hit.
-        if (Physics.SphereCast(ray, animal.Single_6 * 0.7f, out hitInfo, maxDistance, m_layerMask))
+        if (Physics.SphereCast(ray, animal.Radius * 0.7f, out hitInfo, maxDistance, m_layerMask))
         {
             m_targetPoint = GetNextPoint(animal, hitInfo.collider);
-            m_direction = (VectorXZ)(m_targetPoint - animal.Vector3_1);
+            m_direction = (VectorXZ)(m_targetPoint - animal.Position);
             return false;
         }
-        m_targetPoint = (Vector3)(m_nodes[m_index].VectorXZ_0 + m_offset);
+        m_targetPoint = (Vector3)(m_nodes[m_index].Position + m_offset);
 
         m_direction = (VectorXZ)vector;
         return true;
@@ -72,8 +72,8 @@ public class NodeNavigation : Navigation
     private Vector3 GetColiderPoint(Animal animal, BoxCollider boxCollider)
     {
         // The corners are padded by 1.2 times the animal radius to leave room while going round.
-        VectorXZ[] corners = NodeNavigation.GetCorners(boxCollider, animal.Single_6 * 1.2f);
-        VectorXZ objPos = (VectorXZ)animal.Vector3_1;
+        VectorXZ[] corners = NodeNavigation.GetCorners(boxCollider, animal.Radius * 1.2f);
+        VectorXZ objPos = (VectorXZ)animal.Position;
 
         float min = float.MaxValue; //最小值最大
         int minIndex = -1;
@@ -120,13 +120,13 @@ public class NodeNavigation : Navigation
         }
 
 
-        VectorXZ value = firstCorner - new VectorXZ(animal.Vector3_1.x, animal.Vector3_1.z);
+        VectorXZ value = firstCorner - new VectorXZ(animal.Position.x, animal.Position.z);
         VectorXZ value2 = firstCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
         // Each corner is scored by the distance from the animal to the corner plus the corner to
         // the next node, and the shorter total wins.
         float firstDistance = value.magnitude + value2.magnitude;
 
-        VectorXZ value3 = secondCorner - new VectorXZ(animal.Vector3_1.x, animal.Vector3_1.z);
+        VectorXZ value3 = secondCorner - new VectorXZ(animal.Position.x, animal.Position.z);
         VectorXZ value4 = secondCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
         float secondDistance = value3.magnitude + value4.magnitude;
 
@@ -185,21 +185,21 @@ public class NodeNavigation : Navigation
     /// </summary>
     private void UpdateCurrentPoint(Animal animal)
     {
-        Vector3 diriction = m_targetPoint - animal.Vector3_1;
+        Vector3 diriction = m_targetPoint - animal.Position;
         // A dot product of zero or less means the animal has passed its target.
         Boolean DirValue = VectorXZ.Dot(m_direction, (VectorXZ)diriction) <= 0f;
         if (m_isPathClear)
         {
             // The node counts as reached if the animal is within 1.5 radii of it, has gone past
             // the target, or is beyond the node away from the previous one.
-            if ((m_nodes[m_index].ContainInside((VectorXZ)animal.Vector3_1, 1.5f) || DirValue) || UpdateIndex(animal))
+            if ((m_nodes[m_index].ContainInside((VectorXZ)animal.Position, 1.5f) || DirValue) || UpdateIndex(animal))
             {
                 animal.SetNode(this.m_nodes[this.m_index]); // Animal关联Node位置为当前位置
                 // On the last node the index stays put and the animal keeps heading there.
                 if (m_index < m_nodeCount - 1)
                 {
                     m_index += 1;
-                    m_nextNodePosition = (Vector3)(m_nodes[m_index].VectorXZ_0 + m_offset);
+                    m_nextNodePosition = (Vector3)(m_nodes[m_index].Position + m_offset);
                     m_isPathClear = DetectCollision(animal);
                 }
             }
@@ -209,7 +209,7 @@ public class NodeNavigation : Navigation
             if (UpdateIndex(animal))
             {
                 m_index++;
-                m_nextNodePosition = (Vector3)(m_nodes[m_index].VectorXZ_0 + m_offset);
+                m_nextNodePosition = (Vector3)(m_nodes[m_index].Position + m_offset);
             }
             m_isPathClear = DetectCollision(animal);
         }
@@ -220,8 +220,8 @@ public class NodeNavigation : Navigation
         if (m_index < m_nodeCount - 1 && m_index > 0)
         {
 
-            VectorXZ postv1 = m_nodes[m_index - 1].VectorXZ_0 - m_nodes[m_index].VectorXZ_0;
-            VectorXZ postv2 = new VectorXZ(animal.Vector3_1.x, animal.Vector3_1.z) - m_nodes[m_index].VectorXZ_0;
+            VectorXZ postv1 = m_nodes[m_index - 1].Position - m_nodes[m_index].Position;
+            VectorXZ postv2 = new VectorXZ(animal.Position.x, animal.Position.z) - m_nodes[m_index].Position;
 
             // The dot product of the normalized vectors is at most 0.2, meaning the angle at the
             // node is about 78 degrees or more.
@@ -236,7 +236,7 @@ public class NodeNavigation : Navigation
     /// <summary>
     /// 获得最终交接节点
     /// </summary>
-    public Node Node_0
+    public Node TargetNode
     {
         get
         {
@@ -247,7 +247,7 @@ public class NodeNavigation : Navigation
     /// <summary>
     /// 获得最终节点的位置
     /// </summary>
-    public UnityEngine.Vector3 Vector3_0
+    public UnityEngine.Vector3 TargetPosition
     {
         get
         {
@@ -258,7 +258,7 @@ public class NodeNavigation : Navigation
     /// <summary>
     /// 返回当前目标点的位置
     /// </summary>
-    public UnityEngine.Vector3 Vector3_1
+    public UnityEngine.Vector3 TargetPositionNav
     {
         get
         {

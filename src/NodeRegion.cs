@@ -27,7 +27,7 @@ public class NodeRegion
             // 0 and 6 or higher are left out.
             for (i = 0; i < this.m_nodes.Length; i++)
             {
-                if (this.m_nodes[i].Int32_0 > 0 & this.m_nodes[i].Int32_0 < 6)
+                if (this.m_nodes[i].Region > 0 & this.m_nodes[i].Region < 6)
                 {
                     this.m_animPlaceCount++;
                 }
@@ -36,7 +36,7 @@ public class NodeRegion
             int placeIndex = 0;
             for (i = 0; i < this.m_nodes.Length; i++)
             {
-                if (this.m_nodes[i].Int32_0 > 0 & this.m_nodes[i].Int32_0 < 6)
+                if (this.m_nodes[i].Region > 0 & this.m_nodes[i].Region < 6)
                 {
                     this.m_animPlaceNodes[placeIndex++] = this.m_nodes[i];
                 }
@@ -83,12 +83,12 @@ public class NodeRegion
         {
             // A region over 9 stops the build halfway, leaving m_levelNodes partly null, which
             // GetLevelNode then trips on. Negative values are not checked.
-            if (nodes[i].Int32_0 > 9)
+            if (nodes[i].Region > 9)
             {
                 UnityEngine.Debug.LogError("Node Level Erro!!!!");
                 return;
             }
-            levelCounts[nodes[i].Int32_0]++;
+            levelCounts[nodes[i].Region]++;
         }
         for (i = 0; i < 10; i++)
         {
@@ -97,7 +97,7 @@ public class NodeRegion
         }
         for (i = 0; i < nodes.Length; i++)
         {
-            Int32 level = nodes[i].Int32_0;
+            Int32 level = nodes[i].Region;
             this.m_levelNodes[level][levelCounts[level]++] = nodes[i];
         }
     }

@@ -19,16 +19,16 @@ public class ObjectAdjustor : Adjustor
 
     public VectorXZ CalculateDirection(Animal animal)
     {
-        VectorXZ vectorXZDown = animal.VectorXZ_0; // 动物方向
+        VectorXZ vectorXZDown = animal.Heading; // 动物方向
         // The perpendicular is taken in one fixed handedness and flipped per neighbour so it
         // points away from that neighbour's heading.
         VectorXZ targetDir = new VectorXZ(vectorXZDown.z, -vectorXZDown.x); // 动物方向的垂直方向
 
-        VectorXZ result = VectorXZ.VectorXZ_1; // 累积的调整方向
+        VectorXZ result = VectorXZ.zero; // 累积的调整方向
         float leftNearest = float.MinValue;
         float rightNearest = float.MaxValue;
         Matrix4x4 worldToLocalMatrix = animal.transform.worldToLocalMatrix;
-        VectorXZ vectorXZUp = animal.VectorXZ_0; //动物的速度方向
+        VectorXZ vectorXZUp = animal.Heading; //动物的速度方向
         VectorXZ leftDir = new VectorXZ(-vectorXZUp.z, vectorXZUp.x);
         VectorXZ rightDir = new VectorXZ(vectorXZUp.z, -vectorXZUp.x);
         for (int i = 0; i < m_animals.Count; i++)
@@ -36,14 +36,14 @@ public class ObjectAdjustor : Adjustor
             Animal other = m_animals[i];
             if (other != animal)
             {
-                VectorXZ otherDir = other.VectorXZ_0;
-                float sqrMagnitude = VectorXZ.SqrMagnitude((VectorXZ)(animal.Vector3_1 - other.Vector3_1));
+                VectorXZ otherDir = other.Heading;
+                float sqrMagnitude = VectorXZ.SqrMagnitude((VectorXZ)(animal.Position - other.Position));
                 // Only animals heading against this one (dot product below zero) add the sideways
-                // push. Those with Boolean_6 set weigh four times as much, and the push fades to
+                // push. Those with IsLiveTarget set weigh four times as much, and the push fades to
                 // zero at m_range.
                 if (VectorXZ.Dot(vectorXZDown, otherDir) < 0f && sqrMagnitude < this.m_range * this.m_range)
                 {
-                    float weight = other.Boolean_6 ? 1f : 0.25f;
+                    float weight = other.IsLiveTarget ? 1f : 0.25f;
                     if (VectorXZ.Dot(targetDir, otherDir) > 0f)
                     {
                         targetDir = -targetDir;
@@ -53,10 +53,10 @@ public class ObjectAdjustor : Adjustor
                 }
                 if (sqrMagnitude < this.m_range * this.m_range)
                 {
-                    Vector3 localPos = worldToLocalMatrix.MultiplyPoint(other.Vector3_1);
+                    Vector3 localPos = worldToLocalMatrix.MultiplyPoint(other.Position);
                     // The lane check only counts neighbours within 1.5 radii ahead or behind in
                     // local z.
-                    if (Mathf.Abs(localPos.z) < animal.Single_6 * 1.5f)
+                    if (Mathf.Abs(localPos.z) < animal.Radius * 1.5f)
                     {
                         if (localPos.x > 0f)
                         {
@@ -71,7 +71,7 @@ public class ObjectAdjustor : Adjustor
                         }
                     }
                 }
-                float collideRadius = other.Single_6 + animal.Single_6;
+                float collideRadius = other.Radius + animal.Radius;
                 collideRadius *= collideRadius;
                 if (this.m_onCollision != null && collideRadius > sqrMagnitude)
                 {
@@ -81,7 +81,7 @@ public class ObjectAdjustor : Adjustor
         }
         // leftNearest is zero or negative, so it is negated to give a distance. With no neighbour
         // on a side, the infinite distance clamps to 1 and that side adds nothing.
-        return result + UpdateDir((Vector3)leftDir, (Vector3)rightDir, -leftNearest, rightNearest, animal.Single_6 * 3f);
+        return result + UpdateDir((Vector3)leftDir, (Vector3)rightDir, -leftNearest, rightNearest, animal.Radius * 3f);
     }
 
     public void SetOnCollision(Action<Animal, Animal, VectorXZ> onCollision)
@@ -91,7 +91,7 @@ public class ObjectAdjustor : Adjustor
 
     private VectorXZ UpdateDir(Vector3 leftDir, Vector3 rightDir, float leftDistance, float rightDistance, float range)
     {
-        VectorXZ value = VectorXZ.VectorXZ_1;
+        VectorXZ value = VectorXZ.zero;
         // Example: a neighbour 1.5 to the left with a range of 3 gives half of -leftDir, that is,
         // a push to the right.
         value = (VectorXZ)(-leftDir * (1f - Mathf.Clamp01(leftDistance / range)));
@@ -99,7 +99,7 @@ public class ObjectAdjustor : Adjustor
     }
 
 
-    public float Single_0
+    public float Range
     {
         get
         {

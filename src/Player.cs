@@ -277,7 +277,7 @@ public class Player : MonoBehaviour
         string currentUseWeapon = PlayerDataManager.GetCurrentUseWeapon();
         mWeaponTableData = DataManager.GetWeaponTableData(currentUseWeapon);
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
-        mLevelData = levelManager.LevelData_0;
+        mLevelData = levelManager.CurrentLevelData;
         WeaponData weaponData = mWeaponTableData.WeaponData_1;
         if (mHandComponent == null)
         {
@@ -325,7 +325,7 @@ public class Player : MonoBehaviour
         else
         {
             LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
-            if (levelManager.LevelData_0.attackPlayerValue >= 0 && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
+            if (levelManager.CurrentLevelData.attackPlayerValue >= 0 && levelManager.CurrentLevelData.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.CurrentLevelData.gameMode != LevelData.GameMode.Motion_Wave_Mode)
             {
                 if (mNearWeapon == null)
                 {
@@ -336,7 +336,7 @@ public class Player : MonoBehaviour
                 mNearWeapon.transform.localEulerAngles = mNearWeaponLocalEuler;
                 mNearWeapon.SetWeaponVisual(false);
                 mNearWeapon.SetState(3);
-                AnimalData animData = DataManager.GetAnimData(levelManager.LevelData_0.target);
+                AnimalData animData = DataManager.GetAnimData(levelManager.CurrentLevelData.target);
                 AddClipToPlayerCamera(animData);
                 UnityEngine.Debug.Log("CreateNearWeapon");
             }

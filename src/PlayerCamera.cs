@@ -184,7 +184,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		{
 			// In the reserve layout the car uses its alternate offset. Otherwise the car's first
 			// child is turned 180 degrees.
-			if (!SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.isReserve)
+			if (!SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData.isReserve)
 			{
 				Transform child = this.carTransform.GetChild(0);
 				Vector3 localEulerAngles = child.localEulerAngles;
@@ -283,7 +283,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0 ;
 		Singleton<AnimalFactroy>.Instance.DestroyAllAnimal();
 		this.SetCameraState(PlayerCamera.State.Play);
-		this.SetPathPosition(levelManager.LevelData_0.startPostion);
+		this.SetPathPosition(levelManager.CurrentLevelData.startPostion);
 	}
 	private void FixedUpdate()
 	{
@@ -304,7 +304,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowStart();
 		// The game drops to 5% speed right away. Last-show code uses real delta to keep moving.
 		this.SetGameSpeed(0.05f);
-		this.bloodHitPoint = Animal.GetShowBloodHitPoint(info.list_0);
+		this.bloodHitPoint = Animal.GetShowBloodHitPoint(info.hitResults);
 		this.InitBullet(this.bloodHitPoint);
 		this.currentShowFov = this.Single_0;
 		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameLastShowState);
@@ -337,7 +337,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		muzzlePoint.x = this.bulletTransform.position.x - this.bulletDirection.x * 0.005f;
 		muzzlePoint.y = this.bulletTransform.position.y - this.bulletDirection.y * 0.005f;
 		muzzlePoint.z = this.bulletTransform.position.z - this.bulletDirection.z * 0.005f;
-		float cameraDistance = this.targetAnimal.Single_8 * 1.5f;
+		float cameraDistance = this.targetAnimal.Size * 1.5f;
 		this.bulletTarget = hitPoint;
 		this.bulletCameraStart = muzzlePoint;
 		// The chase ends 1.5 animal sizes short of the hit point along the shot line.
@@ -462,7 +462,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 					direction.z = base.transform.position.z - this.lookAtPoint.z;
 					direction.y = 0f;
 					direction.Normalize();
-					float size = this.targetAnimal.Single_8;
+					float size = this.targetAnimal.Size;
 					Vector3 offset;
 					offset.x = direction.x * size * 1.5f;
 					offset.y = size * 1.3f;
@@ -488,7 +488,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 				// facing the animal, and moves to step 2.
 				this.lookAtPoint = this.targetAnimal.BodyRender.bounds.center;
 				this.animalCenter = this.targetAnimal.BodyRender.bounds.center;
-				base.transform.position = this.bulletCameraEnd + Vector3.up * this.targetAnimal.Single_7 * 1f;
+				base.transform.position = this.bulletCameraEnd + Vector3.up * this.targetAnimal.Height * 1f;
 				base.transform.rotation = Quaternion.LookRotation(this.lookAtPoint - this.bulletCameraEnd);
 				this.afterShowPosition = this.bulletCameraEnd;
 				this.currentShowFov = this.lastShowFov;
@@ -617,7 +617,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		muzzlePoint.x = this.bulletTransform.position.x - this.bulletDirection.x * 0.005f;
 		muzzlePoint.y = this.bulletTransform.position.y - this.bulletDirection.y * 0.005f;
 		muzzlePoint.z = this.bulletTransform.position.z - this.bulletDirection.z * 0.005f;
-		float cameraDistance = this.targetAnimal.Single_8 * 1.5f;
+		float cameraDistance = this.targetAnimal.Size * 1.5f;
 		Vector3 direction;
 		direction.x = hitPoint.x - this.bulletTransform.position.x;
 		direction.y = hitPoint.y - this.bulletTransform.position.y;
@@ -786,11 +786,11 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.SetCameraState(PlayerCamera.State.StartShow);
 			Transform spawnPoint = SingletonUnity<ShowCase>.Instance.transform_0 ;
 			Vector3 viewPoint = SingletonUnity<ShowCase>.Instance.transform_1.position ;
-			AnimalData animData = DataManager.GetAnimData(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.target) ;
+			AnimalData animData = DataManager.GetAnimData(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData.target) ;
 			Animal showAnimal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
 			showAnimal.SetAnimalData(animData);
 			showAnimal.isShowCaseAnimal = true;
-			showAnimal.Vector3_1 = spawnPoint.position;
+			showAnimal.Position = spawnPoint.position;
 			showAnimal.gameObject.transform.rotation = spawnPoint.rotation;
 			showAnimal.InitGround();
 			Vector3 direction;
@@ -801,13 +801,13 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			direction.Normalize();
 			Vector3 groundPoint;
 			groundPoint.x = spawnPoint.position.x;
-			groundPoint.y = showAnimal.Vector3_1.y;
+			groundPoint.y = showAnimal.Position.y;
 			groundPoint.z = spawnPoint.position.z;
 			// The view point sits two animal sizes back from the animal along the flat
 			// spawn-to-view direction, at the animal's ground height.
-			viewPoint = groundPoint - direction * showAnimal.Single_8 * 2f;
+			viewPoint = groundPoint - direction * showAnimal.Size * 2f;
 			this.GameObject_0 = showAnimal.gameObject;
-			this.showCaseTarget = this.GameObject_0.transform.position + showAnimal.Single_7 * Vector3.up * 0.62f;
+			this.showCaseTarget = this.GameObject_0.transform.position + showAnimal.Height * Vector3.up * 0.62f;
 			Vector3 offset;
 			offset.x = viewPoint.x - this.showCaseTarget.x;
 			offset.y = viewPoint.y - this.showCaseTarget.y;
@@ -816,7 +816,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.showCaseBaseAngle = MathUtil.WrapDegrees(Quaternion.LookRotation(this.showCaseOffset).eulerAngles.y);
 			// After the base angle is taken, the offset is rebuilt as straight-back distance plus
 			// a lift of 1.8 sizes, so UpdatePosRot can rotate it by yaw alone.
-			this.showCaseOffset = Vector3.forward * this.showCaseOffset.magnitude + showAnimal.Single_7 * Vector3.up * 1.8f;
+			this.showCaseOffset = Vector3.forward * this.showCaseOffset.magnitude + showAnimal.Height * Vector3.up * 1.8f;
 			// Starting at half duration puts the orbit at the centre of its swing, the base angle.
 			this.showCaseTimer = this.showCaseDuration * 0.5f;
 			this.showCaseDirection = 1f;

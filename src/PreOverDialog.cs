@@ -17,7 +17,7 @@ public class PreOverDialog : MonoBehaviour
     public void ClickContinue()
     {
         GameManger gameManger = SingletonDontDestoryUnity<GameManger>.Instance;
-        LevelData levelData = gameManger.LevelManager_0.LevelData_0;
+        LevelData levelData = gameManger.LevelManager_0.CurrentLevelData;
         NGUITools.SetActive(base.gameObject, false);
         PlayerDataManager.string_40 = levelData.LevelName;
         gameManger.DisableFeatureView();

@@ -42,8 +42,8 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	Node[] GetNodesLand(int count)
 	{
 		List<Node> returnPlaces = new List<Node>();
-		int index = levelManager.LevelData_0.regionIndex;
-		if (DataManager.GetAnimData(levelManager.LevelData_0.target).animalType == AnimalType.Duck)
+		int index = levelManager.CurrentLevelData.regionIndex;
+		if (DataManager.GetAnimData(levelManager.CurrentLevelData.target).animalType == AnimalType.Duck)
 		{
 			index = 3;
 		}
@@ -83,7 +83,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	{
 		if (levelManager == null)
 			return false;
-		if (levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode)
+		if (levelManager.CurrentLevelData.gameMode != LevelData.GameMode.Motion_Hunt_Mode)
 			return false;
 
 		return regionIndex == MaxRegionIndex - 1;
@@ -98,7 +98,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 
 	/// <summary>
 	/// Sends animals fleeing away from the node one at a time, waiting a random minTime to maxTime
-	/// between each. Animals with Boolean_4 set or Boolean_6 clear are skipped, but the wait still
+	/// between each. Animals with IsFleeing set or IsLiveTarget clear are skipped, but the wait still
 	/// happens.
 	/// </summary>
 	IEnumerator SetFlee(List<Animal> animals, Node placeNode, float minTime, float maxTime)
@@ -109,9 +109,9 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		float maxD = minTime;
 		for (int i = 0; i < animals.Count; i++)
 		{
-			if (!animals[i].Boolean_4 && animals[i].Boolean_6)
+			if (!animals[i].IsFleeing && animals[i].IsLiveTarget)
 			{
-				animals[i].Flee(0, new VectorXZ(animals[i].Vector3_1.x, animals[i].Vector3_1.z) - placeNode.VectorXZ_0);
+				animals[i].Flee(0, new VectorXZ(animals[i].Position.x, animals[i].Position.z) - placeNode.Position);
 			}
 			yield return new WaitForSeconds(UnityEngine.Random.Range(minT, maxT));
 		}
@@ -123,10 +123,10 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	public void SpecialLevelManagerInit(LevelManager levelManager)
 	{
 		this.levelManager = levelManager;
-		this.regionIndex = levelManager.LevelData_0.regionIndex;
+		this.regionIndex = levelManager.CurrentLevelData.regionIndex;
 		player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
 		newWaveTime = Time.time + 1.0f;
-		switch (levelManager.LevelData_0.gameMode)
+		switch (levelManager.CurrentLevelData.gameMode)
 		{
 			case LevelData.GameMode.Wave_Mode:
 				isStart = false;
@@ -144,7 +144,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				isStart = true;
 				// MaxRegionIndex is exclusive: start 2 with regionCount 3 covers regions 2, 3 and
 				// 4.
-				MaxRegionIndex = regionIndex + levelManager.LevelData_0.regionCount;
+				MaxRegionIndex = regionIndex + levelManager.CurrentLevelData.regionCount;
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Hunt_Mode:
@@ -152,9 +152,9 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.Weapon_0.WeaponData_2.frequency);
 				moveMaxFrame = Mathf.CeilToInt(attackPlayerTime);
 				SingletonUnity<ViewManager>.Instance.DisableShadowsBeforeRegister();
-				levelManager.MotionSpwanAnim(levelManager.LevelData_0.regionIndex);
+				levelManager.MotionSpwanAnim(levelManager.CurrentLevelData.regionIndex);
 				isStart = true;
-				MaxRegionIndex = regionIndex + levelManager.LevelData_0.regionCount;
+				MaxRegionIndex = regionIndex + levelManager.CurrentLevelData.regionCount;
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
 				break;
 		}
@@ -167,7 +167,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	}
 
 	/// <summary>
-	/// After waitTime, attacks only if no other animal has both Boolean_6 and Boolean_3 set, so
+	/// After waitTime, attacks only if no other animal has both IsLiveTarget and IsAttacking set, so
 	/// only one attacker is active at a time.
 	/// </summary>
 	IEnumerator StartAttackWait(Animal animal, float waitTime)
@@ -179,13 +179,13 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		bool ableToAttack = true;
 		for (int i = 0; i < animals.Count; i++)
 		{
-			if (animals[i] != animal && animals[i].Boolean_6 && animals[i].Boolean_3)
+			if (animals[i] != animal && animals[i].IsLiveTarget && animals[i].IsAttacking)
 			{
 				ableToAttack = false;
 				break;
 			}
 		}
-		if (animal.Boolean_6 && ableToAttack)
+		if (animal.IsLiveTarget && ableToAttack)
 		{
 			animal.StartAttack();
 		}
@@ -199,12 +199,12 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	{
 		if (Time.time >= newWaveTime)
 		{
-			if (levelManager.LevelData_0.gameMode == LevelData.GameMode.Motion_Hunt_Mode)
+			if (levelManager.CurrentLevelData.gameMode == LevelData.GameMode.Motion_Hunt_Mode)
 			{
 				regionIndex++;
 				levelManager.MotionSpwanAnim(regionIndex);
 			}
-			if (levelManager.LevelData_0.gameMode == LevelData.GameMode.Motion_Wave_Mode)
+			if (levelManager.CurrentLevelData.gameMode == LevelData.GameMode.Motion_Wave_Mode)
 			{
 				regionIndex++;
 				StartCoroutine(levelManager.WaveSpwanAnim(regionIndex));
@@ -214,7 +214,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 
 	public void TrigerTips(string regoinName)
 	{
-		if (levelManager.LevelData_0.gameMode == LevelData.GameMode.Motion_Hunt_Mode)
+		if (levelManager.CurrentLevelData.gameMode == LevelData.GameMode.Motion_Hunt_Mode)
 		{
 			var ans = ListedUnity<Animal>.List;
 			for (int i = 0; i < ans.Count; i++)
@@ -222,7 +222,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				ans[i].Notify(0, null);
 			}
 		}
-		if (levelManager.LevelData_0.gameMode == LevelData.GameMode.Motion_Wave_Mode)
+		if (levelManager.CurrentLevelData.gameMode == LevelData.GameMode.Motion_Wave_Mode)
 		{
 			var animals = new List<Animal>();
 			// Every "Tip" in the name is removed to get the node object name, so "ATip" becomes
@@ -236,7 +236,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				if (regionNodes[i].gameObject.name == NodeName)
 				{
 					placeNode = regionNodes[i];
-					animals = regionNodes[i].List_1;
+					animals = regionNodes[i].Animals;
 					break;
 				}
 			}
@@ -252,7 +252,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		if (isStart)
 		{
 			// Progress reaches 1 after levelTime seconds of scaled time and is clamped there.
-			levelProgress += Time.deltaTime / levelManager.LevelData_0.levelTime;
+			levelProgress += Time.deltaTime / levelManager.CurrentLevelData.levelTime;
 			levelProgress = Mathf.Clamp01(levelProgress);
 			speedRatio = SpeedCurve.Evaluate(levelProgress);
 			SingletonUnity<PlayerCamera>.Instance.MoveSpeed(speedRatio);
@@ -302,11 +302,11 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	/// </summary>
 	public IEnumerator WaveGenerate()
 	{
-		var initInfo = levelManager.LevelData_0;
+		var initInfo = levelManager.CurrentLevelData;
 		int totalCount = initInfo.goal;
 		int minSpawn = initInfo.minSpwanCount;
 		int curentSpawnCount = 0;
-		int fillCount = levelManager.GetAnimalFillCount(levelManager.LevelData_0.CurrentAnimalLevel);
+		int fillCount = levelManager.GetAnimalFillCount(levelManager.CurrentLevelData.CurrentAnimalLevel);
 		var animalData = DataManager.GetAnimData(initInfo.target);
 		if (animalData.animalType != AnimalType.Duck)
 		{
@@ -327,7 +327,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 		float recoder = 0;
 		attackTime = Time.time;
 		// A value of -1 on either the level or the animal disables attacks.
-		if (levelManager.LevelData_0.attackPlayerValue > -1 && animalData.attackChance > -1)
+		if (levelManager.CurrentLevelData.attackPlayerValue > -1 && animalData.attackChance > -1)
 		{
 			levelManager.FindAttackPlayer = true;
 			delayTime = UnityEngine.Random.Range(3f, 5f);
@@ -346,30 +346,30 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				delayTime -= Time.time - attackTime;
 				attackTime = Time.time;
 				Node ableNode = nodes[UnityEngine.Random.Range(0, nodes.Length)];
-				var animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animalData, ableNode, levelManager.LevelData_0.regionIndex, fillCount);
+				var animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animalData, ableNode, levelManager.CurrentLevelData.regionIndex, fillCount);
 				if (animal != null)
 				{
 					if (animalData.animalType == AnimalType.Duck)
 					{
-						animal.Vector3_1 = ableNode.transform.position + new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0, UnityEngine.Random.Range(-1.0f, 1.0f));
+						animal.Position = ableNode.transform.position + new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0, UnityEngine.Random.Range(-1.0f, 1.0f));
 						animal.transform.rotation = ableNode.transform.rotation;
 						animal.Fly();
 					}
 					else
 					{
-						var place = ableNode.GetRandomEmptyPosition(animal.Single_8);
+						var place = ableNode.GetRandomEmptyPosition(animal.Size);
 						animal.SetNode(ableNode);
-						animal.Vector3_1 = place.toVector3(0);
+						animal.Position = place.toVector3(0);
 						animal.transform.rotation = ableNode.transform.rotation;
-						animal.Flee(0, new VectorXZ(animal.Vector3_1.x, animal.Vector3_1.z) - ableNode.VectorXZ_0);
+						animal.Flee(0, new VectorXZ(animal.Position.x, animal.Position.z) - ableNode.Position);
 					}
 					if (delayTime <= 0)
 					{
-						if (levelManager.LevelData_0.attackPlayerValue > -1 && animal.AnimalData_0.attackChance > -1)
+						if (levelManager.CurrentLevelData.attackPlayerValue > -1 && animal.AnimalData.attackChance > -1)
 						{
 							// A value of 100 always attacks. Otherwise the chance is value *
 							// attackChance out of 10000, so 50 * 20 gives 10%.
-							if (levelManager.LevelData_0.attackPlayerValue == 100 || UnityEngine.Random.Range(0, 10000) < levelManager.LevelData_0.attackPlayerValue * animal.AnimalData_0.attackChance)
+							if (levelManager.CurrentLevelData.attackPlayerValue == 100 || UnityEngine.Random.Range(0, 10000) < levelManager.CurrentLevelData.attackPlayerValue * animal.AnimalData.attackChance)
 							{
 								StartCoroutine(StartAttackWait(animal, UnityEngine.Random.Range(2.5f, 4f)));
 							}

@@ -66,7 +66,7 @@ public class StateMachine<T>
     /// <summary>
     /// Id of the current state, -1 before the first SetState.
     /// </summary>
-    public int Int32_0
+    public int CurrentStateId
     {
         get
         {

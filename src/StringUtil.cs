@@ -24,7 +24,7 @@ public class StringUtil
 
 	public static string GetObjectInfoStr(LevelManager levelManager)
 	{
-		LevelData levelData = levelManager.LevelData_0;
+		LevelData levelData = levelManager.CurrentLevelData;
 		AnimalData animalData = DataManager.GetAnimData(levelData.target);
 		return GetObjectInfoStr(levelData, animalData);
 	}
@@ -43,7 +43,7 @@ public class StringUtil
 
 	public static string GetPlayingObjectInfoStr(LevelManager levelManager)
 	{
-		LevelData levelData = levelManager.LevelData_0;
+		LevelData levelData = levelManager.CurrentLevelData;
 		AnimalData animalData = DataManager.GetAnimData(levelData.target);
 		string objectInfoStr = GetObjectInfoStr(levelData, animalData);
 		// Appends progress, such as " (2/5)".

@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Stun clears Boolean_1 while active and restores the saved value on Exit.
+/// Stun clears IsRunning while active and restores the saved value on Exit.
 /// </summary>
 public class Stun : FSMState<Animal>
 {
 	private Animal.AnimalState previousState;
 
-	private bool savedBoolean1;
+	private bool savedIsRunning;
 
 	private float elapsed;
 
@@ -26,9 +26,9 @@ public class Stun : FSMState<Animal>
 		previousState = (Animal.AnimalState)state;
 		// Phase 1 starts timing at once, with no wait for the previous animation to end.
 		phase = 1;
-		Owner.Boolean_10 = true;
-		savedBoolean1 = Owner.Boolean_1;
-		Owner.Boolean_1 = false;
+		Owner.IsBraking = true;
+		savedIsRunning = Owner.IsRunning;
+		Owner.IsRunning = false;
 		if (!Owner.HasAnim(AnimationType.Stun))
 		{
 			Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
@@ -43,15 +43,15 @@ public class Stun : FSMState<Animal>
 	}
 
 	/// <summary>
-	/// This overload sets Boolean_7 instead of Boolean_10.
+	/// This overload sets IsMoveStopped instead of IsBraking.
 	/// </summary>
 	public override void Enter(int state, params object[] args)
 	{
-		Owner.Boolean_7 = true;
+		Owner.IsMoveStopped = true;
 		elapsed = 0f;
 		phase = 1;
-		savedBoolean1 = Owner.Boolean_1;
-		Owner.Boolean_1 = false;
+		savedIsRunning = Owner.IsRunning;
+		Owner.IsRunning = false;
 		previousState = (Animal.AnimalState)state;
 		if (!Owner.HasAnim(AnimationType.Stun))
 		{
@@ -66,8 +66,8 @@ public class Stun : FSMState<Animal>
 
 	public override void Exit(int state)
 	{
-		Owner.Boolean_10 = false;
-		Owner.Boolean_1 = savedBoolean1;
+		Owner.IsBraking = false;
+		Owner.IsRunning = savedIsRunning;
 	}
 
 	public override void Notify(int message, params object[] args)

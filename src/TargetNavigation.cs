@@ -32,7 +32,7 @@ public class TargetNavigation : Navigation
     /// </summary>
     private Vector3 m_TargetPositionTemp;
 
-    private VectorXZ m_TargetPositionTempXZ = VectorXZ.VectorXZ_1;
+    private VectorXZ m_TargetPositionTempXZ = VectorXZ.zero;
 
     private bool m_TargetPositionToLast = true;
 
@@ -102,12 +102,6 @@ public class TargetNavigation : Navigation
         }
     }
 
-    public Node Node_0 { get { return TargetNode; } }
-
-    public Vector3 Vector3_0 { get { return TargetPosition; } }
-
-    public Vector3 Vector3_1 { get { return TargetPositionNav; } }
-
     /// <summary>
     /// 方向计算，这里导航点作为方向点.
     /// </summary>
@@ -118,7 +112,7 @@ public class TargetNavigation : Navigation
         // Returns the XZ direction to the camera when the way is clear, else to the current corner
         // waypoint. Longer vectors are normalized, shorter ones kept so the animal slows near the
         // point.
-        VectorXZ _dire = VectorXZ.VectorXZ_1;
+        VectorXZ _dire = VectorXZ.zero;
 
         if (m_TargetPositionToLast)
         {

@@ -24,7 +24,7 @@ public struct VectorXZ
     /// <summary>
     /// The zero vector.
     /// </summary>
-    public static VectorXZ VectorXZ_1
+    public static VectorXZ zero
     {
         get
         {

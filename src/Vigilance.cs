@@ -30,9 +30,9 @@ public class Vigilance : FSMState<Animal>
     public override void Enter(int previousState)
     {
         this.attackCheckTimer = 0f;
-        if (base.Owner.AnimationState_0 != null)
+        if (base.Owner.AnimState != null)
         {
-            base.Owner.AnimationState_0.wrapMode = WrapMode.Once;
+            base.Owner.AnimState.wrapMode = WrapMode.Once;
         }
         // Int Random.Range excludes its maximum, so the index is 0, 2 or 4. That picks a wait of
         // 0.8–1.2, 1.5–2 or 2.5–3.2 s.
@@ -132,7 +132,7 @@ public class Vigilance : FSMState<Animal>
             case 4:
             {
                 this.startRotation = base.Owner.transform.rotation;
-                Vector3 rhs = SingletonUnity<PlayerCamera>.Instance.transform.position - base.Owner.Vector3_1;
+                Vector3 rhs = SingletonUnity<PlayerCamera>.Instance.transform.position - base.Owner.Position;
                 this.targetRotation = Quaternion.LookRotation(rhs, Vector3.up);
                 float num = Quaternion.Angle(this.startRotation, this.targetRotation);
                 float num2 = 0f;

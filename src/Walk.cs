@@ -20,12 +20,12 @@ public class Walk : FSMState<Animal>
 
     private void CollisionEvent(Animal self, Animal other, VectorXZ direction)
     {
-        // The stop is triggered only when the other animal's VectorXZ_0 has a positive dot with
+        // The stop is triggered only when the other animal's Heading has a positive dot with
         // the collision direction.
-        if (VectorXZ.Dot(other.VectorXZ_0, direction) > 0f)
+        if (VectorXZ.Dot(other.Heading, direction) > 0f)
         {
             base.Owner.PlayAnim(AnimationType.WalkToIdle);
-            base.Owner.Boolean_10 = true;
+            base.Owner.IsBraking = true;
             this.step = 2;
         }
     }
@@ -33,23 +33,23 @@ public class Walk : FSMState<Animal>
     public override void Enter(int previousState, params object[] args)
     {
         this.isStopping = false;
-        base.Owner.Boolean_8 = true;
+        base.Owner.HasWalked = true;
         // args[0] must be a Navigation. It goes to SettingMovePar before the adjustors are built.
         Navigation navigation = (Navigation) args[0];
         base.Owner.SettingMovePar(1, navigation);
-        // Slot 0 is always null, and slot 2 stays null when Node_1 is null. SetAdjustor gets all
+        // Slot 0 is always null, and slot 2 stays null when CurrentNode is null. SetAdjustor gets all
         // three slots either way.
         Adjustor[] adjustors = new Adjustor[3];
         adjustors[0] = null;
-        ObjectAdjustor adjustor = new ObjectAdjustor(base.Owner.Single_6 * 2f, ListedUnity<Animal>.List);
+        ObjectAdjustor adjustor = new ObjectAdjustor(base.Owner.Radius * 2f, ListedUnity<Animal>.List);
         adjustor.SetOnCollision(new Action<Animal, Animal, VectorXZ>(this.CollisionEvent));
         adjustors[1] = adjustor;
-        if (base.Owner.Node_1 != null)
+        if (base.Owner.CurrentNode != null)
         {
-            adjustors[2] = new NodeEdgeReturn(base.Owner.Node_1, 0.2f);
+            adjustors[2] = new NodeEdgeReturn(base.Owner.CurrentNode, 0.2f);
         }
         base.Owner.SetAdjustor(adjustors);
-        base.Owner.Boolean_1 = false;
+        base.Owner.IsRunning = false;
         if (base.Owner.HasAnim(AnimationType.IdleToWalk))
         {
             base.Owner.PlayAnim(AnimationType.IdleToWalk, WrapMode.ClampForever, 0.2f);
@@ -63,14 +63,14 @@ public class Walk : FSMState<Animal>
         this.stopLoopStart = 0f;
         // Once the current direction to the target has a non-positive dot with this one, the
         // target has been passed.
-        this.startDirection = (VectorXZ) (base.Owner.Navigation_0.Vector3_0 - base.Owner.Vector3_1);
+        this.startDirection = (VectorXZ) (base.Owner.Navigation.TargetPosition - base.Owner.Position);
         this.walkTimer = UnityEngine.Random.Range((float) 3f, (float) 5f);
     }
 
     public override void Exit(int nextState)
     {
-        base.Owner.Boolean_7 = true;
-        base.Owner.Boolean_10 = false;
+        base.Owner.IsMoveStopped = true;
+        base.Owner.IsBraking = false;
     }
 
     public override void Notify(int message, params object[] args)
@@ -110,27 +110,27 @@ public class Walk : FSMState<Animal>
             case 1:
             {
                 this.walkTimer -= Time.deltaTime;
-                VectorXZ rhs = (VectorXZ) (Owner.Navigation_0.Vector3_0 - Owner.Vector3_1);
+                VectorXZ rhs = (VectorXZ) (Owner.Navigation.TargetPosition - Owner.Position);
                 if (!this.isStopping && ((VectorXZ.Dot(this.startDirection, rhs) <= 0f) || (this.walkTimer <= 0f)))
                 {
                     this.isStopping = true;
                     // Store the whole loop count so stopping waits for the current cycle to end.
                     // At normalizedTime 2.4 this stores 2, and the stop happens at 3.0.
-                    this.stopLoopStart = Mathf.FloorToInt(base.Owner.AnimationState_0.normalizedTime);
+                    this.stopLoopStart = Mathf.FloorToInt(base.Owner.AnimState.normalizedTime);
                 }
-                if (this.isStopping && ((base.Owner.AnimationState_0.normalizedTime - this.stopLoopStart) >= 1f))
+                if (this.isStopping && ((base.Owner.AnimState.normalizedTime - this.stopLoopStart) >= 1f))
                 {
                     if (base.Owner.HasAnim(AnimationType.WalkToIdle))
                     {
                         base.Owner.PlayAnim(AnimationType.WalkToIdle);
                         this.step = 2;
-                        base.Owner.Boolean_10 = true;
+                        base.Owner.IsBraking = true;
                     }
                     else
                     {
                         // Without a WalkToIdle clip the state ends as soon as the cycle completes.
                         base.SetState(0, new object[0]);
-                        base.Owner.Boolean_7 = true;
+                        base.Owner.IsMoveStopped = true;
                     }
                 }
                 break;
@@ -139,7 +139,7 @@ public class Walk : FSMState<Animal>
                 if (base.Owner.IsAnimDone())
                 {
                     base.SetState(0, new object[0]);
-                    base.Owner.Boolean_7 = true;
+                    base.Owner.IsMoveStopped = true;
                 }
                 break;
         }

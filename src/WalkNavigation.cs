@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Target fixed one unit ahead of the animal at construction, since forward has unit length. Node_0
+/// Target fixed one unit ahead of the animal at construction, since forward has unit length. TargetNode
 /// is always null.
 /// </summary>
 public class WalkNavigation : Navigation
@@ -13,19 +13,19 @@ public class WalkNavigation : Navigation
     public WalkNavigation(Animal animal)
     {
         this.owner = animal;
-        this.targetPosition = this.owner.Vector3_1 + this.owner.transform.forward;
+        this.targetPosition = this.owner.Position + this.owner.transform.forward;
     }
 
     public VectorXZ CalculateDirection(Animal animal)
     {
-        return animal.VectorXZ_0;
+        return animal.Heading;
     }
 
     public void EmptyPosition()
     {
     }
 
-    public Node Node_0
+    public Node TargetNode
     {
         get
         {
@@ -34,7 +34,7 @@ public class WalkNavigation : Navigation
         }
     }
 
-    public Vector3 Vector3_0
+    public Vector3 TargetPosition
     {
         get
         {
@@ -42,7 +42,7 @@ public class WalkNavigation : Navigation
         }
     }
 
-    public Vector3 Vector3_1
+    public Vector3 TargetPositionNav
     {
         get
         {

@@ -194,7 +194,7 @@ public class Weapon : MonoBehaviour
 		{
 			if (this.weaponStateMachine != null)
 			{
-				return this.weaponStateMachine.Int32_0;
+				return this.weaponStateMachine.CurrentStateId;
 			}
 			return -1;	
 		}
@@ -392,7 +392,7 @@ public class Weapon : MonoBehaviour
 	public void InitWeapon(WeaponData weaponData)
 	{
 		this.weaponData = weaponData;
-		this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+		this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
 		this.weaponAudioData = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
 
         string currentvision = PlayerDataManager.GetCurrentUseVision();

@@ -42,7 +42,7 @@ public abstract class GameTest : IDisposable
     /// <summary>The mission's target animal.</summary>
     protected static Animal Target()
     {
-        return ListedUnity<Animal>.List.First(a => a.Boolean_6);
+        return ListedUnity<Animal>.List.First(a => a.IsLiveTarget);
     }
 
     /// <summary>Turns the view, as a drag does, until the animal's middle is at the screen's centre.</summary>
@@ -74,7 +74,7 @@ public abstract class GameTest : IDisposable
         bool onTarget = false;
         for (int i = 0; i < 600 && animal != null && !animal.IsDie; i++)
         {
-            Vector3 p = cam.WorldToScreenPoint(animal.Position + Vector3.up * animal.Single_7 * height);
+            Vector3 p = cam.WorldToScreenPoint(animal.Position + Vector3.up * animal.Height * height);
             Vector2 error = new Vector2(p.x, p.y) - centre;
             // The shot waits for a second frame in a row on target, so the view turns with the animal.
             bool steady = error.magnitude < 3f && onTarget;

@@ -214,7 +214,7 @@ public class LevelExtraTests : GameTest
             Hunt("Region1", LevelData.MissionMode.LevelMode, 2, weapon: "Rocket01");
         }
         // Two deer 4 m apart within the blast's 10 m, the other animals 30 m off and more.
-        Animal[] animals = ListedUnity<Animal>.List.OrderBy(a => !a.Boolean_6).ToArray();
+        Animal[] animals = ListedUnity<Animal>.List.OrderBy(a => !a.IsLiveTarget).ToArray();
         animals[0].Position = new Vector3(0f, 0f, 30f);
         animals[1].Position = new Vector3(4f, 0f, 30f);
         for (int i = 2; i < animals.Length; i++)
@@ -239,7 +239,7 @@ public class LevelExtraTests : GameTest
     {
         // Hunt5: ducks from the ponds of region 3, a pair every few seconds, up to the device's four.
         Hunt("Region1", LevelData.MissionMode.LevelMode, 4);
-        Assert.Equal(LevelData.GameMode.Wave_Mode, GameManger.Instance.LevelManager_0.LevelData_0.gameMode);
+        Assert.Equal(LevelData.GameMode.Wave_Mode, GameManger.Instance.LevelManager_0.CurrentLevelData.gameMode);
         Assert.InRange(ListedUnity<Animal>.List.Count, 1, 2);
         EngineHost.Run(8f);
         Assert.Equal(4, ListedUnity<Animal>.List.Count);
@@ -256,7 +256,7 @@ public class LevelExtraTests : GameTest
         Hunt("Region1", mode, 0);
         Transform truck = GameObject.Find("Truck").transform;
         float start = truck.position.x;
-        Assert.All(ListedUnity<Animal>.List, a => Assert.Equal(0, a.Int32_0));
+        Assert.All(ListedUnity<Animal>.List, a => Assert.Equal(0, a.RegionIndex));
         float lowest = float.MaxValue;
         for (int i = 0; i < 30 * 30; i++)
         {
@@ -266,7 +266,7 @@ public class LevelExtraTests : GameTest
         // Half way the truck has gone half the ride (60 m) and been jolted; region 1's animals came.
         Assert.Equal(start + 30f, truck.position.x, 0);
         Assert.True(lowest < 1.8f - 0.5f);
-        Assert.Contains(ListedUnity<Animal>.List, a => a.Int32_0 == 1);
+        Assert.Contains(ListedUnity<Animal>.List, a => a.RegionIndex == 1);
         EngineHost.Run(30f);
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
@@ -285,7 +285,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(2f);
         Tap();
         EngineHost.Run(0.5f);
-        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.CurrentLevelData.LevelName);
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(3f);
         ui = Object.FindObjectOfType<GameInUIControl>();

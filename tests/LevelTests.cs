@@ -40,7 +40,7 @@ public class LevelTests : GameTest
         Assert.Equal(PlayerCamera.State.StartShow, PlayerCamera.Instance.currentCameraState);
         Animal shown = ListedUnity<Animal>.List.Single();
         Assert.True(shown.isShowCaseAnimal);
-        Assert.Equal("Deer", shown.AnimalData_0.AnimalName);
+        Assert.Equal("Deer", shown.AnimalData.AnimalName);
         Assert.True(GameInUIManager.Instance.gamePreView.activeInHierarchy);
 
         GameInUIManager.Instance.ClickStartGame();
@@ -49,7 +49,7 @@ public class LevelTests : GameTest
         // Two of the target at least, and the rest up to the count the device takes (4 at its top
         // level) picked at random.
         Assert.Equal(4, ListedUnity<Animal>.List.Count);
-        Assert.True(ListedUnity<Animal>.List.Count(a => a.Boolean_6) >= 2);
+        Assert.True(ListedUnity<Animal>.List.Count(a => a.IsLiveTarget) >= 2);
         Assert.DoesNotContain(ListedUnity<Animal>.List, a => a.isShowCaseAnimal);
         Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
         Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
@@ -124,7 +124,7 @@ public class LevelTests : GameTest
         StartHunt(0);
         // Each idle clip's end gives a one-in-four chance to walk off.
         EngineHost.Run(15f);
-        Assert.Contains(ListedUnity<Animal>.List, a => a.Boolean_8);
+        Assert.Contains(ListedUnity<Animal>.List, a => a.HasWalked);
 
         PlayerCamera.Instance.OnTouchInput(new Vector2(0f, 400f));
         EngineHost.Run(0.5f);
@@ -139,7 +139,7 @@ public class LevelTests : GameTest
             }
         }
         Assert.All(seen.Values, states => Assert.Equal(new[] { typeof(Vigilance), typeof(Flee) }, states.Intersect(new[] { typeof(Vigilance), typeof(Flee) })));
-        Assert.Empty(ListedUnity<Animal>.List.Where(a => a.Boolean_6));
+        Assert.Empty(ListedUnity<Animal>.List.Where(a => a.IsLiveTarget));
         Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -169,7 +169,7 @@ public class LevelTests : GameTest
         Assert.True(over.NextButton.activeInHierarchy);
         over.ClickNext();
         EngineHost.Run(0.5f);
-        Assert.Equal("Tutorial2", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal("Tutorial2", GameManger.Instance.LevelManager_0.CurrentLevelData.LevelName);
         Tap();
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.Equal(cash + total + 200, PlayerDataManager.GetCoinsOne());
@@ -199,7 +199,7 @@ public class LevelTests : GameTest
         EngineHost.Run(2f);
         Assert.Equal("Level1", Application.loadedLevelName);
         Assert.NotNull(GameManger.Instance.Player_0);
-        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.CurrentLevelData.LevelName);
         Assert.Equal(energy - 1, PlayerDataManager.GetPlayerEnergy());
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -290,10 +290,10 @@ public class LevelTests : GameTest
         wall.AddComponent<BoxCollider>().size = Vector3.one * 6f;
         Vector3 effect = Vector3.zero;
         System.Action<Weapon, bool, Vector3> seen = (w, b, point) => effect = point;
-        Messager.action_6 += seen;
+        Messager.WeaponEffect += seen;
         ui.ClickShotButton();
         EngineHost.Frame();
-        Messager.action_6 -= seen;
+        Messager.WeaponEffect -= seen;
         Assert.Null(deer.GetLastShotInfo(false));
         Assert.True(Vector3.Distance(eye, effect) < Vector3.Distance(eye, deer.MiddlePoint));
 
@@ -315,10 +315,10 @@ public class LevelTests : GameTest
         Assert.IsNotType<Stun>(deer.CurrentState);
 
         deer.TestNotifyHitWalk();
-        deer.Flee(0, VectorXZ.VectorXZ_1);
+        deer.Flee(0, VectorXZ.zero);
         EngineHost.Run(1f);
-        Assert.Equal(AnimationType.WoundWalk, deer.AnimationType_0);
-        Assert.True(deer.Single_9 <= deer.walkSpeed);
+        Assert.Equal(AnimationType.WoundWalk, deer.AnimType);
+        Assert.True(deer.CurrentSpeed <= deer.walkSpeed);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -343,7 +343,7 @@ public class LevelTests : GameTest
             obstacle.AddComponent<BoxCollider>().size = box[1];
         }
         deer.Position = Vector3.zero;
-        NodeNavigation way = new NodeNavigation(deer, path, path[2], VectorXZ.VectorXZ_1);
+        NodeNavigation way = new NodeNavigation(deer, path, path[2], VectorXZ.zero);
         deer.Position = new Vector3(8f, 0f, 30f);
         way.CalculateDirection(deer);
         // The corner on the third node's side, not on the second's.

@@ -252,7 +252,7 @@ public class MenuTests : GameTest
         Call("MissionRequireManager", "ClickGunButton");
         Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
         // The screen checked the mission again with the weapon swapped in.
-        Assert.Equal(0, require.Int32_0 & 32);
+        Assert.Equal(0, require.LevelControl & 32);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -294,7 +294,7 @@ public class MenuTests : GameTest
         Call("UIMissionTips", "CloseDialog");
         Assert.Equal(MenuUIManager.UIState.ShowWeaponState, Menu.UIState_0);
         MissionRequireManager require = Menu.UIShowWeaponMenu.GetComponent<MissionRequireManager>();
-        Assert.Equal("Hunt4", require.LevelData_0.LevelName);
+        Assert.Equal("Hunt4", require.CurrentLevelData.LevelName);
         Assert.Equal("Weapon Upgrade", require.UIRequireshowLabel[0].text);
         Back();
         string other = grid.GetChild(1).name;
@@ -305,7 +305,7 @@ public class MenuTests : GameTest
         Tap();
         EngineHost.Run(0.5f);
         Assert.Equal("Level1", Application.loadedLevelName);
-        Assert.Equal(other, GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal(other, GameManger.Instance.LevelManager_0.CurrentLevelData.LevelName);
         Assert.Empty(EngineHost.Exceptions);
     }
 
