@@ -39,12 +39,11 @@ public class BirdDie : FSMState<Animal> {
                 Owner.PlayAnim(AnimationType.Drop, WrapMode.Loop, 0.1f);
             }
             spinSpeed += 30f * Time.deltaTime;
-            ((Component)Owner).transform.Rotate(spinAxis * Time.deltaTime * spinSpeed, Space.World);
+            Owner.transform.Rotate(spinAxis * Time.deltaTime * spinSpeed, Space.World);
             //Scale 是相乘的关系
             velocity -= Vector3.Scale(velocity, drag * Time.deltaTime);
             velocity.y -= gravity * Time.deltaTime;
-            Animal animal = Owner;
-            animal.Position += velocity * Time.deltaTime;
+            Owner.Position += velocity * Time.deltaTime;
             // The ray only looks 1.5 units down, so landing is detected just before contact.
             if (Physics.Raycast(Owner.Position, Vector3.down, out groundHit, 1.5f, groundLayerMask)) {
                 Owner.Position = groundHit.point + Vector3.up * Owner.Height * 0.5f;

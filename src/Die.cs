@@ -5,9 +5,9 @@ public class Die : FSMState<Animal>
 {
     private bool mRecyleLeft = false;
 
-    public Die(Animal machine)
+    public Die(Animal animal)
     {
-        this.Owner = machine;
+        this.Owner = animal;
     }
 
 	public override void Enter(int param)

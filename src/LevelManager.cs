@@ -762,31 +762,31 @@ public class LevelManager
         AnimalData data = DataManager.GetAnimData(mLevelData.target);
         int goal = mLevelData.goal;
         int minSpawn = mLevelData.minSpwanCount;
-        int num4 = 0;
+        int spawned = 0;
 
         // Nodes named by the level receive the full goal count of target animals first.
         Node[] regionIndexNodes = mLevelData.GetSpecificNode(regionIndex);
         if (regionIndexNodes != null)
         {
-            RandomSpwanAnim(regionIndexNodes, data, goal - num4, regionIndex);
-            num4 = goal;
+            RandomSpwanAnim(regionIndexNodes, data, goal - spawned, regionIndex);
+            spawned = goal;
         }
-        if ((num4 < minSpawn) && (mLevelData.PlaceNodeLevel > -1))
+        if ((spawned < minSpawn) && (mLevelData.PlaceNodeLevel > -1))
         {
             Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(regionIndex, mLevelData.PlaceNodeLevel);
             if (levelNodes != null)
             {
-                RandomSpwanAnim(levelNodes, data, minSpawn - num4, regionIndex);
-                num4 = minSpawn;
+                RandomSpwanAnim(levelNodes, data, minSpawn - spawned, regionIndex);
+                spawned = minSpawn;
             }
         }
-        if (num4 < minSpawn)
+        if (spawned < minSpawn)
         {
             Node[] nodeArray = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
             if (nodeArray != null)
             {
-                RandomSpwanAnim(nodeArray, data, minSpawn - num4, regionIndex);
-                num4 = minSpawn;
+                RandomSpwanAnim(nodeArray, data, minSpawn - spawned, regionIndex);
+                spawned = minSpawn;
             }
         }
         InitAttack();
@@ -1090,40 +1090,40 @@ public class LevelManager
         AnimalData data = DataManager.GetAnimData(mLevelData.target);
         int goal = mLevelData.goal;
         int minSpawn = mLevelData.minSpwanCount;
-        int num4 = 0;
+        int spawned = 0;
 
         Node[] regionIndexNodes = mLevelData.GetSpecificNode(regionIndex);
         if (regionIndexNodes != null)
         {
-            RandomSpwanAnim(regionIndexNodes, data, goal - num4, regionIndex);
-            num4 = goal;
+            RandomSpwanAnim(regionIndexNodes, data, goal - spawned, regionIndex);
+            spawned = goal;
         }
         // Level-specific placement nodes fill the count up to minSpawn when a placement level is
         // set.
-        if ((num4 < minSpawn) && (mLevelData.PlaceNodeLevel > -1))
+        if ((spawned < minSpawn) && (mLevelData.PlaceNodeLevel > -1))
         {
             Node[] levelNodes = Singleton<NodeManager>.Instance.GetLevelNodes(regionIndex, mLevelData.PlaceNodeLevel);
             if (levelNodes != null)
             {
-                RandomSpwanAnim(levelNodes, data, minSpawn - num4, regionIndex);
-                num4 = minSpawn;
+                RandomSpwanAnim(levelNodes, data, minSpawn - spawned, regionIndex);
+                spawned = minSpawn;
             }
         }
-        if (num4 < minSpawn)
+        if (spawned < minSpawn)
         {
             Node[] nodeArray = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
             if (nodeArray != null)
             {
-                RandomSpwanAnim(nodeArray, data, minSpawn - num4, regionIndex);
-                num4 = minSpawn;
+                RandomSpwanAnim(nodeArray, data, minSpawn - spawned, regionIndex);
+                spawned = minSpawn;
             }
         }
         // Any remaining room up to the performance fill count gets randomly chosen species.
-        int num5 = GetAnimalFillCount(mLevelData.CurrentAnimalLevel);
-        if (num4 < num5)
+        int fillCount = GetAnimalFillCount(mLevelData.CurrentAnimalLevel);
+        if (spawned < fillCount)
         {
             Node[] nodeArray2 = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
-            RandomSpwanAnim(nodeArray2, new Func<AnimalData>(RandomAnimal), num5 - num4, regionIndex);
+            RandomSpwanAnim(nodeArray2, new Func<AnimalData>(RandomAnimal), fillCount - spawned, regionIndex);
         }
 
         InitAttack();

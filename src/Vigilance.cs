@@ -103,7 +103,7 @@ public class Vigilance : FSMState<Animal>
                 this.waitTimer -= Time.deltaTime;
                 if (this.waitTimer <= 0f)
                 {
-                    base.Owner.SetPlayAnimSpeed(UnityEngine.Random.Range((float) 0.7f, (float) 1.8f));
+                    base.Owner.SetPlayAnimSpeed(UnityEngine.Random.Range(0.7f, 1.8f));
                     this.step = 2;
                 }
                 break;
@@ -134,15 +134,15 @@ public class Vigilance : FSMState<Animal>
                 this.startRotation = base.Owner.transform.rotation;
                 Vector3 rhs = SingletonUnity<PlayerCamera>.Instance.transform.position - base.Owner.Position;
                 this.targetRotation = Quaternion.LookRotation(rhs, Vector3.up);
-                float num = Quaternion.Angle(this.startRotation, this.targetRotation);
-                float num2 = 0f;
+                float angle = Quaternion.Angle(this.startRotation, this.targetRotation);
+                float duration = 0f;
                 // Turns of 20° or less get zero duration and no turn animation, and step 5 moves
                 // on to step 6 on its first update.
-                if (num > 20f)
+                if (angle > 20f)
                 {
                     // Quaternion.Angle is at most 180°, so angle/90 never exceeds 2 and the clamp
                     // always yields 2 s.
-                    num2 = Mathf.Clamp((float) (num / 90f), (float) 2f, (float) 3f);
+                    duration = Mathf.Clamp(angle / 90f, 2f, 3f);
                     // In Unity's left-handed frame, a non-negative y of forward × target direction
                     // means the target is to the right.
                     if (Vector3.Cross(base.Owner.transform.forward, rhs).y >= 0f)
@@ -155,18 +155,18 @@ public class Vigilance : FSMState<Animal>
                     }
                 }
                 this.turnElapsed = 0f;
-                this.turnDuration = num2;
+                this.turnDuration = duration;
                 this.step = 5;
                 break;
             }
             case 5:
             {
                 this.turnElapsed += Time.deltaTime;
-                float num3 = 0f;
+                float progress = 0f;
                 if (this.turnElapsed > this.turnDuration)
                 {
                     base.Owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);
-                    this.waitTimer = UnityEngine.Random.Range((float) 0.3f, (float) 1f);
+                    this.waitTimer = UnityEngine.Random.Range(0.3f, 1f);
                     // A zero check timer lets the first attack check run as soon as the 0.3–1 s
                     // wait ends.
                     this.attackCheckTimer = 0f;
@@ -176,9 +176,9 @@ public class Vigilance : FSMState<Animal>
                 }
                 if (this.turnDuration > 0f)
                 {
-                    num3 = this.turnElapsed / this.turnDuration;
+                    progress = this.turnElapsed / this.turnDuration;
                 }
-                base.Owner.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerpTo(0f, 1f, num3));
+                base.Owner.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerpTo(0f, 1f, progress));
                 base.Owner.UpdateGround();
                 break;
             }
@@ -189,7 +189,7 @@ public class Vigilance : FSMState<Animal>
                 {
                     // Attack eligibility is polled every 0.1–0.25 s once the wait is over, not
                     // every frame.
-                    this.attackCheckTimer = UnityEngine.Random.Range((float) 0.1f, (float) 0.25f);
+                    this.attackCheckTimer = UnityEngine.Random.Range(0.1f, 0.25f);
                     if (Animal.isCanStartAttack(base.Owner))
                     {
                         base.SetState(6, new object[0]);

@@ -64,7 +64,7 @@ public class Walk : FSMState<Animal>
         // Once the current direction to the target has a non-positive dot with this one, the
         // target has been passed.
         this.startDirection = (VectorXZ) (base.Owner.Navigation.TargetPosition - base.Owner.Position);
-        this.walkTimer = UnityEngine.Random.Range((float) 3f, (float) 5f);
+        this.walkTimer = UnityEngine.Random.Range(3f, 5f);
     }
 
     public override void Exit(int nextState)
