@@ -48,8 +48,8 @@ public class Flee : FSMState<Animal>
         adjustors[2] = null;
         this.Owner.SetAdjustor(adjustors);
         this.Owner.IsRunning = true;
-        // Coming from state 5, the crossfade is shorter and CurrentSpeed is taken from RunSpeed.
-        if (fromState == 5)
+        // Coming from Attack, the crossfade is shorter and CurrentSpeed is taken from RunSpeed.
+        if (fromState == (int)Animal.AnimalState.Attack)
         {
             this.Owner.PlayAnim(!this.Owner.IsWounded ? AnimationType.Run : AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
             this.Owner.CurrentSpeed = this.Owner.RunSpeed;
@@ -113,7 +113,7 @@ public class Flee : FSMState<Animal>
 
     public override void Notify(int message, params object[] args)
     {
-        if (message == 1)
+        if (message == (int)Animal.MessageID.BeAttack)
         {
             this.isHitReacting = true;
             // A running animal with IsWounded set switches to mode 2 movement as well as the
@@ -132,9 +132,9 @@ public class Flee : FSMState<Animal>
                 this.Owner.PlayAnim(AnimationType.RunToHitReactToRun);
             }
         }
-        else if (message == 2)
+        else if (message == (int)Animal.MessageID.HitByWeapon)
         {
-            this.SetState(10);
+            this.SetState((int)Animal.AnimalState.Stun);
         }
     }
 
@@ -152,7 +152,7 @@ public class Flee : FSMState<Animal>
         // SetState does not leave Update, so the checks below still run this frame.
         if ((this.Owner.IsBraking && (this.Owner.CurrentSpeed == 0f)) || this.Owner.IsMoveStopped)
         {
-            this.SetState(0);
+            this.SetState((int)Animal.AnimalState.Idle);
         }
         // Returns to the looping clip at 80% of the hit reaction, with a 0.2 crossfade.
         if (this.isHitReacting && (this.Owner.AnimState.normalizedTime > 0.8f))

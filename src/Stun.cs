@@ -72,7 +72,7 @@ public class Stun : FSMState<Animal>
 
 	public override void Notify(int message, params object[] args)
 	{
-		if (message == 2)
+		if (message == (int)Animal.MessageID.HitByWeapon)
 		{
 			// Each message 2 adds another 0.9x to 1.2x of float_6, so repeated stuns stack.
 			stunDuration += PlayerDataManager.float_6 * Random.Range(0.9f, 1.2f);
@@ -111,17 +111,17 @@ public class Stun : FSMState<Animal>
 			case Animal.AnimalState.Flee:
 			{
 				object[] fleeArgs = new object[1] { 1 };
-				SetState(3, fleeArgs);
+				SetState((int)Animal.AnimalState.Flee, fleeArgs);
 				break;
 			}
 			case Animal.AnimalState.AttackRun:
 			{
 				object[] attackArgs = new object[1] { 1 };
-				SetState(6, attackArgs);
+				SetState((int)Animal.AnimalState.AttackRun, attackArgs);
 				break;
 			}
 			default:
-				SetState(2);
+				SetState((int)Animal.AnimalState.Alert);
 				break;
 			}
 			break;
