@@ -155,7 +155,7 @@ public class DrawLine : MonoBehaviour
             Vector3[] poss = new Vector3[posCount];
             Vector3 pos = ray.GetPoint(enter);
             // The end point is pulled 0.08 units back along the target's forward axis.
-            Transform tt = SingletonUnity<MenuUIManager>.Instance.GameObject_0.transform;
+            Transform tt = SingletonUnity<MenuUIManager>.Instance.WeaponObject.transform;
             Vector3 targetPos = tt.position - tt.transform.forward * 0.08f;
             poss[1] = targetPos;
 

@@ -405,7 +405,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             case HELPINDEXSTATE.SHOT_STATE_GO_WEAPON_STORE_STATE:
                 // Lowers the top-menu object back to depth 12 so it is no longer raised over the
                 // overlay.
-                RemovePanel(SingletonUnity<UITopMenu>.Instance.GameObject_0);
+                RemovePanel(SingletonUnity<UITopMenu>.Instance.TutorialPanel);
                 SetHandEnable(true);
                 internalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                 helpDialog_Script.InitDialog(state, param_4, true);
@@ -658,7 +658,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                         {
                             SingletonUnity<UITopMenu>.Instance.nNewbieStep = 1;
                             SetDialogEnable(false);
-                            AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
+                            AddPanel(SingletonUnity<UITopMenu>.Instance.TutorialPanel, 14);
                             mIsShowStep_0_1_2 = 1;
                         }
                     }
@@ -911,7 +911,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                 // object above the background so it can be tapped.
                                 SingletonUnity<UITopMenu>.Instance.nNewbieStep = 1;
                                 OnlyShowHelpBg();
-                                AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
+                                AddPanel(SingletonUnity<UITopMenu>.Instance.TutorialPanel, 14);
                                 SetHandEnable(true);
                                 internalState = INTERNALSTATE.SHOW_HAND;
                             }

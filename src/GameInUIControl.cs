@@ -275,7 +275,7 @@ public class GameInUIControl : MonoBehaviour
     {
         if (player.isCanUseProp())
         {
-            if (ViewManager.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared)
+            if (ViewManager.Instance.CurrentViewMode == InfraredManager.ViewMode.Infrared)
             {
                 player.UseNightVision(false);
             }

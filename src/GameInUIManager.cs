@@ -220,7 +220,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     }
 
     /// <summary>
-    /// The back key handles the top dialog first. When UITopMenu reports Boolean_1 false, the
+    /// The back key handles the top dialog first. When UITopMenu reports NoDialogOpen false, the
     /// dialog is closed and the game state stays as it is. A second press then leaves the state.
     /// </summary>
     public void BackState(bool ignoreTopUi) {
@@ -232,7 +232,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
                 SetState(State.GamePauseState);
         }
         else if (state == State.GamePauseState) {           
-            if (!UITopMenu.Instance.Boolean_1) {
+            if (!UITopMenu.Instance.NoDialogOpen) {
                 UITopMenu.Instance.CloseDialog();
             } else {
                 GameManger.Instance.DisableFeatureView();               
@@ -242,7 +242,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
         }
         else if (state == State.GameOverState) {            
             if (!noShowAd) {                
-                if (!UITopMenu.Instance.Boolean_1) {
+                if (!UITopMenu.Instance.NoDialogOpen) {
                     UITopMenu.Instance.CloseDialog();
                 } else {
                     Time.timeScale = 1;
@@ -252,14 +252,14 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
         }
         else if (state == State.GameHelpOverState) {
             // The lost lesson's tips: back closes them as their close button does.
-            if (!UITopMenu.Instance.Boolean_1) {
+            if (!UITopMenu.Instance.NoDialogOpen) {
                 UITopMenu.Instance.CloseDialog();
             } else {
                 gameOverHelp.GetComponent<UIOrganTipsDialog>().CloseDialog();
             }
         }
         else if (state == State.GameBuyState) {            
-           if (!UITopMenu.Instance.Boolean_1) {
+           if (!UITopMenu.Instance.NoDialogOpen) {
                UITopMenu.Instance.CloseDialog();
            } else {
                Time.timeScale = 1;
@@ -268,7 +268,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
         } 
         else if (state == State.GamePreOverState) 
         {
-            if (UITopMenu.Instance.Boolean_2)
+            if (UITopMenu.Instance.TopDialogClosable)
             {
                 UITopMenu.Instance.CloseDialog();
             }

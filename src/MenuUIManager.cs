@@ -108,18 +108,18 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         set { storedValue = value; }
     }
 
-    public LevelData LevelData_0
+    public LevelData SelectedMission
     {
         get { return levelData; }
         set { levelData = value; }
     }
 
-    public float Single_0
+    public float CameraMoveTime
     {
         get { return cameraMoveTime; }
     }
 
-    public string String_0
+    public string CurrentWeaponTableName
     {
         get { return currentWeaponTableName; }
     }
@@ -127,22 +127,22 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// <summary>
     /// The table of the weapon shown on the weapon screens.
     /// </summary>
-    public WeaponTableData WeaponTableData_0
+    public WeaponTableData CurrentWeaponData
     {
         get { return currentWeaponData; }
     }
 
-    public MenuUIManager.UIState UIState_0
+    public MenuUIManager.UIState CurrentState
     {
         get { return currentState; }
     }
 
-    public MenuUIManager.UIState UIState_1
+    public MenuUIManager.UIState PreviousState
     {
         get { return previousState; }
     }
 
-    public ImportUpdateManager.UpdateWeaponInfo UpdateWeaponInfo_0
+    public ImportUpdateManager.UpdateWeaponInfo PendingUpdateWeaponInfo
     {
         get { return pendingUpdateWeaponInfo; }
     }
@@ -166,9 +166,9 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             return;
         }
-        // When the top menu reports Boolean_1 false, the back key closes its dialog. Otherwise,
+        // When the top menu reports NoDialogOpen false, the back key closes its dialog. Otherwise,
         // screens are navigated only while int_5 is at most 1.
-        if (!SingletonUnity<UITopMenu>.Instance.Boolean_1)
+        if (!SingletonUnity<UITopMenu>.Instance.NoDialogOpen)
         {
             SingletonUnity<UITopMenu>.Instance.CloseDialog();
         }
@@ -696,7 +696,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             packageData.isHaveBuy = true;
         }
-        if (this.UIState_0 == MenuUIManager.UIState.SpecilaPackageInfoState)
+        if (this.CurrentState == MenuUIManager.UIState.SpecilaPackageInfoState)
         {
             this.UISpecilaPackageInfoMenu.GetComponent<UIPackageInfo>().UpdatePackInfo(packageData);
             object[] objArray2 = new object[] { 8, packageData };
@@ -742,7 +742,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         if (this.openDialogs.Count == 0)
         {
             this.backButtonEnabled = true;
-            if (UIState_0 == MenuUIManager.UIState.ShowMissionState)
+            if (CurrentState == MenuUIManager.UIState.ShowMissionState)
             {
                 SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(0);
 
@@ -804,7 +804,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     public void SetState1(MenuUIManager.UIState newState)
     {
-        this.SetState1(newState, this.UIState_0, null, null);
+        this.SetState1(newState, this.CurrentState, null, null);
     }
 
     public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState)
@@ -814,7 +814,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     public void SetState1(MenuUIManager.UIState newState, object param1)
     {
-        this.SetState1(newState, this.UIState_0, param1, null);
+        this.SetState1(newState, this.CurrentState, param1, null);
     }
 
     public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1)
@@ -824,7 +824,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     public void SetState1(MenuUIManager.UIState newState, object param1, object param2)
     {
-        this.SetState1(newState, this.UIState_0, param1, param2);
+        this.SetState1(newState, this.CurrentState, param1, param2);
     }
 
     public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
@@ -1064,7 +1064,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                         table.Add("easeType", iTween.EaseType.easeOutQuad);
                         iTween.MoveTo(this.mainCameraObject, table);
                         iTween.RotateTo(this.mainCameraObject, table);
-                        // cameraMoveTime is exposed through Single_0 and equals the tween time
+                        // cameraMoveTime is exposed through CameraMoveTime and equals the tween time
                         // used just above. 0 means the camera was placed instantly.
                         this.cameraMoveTime = 1.5f;
                         break;
@@ -1472,7 +1472,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             SingletonUnity<MenuUIManager>.Instance.CreateWeapon(weaponTableData, this.menuWeaponPosition, this.menuWeaponRotation, 1f);
-            SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+            SingletonUnity<MenuUIManager>.Instance.SelectedMission = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
             SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f, 0f, 1f);
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             // Starting from NONE makes the upgrade screen place its camera instantly. The level
@@ -1524,10 +1524,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             case MenuUIManager.UIState.LoadingState:
                 return;
         }
-        if ((this.backButtonEnabled && SingletonUnity<UITopMenu>.Instance.Boolean_1) && (SingletonUnity<UITopMenu>.Instance.int_5 == 0))
+        if ((this.backButtonEnabled && SingletonUnity<UITopMenu>.Instance.NoDialogOpen) && (SingletonUnity<UITopMenu>.Instance.int_5 == 0))
         {
             // The finished-upgrade dialog is offered only when no dialog blocks the back key, the
-            // top menu reports Boolean_1, and int_5 is 0. It also waits until updateDialogTime has
+            // top menu reports NoDialogOpen, and int_5 is 0. It also waits until updateDialogTime has
             // passed. Whenever those checks fail, the else branch pushes updateDialogTime to now,
             // so the delay restarts each time the blocking condition ends.
             if (Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out this.pendingUpdateWeaponInfo) && ((this.updateDialogTime - UnityEngine.Time.realtimeSinceStartup) < 0f))
@@ -1832,12 +1832,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         this.updateDialogTime = Time.realtimeSinceStartup + 2.5f;
     }
 
-    public bool Boolean_1
+    public bool BackButtonEnabled
     {
         get { return this.backButtonEnabled; }
     }
 
-    public GameObject GameObject_0
+    public GameObject WeaponObject
     {
         get { return this.weaponObject; }
     }

@@ -125,15 +125,15 @@ public class OutLine : MonoBehaviour
 	/// </summary>
 	public void InitOtherLight()
 	{
-		long weaponState = PlayerDataManager.GetWeaponState(SingletonUnity<MenuUIManager>.Instance.String_0);
-		bool stateChanged = SingletonUnity<MenuUIManager>.Instance.String_0 == this.currentWeaponName && this.currentWeaponState != weaponState;
-		if (SingletonUnity<MenuUIManager>.Instance.String_0 != this.currentWeaponName || stateChanged)
+		long weaponState = PlayerDataManager.GetWeaponState(SingletonUnity<MenuUIManager>.Instance.CurrentWeaponTableName);
+		bool stateChanged = SingletonUnity<MenuUIManager>.Instance.CurrentWeaponTableName == this.currentWeaponName && this.currentWeaponState != weaponState;
+		if (SingletonUnity<MenuUIManager>.Instance.CurrentWeaponTableName != this.currentWeaponName || stateChanged)
 		{
-			this.currentWeaponName = SingletonUnity<MenuUIManager>.Instance.String_0;
+			this.currentWeaponName = SingletonUnity<MenuUIManager>.Instance.CurrentWeaponTableName;
 			this.currentWeaponState = PlayerDataManager.GetWeaponState(this.currentWeaponName);
 			this.rimMaterials.Clear();
 			// Inactive children are included so hidden weapon parts still get the rim shader.
-			Renderer[] componentsInChildren = SingletonUnity<MenuUIManager>.Instance.GameObject_0.GetComponentsInChildren<Renderer>(true);
+			Renderer[] componentsInChildren = SingletonUnity<MenuUIManager>.Instance.WeaponObject.GetComponentsInChildren<Renderer>(true);
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
 				// These are shared materials, so the shader swap affects every object using them

@@ -108,7 +108,7 @@ public class ShowMissionManager : MonoBehaviour
     private void ClickItem(GameObject item)
     {
         LevelData levelData = this.listLevel[this.listItem.IndexOf(item)];
-        SingletonUnity<MenuUIManager>.Instance.LevelData_0 = levelData;
+        SingletonUnity<MenuUIManager>.Instance.SelectedMission = levelData;
         SingletonUnity<UITopMenu>.Instance.MissionTipsDialog.GetComponent<UIMissionTips>().ShowTips(levelData, item.GetComponent<UIWidget>());
     }
 }

@@ -110,7 +110,7 @@ public class Sight
                 {
                     this.mSightPowerFull = 0f;
                 }
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Flickering = false;
             }
             else if (this.mSightBatteryTimer > 0f)
             {
@@ -119,14 +119,14 @@ public class Sight
                 {
                     this.mSightBatteryTimer = 0f;
                 }
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = true;
+                SingletonUnity<ViewManager>.Instance.Flickering = true;
             }
             else
             {
                 // Nothing in this class clears mIsZoomOut, so from here on HasPower needs charge
                 // above 0.98.
                 this.mIsZoomOut = true;
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Flickering = false;
                 this.SightEnable = false;
                 SingletonUnity<ViewManager>.Instance.SetDefaultMode();
             }
@@ -193,7 +193,7 @@ public class Sight
             // Nothing here resets _ThermalLuminance when zoom in ends.
             if (this.mIsZoomIn)
             {
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Flickering = false;
                 Shader.SetGlobalFloat("_ThermalLuminance", 1f);
             }
         }

@@ -188,7 +188,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     /// </summary>
     public void ClickUpgrade()
     {
-        if (SingletonUnity<MenuUIManager>.Instance.String_0 == this.tableName)
+        if (SingletonUnity<MenuUIManager>.Instance.CurrentWeaponTableName == this.tableName)
         {
             SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState);
         }

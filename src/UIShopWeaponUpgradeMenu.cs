@@ -46,7 +46,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
         {
             return;
         }
-        this.tableData = SingletonUnity<MenuUIManager>.Instance.WeaponTableData_0;
+        this.tableData = SingletonUnity<MenuUIManager>.Instance.CurrentWeaponData;
         this.ShowParts();
     }
 

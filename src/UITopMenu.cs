@@ -68,7 +68,7 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     /// </summary>
     private bool fiveStarAsked;
 
-    public GameObject GameObject_0
+    public GameObject TutorialPanel
     {
         get { return this.gameObject_0; }
     }
@@ -76,7 +76,7 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     /// <summary>
     /// True while no dialog of the bar is open.
     /// </summary>
-    public bool Boolean_1
+    public bool NoDialogOpen
     {
         get { return this.TopDialog() == null; }
     }
@@ -85,7 +85,7 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     /// True while the dialog on top is another than the continue offer, which the back key leaves
     /// open.
     /// </summary>
-    public bool Boolean_2
+    public bool TopDialogClosable
     {
         get
         {

@@ -88,7 +88,7 @@ public class ViewManager : SingletonUnity<ViewManager>
     {
         // Nothing resets _ThermalLuminance when flicker stops or the mode returns to Default, so
         // it keeps its last value.
-        if ((this.viewMode != InfraredManager.ViewMode.Default) && this.Boolean_1)
+        if ((this.viewMode != InfraredManager.ViewMode.Default) && this.Flickering)
         {
             this.flickerTimer -= Time.deltaTime;
             if (this.flickerTimer <= 0f)
@@ -109,7 +109,7 @@ public class ViewManager : SingletonUnity<ViewManager>
         }
     }
 
-    public bool Boolean_1
+    public bool Flickering
     {
         get
         {
@@ -121,7 +121,7 @@ public class ViewManager : SingletonUnity<ViewManager>
         }
     }
 
-    public InfraredManager.ViewMode ViewMode_0
+    public InfraredManager.ViewMode CurrentViewMode
     {
         get
         {

@@ -197,7 +197,7 @@ public class EconomyTests : GameTest
         Assert.Equal("", EngineHost.FindLive("UISevenDayBouns").GetComponent<UISevenDayBouns>().DayLabel.text);
         Call("UISevenDayBouns", "ClickOk");
         Assert.Equal(1200, PlayerDataManager.GetCoinsOne());
-        Assert.True(SingletonUnity<MenuUIManager>.Instance.Boolean_1);
+        Assert.True(SingletonUnity<MenuUIManager>.Instance.BackButtonEnabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -288,7 +288,7 @@ public class EconomyTests : GameTest
         EngineHost.Run(1f);
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
-        Assert.Equal(MenuUIManager.UIState.MainMenuState, SingletonUnity<MenuUIManager>.Instance.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, SingletonUnity<MenuUIManager>.Instance.CurrentState);
     }
 
     [Fact]

@@ -67,21 +67,21 @@ public class LevelExtraTests : GameTest
         Material ground = Object.FindObjectOfType<UILoadControl>().gameObject.AddComponent<MeshRenderer>().material;
         ui.InfraredOnClick();
         EngineHost.Run(1f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.CurrentViewMode);
         Assert.Equal("Custom/ThermalEnvironment", ground.shader.name);
         // The goggles' 30 s of charge, then the warning's 4 s.
         EngineHost.Run(35f);
-        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.CurrentViewMode);
         Assert.Equal("Diffuse", ground.shader.name);
         // Overheated, the goggles stay off until the coolant.
         ui.InfraredOnClick();
         EngineHost.Run(1f);
-        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.CurrentViewMode);
         ui.ClickUseBattery();
         EngineHost.Frame();
         ui.InfraredOnClick();
         EngineHost.Run(2f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.CurrentViewMode);
         Assert.Equal(0, PlayerDataManager.GetCurrentBattery());
 
         ShootInTheAir();

@@ -31,7 +31,7 @@ public class MenuTests : GameTest
             PlayerDataManager.SaveSpecialOfferTips();
         }
         EngineHost.Run(6f);
-        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.CurrentState);
     }
 
     private void Call(string type, string method, params object[] args)
@@ -57,11 +57,11 @@ public class MenuTests : GameTest
     {
         Assert.True(EngineHost.Start("Main"));
         EngineHost.Run(1f);
-        Assert.Equal(MenuUIManager.UIState.LoadingState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.LoadingState, Menu.CurrentState);
         Assert.True(Menu.UILoading.activeInHierarchy);
         PlayerDataManager.AddCoinsOne(234);
         EngineHost.Run(5f);
-        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.CurrentState);
         Assert.True(Menu.UIMainMenu.activeInHierarchy);
         Assert.False(Menu.UILoading.activeInHierarchy);
         Assert.Equal("1234", Bar.MoneyLabel.text);
@@ -76,7 +76,7 @@ public class MenuTests : GameTest
     {
         Boot();
         Call("UIMainMenu", "ClickPlayButton");
-        Assert.Equal(MenuUIManager.UIState.ShowMissionState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.ShowMissionState, Menu.CurrentState);
         Assert.True(Menu.UIShowMissionMenu.activeInHierarchy);
         Assert.False(Menu.UIMainMenu.activeInHierarchy);
         Back();
@@ -87,10 +87,10 @@ public class MenuTests : GameTest
         foreach (MenuUIManager.UIState state in backs)
         {
             Back();
-            Assert.Equal(state, Menu.UIState_0);
+            Assert.Equal(state, Menu.CurrentState);
         }
         Back();
-        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, Menu.CurrentState);
         Call("UICloseDialog", "ClickYes");
         Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Exceptions);
@@ -187,7 +187,7 @@ public class MenuTests : GameTest
         Boot();
         Assert.Equal("Hummingbird 5000 Stability", EngineHost.FindLive("ImportTimeOkDialog").GetComponent<UiDialog>().LabelTitlel.text);
         Call("ImportTimeOkDialog", "ClickYes");
-        Assert.Equal(MenuUIManager.UIState.ShopWeaponUpgradeState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.ShopWeaponUpgradeState, Menu.CurrentState);
         Assert.Equal("Level 2/2 Max", Part("StabilityUpgrade"));
         Assert.Equal("Level 2/2 Max", Part("DamageUpgrade"));
         // A dialog of the bar holds back the next one; the back key closes it first.
@@ -244,7 +244,7 @@ public class MenuTests : GameTest
         MissionRequireManager require = Menu.UIShowWeaponMenu.GetComponent<MissionRequireManager>();
         Assert.Equal("Weapon Change", require.UIRequireshowLabel[0].text);
         Call("MissionRequireManager", "ClickGunButton");
-        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.CurrentState);
         Assert.Equal((int)WeaponData.WeaponType.Shotgun, Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0);
         Assert.Equal("Rifle01", PlayerDataManager.GetCurrentUseWeapon());
         PlayerDataManager.SaveWeaponState("Shotgun01", 1L);
@@ -268,7 +268,7 @@ public class MenuTests : GameTest
         TapRow("Hunt4");
         Call("UIMissionTips", "CloseDialog");
         Call("MissionRequireManager", "ClickGunButton");
-        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.CurrentState);
         Assert.Equal("AR 27", Menu.UIShopWeaponShowMenu.GetComponent<UIShopWeaponShowMenu>().NameLabel.text);
         Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
         Assert.Empty(EngineHost.Exceptions);
@@ -292,7 +292,7 @@ public class MenuTests : GameTest
         Assert.Equal("Weapon Upgrade", tips.UIRequireshowLabel[0].text);
         Assert.Equal("150", tips.InfoLabel[0].text);
         Call("UIMissionTips", "CloseDialog");
-        Assert.Equal(MenuUIManager.UIState.ShowWeaponState, Menu.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.ShowWeaponState, Menu.CurrentState);
         MissionRequireManager require = Menu.UIShowWeaponMenu.GetComponent<MissionRequireManager>();
         Assert.Equal("Hunt4", require.LevelData_0.LevelName);
         Assert.Equal("Weapon Upgrade", require.UIRequireshowLabel[0].text);
