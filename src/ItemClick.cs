@@ -27,6 +27,6 @@ public class ItemClick : MonoBehaviour
 
     private void OnClick()
     {
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecilaPackageInfoState, packageData);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.SpecilaPackageInfoState, packageData);
     }
 }

@@ -184,39 +184,39 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     break;
 
                 case MenuUIManager.UIState.ShowWeaponState:
-                    this.SetState1(MenuUIManager.UIState.ShowMissionState);
+                    this.SetState(MenuUIManager.UIState.ShowMissionState);
                     break;
 
                 case MenuUIManager.UIState.ShowMissionState:
-                    this.SetState1(MenuUIManager.UIState.MainMenuState);
+                    this.SetState(MenuUIManager.UIState.MainMenuState);
                     break;
 
                 case MenuUIManager.UIState.ShopMenuState:
-                    this.SetState1(MenuUIManager.UIState.ShowWeaponState);
+                    this.SetState(MenuUIManager.UIState.ShowWeaponState);
                     break;
 
                 case MenuUIManager.UIState.ShopShowWeaponState:
-                    this.SetState1(MenuUIManager.UIState.ShopMenuState);
+                    this.SetState(MenuUIManager.UIState.ShopMenuState);
                     break;
 
                 case MenuUIManager.UIState.ShopWeaponUpgradeState:
-                    this.SetState1(MenuUIManager.UIState.ShowWeaponState);
+                    this.SetState(MenuUIManager.UIState.ShowWeaponState);
                     break;
 
                 // This returns to the state that opened the 3D view. The value is kept in
                 // previousState because shop-view transitions never overwrite it.
                 case MenuUIManager.UIState.Show3DWeaponOneState:
-                    this.SetState1(this.previousState);
+                    this.SetState(this.previousState);
                     break;
 
                 case MenuUIManager.UIState.Show3DWeaponTwoState:
                     if (this.show3DReturnState != MenuUIManager.UIState.SpecialOfferWeaponState)
                     {
-                        this.SetState1(MenuUIManager.UIState.ShopShowWeaponState);
+                        this.SetState(MenuUIManager.UIState.ShopShowWeaponState);
                     }
                     else
                     {
-                        this.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState);
+                        this.SetState(MenuUIManager.UIState.SpecialOfferWeaponState);
                     }
                     break;
 
@@ -225,28 +225,28 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     // or to the main menu otherwise.
                     if (this.previousState == MenuUIManager.UIState.SpecilaPackageInfoState)
                     {
-                        this.SetState1(MenuUIManager.UIState.SpecilaPackageInfoState);
+                        this.SetState(MenuUIManager.UIState.SpecilaPackageInfoState);
                     }
                     else if (this.previousState == MenuUIManager.UIState.SpecialOfferState)
                     {
-                        this.SetState1(MenuUIManager.UIState.SpecialOfferState);
+                        this.SetState(MenuUIManager.UIState.SpecialOfferState);
                     }
                     else
                     {
-                        this.SetState1(MenuUIManager.UIState.MainMenuState);
+                        this.SetState(MenuUIManager.UIState.MainMenuState);
                     }
                     break;
 
                 case MenuUIManager.UIState.SpecialOfferState:
-                    this.SetState1(MenuUIManager.UIState.MainMenuState);
+                    this.SetState(MenuUIManager.UIState.MainMenuState);
                     break;
 
                 case MenuUIManager.UIState.SpecilaPackageInfoState:
-                    this.SetState1(MenuUIManager.UIState.SpecialOfferState);
+                    this.SetState(MenuUIManager.UIState.SpecialOfferState);
                     break;
 
                 case MenuUIManager.UIState.AchievementState:
-                    this.SetState1(MenuUIManager.UIState.MainMenuState);
+                    this.SetState(MenuUIManager.UIState.MainMenuState);
                     break;
             }
         }
@@ -364,7 +364,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         SingletonUnity<CharacterShadow>.Instance.RemoveShadow();
     }
 
-    private void ExternalEnterState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
+    private void ExternalEnterState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
     {
         if (this.EnterFourParmState != null)
         {
@@ -802,32 +802,32 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
     }
 
-    public void SetState1(MenuUIManager.UIState newState)
+    public void SetState(MenuUIManager.UIState newState)
     {
-        this.SetState1(newState, this.CurrentState, null, null);
+        this.SetState(newState, this.CurrentState, null, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState)
+    public void SetState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState)
     {
-        this.SetState1(newState, lastState, null, null);
+        this.SetState(newState, lastState, null, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, object param1)
+    public void SetState(MenuUIManager.UIState newState, object param1)
     {
-        this.SetState1(newState, this.CurrentState, param1, null);
+        this.SetState(newState, this.CurrentState, param1, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1)
+    public void SetState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1)
     {
-        this.SetState1(newState, lastState, param1, null);
+        this.SetState(newState, lastState, param1, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, object param1, object param2)
+    public void SetState(MenuUIManager.UIState newState, object param1, object param2)
     {
-        this.SetState1(newState, this.CurrentState, param1, param2);
+        this.SetState(newState, this.CurrentState, param1, param2);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
+    public void SetState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
     {
         Hashtable table = new Hashtable();
         // Exit phase: hides the screen of the state being left. It runs before the enter phase, so
@@ -919,7 +919,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 iTween.MoveTo(this.mainCameraObject, table);
                 iTween.RotateTo(this.mainCameraObject, table);
                 this.UIMainMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShowWeaponState:
@@ -938,12 +938,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 }
                 this.UIShowWeaponMenu.SetActive(true);
                 this.ShowMissionRequire(this.levelData);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShowMissionState:
                 this.UIShowMissionMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShopMenuState:
@@ -968,7 +968,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.weaponObject.SetActive(false);
                 }
                 this.UIShopMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShopShowWeaponState:
@@ -1024,7 +1024,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     iTween.RotateTo(this.WeaponCameraTransform.gameObject, table);
                     this.Invoke("ChangeLookCamera", 0.5f);
                 }
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShopWeaponUpgradeState:
@@ -1108,7 +1108,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                         }
                 }
                 this.UIShopWeaponUpgradeMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.Show3DWeaponOneState:
@@ -1156,7 +1156,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.StopAllCoroutines();
                     this.weaponRotateEnabled = false;
                     this.StartCoroutine(this.oncomplete(1f));
-                    this.ExternalEnterState1(newState, lastState, param1, param2);
+                    this.ExternalEnterState(newState, lastState, param1, param2);
                     break;
                 }
             case MenuUIManager.UIState.LoadingState:
@@ -1197,7 +1197,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     iTween.RotateTo(this.WeaponCameraTransform.gameObject, table);
                     this.Invoke("ChangeLookCamera", 0.5f);
                 }
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.SpecialOfferState:
@@ -1206,13 +1206,13 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.weaponObject.SetActive(false);
                 }
                 this.UISpecialOffersMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.SpecilaPackageInfoState:
                 SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
                 this.UISpecilaPackageInfoMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.AchievementState:
@@ -1221,7 +1221,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.weaponObject.SetActive(false);
                 }
                 this.UIAchievementMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
         }
         // previousState is never overwritten when leaving or entering ShopShowWeaponState, so a
@@ -1477,11 +1477,11 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             // Starting from NONE makes the upgrade screen place its camera instantly. The level
             // data goes in as param1, and 0 as param2, which selects the current weapon.
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0, 0);
+            this.SetState(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0, 0);
         }
         else
         {
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState);
+            this.SetState(SingletonDontDestoryUnity<GameManger>.Instance.NeedState);
         }
     }
 
@@ -1826,7 +1826,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         PlayerDataManager.SaveWeaponState(this.pendingUpdateWeaponInfo.string_0, newState);
         // UnknowState tells the upgrade screen to build the weapon from pendingUpdateWeaponInfo
         // instead of from the equipped weapon.
-        this.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, MenuUIManager.UIState.UnknowState);
+        this.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, MenuUIManager.UIState.UnknowState);
         // This gives a 2.5 s pause after handling one finished upgrade before the next one can
         // open a dialog.
         this.updateDialogTime = Time.realtimeSinceStartup + 2.5f;

@@ -75,7 +75,7 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[0] + 1);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[0] + 1);
             SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
@@ -84,7 +84,7 @@ public class MissionRequireManager : MonoBehaviour
     public void ClickOtherButton()
     {
         // Opens the tab stored for slot 1.
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[1] + 1);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, UpgradeState[1] + 1);
         SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
     }
 
@@ -99,7 +99,7 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 0);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 0);
             SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
@@ -113,7 +113,7 @@ public class MissionRequireManager : MonoBehaviour
         else
         {
 
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
             SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
@@ -126,7 +126,7 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 2);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 2);
             SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
@@ -139,7 +139,7 @@ public class MissionRequireManager : MonoBehaviour
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 3);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 3);
             SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }
@@ -185,7 +185,7 @@ public class MissionRequireManager : MonoBehaviour
             int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
             int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
 
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
         }
     }
     #endregion
@@ -406,11 +406,11 @@ public class MissionRequireManager : MonoBehaviour
             int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
             int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
 
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, levelData, 1);
             SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
         }
     }

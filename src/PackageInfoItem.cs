@@ -71,7 +71,7 @@ public class PackageInfoItem : MonoBehaviour
 	/// </summary>
 	public void ClickViewButton() {
 		int weaponClass = this.data.weaponClass;
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, this.data);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.SpecialOfferWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, this.data);
 	}
 
 	/// <summary>

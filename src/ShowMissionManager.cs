@@ -17,7 +17,7 @@ public class ShowMissionManager : MonoBehaviour
     private void Awake()
     {
         SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
     }
 
     private void OnDestroy()
@@ -25,11 +25,11 @@ public class ShowMissionManager : MonoBehaviour
         if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         }
     }
 
-    private void EnterState1(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object param1, object param2)
+    private void EnterState(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object param1, object param2)
     {
         if (currentState == MenuUIManager.UIState.ShowMissionState)
         {

@@ -35,7 +35,7 @@ public class UIAchievementState : MonoBehaviour {
         if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState += ExitState;
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += EnterState;
         }
         itemPool = new ItemPool();
         uiWidgetSpriteList.Clear();
@@ -49,7 +49,7 @@ public class UIAchievementState : MonoBehaviour {
         partileSystemObject.SetActiveRecursively(false);
     }
 
-    void EnterState1(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object firstArg, object secondArg)
+    void EnterState(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object firstArg, object secondArg)
     {
         if (currentState == MenuUIManager.UIState.AchievementState)
         {
@@ -98,7 +98,7 @@ public class UIAchievementState : MonoBehaviour {
         if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= ExitState;
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= EnterState;
         }
     }
 

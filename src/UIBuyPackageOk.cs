@@ -21,7 +21,7 @@ public class UIBuyPackageOk : MonoBehaviour {
             int tab = mPackageData.weaponClass;
             // Only bundles that contain a weapon open the shop on that weapon's tab. Other bundles
             // just close.
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, tab, mPackageData);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, tab, mPackageData);
         }
     }
 

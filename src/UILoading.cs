@@ -17,7 +17,7 @@ public class UILoading : MonoBehaviour
     void EnterMainMenu()
     {
         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_MAIN_MENU, true, 1f);
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.MainMenuState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.MainMenuState);
     }
    
     void Start()

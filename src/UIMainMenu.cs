@@ -17,8 +17,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         MenuUIManager instance = SingletonUnity<MenuUIManager>.Instance;
         instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        MenuUIManager manager2 = SingletonUnity<MenuUIManager>.Instance;
-        manager2.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         UnityAdsHelper.ShowBanner(UnityAdsHelper.AD_POS_BOTM, UnityAdsHelper.AD_TYPE_BANNER);
     }
 
@@ -55,7 +54,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
     public void ClickAchievement()
     {
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.AchievementState, null, null);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.AchievementState, null, null);
     }
 
     /// <summary>
@@ -113,7 +112,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         int messageID = 11 + PlayerDataManager.GetWeeksFromFirstStartGame();
         PlayerDataManager.SaveCurrentSpecialOfferState(PlayerDataManager.GetWeeksFromFirstStartGame());
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState, messageID, null);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.SpecialOfferWeaponState, messageID, null);
     }
 
     /// <summary>
@@ -129,7 +128,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShowMissionState, null, null);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShowMissionState, null, null);
         }
     }
 
@@ -142,9 +141,9 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     /// Only the main-menu state is handled. Every entry resets the camera to the middle of its path
     /// (0.5), moving forward with no drag in progress.
     /// </summary>
-    private void EnterState1(MenuUIManager.UIState state1, MenuUIManager.UIState preState1, object param, object param2)
+    private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState preState, object param, object param2)
     {
-        if (state1 == MenuUIManager.UIState.MainMenuState)
+        if (state == MenuUIManager.UIState.MainMenuState)
         {
             this.tourType = 0;
             this.count = 0.5f;
@@ -170,7 +169,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
     }
 
-    private void ExitState(MenuUIManager.UIState state1, int param1)
+    private void ExitState(MenuUIManager.UIState state, int value)
     {
     }
 
@@ -306,9 +305,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         if (SingletonUnity<MenuUIManager>.Exists)
         {
             MenuUIManager instance = SingletonUnity<MenuUIManager>.Instance;
-            instance.ExitState = (Action<MenuUIManager.UIState, int>) System.Delegate.Remove((System.Delegate) instance.ExitState, new Action<MenuUIManager.UIState, int>(this.ExitState));
-            MenuUIManager manager2 = SingletonUnity<MenuUIManager>.Instance;
-            manager2.EnterFourParmState = (Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>) System.Delegate.Remove((System.Delegate) manager2.EnterFourParmState, new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1));
+            instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+            instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         }
     }
 

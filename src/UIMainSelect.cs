@@ -7,7 +7,7 @@ public class UIMainSelect : MonoBehaviour
 {
     public void ClickAchivement()
     {
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopMenuState, null, null);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopMenuState, null, null);
     }
 
     public void ClickGoHunt()

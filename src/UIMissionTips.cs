@@ -62,23 +62,23 @@ public class UIMissionTips : MonoBehaviour
             {
                 int int32_ = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
                 int int32_2 = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
-                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, int32_, int32_2);
+                SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, int32_, int32_2);
             }
             else
             {
-                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, this.Data, this.UIRequireType[0] + 1);
+                SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, this.Data, this.UIRequireType[0] + 1);
             }
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, this.Data, this.UIRequireType[0] + 1);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, this.Data, this.UIRequireType[0] + 1);
         }
     }
 
     public void ClickOtherButton()
     {
         SingletonUnity<UITopMenu>.Instance.CloseDialog();
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, this.Data, this.UIRequireType[1] + 1);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, this.Data, this.UIRequireType[1] + 1);
     }
 
     public void CloseDialog()
@@ -88,7 +88,7 @@ public class UIMissionTips : MonoBehaviour
             this.hiddenWidget.gameObject.SetActive(true);
         }
         NGUITools.SetActive(base.gameObject, false);
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShowWeaponState, null, null);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShowWeaponState, null, null);
     }
 
     public void InitEffect()

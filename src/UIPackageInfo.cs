@@ -73,7 +73,7 @@ public class UIPackageInfo : MonoBehaviour
 		// Subscribed in Awake rather than OnEnable so the screen still hears the enter event while
 		// it is inactive.
 		SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-		SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+		SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
 	}
 
 	public void ClickBuy()
@@ -83,7 +83,7 @@ public class UIPackageInfo : MonoBehaviour
 		if (this.currentPackage.isHaveBuy)
 		{
 			int weaponClass = this.currentPackage.weaponClass;
-			SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, this.currentPackage);
+			SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, this.currentPackage);
 		}
 		else if (!(this.currentPackage.dollarCost <= -1))
 		{
@@ -118,7 +118,7 @@ public class UIPackageInfo : MonoBehaviour
 		}
 	}
 
-	private void EnterState1(MenuUIManager.UIState newState, MenuUIManager.UIState previousState, object param1, object param2)
+	private void EnterState(MenuUIManager.UIState newState, MenuUIManager.UIState previousState, object param1, object param2)
 	{
 		if (newState == MenuUIManager.UIState.SpecilaPackageInfoState)
 		{
@@ -247,7 +247,7 @@ public class UIPackageInfo : MonoBehaviour
 		if (SingletonUnity<MenuUIManager>.Exists)
 		{
 			SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-			SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+			SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
 		}
 	}
 

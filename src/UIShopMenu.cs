@@ -12,7 +12,7 @@ public class UIShopMenu : MonoBehaviour
 	private void Awake()
 	{
 		SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-		SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+		SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
 	}
 
 	/// <summary>
@@ -53,32 +53,32 @@ public class UIShopMenu : MonoBehaviour
 
 	public void ClickWeaponClassA()
 	{
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.MainMenuState, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.MainMenuState, 0);
 	}
 
 	public void ClickWeaponClassB()
 	{
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 1, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 1, 0);
 	}
 
 	public void ClickWeaponClassC()
 	{
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 2, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 2, 0);
 	}
 
 	public void ClickWeaponClassD()
 	{
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 3, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 3, 0);
 	}
 
 	public void ClickWeaponClassE()
 	{
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 6, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 6, 0);
 	}
 
 	public void ClickWeaponClassF()
 	{
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 4, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 4, 0);
 		// Tapping the TvG category finishes the thermal hint step: the pointer, dialog and hand
 		// are removed.
 		if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE))
@@ -92,10 +92,10 @@ public class UIShopMenu : MonoBehaviour
 
 	public void ClickWeaponClassG()
 	{
-		SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, 5, 0);
+		SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 5, 0);
 	}
 
-	private void EnterState1(MenuUIManager.UIState newState, MenuUIManager.UIState previousState, object param1, object param2)
+	private void EnterState(MenuUIManager.UIState newState, MenuUIManager.UIState previousState, object param1, object param2)
 	{
 		if (newState == MenuUIManager.UIState.ShopMenuState)
 		{
@@ -113,7 +113,7 @@ public class UIShopMenu : MonoBehaviour
 		if (SingletonUnity<MenuUIManager>.Exists)
 		{
 			SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-			SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+			SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
 		}
 	}
 }

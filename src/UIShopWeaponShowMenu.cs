@@ -26,7 +26,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     private void Awake()
     {
         SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
     }
 
     private void OnDestroy()
@@ -34,7 +34,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         }
     }
 
@@ -43,7 +43,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     /// shown. Without either the first weapon not owned is shown. The return from the 3D view (no
     /// class) keeps the screen as it was.
     /// </summary>
-    private void EnterState1(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object param1, object param2)
+    private void EnterState(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object param1, object param2)
     {
         if (currentState != MenuUIManager.UIState.ShopShowWeaponState || param1 == null)
         {
@@ -190,12 +190,12 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     {
         if (SingletonUnity<MenuUIManager>.Instance.CurrentWeaponTableName == this.tableName)
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState);
         }
     }
 
     public void ClickView3D()
     {
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.Show3DWeaponTwoState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.Show3DWeaponTwoState);
     }
 }

@@ -24,7 +24,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
     private void Awake()
     {
         SingletonUnity<MenuUIManager>.Instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
     }
 
     private void OnDestroy()
@@ -32,7 +32,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
         if (SingletonUnity<MenuUIManager>.Exists)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         }
     }
 
@@ -40,7 +40,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
     /// The menu has built the weapon to show (param2 picks weapon, goggles or truck); its first
     /// part is picked.
     /// </summary>
-    private void EnterState1(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object param1, object param2)
+    private void EnterState(MenuUIManager.UIState currentState, MenuUIManager.UIState previousState, object param1, object param2)
     {
         if (currentState != MenuUIManager.UIState.ShopWeaponUpgradeState)
         {

@@ -20,13 +20,12 @@ public class UISpecialOffers : MonoBehaviour
 	{
 		if (SingletonUnity<MenuUIManager>.Exists)
 		{
-			MenuUIManager exitManager = SingletonUnity<MenuUIManager>.Instance;
+			MenuUIManager manager = SingletonUnity<MenuUIManager>.Instance;
 			// Subscribes to the menu manager's state callbacks; OnDestroy removes the same
 			// handlers so the manager keeps no callback to a destroyed component.
-			exitManager.ExitState = (Action<MenuUIManager.UIState, int>)Delegate.Combine(exitManager.ExitState, new Action<MenuUIManager.UIState, int>(this.ExitState));
+			manager.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
 
-			MenuUIManager enterManager = SingletonUnity<MenuUIManager>.Instance;
-			enterManager.EnterFourParmState = (Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>)Delegate.Combine(enterManager.EnterFourParmState, new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1));
+			manager.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
 		}
 	}
 
@@ -40,7 +39,7 @@ public class UISpecialOffers : MonoBehaviour
 		
 	}
 
-	private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState otherState, object arg1, object arg2)
+	private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState otherState, object arg1, object arg2)
 	{
 		if (state == MenuUIManager.UIState.SpecialOfferState)
 		{
@@ -91,10 +90,9 @@ public class UISpecialOffers : MonoBehaviour
 	{
 		if (SingletonUnity<MenuUIManager>.Exists)
 		{
-			MenuUIManager exitManager = SingletonUnity<MenuUIManager>.Instance;
-			exitManager.ExitState = (Action<MenuUIManager.UIState, int>)Delegate.Remove(exitManager.ExitState, new Action<MenuUIManager.UIState, int>(this.ExitState));
-			MenuUIManager enterManager = SingletonUnity<MenuUIManager>.Instance;
-			enterManager.EnterFourParmState = (Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>)Delegate.Remove(enterManager.EnterFourParmState, new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1));
+			MenuUIManager manager = SingletonUnity<MenuUIManager>.Instance;
+			manager.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+			manager.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
 		}
 	}
 }

@@ -176,7 +176,7 @@ public class EconomyTests : GameTest
         Assert.Contains("internalPurchase(newbie_pack_499)", AndroidJavaObject.Calls);
         Assert.Equal(0L, PlayerDataManager.GetWeaponState("Rifle02"));
         Call("UISpecilaOfferTipsDialog", "ClickCancel");
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.SpecialOfferState);
         GameObject.Find("Item3").SendMessage("OnClick");
         Call("UIPackageInfo", "ClickBuy");
         Assert.Equal(10, PlayerDataManager.GetCoinsTwo());

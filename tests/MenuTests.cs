@@ -248,7 +248,7 @@ public class MenuTests : GameTest
         Assert.Equal((int)WeaponData.WeaponType.Shotgun, Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0);
         Assert.Equal("Rifle01", PlayerDataManager.GetCurrentUseWeapon());
         PlayerDataManager.SaveWeaponState("Shotgun01", 1L);
-        Menu.SetState1(MenuUIManager.UIState.ShowWeaponState);
+        Menu.SetState(MenuUIManager.UIState.ShowWeaponState);
         Call("MissionRequireManager", "ClickGunButton");
         Assert.Equal("Shotgun01", PlayerDataManager.GetCurrentUseWeapon());
         // The screen checked the mission again with the weapon swapped in.
