@@ -306,8 +306,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.sightLevel = 0;
             this.magazineLevel = 0;
             string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
-            GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
-            this.weaponObject = UnityEngine.Object.Instantiate(obj2, position, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
+            GameObject prefab = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
+            this.weaponObject = UnityEngine.Object.Instantiate(prefab, position, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
             this.UpdateWeaponPartTransfrom();
         }
         else
@@ -422,7 +422,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// </summary>
     public float GetCameraPosition(UnityEngine.Camera camera, UnityEngine.GameObject target)
     {
-        float a = 0f;
+        float extent = 0f;
         this.weaponCameraPosition = this.shopCameraPosition;
         UnityEngine.Collider component = target.GetComponent<UnityEngine.Collider>();
         if (component == null)
@@ -430,25 +430,25 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             return 0f;
         }
         Vector3 size = component.bounds.size;
-        a = size.y;
+        extent = size.y;
         if (size.x > size.y)
         {
-            a = size.x;
+            extent = size.x;
         }
-        if (a < size.z)
+        if (extent < size.z)
         {
-            a = size.z;
+            extent = size.z;
         }
         // The result is 1.8 minus the largest extent, so a larger weapon gives a smaller or
         // negative offset. For example, a largest extent of 1.0 gives 0.8. With a 60° field of
         // view, 0.8*0.5/tan(30°) is about 0.69, which is added to x.
-        a = 1.8f - a;
+        extent = 1.8f - extent;
         // 0.01745329 converts degrees to radians, so this is half the field of view in radians.
-        float num3 = a * 0.5f / UnityEngine.Mathf.Tan((camera.fieldOfView * 0.5f) * 0.01745329f);
+        float offset = extent * 0.5f / UnityEngine.Mathf.Tan((camera.fieldOfView * 0.5f) * 0.01745329f);
         // The clamp limits the camera shift to ±1 unit on x, whatever the collider size.
-        num3 = UnityEngine.Mathf.Clamp(num3, -1f, 1f);
-        this.weaponCameraPosition.x += num3;
-        return num3;
+        offset = UnityEngine.Mathf.Clamp(offset, -1f, 1f);
+        this.weaponCameraPosition.x += offset;
+        return offset;
     }
 
     /// <summary>
@@ -595,74 +595,74 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         base.OnDestroy();
     }
 
-    public void OpenDialog(Action<object> action_0, Action<object> action_1, params object[] object_0)
+    public void OpenDialog(Action<object> onYes, Action<object> onNo, params object[] args)
     {
-        // object_0[0] must be a boxed int dialog type. Some types read more arguments: 5 needs an
+        // args[0] must be a boxed int dialog type. Some types read more arguments: 5 needs an
         // int at [1], and 7 and 8 need a PackageData at [1].
-        int item = (int)object_0[0];
-        UnityEngine.GameObject obj2 = null;
+        int dialogType = (int)args[0];
+        UnityEngine.GameObject dialog = null;
         // Unlike AddDialog, this adds the type even if it is already listed. Each RemoveDialog
         // call removes only one entry, so opening a type twice needs two removals before the back
         // key works again.
-        this.openDialogs.Add(item);
-        switch (item)
+        this.openDialogs.Add(dialogType);
+        switch (dialogType)
         {
             case 0:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UiDialog>().InitDialog(action_0, action_1, object_0);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UiDialog>().InitDialog(onYes, onNo, args);
                 break;
 
             case 1:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UiDialog>().InitDialog(action_0, action_1, object_0);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UiDialog>().InitDialog(onYes, onNo, args);
                 break;
 
             case 3:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("ImportTimeOkDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UiDialog>().InitDialog(action_0, action_1, object_0);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("ImportTimeOkDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UiDialog>().InitDialog(onYes, onNo, args);
                 break;
 
             case 5:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISevenDayBouns")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UISevenDayBouns>().InitDialog((int)object_0[1]);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISevenDayBouns")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UISevenDayBouns>().InitDialog((int)args[1]);
                 break;
 
             case 6:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICloseDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UICloseDialog>();
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICloseDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UICloseDialog>();
                 break;
 
             case 7:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISpecilaOfferTipsDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UISpecilaOfferTipsDialog>().SetPackageData((PackageData)object_0[1]);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISpecilaOfferTipsDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UISpecilaOfferTipsDialog>().SetPackageData((PackageData)args[1]);
                 // The tips dialog is kept so PackageBuyOk can destroy it when a purchase completes
                 // outside the package info screen.
-                this.specialOfferTipsDialog = obj2;
+                this.specialOfferTipsDialog = dialog;
                 break;
 
             case 8:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIBuyPackageOk")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UIBuyPackageOk>().InitPackInfo((PackageData)object_0[1]);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIBuyPackageOk")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UIBuyPackageOk>().InitPackInfo((PackageData)args[1]);
                 break;
 
             case 10:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICreditsDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICreditsDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
                 break;
         }
         // The back button stays disabled until RemoveDialog empties openDialogs, whatever the
@@ -680,12 +680,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         PackageData packageData = null;
         for (int i = 0; i < count; i++)
         {
-            string str = packageDataList[i].packageName;
-            if (str == null)
+            string packageName = packageDataList[i].packageName;
+            if (packageName == null)
             {
-                str = packageDataList[i].weaponName;
+                packageName = packageDataList[i].weaponName;
             }
-            if (productId.Contains(str))
+            if (productId.Contains(packageName))
             {
                 packageData = packageDataList[i];
                 break;
@@ -699,8 +699,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         if (this.CurrentState == MenuUIManager.UIState.SpecilaPackageInfoState)
         {
             this.UISpecilaPackageInfoMenu.GetComponent<UIPackageInfo>().UpdatePackInfo(packageData);
-            object[] objArray2 = new object[] { 8, packageData };
-            this.OpenDialog(null, null, objArray2);
+            object[] args = new object[] { 8, packageData };
+            this.OpenDialog(null, null, args);
         }
         else
         {
@@ -711,8 +711,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 SingletonUnity<MenuUIManager>.Instance.RemoveDialog(7);
                 UnityEngine.Object.Destroy(this.specialOfferTipsDialog);
             }
-            object[] objArray3 = new object[] { 8, packageData };
-            this.OpenDialog(null, null, objArray3);
+            object[] args = new object[] { 8, packageData };
+            this.OpenDialog(null, null, args);
         }
         SingletonDontDestoryUnity<GameManger>.Instance.AddBuyPackage(packageData);
     }
@@ -1145,8 +1145,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     table.Add("time", 1f);
                     iTween.MoveTo(this.weaponObject, table);
                     table.Clear();
-                    Vector3 vector5 = this.weaponCameraPosition;
-                    table.Add("position", vector5);
+                    Vector3 cameraPosition = this.weaponCameraPosition;
+                    table.Add("position", cameraPosition);
                     table.Add("time", 0.6f);
                     table.Add("easeType", iTween.EaseType.easeOutQuad);
                     iTween.MoveTo(this.mainCameraObject, table);
@@ -1267,19 +1267,19 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                             // Horizontal drag turns yaw: each screen pixel, scaled by
                             // GetScreenScaleRec, turns by 0.5 degrees at yawSpeed 0.5.
                             this.targetYaw -= this.pointerDelta.x * MyGlobalDefine.GetScreenScaleRec().x * this.yawSpeed;
-                            // num measures how far the weapon's forward axis points along world
-                            // +z, and num2 does the same for its right axis. Together they decide
+                            // forwardZ measures how far the weapon's forward axis points along world
+                            // +z, and rightZ does the same for its right axis. Together they decide
                             // the sign of vertical drag, so dragging up tilts the weapon the same
                             // visible way whichever side it faces.
-                            float num = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
-                            float num2 = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
-                            if (num > 0f)
+                            float forwardZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
+                            float rightZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
+                            if (forwardZ > 0f)
                             {
-                                // When the weapon is nearly side-on (|num| between 0.05 and 0.35)
+                                // When the weapon is nearly side-on (|forwardZ| between 0.05 and 0.35)
                                 // and its right axis points the expected way, the sign is fixed.
                                 // Otherwise the sign depends on whether the finger is right or
                                 // left of the weapon on screen.
-                                if (((num > 0.05f) && (num < 0.35f)) && (num2 < 0f))
+                                if (((forwardZ > 0.05f) && (forwardZ < 0.35f)) && (rightZ < 0f))
                                 {
                                     this.targetPitch += (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                                 }
@@ -1292,7 +1292,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                                     this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                                 }
                             }
-                            else if (((num < -0.05f) && (num > -0.35f)) && (num2 > 0f))
+                            else if (((forwardZ < -0.05f) && (forwardZ > -0.35f)) && (rightZ > 0f))
                             {
                                 this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                             }
@@ -1342,11 +1342,11 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 {
                     this.pointerDelta = (Vector2)(Input.mousePosition - (Vector3)this.lastPointerPosition);
                     this.targetYaw -= this.pointerDelta.x * MyGlobalDefine.GetScreenScaleRec().x * this.yawSpeed;
-                    float num3 = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
-                    float num4 = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
-                    if (num3 > 0f)
+                    float forwardZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
+                    float rightZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
+                    if (forwardZ > 0f)
                     {
-                        if (((num3 > 0.05f) && (num3 < 0.35f)) && (num4 < 0f))
+                        if (((forwardZ > 0.05f) && (forwardZ < 0.35f)) && (rightZ < 0f))
                         {
                             this.targetPitch += (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                         }
@@ -1359,7 +1359,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                             this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                         }
                     }
-                    else if (((num3 < -0.05f) && (num3 > -0.35f)) && (num4 > 0f))
+                    else if (((forwardZ < -0.05f) && (forwardZ > -0.35f)) && (rightZ > 0f))
                     {
                         this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                     }
@@ -1425,8 +1425,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 this.sightLevel = 0;
                 this.magazineLevel = 0;
                 string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
-                GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
-                this.weaponObject = UnityEngine.Object.Instantiate(obj2, endValue, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
+                GameObject prefab = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
+                this.weaponObject = UnityEngine.Object.Instantiate(prefab, endValue, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
                 this.UpdateWeaponPartTransfrom();
             }
             else
@@ -1532,8 +1532,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             // so the delay restarts each time the blocking condition ends.
             if (Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out this.pendingUpdateWeaponInfo) && ((this.updateDialogTime - UnityEngine.Time.realtimeSinceStartup) < 0f))
             {
-                object[] objArray2 = new object[] { 3, this.pendingUpdateWeaponInfo.string_1 };
-                this.OpenDialog(new Action<object>(this.UpdateWeaponWaitTimeOk), new Action<object>(this.UpdateWeaponWaitTimeOk), objArray2);
+                object[] args = new object[] { 3, this.pendingUpdateWeaponInfo.string_1 };
+                this.OpenDialog(new Action<object>(this.UpdateWeaponWaitTimeOk), new Action<object>(this.UpdateWeaponWaitTimeOk), args);
             }
         }
         else
@@ -1546,10 +1546,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     {
         // The current angles ease toward the targets. Yaw uses a plain Lerp so it can wind past
         // 360 degrees without wrapping, while pitch uses LerpAngle.
-        float num = Mathf.Lerp(this.currentYaw, this.targetYaw, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
-        float num2 = Mathf.LerpAngle(this.currentPitch, this.targetPitch, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
-        this.currentYaw = num;
-        this.currentPitch = num2;
+        float yaw = Mathf.Lerp(this.currentYaw, this.targetYaw, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
+        float pitch = Mathf.LerpAngle(this.currentPitch, this.targetPitch, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
+        this.currentYaw = yaw;
+        this.currentPitch = pitch;
         if (this.weaponObject != null)
         {
             this.weaponObject.transform.localRotation = Quaternion.Euler(this.currentPitch, this.currentYaw, this.weaponRoll);
