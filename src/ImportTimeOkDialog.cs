@@ -10,8 +10,8 @@ public class ImportTimeOkDialog : UiDialog
 
 	internal void Start()
 	{
-		// On the lowest performance level (below 1), gameObject_0 and all its children are hidden.
-		if ((int)Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < 1)
+		// On the lowest performance level (below Low), gameObject_0 and all its children are hidden.
+		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Low)
 		{
 			this.gameObject_0.SetActiveRecursively(false);
 		}

@@ -31,7 +31,7 @@ public class ImportTipsDialog : MonoBehaviour
             if (this.remainingTime >= 0f)
             {
                 int hours = Mathf.FloorToInt(this.remainingTime / 3600f);
-                int minutes = Mathf.FloorToInt((this.remainingTime - (float)(hours * 3600)) / 60f);
+                int minutes = Mathf.FloorToInt((this.remainingTime - hours * 3600) / 60f);
                 // Example: 3725 s shows as 01:02:05.
                 int seconds = Mathf.FloorToInt(this.remainingTime) % 60;
                 this.builder.Length = 0;

@@ -6,7 +6,7 @@ public class ShowObject : MonoBehaviour
     {
         // Rebuilt on every OnGUI call. The first line is the count, followed by one name per line.
         Object[] objArray = Resources.FindObjectsOfTypeAll(typeof(Component));
-        string str = string.Empty + string.Empty + objArray.Length + "\n";
+        string str = objArray.Length + "\n";
         for (int i = 0; i < objArray.Length; i++)
         {
             str = str + objArray[i].name + "\n";

@@ -27,8 +27,8 @@ public class UIBackGroundControl : MonoBehaviour {
             UITexture m_UITextures = GetComponent<UITexture>();
             if (m_UITextures != null)
             {
-                float ScreenWScale1 = MyScreenW / Screen.width * m_UITextures.height;
-                int ScreenHScale = Mathf.FloorToInt(ScreenWScale1 * (Screen.height / MyScreenH));
+                float ScreenWScale = MyScreenW / Screen.width * m_UITextures.height;
+                int ScreenHScale = Mathf.FloorToInt(ScreenWScale * (Screen.height / MyScreenH));
                 if (ScreenHScale != m_UITextures.height)
                 {
                     m_UITextures.height = ScreenHScale + 10;

@@ -180,7 +180,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     private void GetFreeCoin()
     {
         UnityAdsHelper.SetLastWatchTime();
-        PlayerDataManager.AddCoinsOne(0x7d0);
+        PlayerDataManager.AddCoinsOne(2000);
         PlayerDataManager.AddConisTwo(20);
         PlayerDataManager.Save();
     }
@@ -225,10 +225,10 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         {
             for (int i = 0; i < packageDataList.Count; i++)
             {
-                if (packageDataList[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime) > DateTime.UtcNow)
+                if (packageDataList[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime(packageDataList[i].limitTime) > DateTime.UtcNow)
                 {
                     this.needUpdateSpecialOfferTime = true;
-                    DateTime time = PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime);
+                    DateTime time = PlayerDataManager.GetFirstStartGameTime(packageDataList[i].limitTime);
                     if (time < this.x_specialOffer)
                     {
                         this.x_specialOffer = time;
@@ -451,7 +451,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
                 this.stringBuilder.Length = 0;
                 // Total hours include whole days. For example, 1 day 2 h 5 min 9 s displays as
                 // "26:05:09".
-                this.label_specialOffer.text = this.stringBuilder.AppendFormat(this.MT_FORMAT_STRING, span.Hours + (span.Days * 0x18), span.Minutes, span.Seconds).ToString();
+                this.label_specialOffer.text = this.stringBuilder.AppendFormat(this.MT_FORMAT_STRING, span.Hours + (span.Days * 24), span.Minutes, span.Seconds).ToString();
             }
             else
             {
@@ -469,10 +469,10 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         if (this.cameraPath != null)
         {
-            Vector3 vector2 = Vector3.zero;
+            Vector3 position = Vector3.zero;
             Quaternion quaternion = Quaternion.identity;
-            this.cameraPath.Evaluate(percentage, ref vector2, ref quaternion);
-            this.cameraTransform.transform.position = vector2;
+            this.cameraPath.Evaluate(percentage, ref position, ref quaternion);
+            this.cameraTransform.transform.position = position;
             this.cameraTransform.transform.rotation = quaternion;
         }
     }
@@ -500,7 +500,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     private float count = 0.5f;
     private float cameraPath_timeCosntant = 0.2f;
     private Vector3 weaponRotate = new Vector3(359.9283f, 222.3534f, 88.88901f);
-    private StringBuilder stringBuilder = new StringBuilder(0x200);
+    private StringBuilder stringBuilder = new StringBuilder(512);
     private int curTouchIndex = -1;
     private string MT_FORMAT_STRING = "{0:D2}:{1:D2}:{2:D2}";
     private int lastTourType = -1;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class UIWidgetControl : MonoBehaviour
 {
     private UIWidget widget;
-    public int width = 0x500;
+    public int width = 1280;
     public int height = 720;
     private float referenceWidth = 1280f;
 
@@ -14,11 +14,11 @@ public class UIWidgetControl : MonoBehaviour
         {
             // Screen width scaled to a fixed 720-pixel height; 16:9 gives 1280 and 4:3 gives 960,
             // which line 20 then scales by width/1280.
-            float num = (((float) Screen.width) / ((float) Screen.height)) * 720f;
-            int num2 = Mathf.FloorToInt(num * (((float) this.width) / this.referenceWidth));
-            if (num2 != this.widget.width)
+            float screenWidth = (((float) Screen.width) / Screen.height) * 720f;
+            int newWidth = Mathf.FloorToInt(screenWidth * (this.width / this.referenceWidth));
+            if (newWidth != this.widget.width)
             {
-                this.widget.width = num2;
+                this.widget.width = newWidth;
                 this.widget.height = this.height;
             }
         }

@@ -22,7 +22,7 @@ public class UiDialog : MonoBehaviour
         UnityEngine.Object.Destroy(base.gameObject);
         if (this.noCallback != null)
         {
-            this.noCallback((int) this.dialogType);
+            this.noCallback(this.dialogType);
         }
         if (SingletonUnity<MenuUIManager>.Exists)
         {
@@ -35,7 +35,7 @@ public class UiDialog : MonoBehaviour
         UnityEngine.Object.Destroy(base.gameObject);
         if (this.yesCallback != null)
         {
-            this.yesCallback((int) this.dialogType);
+            this.yesCallback(this.dialogType);
         }
         if (SingletonUnity<MenuUIManager>.Exists)
         {

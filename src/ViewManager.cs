@@ -77,7 +77,7 @@ public class ViewManager : SingletonUnity<ViewManager>
     {
         // Infrared is entered only if the current performance level is at least
         // performanceLevel_0. Otherwise the call is ignored and the mode is unchanged.
-        if (((this.viewMode != InfraredManager.ViewMode.Infrared) && (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= this.performanceLevel_0)) == true)
+        if ((this.viewMode != InfraredManager.ViewMode.Infrared) && (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= this.performanceLevel_0))
         {
             this.viewMode = InfraredManager.ViewMode.Infrared;
             Messager.SetViewMode(true);
@@ -104,7 +104,7 @@ public class ViewManager : SingletonUnity<ViewManager>
                     Shader.SetGlobalFloat("_ThermalLuminance", 1f);
                 }
                 this.flickerCount++;
-                this.flickerTimer = UnityEngine.Random.Range((float) 0.02f, (float) 0.1f);
+                this.flickerTimer = UnityEngine.Random.Range(0.02f, 0.1f);
             }
         }
     }
