@@ -458,7 +458,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// </summary>
     public Vector3 GetMoveWeaponPartPosition(int partIndex, out Vector3 partPosition)
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 target = Vector3.zero;
         partPosition = Vector3.zero;
         UnityEngine.Debug.LogError("PartPos == " + this.cameraWeaponOffset);
         switch (partIndex)
@@ -466,64 +466,64 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             // Indexes 0 and 3 both use the magazine anchor. Index 3 moves the camera 0.2 further
             // in x.
             case 0:
-                zero = this.cameraWeaponOffset + this.magazineParent.position;
+                target = this.cameraWeaponOffset + this.magazineParent.position;
                 partPosition = this.magazineParent.position;
-                return zero;
+                return target;
 
             case 1:
-                zero = this.cameraWeaponOffset + this.gunStockParent.position;
+                target = this.cameraWeaponOffset + this.gunStockParent.position;
                 partPosition = this.gunStockParent.position;
-                zero.x += 0.25f;
-                return zero;
+                target.x += 0.25f;
+                return target;
 
             case 2:
-                zero = this.cameraWeaponOffset + this.sightParent.position;
+                target = this.cameraWeaponOffset + this.sightParent.position;
                 partPosition = this.sightParent.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
 
             case 3:
-                zero = this.cameraWeaponOffset + this.magazineParent.position;
+                target = this.cameraWeaponOffset + this.magazineParent.position;
                 partPosition = this.magazineParent.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
 
             case 4:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                zero.x += 0.05f;
-                return zero;
+                target.x += 0.05f;
+                return target;
 
             case 5:
-                zero = this.cameraWeaponOffset + this.barrelParent.position;
+                target = this.cameraWeaponOffset + this.barrelParent.position;
                 partPosition = this.barrelParent.position;
-                return zero;
+                return target;
 
             case 6:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                return zero;
+                return target;
 
             case 7:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
 
             case 8:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                return zero;
+                return target;
 
             case 9:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
         }
-        zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+        target = this.cameraWeaponOffset + this.weaponObject.transform.position;
         partPosition = this.weaponObject.transform.position;
-        return zero;
+        return target;
     }
 
     /// <summary>
@@ -1582,7 +1582,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             if (updateWeaponData != null)
             {
-                GameObject obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
+                GameObject part = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
                 // The model's own part is saved the first time it is replaced, from level 0, and
                 // only when animating. It is detached so DestoryChild does not destroy it, and it
                 // is restored when the level returns to one with no upgrade data.
@@ -1593,20 +1593,20 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.defaultMuzzlePart.transform.parent = null;
                 }
                 this.DestoryChild(this.muzzleParent.gameObject);
-                obj2.transform.parent = this.muzzleParent;
-                obj2.transform.localPosition = UnityEngine.Vector3.zero;
-                obj2.transform.localEulerAngles = UnityEngine.Vector3.zero;
-                obj2.transform.localScale = updateWeaponData.muzzleScale;
+                part.transform.parent = this.muzzleParent;
+                part.transform.localPosition = UnityEngine.Vector3.zero;
+                part.transform.localEulerAngles = UnityEngine.Vector3.zero;
+                part.transform.localScale = updateWeaponData.muzzleScale;
                 if (animate)
                 {
                     // An animated part starts 0.2 units off its anchor along local z and moves in
                     // over 0.6 s.
-                    obj2.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0.2f);
+                    part.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0.2f);
                     table.Clear();
                     table.Add("time", 0.6f);
                     table.Add("islocal", true);
                     table.Add("position", UnityEngine.Vector3.zero);
-                    iTween.MoveTo(obj2, table);
+                    iTween.MoveTo(part, table);
                 }
             }
             else
@@ -1644,7 +1644,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             if (updateWeaponData != null)
             {
-                GameObject obj3 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
+                GameObject part = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
                 // The magazine follows the same default-part rule as the muzzle, but it slides in
                 // along local y from -0.2.
                 if (((this.magazineLevel == 0) && animate) && (this.magazineParent.childCount > 0))
@@ -1654,18 +1654,18 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.defaultMagazinePart.transform.parent = null;
                 }
                 this.DestoryChild(this.magazineParent.gameObject);
-                obj3.transform.parent = this.magazineParent;
-                obj3.transform.localPosition = UnityEngine.Vector3.zero;
-                obj3.transform.localEulerAngles = UnityEngine.Vector3.zero;
-                obj3.transform.localScale = UnityEngine.Vector3.one;
+                part.transform.parent = this.magazineParent;
+                part.transform.localPosition = UnityEngine.Vector3.zero;
+                part.transform.localEulerAngles = UnityEngine.Vector3.zero;
+                part.transform.localScale = UnityEngine.Vector3.one;
                 if (animate)
                 {
-                    obj3.transform.localPosition = new UnityEngine.Vector3(0f, -0.2f, 0f);
+                    part.transform.localPosition = new UnityEngine.Vector3(0f, -0.2f, 0f);
                     table.Clear();
                     table.Add("time", 0.6f);
                     table.Add("islocal", true);
                     table.Add("position", UnityEngine.Vector3.zero);
-                    iTween.MoveTo(obj3, table);
+                    iTween.MoveTo(part, table);
                 }
             }
             else
@@ -1698,7 +1698,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             if (updateWeaponData != null)
             {
-                GameObject obj4 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
+                GameObject part = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
                 // The sight follows the same rule as well, and slides in from +0.2 along local y.
                 if (((this.sightLevel == 0) && animate) && (this.sightParent.childCount > 0))
                 {
@@ -1707,18 +1707,18 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.defaultSightPart.transform.parent = null;
                 }
                 this.DestoryChild(this.sightParent.gameObject);
-                obj4.transform.parent = this.sightParent;
-                obj4.transform.localPosition = UnityEngine.Vector3.zero;
-                obj4.transform.localEulerAngles = UnityEngine.Vector3.zero;
-                obj4.transform.localScale = UnityEngine.Vector3.one;
+                part.transform.parent = this.sightParent;
+                part.transform.localPosition = UnityEngine.Vector3.zero;
+                part.transform.localEulerAngles = UnityEngine.Vector3.zero;
+                part.transform.localScale = UnityEngine.Vector3.one;
                 if (animate)
                 {
-                    obj4.transform.localPosition = new UnityEngine.Vector3(0f, 0.2f, 0f);
+                    part.transform.localPosition = new UnityEngine.Vector3(0f, 0.2f, 0f);
                     table.Clear();
                     table.Add("time", 0.6f);
                     table.Add("islocal", true);
                     table.Add("position", UnityEngine.Vector3.zero);
-                    iTween.MoveTo(obj4, table);
+                    iTween.MoveTo(part, table);
                 }
             }
             else
@@ -1760,55 +1760,55 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// </summary>
     public void UpdateWeaponPartTransfrom()
     {
-        UnityEngine.GameObject obj2 = this.FindChildGameObject(this.weaponObject, "muzzleParent");
-        if (obj2 == null)
+        UnityEngine.GameObject anchor = this.FindChildGameObject(this.weaponObject, "muzzleParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon muzzle Position null!!!!");
             this.muzzleParent = this.weaponObject.transform;
         }
         else
         {
-            this.muzzleParent = obj2.transform;
+            this.muzzleParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "sightParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "sightParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon sight Position null!!!!");
             this.sightParent = this.weaponObject.transform;
         }
         else
         {
-            this.sightParent = obj2.transform;
+            this.sightParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "magazineParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "magazineParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon magazine Position null!!!!");
             this.magazineParent = this.weaponObject.transform;
         }
         else
         {
-            this.magazineParent = obj2.transform;
+            this.magazineParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "barrelParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "barrelParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon muzzle Position null!!!!");
             this.barrelParent = this.weaponObject.transform;
         }
         else
         {
-            this.barrelParent = obj2.transform;
+            this.barrelParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "gunStockParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "gunStockParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon magazine Position null!!!!");
             this.gunStockParent = this.weaponObject.transform;
         }
         else
         {
-            this.gunStockParent = obj2.transform;
+            this.gunStockParent = anchor.transform;
         }
     }
 
