@@ -104,11 +104,8 @@ public class EnergySlider : MonoBehaviour
     {
         float delay = time;
         float fade = 0;
-        float waitTime = time;
         int count = enabledCount;
         int statu = 0;
-        int index = 0;
-        int max = enabledCount;
         // Real time is used, so a pause of Time.timeScale does not stop the animation.
         yield return WaitForRealSeconds(delay);
         sprites[count - 1].enabled = true;
@@ -156,7 +153,6 @@ public class EnergySlider : MonoBehaviour
     {
         float delay = time;
         float fade = 0;
-        float waitTime = time;
         int statu = 0;
         int index = 0;
         int max = maxCount;
@@ -215,7 +211,6 @@ public class EnergySlider : MonoBehaviour
     {
         float start = 0;
         float delay = time;
-        float endTime = 0;
         start = Time.realtimeSinceStartup;
         while (Time.realtimeSinceStartup < start + delay)
         {
