@@ -157,7 +157,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             }
             // Reset to a far-future time so InitSpecialOffer's minimum search starts from a value
             // any real deadline will beat.
-            this.x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
+            this.specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
             this.InitSpecialOffer();
             this.InitAchievement();
             this.showMoreGameTips();
@@ -229,9 +229,9 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
                 {
                     this.needUpdateSpecialOfferTime = true;
                     DateTime time = PlayerDataManager.GetFirstStartGameTime(packageDataList[i].limitTime);
-                    if (time < this.x_specialOffer)
+                    if (time < this.specialOfferDeadline)
                     {
-                        this.x_specialOffer = time;
+                        this.specialOfferDeadline = time;
                     }
                 }
             }
@@ -263,7 +263,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             case 0:
                 // For example, with speed 0.5 and timeLine 0.2/length, a full pass from 0 to 1
                 // takes about 10/length seconds.
-                this.count += ((this.sPEED_CAM_DRIG * this.timeLine) * Time.deltaTime);
+                this.count += ((this.tourSpeed * this.timeLine) * Time.deltaTime);
                 if (this.count >= 1f)
                 {
                     this.count = 1f;
@@ -274,7 +274,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
                 break;
 
             case 1:
-                this.count -= ((this.sPEED_CAM_DRIG * this.timeLine) * Time.deltaTime);
+                this.count -= ((this.tourSpeed * this.timeLine) * Time.deltaTime);
                 if (this.count <= 0f)
                 {
                     this.count = 0f;
@@ -445,9 +445,9 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         if (this.needUpdateSpecialOfferTime)
         {
             TimeSpan span = TimeSpan.Zero;
-            if (this.x_specialOffer >= DateTime.UtcNow)
+            if (this.specialOfferDeadline >= DateTime.UtcNow)
             {
-                span = this.x_specialOffer - DateTime.UtcNow;
+                span = this.specialOfferDeadline - DateTime.UtcNow;
                 this.stringBuilder.Length = 0;
                 // Total hours include whole days. For example, 1 day 2 h 5 min 9 s displays as
                 // "26:05:09".
@@ -455,7 +455,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             }
             else
             {
-                this.x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
+                this.specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
                 this.InitSpecialOffer();
             }
         }
@@ -495,8 +495,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     public static bool sevenDayBonusChecked;
     private Vector2 delta_movingpoint;
     private int tourType;
-    private DateTime x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
-    private float sPEED_CAM_DRIG = 0.5f;
+    private DateTime specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
+    private float tourSpeed = 0.5f;
     private float count = 0.5f;
     private float cameraPath_timeCosntant = 0.2f;
     private Vector3 weaponRotate = new Vector3(359.9283f, 222.3534f, 88.88901f);
