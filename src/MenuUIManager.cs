@@ -108,18 +108,18 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         set { storedValue = value; }
     }
 
-    public LevelData LevelData_0
+    public LevelData SelectedMission
     {
         get { return levelData; }
         set { levelData = value; }
     }
 
-    public float Single_0
+    public float CameraMoveTime
     {
         get { return cameraMoveTime; }
     }
 
-    public string String_0
+    public string CurrentWeaponTableName
     {
         get { return currentWeaponTableName; }
     }
@@ -127,22 +127,22 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// <summary>
     /// The table of the weapon shown on the weapon screens.
     /// </summary>
-    public WeaponTableData WeaponTableData_0
+    public WeaponTableData CurrentWeaponData
     {
         get { return currentWeaponData; }
     }
 
-    public MenuUIManager.UIState UIState_0
+    public MenuUIManager.UIState CurrentState
     {
         get { return currentState; }
     }
 
-    public MenuUIManager.UIState UIState_1
+    public MenuUIManager.UIState PreviousState
     {
         get { return previousState; }
     }
 
-    public ImportUpdateManager.UpdateWeaponInfo UpdateWeaponInfo_0
+    public ImportUpdateManager.UpdateWeaponInfo PendingUpdateWeaponInfo
     {
         get { return pendingUpdateWeaponInfo; }
     }
@@ -166,9 +166,9 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             return;
         }
-        // When the top menu reports Boolean_1 false, the back key closes its dialog. Otherwise,
+        // When the top menu reports NoDialogOpen false, the back key closes its dialog. Otherwise,
         // screens are navigated only while int_5 is at most 1.
-        if (!SingletonUnity<UITopMenu>.Instance.Boolean_1)
+        if (!SingletonUnity<UITopMenu>.Instance.NoDialogOpen)
         {
             SingletonUnity<UITopMenu>.Instance.CloseDialog();
         }
@@ -184,39 +184,39 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     break;
 
                 case MenuUIManager.UIState.ShowWeaponState:
-                    this.SetState1(MenuUIManager.UIState.ShowMissionState);
+                    this.SetState(MenuUIManager.UIState.ShowMissionState);
                     break;
 
                 case MenuUIManager.UIState.ShowMissionState:
-                    this.SetState1(MenuUIManager.UIState.MainMenuState);
+                    this.SetState(MenuUIManager.UIState.MainMenuState);
                     break;
 
                 case MenuUIManager.UIState.ShopMenuState:
-                    this.SetState1(MenuUIManager.UIState.ShowWeaponState);
+                    this.SetState(MenuUIManager.UIState.ShowWeaponState);
                     break;
 
                 case MenuUIManager.UIState.ShopShowWeaponState:
-                    this.SetState1(MenuUIManager.UIState.ShopMenuState);
+                    this.SetState(MenuUIManager.UIState.ShopMenuState);
                     break;
 
                 case MenuUIManager.UIState.ShopWeaponUpgradeState:
-                    this.SetState1(MenuUIManager.UIState.ShowWeaponState);
+                    this.SetState(MenuUIManager.UIState.ShowWeaponState);
                     break;
 
                 // This returns to the state that opened the 3D view. The value is kept in
                 // previousState because shop-view transitions never overwrite it.
                 case MenuUIManager.UIState.Show3DWeaponOneState:
-                    this.SetState1(this.previousState);
+                    this.SetState(this.previousState);
                     break;
 
                 case MenuUIManager.UIState.Show3DWeaponTwoState:
                     if (this.show3DReturnState != MenuUIManager.UIState.SpecialOfferWeaponState)
                     {
-                        this.SetState1(MenuUIManager.UIState.ShopShowWeaponState);
+                        this.SetState(MenuUIManager.UIState.ShopShowWeaponState);
                     }
                     else
                     {
-                        this.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState);
+                        this.SetState(MenuUIManager.UIState.SpecialOfferWeaponState);
                     }
                     break;
 
@@ -225,28 +225,28 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     // or to the main menu otherwise.
                     if (this.previousState == MenuUIManager.UIState.SpecilaPackageInfoState)
                     {
-                        this.SetState1(MenuUIManager.UIState.SpecilaPackageInfoState);
+                        this.SetState(MenuUIManager.UIState.SpecilaPackageInfoState);
                     }
                     else if (this.previousState == MenuUIManager.UIState.SpecialOfferState)
                     {
-                        this.SetState1(MenuUIManager.UIState.SpecialOfferState);
+                        this.SetState(MenuUIManager.UIState.SpecialOfferState);
                     }
                     else
                     {
-                        this.SetState1(MenuUIManager.UIState.MainMenuState);
+                        this.SetState(MenuUIManager.UIState.MainMenuState);
                     }
                     break;
 
                 case MenuUIManager.UIState.SpecialOfferState:
-                    this.SetState1(MenuUIManager.UIState.MainMenuState);
+                    this.SetState(MenuUIManager.UIState.MainMenuState);
                     break;
 
                 case MenuUIManager.UIState.SpecilaPackageInfoState:
-                    this.SetState1(MenuUIManager.UIState.SpecialOfferState);
+                    this.SetState(MenuUIManager.UIState.SpecialOfferState);
                     break;
 
                 case MenuUIManager.UIState.AchievementState:
-                    this.SetState1(MenuUIManager.UIState.MainMenuState);
+                    this.SetState(MenuUIManager.UIState.MainMenuState);
                     break;
             }
         }
@@ -306,8 +306,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.sightLevel = 0;
             this.magazineLevel = 0;
             string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
-            GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
-            this.weaponObject = UnityEngine.Object.Instantiate(obj2, position, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
+            GameObject prefab = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
+            this.weaponObject = UnityEngine.Object.Instantiate(prefab, position, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
             this.UpdateWeaponPartTransfrom();
         }
         else
@@ -364,7 +364,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         SingletonUnity<CharacterShadow>.Instance.RemoveShadow();
     }
 
-    private void ExternalEnterState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
+    private void ExternalEnterState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
     {
         if (this.EnterFourParmState != null)
         {
@@ -422,7 +422,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// </summary>
     public float GetCameraPosition(UnityEngine.Camera camera, UnityEngine.GameObject target)
     {
-        float a = 0f;
+        float extent = 0f;
         this.weaponCameraPosition = this.shopCameraPosition;
         UnityEngine.Collider component = target.GetComponent<UnityEngine.Collider>();
         if (component == null)
@@ -430,25 +430,25 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             return 0f;
         }
         Vector3 size = component.bounds.size;
-        a = size.y;
+        extent = size.y;
         if (size.x > size.y)
         {
-            a = size.x;
+            extent = size.x;
         }
-        if (a < size.z)
+        if (extent < size.z)
         {
-            a = size.z;
+            extent = size.z;
         }
         // The result is 1.8 minus the largest extent, so a larger weapon gives a smaller or
         // negative offset. For example, a largest extent of 1.0 gives 0.8. With a 60° field of
         // view, 0.8*0.5/tan(30°) is about 0.69, which is added to x.
-        a = 1.8f - a;
+        extent = 1.8f - extent;
         // 0.01745329 converts degrees to radians, so this is half the field of view in radians.
-        float num3 = a * 0.5f / UnityEngine.Mathf.Tan((camera.fieldOfView * 0.5f) * 0.01745329f);
+        float offset = extent * 0.5f / UnityEngine.Mathf.Tan((camera.fieldOfView * 0.5f) * 0.01745329f);
         // The clamp limits the camera shift to ±1 unit on x, whatever the collider size.
-        num3 = UnityEngine.Mathf.Clamp(num3, -1f, 1f);
-        this.weaponCameraPosition.x += num3;
-        return num3;
+        offset = UnityEngine.Mathf.Clamp(offset, -1f, 1f);
+        this.weaponCameraPosition.x += offset;
+        return offset;
     }
 
     /// <summary>
@@ -458,7 +458,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// </summary>
     public Vector3 GetMoveWeaponPartPosition(int partIndex, out Vector3 partPosition)
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 target = Vector3.zero;
         partPosition = Vector3.zero;
         UnityEngine.Debug.LogError("PartPos == " + this.cameraWeaponOffset);
         switch (partIndex)
@@ -466,64 +466,64 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             // Indexes 0 and 3 both use the magazine anchor. Index 3 moves the camera 0.2 further
             // in x.
             case 0:
-                zero = this.cameraWeaponOffset + this.magazineParent.position;
+                target = this.cameraWeaponOffset + this.magazineParent.position;
                 partPosition = this.magazineParent.position;
-                return zero;
+                return target;
 
             case 1:
-                zero = this.cameraWeaponOffset + this.gunStockParent.position;
+                target = this.cameraWeaponOffset + this.gunStockParent.position;
                 partPosition = this.gunStockParent.position;
-                zero.x += 0.25f;
-                return zero;
+                target.x += 0.25f;
+                return target;
 
             case 2:
-                zero = this.cameraWeaponOffset + this.sightParent.position;
+                target = this.cameraWeaponOffset + this.sightParent.position;
                 partPosition = this.sightParent.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
 
             case 3:
-                zero = this.cameraWeaponOffset + this.magazineParent.position;
+                target = this.cameraWeaponOffset + this.magazineParent.position;
                 partPosition = this.magazineParent.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
 
             case 4:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                zero.x += 0.05f;
-                return zero;
+                target.x += 0.05f;
+                return target;
 
             case 5:
-                zero = this.cameraWeaponOffset + this.barrelParent.position;
+                target = this.cameraWeaponOffset + this.barrelParent.position;
                 partPosition = this.barrelParent.position;
-                return zero;
+                return target;
 
             case 6:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                return zero;
+                return target;
 
             case 7:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
 
             case 8:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                return zero;
+                return target;
 
             case 9:
-                zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+                target = this.cameraWeaponOffset + this.weaponObject.transform.position;
                 partPosition = this.weaponObject.transform.position;
-                zero.x += 0.2f;
-                return zero;
+                target.x += 0.2f;
+                return target;
         }
-        zero = this.cameraWeaponOffset + this.weaponObject.transform.position;
+        target = this.cameraWeaponOffset + this.weaponObject.transform.position;
         partPosition = this.weaponObject.transform.position;
-        return zero;
+        return target;
     }
 
     /// <summary>
@@ -595,74 +595,74 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         base.OnDestroy();
     }
 
-    public void OpenDialog(Action<object> action_0, Action<object> action_1, params object[] object_0)
+    public void OpenDialog(Action<object> onYes, Action<object> onNo, params object[] args)
     {
-        // object_0[0] must be a boxed int dialog type. Some types read more arguments: 5 needs an
+        // args[0] must be a boxed int dialog type. Some types read more arguments: 5 needs an
         // int at [1], and 7 and 8 need a PackageData at [1].
-        int item = (int)object_0[0];
-        UnityEngine.GameObject obj2 = null;
+        int dialogType = (int)args[0];
+        UnityEngine.GameObject dialog = null;
         // Unlike AddDialog, this adds the type even if it is already listed. Each RemoveDialog
         // call removes only one entry, so opening a type twice needs two removals before the back
         // key works again.
-        this.openDialogs.Add(item);
-        switch (item)
+        this.openDialogs.Add(dialogType);
+        switch (dialogType)
         {
             case 0:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UiDialog>().InitDialog(action_0, action_1, object_0);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UiDialog>().InitDialog(onYes, onNo, args);
                 break;
 
             case 1:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UiDialog>().InitDialog(action_0, action_1, object_0);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UiDialog>().InitDialog(onYes, onNo, args);
                 break;
 
             case 3:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("ImportTimeOkDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UiDialog>().InitDialog(action_0, action_1, object_0);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("ImportTimeOkDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UiDialog>().InitDialog(onYes, onNo, args);
                 break;
 
             case 5:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISevenDayBouns")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UISevenDayBouns>().InitDialog((int)object_0[1]);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISevenDayBouns")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UISevenDayBouns>().InitDialog((int)args[1]);
                 break;
 
             case 6:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICloseDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UICloseDialog>();
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICloseDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UICloseDialog>();
                 break;
 
             case 7:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISpecilaOfferTipsDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UISpecilaOfferTipsDialog>().SetPackageData((PackageData)object_0[1]);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UISpecilaOfferTipsDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UISpecilaOfferTipsDialog>().SetPackageData((PackageData)args[1]);
                 // The tips dialog is kept so PackageBuyOk can destroy it when a purchase completes
                 // outside the package info screen.
-                this.specialOfferTipsDialog = obj2;
+                this.specialOfferTipsDialog = dialog;
                 break;
 
             case 8:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIBuyPackageOk")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
-                obj2.GetComponent<UIBuyPackageOk>().InitPackInfo((PackageData)object_0[1]);
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIBuyPackageOk")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
+                dialog.GetComponent<UIBuyPackageOk>().InitPackInfo((PackageData)args[1]);
                 break;
 
             case 10:
-                obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICreditsDialog")) as UnityEngine.GameObject;
-                obj2.transform.parent = base.transform;
-                obj2.transform.localScale = Vector3.one;
+                dialog = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UICreditsDialog")) as UnityEngine.GameObject;
+                dialog.transform.parent = base.transform;
+                dialog.transform.localScale = Vector3.one;
                 break;
         }
         // The back button stays disabled until RemoveDialog empties openDialogs, whatever the
@@ -680,12 +680,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         PackageData packageData = null;
         for (int i = 0; i < count; i++)
         {
-            string str = packageDataList[i].packageName;
-            if (str == null)
+            string packageName = packageDataList[i].packageName;
+            if (packageName == null)
             {
-                str = packageDataList[i].weaponName;
+                packageName = packageDataList[i].weaponName;
             }
-            if (productId.Contains(str))
+            if (productId.Contains(packageName))
             {
                 packageData = packageDataList[i];
                 break;
@@ -696,11 +696,11 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             packageData.isHaveBuy = true;
         }
-        if (this.UIState_0 == MenuUIManager.UIState.SpecilaPackageInfoState)
+        if (this.CurrentState == MenuUIManager.UIState.SpecilaPackageInfoState)
         {
             this.UISpecilaPackageInfoMenu.GetComponent<UIPackageInfo>().UpdatePackInfo(packageData);
-            object[] objArray2 = new object[] { 8, packageData };
-            this.OpenDialog(null, null, objArray2);
+            object[] args = new object[] { 8, packageData };
+            this.OpenDialog(null, null, args);
         }
         else
         {
@@ -711,8 +711,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 SingletonUnity<MenuUIManager>.Instance.RemoveDialog(7);
                 UnityEngine.Object.Destroy(this.specialOfferTipsDialog);
             }
-            object[] objArray3 = new object[] { 8, packageData };
-            this.OpenDialog(null, null, objArray3);
+            object[] args = new object[] { 8, packageData };
+            this.OpenDialog(null, null, args);
         }
         SingletonDontDestoryUnity<GameManger>.Instance.AddBuyPackage(packageData);
     }
@@ -742,7 +742,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         if (this.openDialogs.Count == 0)
         {
             this.backButtonEnabled = true;
-            if (UIState_0 == MenuUIManager.UIState.ShowMissionState)
+            if (CurrentState == MenuUIManager.UIState.ShowMissionState)
             {
                 SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(0);
 
@@ -802,32 +802,32 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
     }
 
-    public void SetState1(MenuUIManager.UIState newState)
+    public void SetState(MenuUIManager.UIState newState)
     {
-        this.SetState1(newState, this.UIState_0, null, null);
+        this.SetState(newState, this.CurrentState, null, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState)
+    public void SetState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState)
     {
-        this.SetState1(newState, lastState, null, null);
+        this.SetState(newState, lastState, null, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, object param1)
+    public void SetState(MenuUIManager.UIState newState, object param1)
     {
-        this.SetState1(newState, this.UIState_0, param1, null);
+        this.SetState(newState, this.CurrentState, param1, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1)
+    public void SetState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1)
     {
-        this.SetState1(newState, lastState, param1, null);
+        this.SetState(newState, lastState, param1, null);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, object param1, object param2)
+    public void SetState(MenuUIManager.UIState newState, object param1, object param2)
     {
-        this.SetState1(newState, this.UIState_0, param1, param2);
+        this.SetState(newState, this.CurrentState, param1, param2);
     }
 
-    public void SetState1(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
+    public void SetState(MenuUIManager.UIState newState, MenuUIManager.UIState lastState, object param1, object param2)
     {
         Hashtable table = new Hashtable();
         // Exit phase: hides the screen of the state being left. It runs before the enter phase, so
@@ -919,7 +919,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 iTween.MoveTo(this.mainCameraObject, table);
                 iTween.RotateTo(this.mainCameraObject, table);
                 this.UIMainMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShowWeaponState:
@@ -938,12 +938,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 }
                 this.UIShowWeaponMenu.SetActive(true);
                 this.ShowMissionRequire(this.levelData);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShowMissionState:
                 this.UIShowMissionMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShopMenuState:
@@ -968,7 +968,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.weaponObject.SetActive(false);
                 }
                 this.UIShopMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShopShowWeaponState:
@@ -1024,7 +1024,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     iTween.RotateTo(this.WeaponCameraTransform.gameObject, table);
                     this.Invoke("ChangeLookCamera", 0.5f);
                 }
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.ShopWeaponUpgradeState:
@@ -1064,7 +1064,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                         table.Add("easeType", iTween.EaseType.easeOutQuad);
                         iTween.MoveTo(this.mainCameraObject, table);
                         iTween.RotateTo(this.mainCameraObject, table);
-                        // cameraMoveTime is exposed through Single_0 and equals the tween time
+                        // cameraMoveTime is exposed through CameraMoveTime and equals the tween time
                         // used just above. 0 means the camera was placed instantly.
                         this.cameraMoveTime = 1.5f;
                         break;
@@ -1108,7 +1108,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                         }
                 }
                 this.UIShopWeaponUpgradeMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.Show3DWeaponOneState:
@@ -1145,8 +1145,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     table.Add("time", 1f);
                     iTween.MoveTo(this.weaponObject, table);
                     table.Clear();
-                    Vector3 vector5 = this.weaponCameraPosition;
-                    table.Add("position", vector5);
+                    Vector3 cameraPosition = this.weaponCameraPosition;
+                    table.Add("position", cameraPosition);
                     table.Add("time", 0.6f);
                     table.Add("easeType", iTween.EaseType.easeOutQuad);
                     iTween.MoveTo(this.mainCameraObject, table);
@@ -1156,7 +1156,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.StopAllCoroutines();
                     this.weaponRotateEnabled = false;
                     this.StartCoroutine(this.oncomplete(1f));
-                    this.ExternalEnterState1(newState, lastState, param1, param2);
+                    this.ExternalEnterState(newState, lastState, param1, param2);
                     break;
                 }
             case MenuUIManager.UIState.LoadingState:
@@ -1197,7 +1197,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     iTween.RotateTo(this.WeaponCameraTransform.gameObject, table);
                     this.Invoke("ChangeLookCamera", 0.5f);
                 }
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.SpecialOfferState:
@@ -1206,13 +1206,13 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.weaponObject.SetActive(false);
                 }
                 this.UISpecialOffersMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.SpecilaPackageInfoState:
                 SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
                 this.UISpecilaPackageInfoMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
 
             case MenuUIManager.UIState.AchievementState:
@@ -1221,7 +1221,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.weaponObject.SetActive(false);
                 }
                 this.UIAchievementMenu.SetActive(true);
-                this.ExternalEnterState1(newState, lastState, param1, param2);
+                this.ExternalEnterState(newState, lastState, param1, param2);
                 break;
         }
         // previousState is never overwritten when leaving or entering ShopShowWeaponState, so a
@@ -1267,19 +1267,19 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                             // Horizontal drag turns yaw: each screen pixel, scaled by
                             // GetScreenScaleRec, turns by 0.5 degrees at yawSpeed 0.5.
                             this.targetYaw -= this.pointerDelta.x * MyGlobalDefine.GetScreenScaleRec().x * this.yawSpeed;
-                            // num measures how far the weapon's forward axis points along world
-                            // +z, and num2 does the same for its right axis. Together they decide
+                            // forwardZ measures how far the weapon's forward axis points along world
+                            // +z, and rightZ does the same for its right axis. Together they decide
                             // the sign of vertical drag, so dragging up tilts the weapon the same
                             // visible way whichever side it faces.
-                            float num = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
-                            float num2 = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
-                            if (num > 0f)
+                            float forwardZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
+                            float rightZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
+                            if (forwardZ > 0f)
                             {
-                                // When the weapon is nearly side-on (|num| between 0.05 and 0.35)
+                                // When the weapon is nearly side-on (|forwardZ| between 0.05 and 0.35)
                                 // and its right axis points the expected way, the sign is fixed.
                                 // Otherwise the sign depends on whether the finger is right or
                                 // left of the weapon on screen.
-                                if (((num > 0.05f) && (num < 0.35f)) && (num2 < 0f))
+                                if (((forwardZ > 0.05f) && (forwardZ < 0.35f)) && (rightZ < 0f))
                                 {
                                     this.targetPitch += (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                                 }
@@ -1292,7 +1292,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                                     this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                                 }
                             }
-                            else if (((num < -0.05f) && (num > -0.35f)) && (num2 > 0f))
+                            else if (((forwardZ < -0.05f) && (forwardZ > -0.35f)) && (rightZ > 0f))
                             {
                                 this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                             }
@@ -1342,11 +1342,11 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 {
                     this.pointerDelta = (Vector2)(Input.mousePosition - (Vector3)this.lastPointerPosition);
                     this.targetYaw -= this.pointerDelta.x * MyGlobalDefine.GetScreenScaleRec().x * this.yawSpeed;
-                    float num3 = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
-                    float num4 = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
-                    if (num3 > 0f)
+                    float forwardZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.forward);
+                    float rightZ = Vector3.Dot(Vector3.forward, this.weaponObject.transform.right);
+                    if (forwardZ > 0f)
                     {
-                        if (((num3 > 0.05f) && (num3 < 0.35f)) && (num4 < 0f))
+                        if (((forwardZ > 0.05f) && (forwardZ < 0.35f)) && (rightZ < 0f))
                         {
                             this.targetPitch += (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                         }
@@ -1359,7 +1359,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                             this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                         }
                     }
-                    else if (((num3 < -0.05f) && (num3 > -0.35f)) && (num4 > 0f))
+                    else if (((forwardZ < -0.05f) && (forwardZ > -0.35f)) && (rightZ > 0f))
                     {
                         this.targetPitch -= (this.pointerDelta.y * MyGlobalDefine.GetScreenScaleRec().y) * this.pitchSpeed;
                     }
@@ -1425,8 +1425,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 this.sightLevel = 0;
                 this.magazineLevel = 0;
                 string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
-                GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
-                this.weaponObject = UnityEngine.Object.Instantiate(obj2, endValue, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
+                GameObject prefab = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
+                this.weaponObject = UnityEngine.Object.Instantiate(prefab, endValue, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
                 this.UpdateWeaponPartTransfrom();
             }
             else
@@ -1472,16 +1472,16 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             SingletonUnity<MenuUIManager>.Instance.CreateWeapon(weaponTableData, this.menuWeaponPosition, this.menuWeaponRotation, 1f);
-            SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
+            SingletonUnity<MenuUIManager>.Instance.SelectedMission = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
             SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f, 0f, 1f);
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             // Starting from NONE makes the upgrade screen place its camera instantly. The level
             // data goes in as param1, and 0 as param2, which selects the current weapon.
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData, 0);
+            this.SetState(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData, 0);
         }
         else
         {
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState);
+            this.SetState(SingletonDontDestoryUnity<GameManger>.Instance.NeedState);
         }
     }
 
@@ -1524,16 +1524,16 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             case MenuUIManager.UIState.LoadingState:
                 return;
         }
-        if ((this.backButtonEnabled && SingletonUnity<UITopMenu>.Instance.Boolean_1) && (SingletonUnity<UITopMenu>.Instance.int_5 == 0))
+        if ((this.backButtonEnabled && SingletonUnity<UITopMenu>.Instance.NoDialogOpen) && (SingletonUnity<UITopMenu>.Instance.int_5 == 0))
         {
             // The finished-upgrade dialog is offered only when no dialog blocks the back key, the
-            // top menu reports Boolean_1, and int_5 is 0. It also waits until updateDialogTime has
+            // top menu reports NoDialogOpen, and int_5 is 0. It also waits until updateDialogTime has
             // passed. Whenever those checks fail, the else branch pushes updateDialogTime to now,
             // so the delay restarts each time the blocking condition ends.
             if (Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out this.pendingUpdateWeaponInfo) && ((this.updateDialogTime - UnityEngine.Time.realtimeSinceStartup) < 0f))
             {
-                object[] objArray2 = new object[] { 3, this.pendingUpdateWeaponInfo.string_1 };
-                this.OpenDialog(new Action<object>(this.UpdateWeaponWaitTimeOk), new Action<object>(this.UpdateWeaponWaitTimeOk), objArray2);
+                object[] args = new object[] { 3, this.pendingUpdateWeaponInfo.string_1 };
+                this.OpenDialog(new Action<object>(this.UpdateWeaponWaitTimeOk), new Action<object>(this.UpdateWeaponWaitTimeOk), args);
             }
         }
         else
@@ -1546,10 +1546,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     {
         // The current angles ease toward the targets. Yaw uses a plain Lerp so it can wind past
         // 360 degrees without wrapping, while pitch uses LerpAngle.
-        float num = Mathf.Lerp(this.currentYaw, this.targetYaw, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
-        float num2 = Mathf.LerpAngle(this.currentPitch, this.targetPitch, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
-        this.currentYaw = num;
-        this.currentPitch = num2;
+        float yaw = Mathf.Lerp(this.currentYaw, this.targetYaw, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
+        float pitch = Mathf.LerpAngle(this.currentPitch, this.targetPitch, UnityEngine.Time.deltaTime * this.smoothOrbitSpeed);
+        this.currentYaw = yaw;
+        this.currentPitch = pitch;
         if (this.weaponObject != null)
         {
             this.weaponObject.transform.localRotation = Quaternion.Euler(this.currentPitch, this.currentYaw, this.weaponRoll);
@@ -1582,7 +1582,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             if (updateWeaponData != null)
             {
-                GameObject obj2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
+                GameObject part = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
                 // The model's own part is saved the first time it is replaced, from level 0, and
                 // only when animating. It is detached so DestoryChild does not destroy it, and it
                 // is restored when the level returns to one with no upgrade data.
@@ -1593,20 +1593,20 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.defaultMuzzlePart.transform.parent = null;
                 }
                 this.DestoryChild(this.muzzleParent.gameObject);
-                obj2.transform.parent = this.muzzleParent;
-                obj2.transform.localPosition = UnityEngine.Vector3.zero;
-                obj2.transform.localEulerAngles = UnityEngine.Vector3.zero;
-                obj2.transform.localScale = updateWeaponData.muzzleScale;
+                part.transform.parent = this.muzzleParent;
+                part.transform.localPosition = UnityEngine.Vector3.zero;
+                part.transform.localEulerAngles = UnityEngine.Vector3.zero;
+                part.transform.localScale = updateWeaponData.muzzleScale;
                 if (animate)
                 {
                     // An animated part starts 0.2 units off its anchor along local z and moves in
                     // over 0.6 s.
-                    obj2.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0.2f);
+                    part.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0.2f);
                     table.Clear();
                     table.Add("time", 0.6f);
                     table.Add("islocal", true);
                     table.Add("position", UnityEngine.Vector3.zero);
-                    iTween.MoveTo(obj2, table);
+                    iTween.MoveTo(part, table);
                 }
             }
             else
@@ -1644,7 +1644,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             if (updateWeaponData != null)
             {
-                GameObject obj3 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
+                GameObject part = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
                 // The magazine follows the same default-part rule as the muzzle, but it slides in
                 // along local y from -0.2.
                 if (((this.magazineLevel == 0) && animate) && (this.magazineParent.childCount > 0))
@@ -1654,18 +1654,18 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.defaultMagazinePart.transform.parent = null;
                 }
                 this.DestoryChild(this.magazineParent.gameObject);
-                obj3.transform.parent = this.magazineParent;
-                obj3.transform.localPosition = UnityEngine.Vector3.zero;
-                obj3.transform.localEulerAngles = UnityEngine.Vector3.zero;
-                obj3.transform.localScale = UnityEngine.Vector3.one;
+                part.transform.parent = this.magazineParent;
+                part.transform.localPosition = UnityEngine.Vector3.zero;
+                part.transform.localEulerAngles = UnityEngine.Vector3.zero;
+                part.transform.localScale = UnityEngine.Vector3.one;
                 if (animate)
                 {
-                    obj3.transform.localPosition = new UnityEngine.Vector3(0f, -0.2f, 0f);
+                    part.transform.localPosition = new UnityEngine.Vector3(0f, -0.2f, 0f);
                     table.Clear();
                     table.Add("time", 0.6f);
                     table.Add("islocal", true);
                     table.Add("position", UnityEngine.Vector3.zero);
-                    iTween.MoveTo(obj3, table);
+                    iTween.MoveTo(part, table);
                 }
             }
             else
@@ -1698,7 +1698,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             if (updateWeaponData != null)
             {
-                GameObject obj4 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
+                GameObject part = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as UnityEngine.GameObject;
                 // The sight follows the same rule as well, and slides in from +0.2 along local y.
                 if (((this.sightLevel == 0) && animate) && (this.sightParent.childCount > 0))
                 {
@@ -1707,18 +1707,18 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     this.defaultSightPart.transform.parent = null;
                 }
                 this.DestoryChild(this.sightParent.gameObject);
-                obj4.transform.parent = this.sightParent;
-                obj4.transform.localPosition = UnityEngine.Vector3.zero;
-                obj4.transform.localEulerAngles = UnityEngine.Vector3.zero;
-                obj4.transform.localScale = UnityEngine.Vector3.one;
+                part.transform.parent = this.sightParent;
+                part.transform.localPosition = UnityEngine.Vector3.zero;
+                part.transform.localEulerAngles = UnityEngine.Vector3.zero;
+                part.transform.localScale = UnityEngine.Vector3.one;
                 if (animate)
                 {
-                    obj4.transform.localPosition = new UnityEngine.Vector3(0f, 0.2f, 0f);
+                    part.transform.localPosition = new UnityEngine.Vector3(0f, 0.2f, 0f);
                     table.Clear();
                     table.Add("time", 0.6f);
                     table.Add("islocal", true);
                     table.Add("position", UnityEngine.Vector3.zero);
-                    iTween.MoveTo(obj4, table);
+                    iTween.MoveTo(part, table);
                 }
             }
             else
@@ -1760,55 +1760,55 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// </summary>
     public void UpdateWeaponPartTransfrom()
     {
-        UnityEngine.GameObject obj2 = this.FindChildGameObject(this.weaponObject, "muzzleParent");
-        if (obj2 == null)
+        UnityEngine.GameObject anchor = this.FindChildGameObject(this.weaponObject, "muzzleParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon muzzle Position null!!!!");
             this.muzzleParent = this.weaponObject.transform;
         }
         else
         {
-            this.muzzleParent = obj2.transform;
+            this.muzzleParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "sightParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "sightParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon sight Position null!!!!");
             this.sightParent = this.weaponObject.transform;
         }
         else
         {
-            this.sightParent = obj2.transform;
+            this.sightParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "magazineParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "magazineParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon magazine Position null!!!!");
             this.magazineParent = this.weaponObject.transform;
         }
         else
         {
-            this.magazineParent = obj2.transform;
+            this.magazineParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "barrelParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "barrelParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon muzzle Position null!!!!");
             this.barrelParent = this.weaponObject.transform;
         }
         else
         {
-            this.barrelParent = obj2.transform;
+            this.barrelParent = anchor.transform;
         }
-        obj2 = this.FindChildGameObject(this.weaponObject, "gunStockParent");
-        if (obj2 == null)
+        anchor = this.FindChildGameObject(this.weaponObject, "gunStockParent");
+        if (anchor == null)
         {
             UnityEngine.Debug.LogWarning("Weapon magazine Position null!!!!");
             this.gunStockParent = this.weaponObject.transform;
         }
         else
         {
-            this.gunStockParent = obj2.transform;
+            this.gunStockParent = anchor.transform;
         }
     }
 
@@ -1826,18 +1826,18 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         PlayerDataManager.SaveWeaponState(this.pendingUpdateWeaponInfo.string_0, newState);
         // UnknowState tells the upgrade screen to build the weapon from pendingUpdateWeaponInfo
         // instead of from the equipped weapon.
-        this.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, MenuUIManager.UIState.UnknowState);
+        this.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, MenuUIManager.UIState.UnknowState);
         // This gives a 2.5 s pause after handling one finished upgrade before the next one can
         // open a dialog.
         this.updateDialogTime = Time.realtimeSinceStartup + 2.5f;
     }
 
-    public bool Boolean_1
+    public bool BackButtonEnabled
     {
         get { return this.backButtonEnabled; }
     }
 
-    public GameObject GameObject_0
+    public GameObject WeaponObject
     {
         get { return this.weaponObject; }
     }

@@ -17,8 +17,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         MenuUIManager instance = SingletonUnity<MenuUIManager>.Instance;
         instance.ExitState += new Action<MenuUIManager.UIState, int>(this.ExitState);
-        MenuUIManager manager2 = SingletonUnity<MenuUIManager>.Instance;
-        manager2.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1);
+        instance.EnterFourParmState += new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         UnityAdsHelper.ShowBanner(UnityAdsHelper.AD_POS_BOTM, UnityAdsHelper.AD_TYPE_BANNER);
     }
 
@@ -55,7 +54,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
     public void ClickAchievement()
     {
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.AchievementState, null, null);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.AchievementState, null, null);
     }
 
     /// <summary>
@@ -113,7 +112,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         int messageID = 11 + PlayerDataManager.GetWeeksFromFirstStartGame();
         PlayerDataManager.SaveCurrentSpecialOfferState(PlayerDataManager.GetWeeksFromFirstStartGame());
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState, messageID, null);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.SpecialOfferWeaponState, messageID, null);
     }
 
     /// <summary>
@@ -129,7 +128,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShowMissionState, null, null);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShowMissionState, null, null);
         }
     }
 
@@ -142,9 +141,9 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     /// Only the main-menu state is handled. Every entry resets the camera to the middle of its path
     /// (0.5), moving forward with no drag in progress.
     /// </summary>
-    private void EnterState1(MenuUIManager.UIState state1, MenuUIManager.UIState preState1, object param, object param2)
+    private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState preState, object param, object param2)
     {
-        if (state1 == MenuUIManager.UIState.MainMenuState)
+        if (state == MenuUIManager.UIState.MainMenuState)
         {
             this.tourType = 0;
             this.count = 0.5f;
@@ -158,7 +157,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             }
             // Reset to a far-future time so InitSpecialOffer's minimum search starts from a value
             // any real deadline will beat.
-            this.x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
+            this.specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
             this.InitSpecialOffer();
             this.InitAchievement();
             this.showMoreGameTips();
@@ -170,7 +169,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
     }
 
-    private void ExitState(MenuUIManager.UIState state1, int param1)
+    private void ExitState(MenuUIManager.UIState state, int value)
     {
     }
 
@@ -181,7 +180,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     private void GetFreeCoin()
     {
         UnityAdsHelper.SetLastWatchTime();
-        PlayerDataManager.AddCoinsOne(0x7d0);
+        PlayerDataManager.AddCoinsOne(2000);
         PlayerDataManager.AddConisTwo(20);
         PlayerDataManager.Save();
     }
@@ -226,13 +225,13 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         {
             for (int i = 0; i < packageDataList.Count; i++)
             {
-                if (packageDataList[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime) > DateTime.UtcNow)
+                if (packageDataList[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime(packageDataList[i].limitTime) > DateTime.UtcNow)
                 {
                     this.needUpdateSpecialOfferTime = true;
-                    DateTime time = PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime);
-                    if (time < this.x_specialOffer)
+                    DateTime time = PlayerDataManager.GetFirstStartGameTime(packageDataList[i].limitTime);
+                    if (time < this.specialOfferDeadline)
                     {
-                        this.x_specialOffer = time;
+                        this.specialOfferDeadline = time;
                     }
                 }
             }
@@ -264,7 +263,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             case 0:
                 // For example, with speed 0.5 and timeLine 0.2/length, a full pass from 0 to 1
                 // takes about 10/length seconds.
-                this.count += ((this.sPEED_CAM_DRIG * this.timeLine) * Time.deltaTime);
+                this.count += ((this.tourSpeed * this.timeLine) * Time.deltaTime);
                 if (this.count >= 1f)
                 {
                     this.count = 1f;
@@ -275,7 +274,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
                 break;
 
             case 1:
-                this.count -= ((this.sPEED_CAM_DRIG * this.timeLine) * Time.deltaTime);
+                this.count -= ((this.tourSpeed * this.timeLine) * Time.deltaTime);
                 if (this.count <= 0f)
                 {
                     this.count = 0f;
@@ -306,9 +305,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         if (SingletonUnity<MenuUIManager>.Exists)
         {
             MenuUIManager instance = SingletonUnity<MenuUIManager>.Instance;
-            instance.ExitState = (Action<MenuUIManager.UIState, int>) System.Delegate.Remove((System.Delegate) instance.ExitState, new Action<MenuUIManager.UIState, int>(this.ExitState));
-            MenuUIManager manager2 = SingletonUnity<MenuUIManager>.Instance;
-            manager2.EnterFourParmState = (Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>) System.Delegate.Remove((System.Delegate) manager2.EnterFourParmState, new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState1));
+            instance.ExitState -= new Action<MenuUIManager.UIState, int>(this.ExitState);
+            instance.EnterFourParmState -= new Action<MenuUIManager.UIState, MenuUIManager.UIState, object, object>(this.EnterState);
         }
     }
 
@@ -447,17 +445,17 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         if (this.needUpdateSpecialOfferTime)
         {
             TimeSpan span = TimeSpan.Zero;
-            if (this.x_specialOffer >= DateTime.UtcNow)
+            if (this.specialOfferDeadline >= DateTime.UtcNow)
             {
-                span = this.x_specialOffer - DateTime.UtcNow;
+                span = this.specialOfferDeadline - DateTime.UtcNow;
                 this.stringBuilder.Length = 0;
                 // Total hours include whole days. For example, 1 day 2 h 5 min 9 s displays as
                 // "26:05:09".
-                this.label_specialOffer.text = this.stringBuilder.AppendFormat(this.MT_FORMAT_STRING, span.Hours + (span.Days * 0x18), span.Minutes, span.Seconds).ToString();
+                this.label_specialOffer.text = this.stringBuilder.AppendFormat(this.MT_FORMAT_STRING, span.Hours + (span.Days * 24), span.Minutes, span.Seconds).ToString();
             }
             else
             {
-                this.x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
+                this.specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
                 this.InitSpecialOffer();
             }
         }
@@ -471,10 +469,10 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         if (this.cameraPath != null)
         {
-            Vector3 vector2 = Vector3.zero;
+            Vector3 position = Vector3.zero;
             Quaternion quaternion = Quaternion.identity;
-            this.cameraPath.Evaluate(percentage, ref vector2, ref quaternion);
-            this.cameraTransform.transform.position = vector2;
+            this.cameraPath.Evaluate(percentage, ref position, ref quaternion);
+            this.cameraTransform.transform.position = position;
             this.cameraTransform.transform.rotation = quaternion;
         }
     }
@@ -497,12 +495,12 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     public static bool sevenDayBonusChecked;
     private Vector2 delta_movingpoint;
     private int tourType;
-    private DateTime x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
-    private float sPEED_CAM_DRIG = 0.5f;
+    private DateTime specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
+    private float tourSpeed = 0.5f;
     private float count = 0.5f;
     private float cameraPath_timeCosntant = 0.2f;
     private Vector3 weaponRotate = new Vector3(359.9283f, 222.3534f, 88.88901f);
-    private StringBuilder stringBuilder = new StringBuilder(0x200);
+    private StringBuilder stringBuilder = new StringBuilder(512);
     private int curTouchIndex = -1;
     private string MT_FORMAT_STRING = "{0:D2}:{1:D2}:{2:D2}";
     private int lastTourType = -1;

@@ -77,7 +77,7 @@ public class ViewManager : SingletonUnity<ViewManager>
     {
         // Infrared is entered only if the current performance level is at least
         // performanceLevel_0. Otherwise the call is ignored and the mode is unchanged.
-        if (((this.viewMode != InfraredManager.ViewMode.Infrared) && (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= this.performanceLevel_0)) == true)
+        if ((this.viewMode != InfraredManager.ViewMode.Infrared) && (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= this.performanceLevel_0))
         {
             this.viewMode = InfraredManager.ViewMode.Infrared;
             Messager.SetViewMode(true);
@@ -88,7 +88,7 @@ public class ViewManager : SingletonUnity<ViewManager>
     {
         // Nothing resets _ThermalLuminance when flicker stops or the mode returns to Default, so
         // it keeps its last value.
-        if ((this.viewMode != InfraredManager.ViewMode.Default) && this.Boolean_1)
+        if ((this.viewMode != InfraredManager.ViewMode.Default) && this.Flickering)
         {
             this.flickerTimer -= Time.deltaTime;
             if (this.flickerTimer <= 0f)
@@ -104,12 +104,12 @@ public class ViewManager : SingletonUnity<ViewManager>
                     Shader.SetGlobalFloat("_ThermalLuminance", 1f);
                 }
                 this.flickerCount++;
-                this.flickerTimer = UnityEngine.Random.Range((float) 0.02f, (float) 0.1f);
+                this.flickerTimer = UnityEngine.Random.Range(0.02f, 0.1f);
             }
         }
     }
 
-    public bool Boolean_1
+    public bool Flickering
     {
         get
         {
@@ -121,7 +121,7 @@ public class ViewManager : SingletonUnity<ViewManager>
         }
     }
 
-    public InfraredManager.ViewMode ViewMode_0
+    public InfraredManager.ViewMode CurrentViewMode
     {
         get
         {

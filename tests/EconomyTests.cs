@@ -176,7 +176,7 @@ public class EconomyTests : GameTest
         Assert.Contains("internalPurchase(newbie_pack_499)", AndroidJavaObject.Calls);
         Assert.Equal(0L, PlayerDataManager.GetWeaponState("Rifle02"));
         Call("UISpecilaOfferTipsDialog", "ClickCancel");
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.SpecialOfferState);
         GameObject.Find("Item3").SendMessage("OnClick");
         Call("UIPackageInfo", "ClickBuy");
         Assert.Equal(10, PlayerDataManager.GetCoinsTwo());
@@ -197,7 +197,7 @@ public class EconomyTests : GameTest
         Assert.Equal("", EngineHost.FindLive("UISevenDayBouns").GetComponent<UISevenDayBouns>().DayLabel.text);
         Call("UISevenDayBouns", "ClickOk");
         Assert.Equal(1200, PlayerDataManager.GetCoinsOne());
-        Assert.True(SingletonUnity<MenuUIManager>.Instance.Boolean_1);
+        Assert.True(SingletonUnity<MenuUIManager>.Instance.BackButtonEnabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -288,7 +288,7 @@ public class EconomyTests : GameTest
         EngineHost.Run(1f);
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
-        Assert.Equal(MenuUIManager.UIState.MainMenuState, SingletonUnity<MenuUIManager>.Instance.UIState_0);
+        Assert.Equal(MenuUIManager.UIState.MainMenuState, SingletonUnity<MenuUIManager>.Instance.CurrentState);
     }
 
     [Fact]
