@@ -680,12 +680,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         PackageData packageData = null;
         for (int i = 0; i < count; i++)
         {
-            string packageName = packageDataList[i].packageName;
-            if (packageName == null)
+            string str = packageDataList[i].packageName;
+            if (str == null)
             {
-                packageName = packageDataList[i].weaponName;
+                str = packageDataList[i].weaponName;
             }
-            if (productId.Contains(packageName))
+            if (productId.Contains(str))
             {
                 packageData = packageDataList[i];
                 break;
@@ -699,8 +699,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         if (this.CurrentState == MenuUIManager.UIState.SpecilaPackageInfoState)
         {
             this.UISpecilaPackageInfoMenu.GetComponent<UIPackageInfo>().UpdatePackInfo(packageData);
-            object[] args = new object[] { 8, packageData };
-            this.OpenDialog(null, null, args);
+            object[] objArray2 = new object[] { 8, packageData };
+            this.OpenDialog(null, null, objArray2);
         }
         else
         {
@@ -711,8 +711,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 SingletonUnity<MenuUIManager>.Instance.RemoveDialog(7);
                 UnityEngine.Object.Destroy(this.specialOfferTipsDialog);
             }
-            object[] args = new object[] { 8, packageData };
-            this.OpenDialog(null, null, args);
+            object[] objArray3 = new object[] { 8, packageData };
+            this.OpenDialog(null, null, objArray3);
         }
         SingletonDontDestoryUnity<GameManger>.Instance.AddBuyPackage(packageData);
     }

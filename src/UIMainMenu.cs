@@ -157,7 +157,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             }
             // Reset to a far-future time so InitSpecialOffer's minimum search starts from a value
             // any real deadline will beat.
-            this.specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
+            this.x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
             this.InitSpecialOffer();
             this.InitAchievement();
             this.showMoreGameTips();
@@ -225,13 +225,13 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         {
             for (int i = 0; i < packageDataList.Count; i++)
             {
-                if (packageDataList[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime(packageDataList[i].limitTime) > DateTime.UtcNow)
+                if (packageDataList[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime) > DateTime.UtcNow)
                 {
                     this.needUpdateSpecialOfferTime = true;
-                    DateTime time = PlayerDataManager.GetFirstStartGameTime(packageDataList[i].limitTime);
-                    if (time < this.specialOfferDeadline)
+                    DateTime time = PlayerDataManager.GetFirstStartGameTime((float)packageDataList[i].limitTime);
+                    if (time < this.x_specialOffer)
                     {
-                        this.specialOfferDeadline = time;
+                        this.x_specialOffer = time;
                     }
                 }
             }
@@ -445,9 +445,9 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         if (this.needUpdateSpecialOfferTime)
         {
             TimeSpan span = TimeSpan.Zero;
-            if (this.specialOfferDeadline >= DateTime.UtcNow)
+            if (this.x_specialOffer >= DateTime.UtcNow)
             {
-                span = this.specialOfferDeadline - DateTime.UtcNow;
+                span = this.x_specialOffer - DateTime.UtcNow;
                 this.stringBuilder.Length = 0;
                 // Total hours include whole days. For example, 1 day 2 h 5 min 9 s displays as
                 // "26:05:09".
@@ -455,7 +455,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             }
             else
             {
-                this.specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
+                this.x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
                 this.InitSpecialOffer();
             }
         }
@@ -495,7 +495,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     public static bool sevenDayBonusChecked;
     private Vector2 delta_movingpoint;
     private int tourType;
-    private DateTime specialOfferDeadline = DateTime.UtcNow.AddDays(1024.0);
+    private DateTime x_specialOffer = DateTime.UtcNow.AddDays(1024.0);
     private float tourSpeed = 0.5f;
     private float count = 0.5f;
     private float cameraPath_timeCosntant = 0.2f;
