@@ -356,7 +356,7 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public static bool isCanStartAttack(Animal animal)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState != LevelManager.LevelState.Playing)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState != LevelManager.LevelState.Playing)
         {
             return false;
         }
@@ -603,7 +603,7 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public void InitAttackPlayer()
     {
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
         mAttackPlayer = false;
         if (levelData.attackPlayerValue > -1 && mAnimalData.attackChance > -1)
         {
@@ -663,7 +663,7 @@ public class Animal : ListedUnity<Animal>
         mHitPending = true;
         if (mHealth <= 0f && !isHasShadowEyeList)
         {
-            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
             if (levelManager.isNeedStartLastCamera(new LevelManager.AllShotInfo(this)))
             {
                 isHasShadowEyeList = true;
@@ -776,7 +776,7 @@ public class Animal : ListedUnity<Animal>
     public void SetAnimalData(AnimalData animalData)
     {
         mAnimalData = animalData;
-        mIsTarget = animalData.AnimalName == SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.target;
+        mIsTarget = animalData.AnimalName == SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.target;
     }
 
     /// <summary>

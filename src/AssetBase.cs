@@ -41,16 +41,16 @@ public abstract class AssetBase
     /// <summary>
     /// The name prefix stripped from file names.
     /// </summary>
-    public string string_0;
+    public string ZipPrefix;
 
-    public StringBuilder stringBuilder_0 = new StringBuilder();
+    public StringBuilder PathBuilder = new StringBuilder();
 
     /// <summary>
     /// The asset's version, the folder number of its local copy.
     /// </summary>
     public int Int32_0;
 
-    public Uri Uri_0;
+    public Uri FileUri;
 
     public FileDownLoad FileDownLoad;
 
@@ -68,14 +68,14 @@ public abstract class AssetBase
     public Action<AssetBase> FinishCallback;
 
     /// <summary>
-    /// Called each frame while the file downloads; FileDownLoad.Single_0 tells how far.
+    /// Called each frame while the file downloads; FileDownLoad.Progress tells how far.
     /// </summary>
     public Action<AssetBase> ProgressCallback;
 
     /// <summary>
     /// True once the object is loaded.
     /// </summary>
-    public bool Boolean_4
+    public bool IsLoaded
     {
         get { return this.mAsset != null; }
     }
@@ -83,15 +83,15 @@ public abstract class AssetBase
     /// <summary>
     /// True when the asset can be loaded now.
     /// </summary>
-    public virtual bool Boolean_5
+    public virtual bool CanLoad
     {
-        get { return !this.Boolean_6; }
+        get { return !this.IsDownloading; }
     }
 
     /// <summary>
     /// True while the asset is being downloaded or unpacked: its local file is not whole yet.
     /// </summary>
-    public bool Boolean_6
+    public bool IsDownloading
     {
         get { return this.FileDownLoad != null; }
     }
@@ -124,11 +124,11 @@ public abstract class AssetBase
     }
 
     /// <summary>
-    /// Packed files carry the prefix string_0, which the unpacked file (mPathName) drops.
+    /// Packed files carry the prefix ZipPrefix, which the unpacked file (mPathName) drops.
     /// </summary>
     public bool IsZipFile()
     {
-        return this.mPath.Contains(this.string_0);
+        return this.mPath.Contains(this.ZipPrefix);
     }
 
     public void StartDecompress()
@@ -182,14 +182,14 @@ public abstract class AssetBase
 
     /// <summary>
     /// Stops the running download as failed, so it is neither unpacked nor reported; it stays
-    /// unloadable (Boolean_6) until it is started again.
+    /// unloadable (IsDownloading) until it is started again.
     /// </summary>
     public void PauseCancel()
     {
         this.IsPaused = true;
         if (this.FileDownLoad != null)
         {
-            this.FileDownLoad.String_0 = "Paused";
+            this.FileDownLoad.Error = "Paused";
             this.FileDownLoad.CancelDownLoad();
         }
     }

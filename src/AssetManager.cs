@@ -11,17 +11,17 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
     /// <summary>
     /// The top folder of the assets, on the server and on the device.
     /// </summary>
-    public static string string_3 = "AssetBundles";
+    public static string AssetFolder = "AssetBundles";
 
     /// <summary>
-    /// The server folder between string_3 and an asset's relative path.
+    /// The server folder between AssetFolder and an asset's relative path.
     /// </summary>
-    public static string string_2 = "Android";
+    public static string PlatformFolder = "Android";
 
     /// <summary>
     /// Set to read bundles from under Application.dataPath instead of the downloaded copies.
     /// </summary>
-    public static bool bool_0;
+    public static bool UseDataPath;
 
     /// <summary>
     /// The name prefix of packed files on the server.
@@ -39,7 +39,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         base.Awake();
         foreach (BundleAsset asset in DataReader.LoadImportData<BundleAsset>("AssetList"))
         {
-            asset.string_0 = ZipPrefix;
+            asset.ZipPrefix = ZipPrefix;
             asset.Init();
             this.assets[asset.mName] = asset;
         }
@@ -55,11 +55,11 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         {
             asset = new LocalAsset();
             asset.mPath = "NeedRecord/Weapon/" + assetName + ".prefab";
-            asset.string_0 = ZipPrefix;
+            asset.ZipPrefix = ZipPrefix;
             asset.Init();
             this.assets.Add(assetName, asset);
         }
-        else if (!asset.Boolean_5)
+        else if (!asset.CanLoad)
         {
             SingletonDontDestoryUnity<DownLoadManager>.Instance.DownLoad(asset, null, null, true);
         }
@@ -68,6 +68,6 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
 
     public bool IsCanLoadAsset(string assetName)
     {
-        return this.GetAsset(assetName).Boolean_5;
+        return this.GetAsset(assetName).CanLoad;
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class BundleAsset : AssetBase
 {
-	public AssetBundle AssetBundle_0
+	public AssetBundle Bundle
 	{
 		get
 		{
@@ -17,13 +17,13 @@ public class BundleAsset : AssetBase
 	}
 
 	/// <summary>
-	/// True only when the bundle file exists on disk and Boolean_6 is false.
+	/// True only when the bundle file exists on disk and IsDownloading is false.
 	/// </summary>
-	public override bool Boolean_5
+	public override bool CanLoad
 	{
 		get
 		{
-			return File.Exists(this.mPathName) && !base.Boolean_6;
+			return File.Exists(this.mPathName) && !base.IsDownloading;
 		}
 	}
 
@@ -44,9 +44,9 @@ public class BundleAsset : AssetBase
 			{
 				this.mName = this.mName.Substring(num + 1);
 			}
-			if (this.mName.Contains(this.string_0))
+			if (this.mName.Contains(this.ZipPrefix))
 			{
-				this.mName = this.mName.Replace(this.string_0, string.Empty);
+				this.mName = this.mName.Replace(this.ZipPrefix, string.Empty);
 			}
 		}
 	}
@@ -54,28 +54,28 @@ public class BundleAsset : AssetBase
 	public void GetPathName()
 	{
 		this.mPath = this.mPath.Replace('\\', '/');
-		this.stringBuilder_0.Length = 0;
-		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, AssetManager.string_2, this.mPath);
-		// Url is DownLoadManager.UpdateHost followed by string_3/string_2/relative path.
-		this.Url = DownLoadManager.UpdateHost + this.stringBuilder_0.ToString();
+		this.PathBuilder.Length = 0;
+		this.PathBuilder.AppendFormat("{0}/{1}/{2}", AssetManager.AssetFolder, AssetManager.PlatformFolder, this.mPath);
+		// Url is DownLoadManager.UpdateHost followed by AssetFolder/PlatformFolder/relative path.
+		this.Url = DownLoadManager.UpdateHost + this.PathBuilder.ToString();
 		this.Url = this.Url.Replace(Path.DirectorySeparatorChar, '/');
-		this.stringBuilder_0.Length = 0;
+		this.PathBuilder.Length = 0;
 		// Int32_0 is zero-padded to four digits, for example 7 becomes "0007".
-		this.stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, this.Int32_0.ToString("D4"), this.mPath);
-		this.LocalPath = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
+		this.PathBuilder.AppendFormat("{0}/{1}/{2}", AssetManager.AssetFolder, this.Int32_0.ToString("D4"), this.mPath);
+		this.LocalPath = Path.Combine(Application.persistentDataPath, this.PathBuilder.ToString());
 		// StringBuilder.Replace changes the builder itself, so mPathName is LocalPath's relative
-		// path with string_0 removed.
-		this.stringBuilder_0 = this.stringBuilder_0.Replace(this.string_0, string.Empty);
-		this.mPathName = Path.Combine(Application.persistentDataPath, this.stringBuilder_0.ToString());
+		// path with ZipPrefix removed.
+		this.PathBuilder = this.PathBuilder.Replace(this.ZipPrefix, string.Empty);
+		this.mPathName = Path.Combine(Application.persistentDataPath, this.PathBuilder.ToString());
 		this.mPathName = this.mPathName.Replace('/', Path.DirectorySeparatorChar);
-		// When AssetManager.bool_0 is set, mPathName points under Application.dataPath instead of
+		// When AssetManager.UseDataPath is set, mPathName points under Application.dataPath instead of
 		// persistent data.
-		if (AssetManager.bool_0)
+		if (AssetManager.UseDataPath)
 		{
-			string str = this.mPath.Replace(this.string_0, string.Empty).Replace("Assets", string.Empty);
+			string str = this.mPath.Replace(this.ZipPrefix, string.Empty).Replace("Assets", string.Empty);
 			this.mPathName = Application.dataPath + str;
 		}
-		this.Uri_0 = new Uri(this.mPathName);
+		this.FileUri = new Uri(this.mPathName);
 	}
 
 	public override void Init()
@@ -87,7 +87,7 @@ public class BundleAsset : AssetBase
 	public override bool Load()
 	{
 		bool result;
-		if (this.Boolean_4)
+		if (this.IsLoaded)
 		{
 			result = true;
 		}
@@ -97,8 +97,8 @@ public class BundleAsset : AssetBase
 			{
 				// A null result returns false and leaves the file alone. Only an exception deletes
 				// the local file.
-				this.AssetBundle_0 = AssetBundle.CreateFromFile(this.mPathName);
-				result = this.AssetBundle_0 != null;
+				this.Bundle = AssetBundle.CreateFromFile(this.mPathName);
+				result = this.Bundle != null;
 			}
 			catch (Exception)
 			{
@@ -112,8 +112,8 @@ public class BundleAsset : AssetBase
 
 	public override object LoadAsset()
 	{
-		// Loads the asset named after the bundle file, so AssetBundle_0 must already be loaded.
-		return this.AssetBundle_0.Load(this.mName);
+		// Loads the asset named after the bundle file, so Bundle must already be loaded.
+		return this.Bundle.Load(this.mName);
 	}
 
 	public override object LoadAsset(string assetName)
@@ -121,7 +121,7 @@ public class BundleAsset : AssetBase
 		object result;
 		try
 		{
-			result = this.AssetBundle_0.Load(assetName);
+			result = this.Bundle.Load(assetName);
 		}
 		catch (NullReferenceException)
 		{
@@ -134,14 +134,14 @@ public class BundleAsset : AssetBase
 
 	public override void UnLoad(bool unloadAllLoadedObjects)
 	{
-		AssetBundle assetBundle = this.AssetBundle_0;
+		AssetBundle assetBundle = this.Bundle;
 		if (assetBundle != null)
 		{
 			assetBundle.Unload(unloadAllLoadedObjects);
 			// Both references are cleared and unused assets are unloaded so the freed bundle's
 			// memory can be reclaimed.
 			UnityEngine.Object.Destroy(assetBundle);
-			this.AssetBundle_0 = null;
+			this.Bundle = null;
 			this.mAsset = null;
 			Resources.UnloadUnusedAssets();
 		}

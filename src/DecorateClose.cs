@@ -6,7 +6,7 @@ public class DecorateClose : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		if(levelManager != null)
 		{
 			if(levelManager.CurrentLevelData.animType == LevelData.AnimType.Sneak)

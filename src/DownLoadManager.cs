@@ -243,7 +243,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
             {
                 asset.ErrorCode = ErrorCode.Canceled;
             }
-            else if (!string.IsNullOrEmpty(asset.FileDownLoad.String_0))
+            else if (!string.IsNullOrEmpty(asset.FileDownLoad.Error))
             {
                 asset.ErrorCode = ErrorCode.Other;
             }
@@ -292,7 +292,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 		// Starting a download also clears a pause set from OnApplicationPause.
 		startDownLoad = true;
 
-		while ( asset.FileDownLoad !=null && asset.FileDownLoad.Boolean_0)
+		while ( asset.FileDownLoad !=null && asset.FileDownLoad.IsDownloading)
 		{
 			if (asset.ProgressCallback != null)
 			{
@@ -301,7 +301,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 			yield return null;
 		}
 		//如果没有被取消， 没有失败，并且是zip文件
-        if (!asset.Canceled && string.IsNullOrEmpty(asset.FileDownLoad.String_0) && asset.IsZipFile())
+        if (!asset.Canceled && string.IsNullOrEmpty(asset.FileDownLoad.Error) && asset.IsZipFile())
         {
             if (asset.IsZipFile())
             {

@@ -4,7 +4,7 @@
 /// </summary>
 public class FileDecompress
 {
-	public System.Action<bool> action_0;
+	public System.Action<bool> onFinished;
 
 	private System.ComponentModel.BackgroundWorker worker;
 
@@ -22,7 +22,7 @@ public class FileDecompress
 		this.sourcePath = sourceFile;
 		this.targetPath = targetFile;
 		this.succeeded = true;
-		this.action_0 = null;
+		this.onFinished = null;
 	}
 
 	public FileDecompress(string sourceFile, string targetFile, System.Action<bool> onFinished)
@@ -31,8 +31,8 @@ public class FileDecompress
 		this.sourcePath = sourceFile;
 		this.targetPath = targetFile;
 		this.succeeded = true;
-		this.action_0 = onFinished;
-		this.Single_0 = 0f;
+		this.onFinished = onFinished;
+		this.Progress = 0f;
 	}
 
 	public void Cancel()
@@ -68,9 +68,9 @@ public class FileDecompress
 		{
 			this.succeeded = false;
 		}
-		if (this.action_0 != null)
+		if (this.onFinished != null)
 		{
-			this.action_0(this.succeeded);
+			this.onFinished(this.succeeded);
 		}
 	}
 
@@ -119,7 +119,7 @@ public class FileDecompress
 		}
 	}
 
-	public float Single_0
+	public float Progress
 	{
 		get
 		{

@@ -4,8 +4,8 @@ using System.IO;
 using System.Net;
 
 /// <summary>
-/// Downloads one URL to a file on a BackgroundWorker. Single_0 is progress from 0 to 1, Int64_0 is
-/// the Content-Length (-1 until the response arrives), and String_0 holds the last exception text.
+/// Downloads one URL to a file on a BackgroundWorker. Progress runs from 0 to 1, TotalLength is
+/// the Content-Length (-1 until the response arrives), and Error holds the last exception text.
 /// </summary>
 public class FileDownLoad
 {
@@ -29,10 +29,10 @@ public class FileDownLoad
 
     public FileDownLoad()
     {
-        this.Boolean_0 = false;
-        this.String_0 = string.Empty;
-        this.Single_0 = 0f;
-        this.Int64_0 = -1L;
+        this.IsDownloading = false;
+        this.Error = string.Empty;
+        this.Progress = 0f;
+        this.TotalLength = -1L;
         this.buffer = new byte[0x400];
         this.downloadedLength = 0L;
     }
@@ -41,9 +41,9 @@ public class FileDownLoad
     {
         // Cancelling only asks the worker to stop. The worker checks between 1 KB chunks, so one
         // more chunk may be written.
-        if (this.Boolean_0)
+        if (this.IsDownloading)
         {
-            this.Boolean_0 = false;
+            this.IsDownloading = false;
             if ((this.worker != null) && this.worker.IsBusy)
             {
                 this.worker.CancelAsync();
@@ -51,7 +51,7 @@ public class FileDownLoad
             this.request = null;
             this.Destory();
         }
-        this.Single_0 = 0f;
+        this.Progress = 0f;
     }
 
     public void Destory()
@@ -78,7 +78,7 @@ public class FileDownLoad
             {
                 fileStream = new FileStream(savePath, FileMode.Create);
                 long contentLength = response.ContentLength;
-                this.Int64_0 = contentLength;
+                this.TotalLength = contentLength;
                 // With no Content-Length the value is -1, and the loop runs until the stream ends.
                 while (contentLength < 0L || downloadedLength < contentLength)
                 {
@@ -91,7 +91,7 @@ public class FileDownLoad
                     }
                     int length = responseStream.Read(buffer, 0, 0x400);
                     // A read of 0 means the stream ended: the whole file without a Content-Length,
-                    // else before Int64_0 bytes arrived, which fails the download.
+                    // else before TotalLength bytes arrived, which fails the download.
                     if (length <= 0)
                     {
                         if (contentLength < 0L)
@@ -124,7 +124,7 @@ public class FileDownLoad
         catch (Exception exception)
         {
             UnityEngine.Debug.Log(exception.ToString());
-            this.String_0 = exception.ToString();
+            this.Error = exception.ToString();
         }
     }
 
@@ -135,7 +135,7 @@ public class FileDownLoad
 
     public void DownLoadFile(string fileUrl, string filePath, int timeoutMilliseconds)
     {
-        if (!this.Boolean_0)
+        if (!this.IsDownloading)
         {
             this.url = fileUrl;
             if (!Directory.Exists(Path.GetDirectoryName(filePath)))
@@ -146,13 +146,13 @@ public class FileDownLoad
             this.savePath = filePath;
             this.timeout = timeoutMilliseconds;
             // A new run starts with no error, length or progress from the last one.
-            this.String_0 = string.Empty;
-            this.Int64_0 = -1L;
-            this.Single_0 = 0f;
+            this.Error = string.Empty;
+            this.TotalLength = -1L;
+            this.Progress = 0f;
             this.worker = new BackgroundWorker();
             // Set before starting, so further DownLoadFile calls are ignored until DownLoadFinish
             // clears it.
-            this.Boolean_0 = true;
+            this.IsDownloading = true;
             this.worker.DoWork += new DoWorkEventHandler(this.DoDownLoadWork);
             this.worker.ProgressChanged += new ProgressChangedEventHandler(this.DownLoadProgressChanged);
             this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.DownLoadFinish);
@@ -176,7 +176,7 @@ public class FileDownLoad
         }
         // Cleared after the callback, so starting a new download from inside onFinished is
         // ignored.
-        this.Boolean_0 = false;
+        this.IsDownloading = false;
     }
 
     public void DownLoadProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -186,28 +186,28 @@ public class FileDownLoad
             return;
         }
         // ProgressPercentage 37 becomes 0.37.
-        this.Single_0 = ((float) e.ProgressPercentage) * 0.01f;
+        this.Progress = ((float) e.ProgressPercentage) * 0.01f;
     }
 
-    public bool Boolean_0
+    public bool IsDownloading
     {
         get { return this.isDownloading; }
         private set { this.isDownloading = value; }
     }
 
-    public long Int64_0
+    public long TotalLength
     {
         get { return this.totalLength; }
         private set { this.totalLength = value; }
     }
 
-    public float Single_0
+    public float Progress
     {
         get { return this.progress; }
         private set { this.progress = value; }
     }
 
-    public string String_0
+    public string Error
     {
         get { return this.errorMessage; }
         set { this.errorMessage = value; }

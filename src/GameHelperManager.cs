@@ -165,15 +165,15 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
 
     public bool NeedStopLevelTime()
     {
-        LevelData lvlData = GameManger.Instance.LevelManager_0.LevelData_0;
+        LevelData lvlData = GameManger.Instance.LevelManager.LevelData_0;
         bool levelNormal = (lvlData.missionMode == LevelData.MissionMode.LevelMode);
         int param_6 = PlayerDataManager.GetRegionLevelProgress(lvlData.RegionName + lvlData.missionMode);
         var level = Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel();
         // The thermal lesson pauses the timer only if its helper flag is set, the region progress
-        // equals PlayerDataManager.int_20, and the performance level is not Low. It also needs
+        // equals PlayerDataManager.nThermal, and the performance level is not Low. It also needs
         // LevelMode (checked on the next line). A pending shot lesson pauses the timer in any
         // mission mode.
-        bool needThemeral = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (param_6 == PlayerDataManager.int_20 && level != PerformanceManager.PerformanceLevel.Low);
+        bool needThemeral = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && (param_6 == PlayerDataManager.nThermal && level != PerformanceManager.PerformanceLevel.Low);
         bool needShot = SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE);
         return (levelNormal && needThemeral) || needShot;
     }

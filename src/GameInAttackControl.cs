@@ -44,7 +44,7 @@ public class GameInAttackControl : MonoBehaviour
         }
         animal = SingletonUnity<GameInUIManager>.Instance.animal;
         clickCount = 0;
-        Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+        Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
         player.AttackChangeSightTurnState(0.2f);
         player.ShowNearWeapon(true);
         SingletonUnity<PlayerCamera>.Instance.LookAttackAnimal(animal.MiddlePoint, 0.3f);
@@ -73,10 +73,10 @@ public class GameInAttackControl : MonoBehaviour
     /// </summary>
     public void AttackFailure()
     {
-        Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+        Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
         player.NearWeapon_0.SetState(2);
         player.PlayCameraAnim(animal.AnimalData_0);
-        SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, 2f);
+        SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.SetLevelEnd(LevelManager.LevelState.Lost, 2f);
     }
 
     /// <summary>
@@ -90,7 +90,7 @@ public class GameInAttackControl : MonoBehaviour
             ShowRing();
             return;
         }
-        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.NearWeapon_0.SetState(1);
+        SingletonDontDestoryUnity<GameManger>.Instance.Player.NearWeapon_0.SetState(1);
         animal.NotifyHit();
         animal.SpecialProcessingHit(false);
     }

@@ -23,7 +23,7 @@ public class GameInOver : MonoBehaviour
     {
         if (state == GameInUIManager.State.GameOverState)
         {
-            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
             bool won = levelManager.CurrentLeveState == LevelManager.LevelState.Won;
             TitleLabel.text = won ? "Mission complete" : "Mission failed";
             ObjectLabel.text = StringUtil.GetPlayingObjectInfoStr(levelManager);
@@ -67,7 +67,7 @@ public class GameInOver : MonoBehaviour
         {
             next = GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_WEAPON_STATE;
             PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
-            PlayerDataManager.bool_1 = true;
+            PlayerDataManager.ShowThermalHint = true;
         }
         else
         {
@@ -88,7 +88,7 @@ public class GameInOver : MonoBehaviour
     /// </summary>
     public void ClickRetry()
     {
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
         if (PlayerDataManager.GetPlayerEnergy() < levelData.energyCost)
         {
             SingletonUnity<UITopMenu>.Instance.ClickEnergy();

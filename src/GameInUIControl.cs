@@ -142,7 +142,7 @@ public class GameInUIControl : MonoBehaviour
     #region ClickLoadButton
     public void ClickLoadButton()
     {
-        GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Load);
+        GameManger.Instance.Player.SetTouchEvent(Player.TouchEvent.Load);
 
     }
     #endregion
@@ -158,7 +158,7 @@ public class GameInUIControl : MonoBehaviour
             GameHelperManager.Instance.SetDialogEnable(false);
         }
 
-        GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+        GameManger.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
     }
     #endregion
 
@@ -168,7 +168,7 @@ public class GameInUIControl : MonoBehaviour
         if (!GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) ||
             GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
         {
-            GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
+            GameManger.Instance.Player.SetTouchEvent(Player.TouchEvent.Sight);
 
             // In the shot lesson the sight brings up the shot button.
             if (GameHelperManager.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
@@ -216,7 +216,7 @@ public class GameInUIControl : MonoBehaviour
 
             AchievementManager.Instance.AddAchievementBattery();
 
-            LevelData sLevelData = GameManger.Instance.LevelManager_0.CurrentLevelData;
+            LevelData sLevelData = GameManger.Instance.LevelManager.CurrentLevelData;
             GameManger.Instance.FlurrySend(GameManger.string_10, GameManger.string_11, sLevelData.LevelName);
         }
     }
@@ -261,7 +261,7 @@ public class GameInUIControl : MonoBehaviour
 
                 AchievementManager.Instance.AddAchievementDrink();
 
-                LevelData sLevelData = GameManger.Instance.LevelManager_0.CurrentLevelData;
+                LevelData sLevelData = GameManger.Instance.LevelManager.CurrentLevelData;
                 GameManger.Instance.FlurrySend(GameManger.string_10, GameManger.string_13, sLevelData.LevelName);
             }
 
@@ -326,7 +326,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void SetGameHelper()
     {
-        LevelData sLevelData = GameManger.Instance.LevelManager_0.CurrentLevelData;
+        LevelData sLevelData = GameManger.Instance.LevelManager.CurrentLevelData;
         if (GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
             GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2.0f, 0f, false);
@@ -433,7 +433,7 @@ public class GameInUIControl : MonoBehaviour
             }
         }
 
-        if (GameManger.Instance.LevelManager_0.CurrentLevelData.animType == LevelData.AnimType.None)
+        if (GameManger.Instance.LevelManager.CurrentLevelData.animType == LevelData.AnimType.None)
         {
             UIDrinkButton.enabled = false;
 
@@ -828,7 +828,7 @@ public class GameInUIControl : MonoBehaviour
     {
         if (bIsShot && player.Weapon.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
         {
-             GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+             GameManger.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
         }
     }
     #endregion
@@ -964,7 +964,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void UpdateGameProgress()
     {
-        LevelManager lvm = GameManger.Instance.LevelManager_0;
+        LevelManager lvm = GameManger.Instance.LevelManager;
 
         stringBuilder.Length = 0;
 
@@ -1056,7 +1056,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     public void ShowObjectInfo()
     {
-        LevelManager levelmanager = GameManger.Instance.LevelManager_0;
+        LevelManager levelmanager = GameManger.Instance.LevelManager;
         if (shotCount != levelmanager.PlayerShotCount)
         {
             UILabelshowObjectData.text = StringUtil.GetPlayingObjectInfoStr(levelmanager);
@@ -1138,7 +1138,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void Start()
     {
-        player = GameManger.Instance.Player_0;
+        player = GameManger.Instance.Player;
         player.GameObject_0 = ScopeSight;
     }
 

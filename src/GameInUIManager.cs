@@ -77,7 +77,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     {
         // Music is chosen from the current level's data, so the level must be loaded before Start
         // runs.
-        LevelData levelData = GameManger.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = GameManger.Instance.LevelManager.LevelData_0;
         AudioManager.Instance.PlayMusicClock(levelData.audioName, 1.0f, 1.0f, 2.0f,16);
     }
 
@@ -85,7 +85,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
     {
         // Counts how many times the player left the level from the pause screen. Time is restored
         // before leaving so the next scene is not frozen.
-        PlayerDataManager.int_16++;
+        PlayerDataManager.EndedMissionCount++;
         Time.timeScale = 1;
         GameManger.Instance.ExitGamein();
     }
@@ -180,7 +180,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager> {
             case State.GameOverState:
                 {
                     // The result screen pays the mission's reward into the save data.
-                    GameManger.Instance.LevelManager_0.GetReward();
+                    GameManger.Instance.LevelManager.GetReward();
                     NGUITools.SetActive(gameInPlay, false);
                     NGUITools.SetActive(gameAttack, false);
                     NGUITools.SetActive(gameInOver, true);

@@ -102,15 +102,15 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	private Player player;
 
-	public static AndroidJavaObject androidJavaObject_0;
+	public static AndroidJavaObject currentActivity;
 
 	public static bool bool_0;
 
-	public static AndroidJavaClass androidJavaClass_0;
+	public static AndroidJavaClass unityPlayerClass;
 
 	private static int nextNotificationId;
 
-	public LevelManager LevelManager_0
+	public LevelManager LevelManager
 	{
 		get
 		{
@@ -118,7 +118,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		}
 	}
 
-	public Player Player_0
+	public Player Player
 	{
 		get
 		{
@@ -126,7 +126,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		}
 	}
 
-	public string String_0
+	public string NextSceneName
 	{
 		get
 		{
@@ -215,18 +215,18 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void ClearNotification(int id)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[1] { id };
-			androidJavaObject_0.Call("CancelNotification", args);
+			currentActivity.Call("CancelNotification", args);
 		}
 	}
 
 	public void CreateBilling()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalStartBilling");
+			currentActivity.Call("internalStartBilling");
 		}
 	}
 
@@ -244,33 +244,33 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void DirectToMarket()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalDirectToMarket");
+			currentActivity.Call("internalDirectToMarket");
 		}
 	}
 
 	public void DirectToMoreGame()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalMoreGames");
+			currentActivity.Call("internalMoreGames");
 		}
 	}
 
 	public void DisableFeatureView()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalHideFeatureView");
+			currentActivity.Call("internalHideFeatureView");
 		}
 	}
 
 	public void DisableFullScreenExit()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalHideFullScreenSmall");
+			currentActivity.Call("internalHideFullScreenSmall");
 		}
 	}
 
@@ -283,13 +283,13 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		gameState = GameState.NONE;
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
-		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
+		if (LevelManager.CurrentLeveState == LevelManager.LevelState.Won)
 		{
-			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+			LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
 		}
 		NeedState = MenuUIManager.UIState.ShowMissionState;
 		UnloadResources();
-		String_0 = "Main";
+		NextSceneName = "Main";
 		Application.LoadLevel("Empty");
 	}
 
@@ -297,48 +297,48 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		gameState = GameState.NONE;
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
-		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
+		if (LevelManager.CurrentLeveState == LevelManager.LevelState.Won)
 		{
-			LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+			LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
 		}
 		NeedState = uiState;
 		UnloadResources();
-		String_0 = "Main";
+		NextSceneName = "Main";
 		Application.LoadLevel("Empty");
 	}
 
 	public void FlurrySend(string eventName)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[1] { eventName };
-			androidJavaObject_0.Call("flurrySend", args);
+			currentActivity.Call("flurrySend", args);
 		}
 	}
 
 	public void FlurrySend(string eventName, string paramName, string paramValue)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[3] { eventName, paramName, paramValue };
-			androidJavaObject_0.Call("flurrySendMap", args);
+			currentActivity.Call("flurrySendMap", args);
 		}
 	}
 
 	public long GetElapsedRealTime()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			return androidJavaObject_0.Call<long>("getElapsedRealTime");
+			return currentActivity.Call<long>("getElapsedRealTime");
 		}
 		return -1L;
 	}
 
 	public long GetServerTime()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			return androidJavaObject_0.Call<long>("getServerTime");
+			return currentActivity.Call<long>("getServerTime");
 		}
 		return -1L;
 	}
@@ -350,24 +350,24 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void InitPlatform()
 	{
-		androidJavaClass_0 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		androidJavaObject_0 = androidJavaClass_0.GetStatic<AndroidJavaObject>("currentActivity");
+		unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 	}
 
 	public bool IsFullScreenSmallShowing()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			return androidJavaObject_0.Call<bool>("internalIsFullScreenSmallShowing");
+			return currentActivity.Call<bool>("internalIsFullScreenSmallShowing");
 		}
 		return false;
 	}
 
 	public bool IsFulScreenSmallReady()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			return androidJavaObject_0.Call<bool>("internalIsFulScreenSmallReady");
+			return currentActivity.Call<bool>("internalIsFulScreenSmallReady");
 		}
 		return false;
 	}
@@ -376,7 +376,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		if (PlayerDataManager.GetGameHelper() > 2)
 		{
-			PlayerDataManager.int_16++;
+			PlayerDataManager.EndedMissionCount++;
 		}
 		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_15, 0.5f);
 		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_16, 0.5f);
@@ -387,11 +387,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			if (levelState != LevelManager.LevelState.Won)
 			{
 				PlayerDataManager.AddGameFaiure();
-				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_43 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_44 || LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_45))
+				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager.LevelData_0.LevelName == PlayerDataManager.TutorialTruckLevel || LevelManager.LevelData_0.LevelName == PlayerDataManager.TutorialShotLevel || LevelManager.LevelData_0.LevelName == PlayerDataManager.TutorialThermalLevel))
 				{
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameHelpOverState);
 				}
-				else if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+				else if (LevelManager.LevelData_0.goal != 1 && LevelManager.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 				{
 					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePreOverState);
@@ -401,30 +401,30 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				}
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.missionMode.ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager.LevelData_0.missionMode.ToString());
 			}
 			else
 			{
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1, 0.5f, 0f);
 				PlayerDataManager.RemoveGameFaiure();
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.missionMode.ToString());
-				if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.CampaignMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode)
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager.LevelData_0.missionMode.ToString());
+				if (LevelManager.LevelData_0.missionMode == LevelData.MissionMode.CampaignMode || LevelManager.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode || LevelManager.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode)
 				{
-					if (PlayerDataManager.bool_6)
+					if (PlayerDataManager.OrderedMissions)
 					{
-						PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
+						PlayerDataManager.AddRegionLevelName(LevelManager.LevelData_0.RegionName + LevelManager.LevelData_0.missionMode);
 					}
 					else
 					{
-						LevelManager_0.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager_0.LevelData_0);
+						LevelManager.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager.LevelData_0);
 					}
 				}
-				else if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+				else if (LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
 				{
-					PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
-					Singleton<AchievementManager>.Instance.AddChievementRegionFinish(LevelManager_0.LevelData_0);
-					if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
+					PlayerDataManager.AddRegionLevelName(LevelManager.LevelData_0.RegionName + LevelManager.LevelData_0.missionMode);
+					Singleton<AchievementManager>.Instance.AddChievementRegionFinish(LevelManager.LevelData_0);
+					if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(LevelManager.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
 					{
 						List<RegionData> regionDataList = DataManager.GetRegionDataList();
 						string currentRegionName = PlayerDataManager.GetCurrentRegionName();
@@ -445,9 +445,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 					}
 				}
 			}
-			if (Player_0 != null)
+			if (Player != null)
 			{
-				Player_0.LevelEnd();
+				Player.LevelEnd();
 			}
 		}
 		SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
@@ -502,9 +502,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	private void onPurcaseSuccess(string productId)
 	{
 		FlurrySend(string_24, string_31, productId);
-		for (int i = 0; i < PlayerDataManager.string_46.Length; i++)
+		for (int i = 0; i < PlayerDataManager.ProductIds.Length; i++)
 		{
-			if (!productId.Equals(PlayerDataManager.string_46[i]))
+			if (!productId.Equals(PlayerDataManager.ProductIds[i]))
 			{
 				continue;
 			}
@@ -529,11 +529,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			}
 			if (productId.Contains("money"))
 			{
-				PlayerDataManager.AddCoinsOne(PlayerDataManager.int_23[i]);
+				PlayerDataManager.AddCoinsOne(PlayerDataManager.CoinPriceLevel[i]);
 			}
 			else
 			{
-				PlayerDataManager.AddConisTwo(PlayerDataManager.int_22[i - 6]);
+				PlayerDataManager.AddConisTwo(PlayerDataManager.DiamondPriceLevel[i - 6]);
 			}
 			PlayerDataManager.Save();
 		}
@@ -541,10 +541,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void Purchase(int productIndex)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			object[] args = new object[1] { PlayerDataManager.string_46[productIndex] };
-			androidJavaObject_0.Call("internalPurchase", args);
+			object[] args = new object[1] { PlayerDataManager.ProductIds[productIndex] };
+			currentActivity.Call("internalPurchase", args);
 		}
 	}
 
@@ -618,10 +618,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		NeedState = MenuUIManager.UIState.MainMenuState;
-		LevelManager_0.LevelData_0 = levelData;
+		LevelManager.LevelData_0 = levelData;
 		PlayerDataManager.UsePlayerEnergy(levelData.energyCost, false);
-		String_0 = LevelManager_0.LevelData_0.ScenceName;
-		PlayerDataManager.string_40 = string.Empty;
+		NextSceneName = LevelManager.LevelData_0.ScenceName;
+		PlayerDataManager.UseAgainLevelName = string.Empty;
 		if (SingletonUnity<MenuUIManager>.Exists)
 		{
 			SingletonUnity<MenuUIManager>.Instance.SetEventDisEnable();
@@ -636,56 +636,56 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void SetNext()
 	{
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
-		LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+		LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
 		NeedState = MenuUIManager.UIState.ShowWeaponState;
-		String_0 = "Main";
+		NextSceneName = "Main";
 		UnloadResources();
 		Application.LoadLevel("Empty");
 	}
 
 	public void SetNotification(int id, long delayMillis, string title, string message)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[4] { id, delayMillis, title, message };
-			androidJavaObject_0.Call("SetNotification", args);
+			currentActivity.Call("SetNotification", args);
 		}
 	}
 
 	public void showFeatureView(int position)
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
 			object[] args = new object[1] { position };
-			androidJavaObject_0.Call("internalShowFeatureView", args);
+			currentActivity.Call("internalShowFeatureView", args);
 		}
 	}
 
 	public void ShowFullScreen()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalHideFakeLoading");
+			currentActivity.Call("internalHideFakeLoading");
 		}
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			androidJavaObject_0.Call("interalShowFullScreen");
+			currentActivity.Call("interalShowFullScreen");
 		}
 	}
 
 	public void ShowFullScreenExit()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			androidJavaObject_0.Call("interalShowFullScreenExit");
+			currentActivity.Call("interalShowFullScreenExit");
 		}
 	}
 
 	public void ShowGameInFullScreen()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			androidJavaObject_0.Call("interalShowFullScreen");
+			currentActivity.Call("interalShowFullScreen");
 		}
 	}
 
@@ -711,7 +711,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		EndCaseCamera();
 		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
-		LevelManager_0.StartLevel();
+		LevelManager.StartLevel();
 		gameState = GameState.PLAYING;
 		player.SetWeaponIn();
 	}
@@ -730,10 +730,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void Toatast(string text)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[1] { text };
-			androidJavaObject_0.Call("internalShowTotal", args);
+			currentActivity.Call("internalShowTotal", args);
 		}
 	}
 
@@ -770,7 +770,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		if (gameState == GameState.PLAYING)
 		{
-			LevelManager_0.Update();
+			LevelManager.Update();
 		}
 	}
 
@@ -786,9 +786,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public float WaitTime()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			float num = (5000f - androidJavaObject_0.Call<float>("internalGetLeftTime")) / 1000f;
+			float num = (5000f - currentActivity.Call<float>("internalGetLeftTime")) / 1000f;
 			return (!(num <= 0f)) ? num : 0f;
 		}
 		return 0f;

@@ -16,22 +16,22 @@ public class ImportUpdateManager
         /// <summary>
         /// The weapon's table name.
         /// </summary>
-        public string string_0;
+        public string TableName;
 
         /// <summary>
         /// The upgraded part, as GetUpgrade/SetUpgrade number it.
         /// </summary>
-        public int int_0;
+        public int Part;
 
         /// <summary>
         /// The title shown when the upgrade is done.
         /// </summary>
-        public string string_1;
+        public string Title;
 
         /// <summary>
         /// When it is done: UTC ticks.
         /// </summary>
-        public long long_0;
+        public long EndTicks;
     }
 
     private List<UpdateWeaponInfo> infos = new List<UpdateWeaponInfo>();
@@ -47,10 +47,10 @@ public class ImportUpdateManager
         {
             string[] fields = line.Split('\t');
             UpdateWeaponInfo info = new UpdateWeaponInfo();
-            info.string_0 = fields[0];
-            info.int_0 = int.Parse(fields[1]);
-            info.string_1 = fields[2];
-            info.long_0 = long.Parse(fields[3]);
+            info.TableName = fields[0];
+            info.Part = int.Parse(fields[1]);
+            info.Title = fields[2];
+            info.EndTicks = long.Parse(fields[3]);
             infos.Add(info);
         }
     }
@@ -60,7 +60,7 @@ public class ImportUpdateManager
         string saved = string.Empty;
         for (int i = 0; i < infos.Count; i++)
         {
-            saved += infos[i].string_0 + "\t" + infos[i].int_0 + "\t" + infos[i].string_1 + "\t" + infos[i].long_0 + "\n";
+            saved += infos[i].TableName + "\t" + infos[i].Part + "\t" + infos[i].Title + "\t" + infos[i].EndTicks + "\n";
         }
         PlayerPrefs.SetString("ImportUpdate", saved);
     }
@@ -71,10 +71,10 @@ public class ImportUpdateManager
     public void AddWeaponInfo(string tableName, int part, string title, int seconds)
     {
         UpdateWeaponInfo info = new UpdateWeaponInfo();
-        info.string_0 = tableName;
-        info.int_0 = part;
-        info.string_1 = title;
-        info.long_0 = DateTime.UtcNow.AddSeconds(seconds).Ticks;
+        info.TableName = tableName;
+        info.Part = part;
+        info.Title = title;
+        info.EndTicks = DateTime.UtcNow.AddSeconds(seconds).Ticks;
         infos.Add(info);
         Save();
     }
@@ -84,7 +84,7 @@ public class ImportUpdateManager
     /// </summary>
     public bool UpdateWaitTimeOk(out UpdateWeaponInfo info)
     {
-        info = infos.Find(item => item.long_0 <= DateTime.UtcNow.Ticks);
+        info = infos.Find(item => item.EndTicks <= DateTime.UtcNow.Ticks);
         return info != null;
     }
 
@@ -96,7 +96,7 @@ public class ImportUpdateManager
         info = null;
         for (int i = 0; i < infos.Count; i++)
         {
-            if (infos[i].long_0 > DateTime.UtcNow.Ticks && (info == null || infos[i].long_0 < info.long_0))
+            if (infos[i].EndTicks > DateTime.UtcNow.Ticks && (info == null || infos[i].EndTicks < info.EndTicks))
             {
                 info = infos[i];
             }
@@ -105,7 +105,7 @@ public class ImportUpdateManager
         {
             return 0L;
         }
-        return (info.long_0 - DateTime.UtcNow.Ticks) / TimeSpan.TicksPerSecond;
+        return (info.EndTicks - DateTime.UtcNow.Ticks) / TimeSpan.TicksPerSecond;
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ public class ImportUpdateManager
     /// </summary>
     public bool IsUpdating(string tableName, int part)
     {
-        return infos.Exists(item => item.string_0 == tableName && item.int_0 == part);
+        return infos.Exists(item => item.TableName == tableName && item.Part == part);
     }
 
     public void DeletaWeaponInfo(UpdateWeaponInfo info)

@@ -313,7 +313,7 @@ public class LevelManager
                 }
                 return list[regionLevelProgress2];
             }
-            if (!PlayerDataManager.bool_6)
+            if (!PlayerDataManager.OrderedMissions)
             {
                 return GetRandomLevelData(levelData);
             }
@@ -343,7 +343,7 @@ public class LevelManager
                 }
                 return list[regionLevelProgress2];
             }
-            if (!PlayerDataManager.bool_6)
+            if (!PlayerDataManager.OrderedMissions)
             {
                 return GetRandomLevelData(regionName, pMissionMode);
             }
@@ -614,7 +614,7 @@ public class LevelManager
     public LevelData GetRandomLevelData(string regionName, LevelData.MissionMode missionMode, int index)
     {
         List<LevelData> list = DataManager.GetLevelDataList(regionName, missionMode);
-        if (PlayerDataManager.bool_6)
+        if (PlayerDataManager.OrderedMissions)
         {
             int regionLevelProgress = PlayerDataManager.GetRegionLevelProgress(regionName + missionMode.ToString());
             if (regionLevelProgress < list.Count)
@@ -1151,7 +1151,7 @@ public class LevelManager
             MaxKills = 0;
         }
 
-        currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.mWeaponTableData.WeaponData_1;
+        currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.mWeaponTableData.WeaponData_1;
         CurrentLeveState = LevelState.Playing;
         currentProgress = 0.0f;
         clearLevelDelayTime = -1.0f;

@@ -21,7 +21,7 @@ public class LocalAsset : AssetBase
 
 	/// <summary>
 	/// Builds mName from the file name without extension, drops anything up to the last backslash,
-	/// and strips every string_0. An empty path yields an empty name and logs an error.
+	/// and strips every ZipPrefix. An empty path yields an empty name and logs an error.
 	/// </summary>
 	public void GetName()
 	{
@@ -39,9 +39,9 @@ public class LocalAsset : AssetBase
 				mName = mName.Substring(findMark+1);
 			}
 			
-			if(mName.Contains(string_0))//去掉前缀
+			if(mName.Contains(ZipPrefix))//去掉前缀
 			{
-				mName = mName.Replace(string_0,string.Empty);	
+				mName = mName.Replace(ZipPrefix,string.Empty);	
 			}
 		}
 	}

@@ -1083,7 +1083,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                     case MenuUIManager.UIState.UnknowState:
                         {
                             this.cameraMoveTime = 1.5f;
-                            this.currentWeaponData = DataManager.GetWeaponTableData(this.pendingUpdateWeaponInfo.string_0);
+                            this.currentWeaponData = DataManager.GetWeaponTableData(this.pendingUpdateWeaponInfo.TableName);
                             SingletonUnity<MenuUIManager>.Instance.CreateWeapon(this.currentWeaponData, this.weaponShowPosition, this.weaponShowRotation, 1f);
                             SingletonUnity<MenuUIManager>.Instance.RegisterShadow();
                             this.GetCameraPosition(this.mainCameraObject.camera, this.weaponObject);
@@ -1472,12 +1472,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             SingletonUnity<MenuUIManager>.Instance.CreateWeapon(weaponTableData, this.menuWeaponPosition, this.menuWeaponRotation, 1f);
-            SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+            SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
             SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f, 0f, 1f);
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             // Starting from NONE makes the upgrade screen place its camera instantly. The level
             // data goes in as param1, and 0 as param2, which selects the current weapon.
-            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0, 0);
+            this.SetState1(SingletonDontDestoryUnity<GameManger>.Instance.NeedState, MenuUIManager.UIState.NONE, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0, 0);
         }
         else
         {
@@ -1532,7 +1532,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             // so the delay restarts each time the blocking condition ends.
             if (Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out this.pendingUpdateWeaponInfo) && ((this.updateDialogTime - UnityEngine.Time.realtimeSinceStartup) < 0f))
             {
-                object[] objArray2 = new object[] { 3, this.pendingUpdateWeaponInfo.string_1 };
+                object[] objArray2 = new object[] { 3, this.pendingUpdateWeaponInfo.Title };
                 this.OpenDialog(new Action<object>(this.UpdateWeaponWaitTimeOk), new Action<object>(this.UpdateWeaponWaitTimeOk), objArray2);
             }
         }
@@ -1818,12 +1818,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         // return it again on the next frame. Both dialog buttons are routed here, so either button
         // applies the upgrade.
         Singleton<ImportUpdateManager>.Instance.DeletaWeaponInfo(this.pendingUpdateWeaponInfo);
-        long weaponState = PlayerDataManager.GetWeaponState(this.pendingUpdateWeaponInfo.string_0);
-        int upgrade = PlayerDataManager.GetUpgrade(weaponState, this.pendingUpdateWeaponInfo.int_0);
+        long weaponState = PlayerDataManager.GetWeaponState(this.pendingUpdateWeaponInfo.TableName);
+        int upgrade = PlayerDataManager.GetUpgrade(weaponState, this.pendingUpdateWeaponInfo.Part);
         // The part slot given by int_0 goes up exactly one level from what is stored now. The new
         // state is then saved under the same table name.
-        long newState = PlayerDataManager.SetUpgrade(weaponState, this.pendingUpdateWeaponInfo.int_0, upgrade + 1);
-        PlayerDataManager.SaveWeaponState(this.pendingUpdateWeaponInfo.string_0, newState);
+        long newState = PlayerDataManager.SetUpgrade(weaponState, this.pendingUpdateWeaponInfo.Part, upgrade + 1);
+        PlayerDataManager.SaveWeaponState(this.pendingUpdateWeaponInfo.TableName, newState);
         // UnknowState tells the upgrade screen to build the weapon from pendingUpdateWeaponInfo
         // instead of from the equipped weapon.
         this.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, MenuUIManager.UIState.UnknowState);

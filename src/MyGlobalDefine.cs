@@ -5,12 +5,12 @@ public class MyGlobalDefine
     /// <summary>
     /// Reference layout of 800 by 480.
     /// </summary>
-    public const float float_0 = 800.0f;
-    public const float float_1 = 480.0f;
+    public const float ReferenceWidth = 800.0f;
+    public const float ReferenceHeight = 480.0f;
 
-    public static bool bool_0 = false;
-    public static Vector2 vector2_0;
-    public static Vector2 vector2_1;
+    public static bool initialized = false;
+    public static Vector2 screenScale;
+    public static Vector2 screenScaleRec;
 
     public static float GetScreenDPI()
     {
@@ -25,20 +25,20 @@ public class MyGlobalDefine
 
     public static Vector2 GetScreenScale()
     {
-        if (!bool_0)
+        if (!initialized)
         {
             init();
         }
-        return vector2_0;
+        return screenScale;
     }
 
     public static Vector2 GetScreenScaleRec()
     {
-        if (!bool_0)
+        if (!initialized)
         {
             init();
         }
-        return vector2_1;
+        return screenScaleRec;
     }
 
     /// <summary>
@@ -47,12 +47,12 @@ public class MyGlobalDefine
     /// </summary>
     public static void init()
     {
-        vector2_0.x = Mathf.Clamp(Screen.width / float_0, 0.6f, 1.8f);
-        vector2_0.y = Mathf.Clamp(Screen.height / float_1, 0.6f, 1.8f);
+        screenScale.x = Mathf.Clamp(Screen.width / ReferenceWidth, 0.6f, 1.8f);
+        screenScale.y = Mathf.Clamp(Screen.height / ReferenceHeight, 0.6f, 1.8f);
 
-        vector2_1.y = Mathf.Clamp(float_1 / Screen.height, 0.6f, 1.8f);
-        vector2_1.x = Mathf.Clamp(float_0 / Screen.width, 0.6f, 1.8f);
+        screenScaleRec.y = Mathf.Clamp(ReferenceHeight / Screen.height, 0.6f, 1.8f);
+        screenScaleRec.x = Mathf.Clamp(ReferenceWidth / Screen.width, 0.6f, 1.8f);
 
-        bool_0 = true;
+        initialized = true;
     }
 }

@@ -46,8 +46,8 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
         // in-game UI return to play (unless the result is up already) before switching to state 3.
         if (!Owner.animation.isPlaying)
         {
-            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.FinishAttackState();
-            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ShowNearWeapon(false);
+            SingletonDontDestoryUnity<GameManger>.Instance.Player.FinishAttackState();
+            SingletonDontDestoryUnity<GameManger>.Instance.Player.ShowNearWeapon(false);
             SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
             if (SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GameAttackState)
             {

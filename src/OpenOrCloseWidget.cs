@@ -28,10 +28,10 @@ public class OpenOrCloseWidget : MonoBehaviour
     private void LoadDynamic(PerformanceManager.PerformanceLevel dynamicLevel)
     {
         // The list key is the scene name plus the level enum's name.
-        var DLDict = DataManager.GetDynamicLoadList(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.ScenceName + dynamicLevel);
+        var DLDict = DataManager.GetDynamicLoadList(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.ScenceName + dynamicLevel);
 
         // Scenes whose name contains "scene_forest_day" never load extra parts.
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.ScenceName.Contains("scene_forest_day"))
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.ScenceName.Contains("scene_forest_day"))
             return;
         if (DLDict != null)
         {

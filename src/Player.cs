@@ -276,7 +276,7 @@ public class Player : MonoBehaviour
         mPlayerCamera = SingletonUnity<PlayerCamera>.Instance;
         string currentUseWeapon = PlayerDataManager.GetCurrentUseWeapon();
         mWeaponTableData = DataManager.GetWeaponTableData(currentUseWeapon);
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         mLevelData = levelManager.LevelData_0;
         WeaponData weaponData = mWeaponTableData.WeaponData_1;
         if (mHandComponent == null)
@@ -324,7 +324,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
             if (levelManager.LevelData_0.attackPlayerValue >= 0 && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
             {
                 if (mNearWeapon == null)
@@ -496,7 +496,7 @@ public class Player : MonoBehaviour
 
     public void ReturnToSight()
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
         {
             IdleToSight(-1f);
         }
@@ -504,7 +504,7 @@ public class Player : MonoBehaviour
 
     public void ReturnToSight(float idleTime)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
         {
             IdleToSight(idleTime);
         }

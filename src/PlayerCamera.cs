@@ -184,7 +184,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		{
 			// In the reserve layout the car uses its alternate offset. Otherwise the car's first
 			// child is turned 180 degrees.
-			if (!SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.isReserve)
+			if (!SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.isReserve)
 			{
 				Transform child = this.carTransform.GetChild(0);
 				Vector3 localEulerAngles = child.localEulerAngles;
@@ -280,7 +280,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	}
 	public void EndShowCase()
 	{
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0 ;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager ;
 		Singleton<AnimalFactroy>.Instance.DestroyAllAnimal();
 		this.SetCameraState(PlayerCamera.State.Play);
 		this.SetPathPosition(levelManager.LevelData_0.startPostion);
@@ -301,7 +301,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.hitAnimals = animals;
 		this.shotInfo = info;
 		this.NotifyAnimalStartLastShow();
-		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowStart();
+		SingletonDontDestoryUnity<GameManger>.Instance.Player.LastShowStart();
 		// The game drops to 5% speed right away. Last-show code uses real delta to keep moving.
 		this.SetGameSpeed(0.05f);
 		this.bloodHitPoint = Animal.GetShowBloodHitPoint(info.list_0);
@@ -319,7 +319,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.bulletElapsed = 0f;
 		this.bulletProgress = 0f;
 		this.smoothBulletProgress = 0f;
-		this.currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0;
+		this.currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0;
 		this.bulletTransform = this.currentWeapon.BulletTransform;
 		// The direction is taken once to aim the weapon and again after the rotation, because
 		// rotating the weapon moves the bullet transform.
@@ -398,10 +398,10 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	}
 	public void InitShadke()
 	{
-		this.float_15 = PlayerDataManager.float_4;
-		this.float_16 = PlayerDataManager.float_5;
-		this.float_10 = PlayerDataManager.float_2;
-		this.float_11 = PlayerDataManager.float_3;
+		this.float_15 = PlayerDataManager.ShakeAmountX;
+		this.float_16 = PlayerDataManager.ShakeAmountY;
+		this.float_10 = PlayerDataManager.ShakeSpeedX;
+		this.float_11 = PlayerDataManager.ShakeSpeedY;
 	}
 	public bool IsDoingLastShow()
 	{
@@ -593,7 +593,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			}
 			this.SetFlee();
 			this.lastShowStep = 1;
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowFinish();
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.LastShowFinish();
 			this.lastShowCounter = 0;
 			this.afterShowDuration = 2.5f;
 			this.afterShowTimer = 0f;
@@ -602,7 +602,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.SetGameSpeed(0.1f);
 			this.SetGameSpeed(1f, 1f, 1f);
 			this.currentShowFov = this.lastShowFov;
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetWeaponVisual(false);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetWeaponVisual(false);
 		}
 	}
 	/// <summary>
@@ -786,7 +786,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.SetCameraState(PlayerCamera.State.StartShow);
 			Transform spawnPoint = SingletonUnity<ShowCase>.Instance.transform_0 ;
 			Vector3 viewPoint = SingletonUnity<ShowCase>.Instance.transform_1.position ;
-			AnimalData animData = DataManager.GetAnimData(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.target) ;
+			AnimalData animData = DataManager.GetAnimData(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.target) ;
 			Animal showAnimal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
 			showAnimal.SetAnimalData(animData);
 			showAnimal.isShowCaseAnimal = true;

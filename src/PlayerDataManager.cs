@@ -17,53 +17,49 @@ public static class PlayerDataManager
     /// Product ids: 0..5 cash packs, 6..11 diamond packs, 12 the Newbie Pack ("_499"), 13 the
     /// Legendary Hunter Pack.
     /// </summary>
-    public static string[] string_46 = { "money_199", "money_499", "money_999", "money_1999", "money_4999", "money_9999", "diamond_199", "diamond_499", "diamond_999", "diamond_1999", "diamond_4999", "diamond_9999", "newbie_pack_499", "legendary_pack_999" };
-    public static int[] int_23 = CoinPriceLevel;
-    public static int[] int_22 = DiamondPriceLevel;
+    public static string[] ProductIds = { "money_199", "money_499", "money_999", "money_1999", "money_4999", "money_9999", "diamond_199", "diamond_499", "diamond_999", "diamond_1999", "diamond_4999", "diamond_9999", "newbie_pack_499", "legendary_pack_999" };
 
     /// <summary>
     /// The tutorial missions: truck, shot and thermal lessons.
     /// </summary>
-    public static string string_43 = "Tutorial1";
-    public static string string_44 = "Tutorial2";
-    public static string string_45 = "Tutorial3";
+    public static string TutorialTruckLevel = "Tutorial1";
+    public static string TutorialShotLevel = "Tutorial2";
+    public static string TutorialThermalLevel = "Tutorial3";
 
     /// <summary>
     /// Set when the player goes on with a failed mission; a new mission clears it.
     /// </summary>
-    public static string string_40 = string.Empty;
+    public static string UseAgainLevelName = string.Empty;
 
     /// <summary>
-    /// Level-mode progress at which the thermal lesson runs (also int_20) and the stun grenade tip
-    /// shows.
+    /// Level-mode progress at which the thermal lesson runs and the stun grenade tip shows.
     /// </summary>
     public static int nThermal = 2;
     public static int nStunLevel = 3;
-    public static int int_20 = 2;
 
     /// <summary>
     /// Missions ended or left since the start.
     /// </summary>
-    public static int int_16;
+    public static int EndedMissionCount;
 
     /// <summary>
     /// Shows the thermal goggles hint once in the shop.
     /// </summary>
-    public static bool bool_1;
+    public static bool ShowThermalHint;
 
     /// <summary>
     /// Other missions than level mode are taken in table order instead of at random.
     /// </summary>
-    public static bool bool_6;
+    public static bool OrderedMissions;
 
     /// <summary>
-    /// Camera sway speed (x, y) and amount (x, y), and the seconds a stun lasts.
+    /// Camera shake speed (x, y) and amount (x, y), and the seconds a stun lasts.
     /// </summary>
-    public static float float_2;
-    public static float float_3;
-    public static float float_4;
-    public static float float_5;
-    public static float float_6;
+    public static float ShakeSpeedX;
+    public static float ShakeSpeedY;
+    public static float ShakeAmountX;
+    public static float ShakeAmountY;
+    public static float StunSeconds;
 
     private const int MaxEnergy = 5;
 
@@ -95,11 +91,11 @@ public static class PlayerDataManager
 
     public static void InitPerformanceParm()
     {
-        float_2 = 2f;
-        float_3 = 2f;
-        float_4 = 1f;
-        float_5 = 1f;
-        float_6 = 5f;
+        ShakeSpeedX = 2f;
+        ShakeSpeedY = 2f;
+        ShakeAmountX = 1f;
+        ShakeAmountY = 1f;
+        StunSeconds = 5f;
     }
 
     public static void Save()
@@ -403,7 +399,7 @@ public static class PlayerDataManager
 
     public static bool IsUseAgain()
     {
-        return !string.IsNullOrEmpty(string_40);
+        return !string.IsNullOrEmpty(UseAgainLevelName);
     }
 
     /// <summary>

@@ -11,17 +11,17 @@ public class PreOverDialog : MonoBehaviour
 
     private void OnEnable()
     {
-        InfoLabel.text = StringUtil.GetPlayingObjectInfoStr(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0);
+        InfoLabel.text = StringUtil.GetPlayingObjectInfoStr(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager);
     }
 
     public void ClickContinue()
     {
         GameManger gameManger = SingletonDontDestoryUnity<GameManger>.Instance;
-        LevelData levelData = gameManger.LevelManager_0.LevelData_0;
+        LevelData levelData = gameManger.LevelManager.LevelData_0;
         NGUITools.SetActive(base.gameObject, false);
-        PlayerDataManager.string_40 = levelData.LevelName;
+        PlayerDataManager.UseAgainLevelName = levelData.LevelName;
         gameManger.DisableFeatureView();
-        gameManger.String_0 = levelData.ScenceName;
+        gameManger.NextSceneName = levelData.ScenceName;
         gameManger.UnloadResources();
         Application.LoadLevel("Empty");
     }

@@ -55,7 +55,7 @@ public class ShowMissionManager : MonoBehaviour
     private void InitItem()
     {
         string regionName = PlayerDataManager.GetCurrentRegionName();
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         foreach (LevelData.MissionMode mode in Enum.GetValues(typeof(LevelData.MissionMode)))
         {
             if (levelManager.GetCurrentLevelModeCount(regionName, mode) == 0)
@@ -89,7 +89,7 @@ public class ShowMissionManager : MonoBehaviour
         {
             return;
         }
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
         if (Singleton<LevelRequireManager>.Instance.UpdateLevelGunState(levelData) > 0)
         {
             helper.AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);

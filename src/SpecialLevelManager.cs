@@ -124,7 +124,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 	{
 		this.levelManager = levelManager;
 		this.regionIndex = levelManager.LevelData_0.regionIndex;
-		player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+		player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
 		newWaveTime = Time.time + 1.0f;
 		switch (levelManager.LevelData_0.gameMode)
 		{

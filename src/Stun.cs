@@ -39,7 +39,7 @@ public class Stun : FSMState<Animal>
 		}
 		// A random speed keeps stunned animals out of sync with each other.
 		Owner.SetPlayAnimSpeed(Random.Range(0.85f, 1.15f));
-		stunDuration = PlayerDataManager.float_6 * Random.Range(0.9f, 1.2f);
+		stunDuration = PlayerDataManager.StunSeconds * Random.Range(0.9f, 1.2f);
 	}
 
 	/// <summary>
@@ -61,7 +61,7 @@ public class Stun : FSMState<Animal>
 		{
 			Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
 		}
-		stunDuration = PlayerDataManager.float_6 * Random.Range(0.9f, 1.2f);
+		stunDuration = PlayerDataManager.StunSeconds * Random.Range(0.9f, 1.2f);
 	}
 
 	public override void Exit(int state)
@@ -74,8 +74,8 @@ public class Stun : FSMState<Animal>
 	{
 		if (message == 2)
 		{
-			// Each message 2 adds another 0.9x to 1.2x of float_6, so repeated stuns stack.
-			stunDuration += PlayerDataManager.float_6 * Random.Range(0.9f, 1.2f);
+			// Each message 2 adds another 0.9x to 1.2x of StunSeconds, so repeated stuns stack.
+			stunDuration += PlayerDataManager.StunSeconds * Random.Range(0.9f, 1.2f);
 		}
 	}
 

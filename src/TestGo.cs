@@ -9,7 +9,7 @@ public class TestGo : MonoBehaviour
     public void Go()
     {
         LevelData _leve =
-            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(
+            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(
                 "Desert",
                 LevelData.MissionMode.LevelMode);
         SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(_leve);

@@ -20,7 +20,7 @@ public class UIGameInBuy : MonoBehaviour {
         }
         else
         {
-            LevelData curData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
+            LevelData curData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLevelData;
             SingletonUnity<UITopMenu>.Instance.CloseDialog();
             // Tool 0 is the grenade and anything else is coolant, matching OpenDialog.
             if (mGameInToolType == 0)

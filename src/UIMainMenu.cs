@@ -124,7 +124,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
-            LevelData currentMissionByMode = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
+            LevelData currentMissionByMode = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
             SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(currentMissionByMode, 0.001f);
         }
         else

@@ -36,10 +36,10 @@ public class UIShopMenu : MonoBehaviour
 				SingletonUnity<UITopMenu>.Instance.int_5 = 2;
 			}
 		}
-		else if (PlayerDataManager.bool_1)
+		else if (PlayerDataManager.ShowThermalHint)
 		{
 			// A one-time flag, cleared so the thermal hint is shown only once.
-			PlayerDataManager.bool_1 = false;
+			PlayerDataManager.ShowThermalHint = false;
 			SingletonUnity<UITopMenu>.Instance.int_5 = 2;
 			SingletonUnity<GameHelperManager>.Instance.AddPanel(this.TvGButtonGameObject, 14);
 			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE);

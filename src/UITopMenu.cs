@@ -119,7 +119,7 @@ public class UITopMenu : SingletonUnity<UITopMenu>
     private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState preState, object param, object param2)
     {
         GameManger game = SingletonDontDestoryUnity<GameManger>.Instance;
-        if (state == MenuUIManager.UIState.MainMenuState && !this.fiveStarAsked && game.NeedState != MenuUIManager.UIState.LoadingState && game.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won && PlayerDataManager.GetShowFiveStarState() == 0
+        if (state == MenuUIManager.UIState.MainMenuState && !this.fiveStarAsked && game.NeedState != MenuUIManager.UIState.LoadingState && game.LevelManager.CurrentLeveState == LevelManager.LevelState.Won && PlayerDataManager.GetShowFiveStarState() == 0
             && PlayerDataManager.GetGameHelper() > (int)GameHelperManager.HelpState.THERMAL_STATE)
         {
             this.fiveStarAsked = true;

@@ -392,7 +392,7 @@ public class Weapon : MonoBehaviour
 	public void InitWeapon(WeaponData weaponData)
 	{
 		this.weaponData = weaponData;
-		this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+		this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
 		this.weaponAudioData = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
 
         string currentvision = PlayerDataManager.GetCurrentUseVision();
@@ -1051,7 +1051,7 @@ public class Weapon : MonoBehaviour
 
         // The bundle is loaded only when needed, and after the instance is made it is released
         // with UnLoad(false), which keeps the loaded assets in use.
-        if (assetBase.Boolean_5 && !assetBase.Boolean_4)
+        if (assetBase.CanLoad && !assetBase.IsLoaded)
         {
             assetBase.Load();
         }

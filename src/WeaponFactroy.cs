@@ -17,7 +17,7 @@ public class WeaponFactroy
     public GameObject LoadAsset(string weaponName)
     {
         AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(weaponName);
-        if (assetBase.Boolean_5 && !assetBase.Boolean_4)
+        if (assetBase.CanLoad && !assetBase.IsLoaded)
         {
             assetBase.Load();
         }

@@ -97,8 +97,8 @@ public class DownloadTests : GameTest
         {
             DownLoadManager.UpdateHost = server.Url;
             DownLoadManager manager = (DownLoadManager)EngineHost.Spawn(typeof(DownLoadManager));
-            BundleAsset missing = new BundleAsset { mPath = "Assets/DownLoadFiles/zip_missing.unity3d", string_0 = "zip_" };
-            BundleAsset broken = new BundleAsset { mPath = "Assets/DownLoadFiles/zip_broken.unity3d", string_0 = "zip_" };
+            BundleAsset missing = new BundleAsset { mPath = "Assets/DownLoadFiles/zip_missing.unity3d", ZipPrefix = "zip_" };
+            BundleAsset broken = new BundleAsset { mPath = "Assets/DownLoadFiles/zip_broken.unity3d", ZipPrefix = "zip_" };
             int finished = 0;
             foreach (BundleAsset asset in new[] { missing, broken })
             {
@@ -119,7 +119,7 @@ public class DownloadTests : GameTest
         DownLoadManager.UpdateHost = Serve(data, false, new ManualResetEvent(true));
         DownLoadManager manager = (DownLoadManager)EngineHost.Spawn(typeof(DownLoadManager));
         EngineHost.SendToAll("OnApplicationPause", false);
-        BundleAsset asset = new BundleAsset { mPath = "Assets/DownLoadFiles/plain.unity3d", string_0 = "zip_" };
+        BundleAsset asset = new BundleAsset { mPath = "Assets/DownLoadFiles/plain.unity3d", ZipPrefix = "zip_" };
         asset.Init();
         int finished = 0, progress = 0;
         manager.DownLoad(asset, a => finished++, a => progress++, false);
@@ -153,7 +153,7 @@ public class DownloadTests : GameTest
         for (int run = 0; run < 3; run++)
         {
             load.DownLoadFile(Serve(data, true, release[run]), Path.Combine(DataDir, run + ".bin"));
-            SpinWait.SpinUntil(() => load.Int64_0 == data.Length && (run > 0 || !load.Boolean_0), 5000);
+            SpinWait.SpinUntil(() => load.TotalLength == data.Length && (run > 0 || !load.IsDownloading), 5000);
             if (run == 1)
             {
                 load.CancelDownLoad();
@@ -161,9 +161,9 @@ public class DownloadTests : GameTest
         }
         // The cancelled run ends while the third one waits for its second half: the third goes on.
         release[1].Set();
-        Assert.False(SpinWait.SpinUntil(() => !load.Boolean_0, 500));
+        Assert.False(SpinWait.SpinUntil(() => !load.IsDownloading, 500));
         release[2].Set();
-        Assert.True(SpinWait.SpinUntil(() => !load.Boolean_0, 5000));
+        Assert.True(SpinWait.SpinUntil(() => !load.IsDownloading, 5000));
         Assert.Equal(data, File.ReadAllBytes(Path.Combine(DataDir, "0.bin")));
         Assert.Equal(data, File.ReadAllBytes(Path.Combine(DataDir, "2.bin")));
     }

@@ -278,7 +278,7 @@ public class EconomyTests : GameTest
         ShootDown(Target(), ui);
         ShootDown(Target(), ui);
         EngineHost.Run(3f);
-        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager.CurrentLeveState);
         // The back key closes the level-up dialog, then leaves the result screen.
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();

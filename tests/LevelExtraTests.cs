@@ -97,7 +97,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Frame();
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
         Assert.Equal(0, PlayerDataManager.GetCoinsOne());
-        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
+        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player.Weapon_0.Int32_0);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -125,7 +125,7 @@ public class LevelExtraTests : GameTest
         AnswerTheAttack(true);
         Animal bear = GameInUIManager.Instance.animal;
         Assert.True(bear.IsDie);
-        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager.CurrentLeveState);
         // The first attack's tip is shown once.
         Assert.False(PlayerDataManager.GetHelpAttackState());
         Assert.Empty(EngineHost.Exceptions);
@@ -139,7 +139,7 @@ public class LevelExtraTests : GameTest
         ShootInTheAir();
         AnswerTheAttack(false);
         Assert.False(GameInUIManager.Instance.animal.IsDie);
-        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -177,7 +177,7 @@ public class LevelExtraTests : GameTest
         Assert.Equal(PlayerCamera.State.Play, PlayerCamera.Instance.currentCameraState);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
-        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -185,7 +185,7 @@ public class LevelExtraTests : GameTest
     public void L2_ASightTapWhileTheRifleLeavesTheSightTurnsItBackFromWhereItIs()
     {
         Hunt("Region1", LevelData.MissionMode.LevelMode, 0);
-        Player player = GameManger.Instance.Player_0;
+        Player player = GameManger.Instance.Player;
         ui.ClickSightButton();
         EngineHost.Run(1f);
         ui.ClickSightButton();
@@ -229,8 +229,8 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(2f);
         Assert.True(animals[0].IsDie && animals[1].IsDie);
         Assert.False(animals[2].IsDie);
-        Assert.Equal(2, GameManger.Instance.LevelManager_0.MaxKills);
-        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(2, GameManger.Instance.LevelManager.MaxKills);
+        Assert.Equal(LevelManager.LevelState.Won, GameManger.Instance.LevelManager.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -239,7 +239,7 @@ public class LevelExtraTests : GameTest
     {
         // Hunt5: ducks from the ponds of region 3, a pair every few seconds, up to the device's four.
         Hunt("Region1", LevelData.MissionMode.LevelMode, 4);
-        Assert.Equal(LevelData.GameMode.Wave_Mode, GameManger.Instance.LevelManager_0.LevelData_0.gameMode);
+        Assert.Equal(LevelData.GameMode.Wave_Mode, GameManger.Instance.LevelManager.LevelData_0.gameMode);
         Assert.InRange(ListedUnity<Animal>.List.Count, 1, 2);
         EngineHost.Run(8f);
         Assert.Equal(4, ListedUnity<Animal>.List.Count);
@@ -268,7 +268,7 @@ public class LevelExtraTests : GameTest
         Assert.True(lowest < 1.8f - 0.5f);
         Assert.Contains(ListedUnity<Animal>.List, a => a.Int32_0 == 1);
         EngineHost.Run(30f);
-        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager.CurrentLeveState);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -285,7 +285,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(2f);
         Tap();
         EngineHost.Run(0.5f);
-        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager.LevelData_0.LevelName);
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(3f);
         ui = Object.FindObjectOfType<GameInUIControl>();

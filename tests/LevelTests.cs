@@ -51,8 +51,8 @@ public class LevelTests : GameTest
         Assert.Equal(4, ListedUnity<Animal>.List.Count);
         Assert.True(ListedUnity<Animal>.List.Count(a => a.Boolean_6) >= 2);
         Assert.DoesNotContain(ListedUnity<Animal>.List, a => a.isShowCaseAnimal);
-        Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
-        Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
+        Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player.Weapon_0.Int32_0);
+        Assert.Equal(58f, GameManger.Instance.LevelManager.LeftTime, 0);
         Assert.Equal("00:58", Object.FindObjectOfType<GameInUIControl>().UIGameProggressTime.text.Substring(0, 5));
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -61,7 +61,7 @@ public class LevelTests : GameTest
     public void L2_WalkSightZoomShootAndReload()
     {
         StartHunt(2);
-        Player player = GameManger.Instance.Player_0;
+        Player player = GameManger.Instance.Player;
         Vector3 start = PlayerCamera.Instance.transform.position;
         ui.ClickRightGoButton();
         EngineHost.Run(1f);
@@ -88,7 +88,7 @@ public class LevelTests : GameTest
         Assert.True(deer.IsDie);
         Assert.Equal("Lung", deer.GetLastShotInfo(false).bodyData.BodyName);
         Assert.True(player.Weapon_0.Int32_2 < 5);
-        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        Assert.Equal(1, GameManger.Instance.LevelManager.MaxKills);
 
         // The bolt is worked out of the sight, then the player is back in it and may reload.
         EngineHost.Run(3f);
@@ -110,11 +110,11 @@ public class LevelTests : GameTest
         Animal deer = Target();
         ShootDown(deer, ui, 1f / 3f);
         Assert.Equal("Heart", deer.GetLastShotInfo(false).bodyData.BodyName);
-        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        Assert.Equal(1, GameManger.Instance.LevelManager.MaxKills);
         deer = Target();
         ShootDown(deer, ui);
         Assert.Equal("Lung", deer.GetLastShotInfo(false).bodyData.BodyName);
-        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        Assert.Equal(1, GameManger.Instance.LevelManager.MaxKills);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -140,7 +140,7 @@ public class LevelTests : GameTest
         }
         Assert.All(seen.Values, states => Assert.Equal(new[] { typeof(Vigilance), typeof(Flee) }, states.Intersect(new[] { typeof(Vigilance), typeof(Flee) })));
         Assert.Empty(ListedUnity<Animal>.List.Where(a => a.Boolean_6));
-        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager.CurrentLeveState);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -169,7 +169,7 @@ public class LevelTests : GameTest
         Assert.True(over.NextButton.activeInHierarchy);
         over.ClickNext();
         EngineHost.Run(0.5f);
-        Assert.Equal("Tutorial2", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal("Tutorial2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
         Tap();
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.Equal(cash + total + 200, PlayerDataManager.GetCoinsOne());
@@ -181,7 +181,7 @@ public class LevelTests : GameTest
     {
         StartHunt(0);
         EngineHost.Run(59f);
-        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager_0.CurrentLeveState);
+        Assert.Equal(LevelManager.LevelState.Lost, GameManger.Instance.LevelManager.CurrentLeveState);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
@@ -198,8 +198,8 @@ public class LevelTests : GameTest
         Tap();
         EngineHost.Run(2f);
         Assert.Equal("Level1", Application.loadedLevelName);
-        Assert.NotNull(GameManger.Instance.Player_0);
-        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.NotNull(GameManger.Instance.Player);
+        Assert.Equal("Tutorial1", GameManger.Instance.LevelManager.LevelData_0.LevelName);
         Assert.Equal(energy - 1, PlayerDataManager.GetPlayerEnergy());
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -213,7 +213,7 @@ public class LevelTests : GameTest
         EngineHost.Run(1f);
         ShootDown(Target(), ui);
         EngineHost.Run(40f);
-        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
+        Assert.Equal(1, GameManger.Instance.LevelManager.MaxKills);
         Assert.Equal(GameInUIManager.State.GamePreOverState, GameInUIManager.Instance.State_0);
         PreOverDialog offer = SingletonUnity<UITopMenu>.Instance.PreOverDialog.GetComponent<PreOverDialog>();
         Assert.True(offer.gameObject.activeInHierarchy);
@@ -225,8 +225,8 @@ public class LevelTests : GameTest
         Assert.Equal("Level1", Application.loadedLevelName);
         GameInUIManager.Instance.ClickStartGame();
         EngineHost.Run(2f);
-        Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
-        Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
+        Assert.Equal(1, GameManger.Instance.LevelManager.MaxKills);
+        Assert.Equal(58f, GameManger.Instance.LevelManager.LeftTime, 0);
         Assert.Equal(energy, PlayerDataManager.GetPlayerEnergy());
 
         EngineHost.Run(60f);
@@ -249,15 +249,15 @@ public class LevelTests : GameTest
     {
         StartHunt(0);
         ui.ClickPauseButton();
-        float left = GameManger.Instance.LevelManager_0.LeftTime;
+        float left = GameManger.Instance.LevelManager.LeftTime;
         EngineHost.Run(2f);
         Assert.Equal(GameInUIManager.State.GamePauseState, GameInUIManager.Instance.State_0);
-        Assert.Equal(left, GameManger.Instance.LevelManager_0.LeftTime);
+        Assert.Equal(left, GameManger.Instance.LevelManager.LeftTime);
 
         GameInUIManager.Instance.ReturnPause();
         EngineHost.Run(1f);
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
-        Assert.True(GameManger.Instance.LevelManager_0.LeftTime < left - 0.9f);
+        Assert.True(GameManger.Instance.LevelManager.LeftTime < left - 0.9f);
 
         Input.FeedKey(KeyCode.Escape);
         EngineHost.Frame();
@@ -311,7 +311,7 @@ public class LevelTests : GameTest
         StartHunt(2);
         Animal deer = Target();
         deer.CurrentState.SetState((int)Animal.AnimalState.Stun, 0);
-        EngineHost.Run(PlayerDataManager.float_6 * 1.2f + 1f);
+        EngineHost.Run(PlayerDataManager.StunSeconds * 1.2f + 1f);
         Assert.IsNotType<Stun>(deer.CurrentState);
 
         deer.TestNotifyHitWalk();
@@ -354,7 +354,7 @@ public class LevelTests : GameTest
     public void L6_AThrownGrenadeFliesFreeAndAWeaponChangeBeforeOneIsHeldIsSafe()
     {
         StartHunt(2);
-        Player player = GameManger.Instance.Player_0;
+        Player player = GameManger.Instance.Player;
         player.UseStunGrenade();
         for (int i = 0; i < 30 && player.Weapon_0.Int32_0 != Weapon.THROW_GRENADE_STATE; i++)
         {
@@ -376,7 +376,7 @@ public class LevelTests : GameTest
         StartHunt(2, gameMode: LevelData.GameMode.Wave_Mode);
         EngineHost.Run(10f);
         Assert.Empty(ListedUnity<Animal>.List);
-        Assert.True(GameManger.Instance.LevelManager_0.LeftTime < 50f);
+        Assert.True(GameManger.Instance.LevelManager.LeftTime < 50f);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -385,7 +385,7 @@ public class LevelTests : GameTest
     {
         Assert.True(EngineHost.Start("Main"));
         EngineHost.Run(1f);
-        LevelManager levels = GameManger.Instance.LevelManager_0;
+        LevelManager levels = GameManger.Instance.LevelManager;
         List<LevelData> picks = levels.UpdateRandomMission("Region1");
         // Past every mission's level range, nothing fits.
         PlayerPrefs.SetInt("PlayerLevel", 100);

@@ -305,7 +305,7 @@ public class MenuTests : GameTest
         Tap();
         EngineHost.Run(0.5f);
         Assert.Equal("Level1", Application.loadedLevelName);
-        Assert.Equal(other, GameManger.Instance.LevelManager_0.LevelData_0.LevelName);
+        Assert.Equal(other, GameManger.Instance.LevelManager.LevelData_0.LevelName);
         Assert.Empty(EngineHost.Exceptions);
     }
 
