@@ -248,7 +248,7 @@ public class AchievementManager : Singleton<AchievementManager>
         // Each such call sends the analytics event.
         if (achievementData_0.getGrade < achievementData_0.currentGrade)
         {
-            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_7, achievementData_0.achievementName, achievementData_0.currentGrade.ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_ACHIEVEMENT_EVENT, achievementData_0.achievementName, achievementData_0.currentGrade.ToString());
             return true;
         }
         return false;

@@ -217,7 +217,7 @@ public class GameInUIControl : MonoBehaviour
             AchievementManager.Instance.AddAchievementBattery();
 
             LevelData sLevelData = GameManger.Instance.LevelManager.CurrentLevelData;
-            GameManger.Instance.FlurrySend(GameManger.string_10, GameManger.string_11, sLevelData.LevelName);
+            GameManger.Instance.FlurrySend(GameManger.FLURRY_PROP_USE_EVENTS, GameManger.FLURRY_BATTERY_USE, sLevelData.LevelName);
         }
     }
     #endregion
@@ -262,7 +262,7 @@ public class GameInUIControl : MonoBehaviour
                 AchievementManager.Instance.AddAchievementDrink();
 
                 LevelData sLevelData = GameManger.Instance.LevelManager.CurrentLevelData;
-                GameManger.Instance.FlurrySend(GameManger.string_10, GameManger.string_13, sLevelData.LevelName);
+                GameManger.Instance.FlurrySend(GameManger.FLURRY_PROP_USE_EVENTS, GameManger.FLURRY_DRINK_USE, sLevelData.LevelName);
             }
 
         }

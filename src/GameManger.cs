@@ -11,79 +11,79 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		PLAYING
 	}
 
-	public static string string_0 = "LevelEvents";
+	public static string FLURRY_LEVEL_EVENTS = "LevelEvents";
 
-	public static string string_1 = "WeaponStoreEvents";
+	public static string FLURRY_WEAPON_STORE_EVENTS = "WeaponStoreEvents";
 
-	public static string string_2 = "WeaponUpgradeEvents";
+	public static string FLURRY_WEAPON_UPGRADE_EVENTS = "WeaponUpgradeEvents";
 
-	public static string string_3 = "upgrade_notification_dialog_tips";
+	public static string FLURRY_UPGRADE_NOTIFICATION_TIPS = "upgrade_notification_dialog_tips";
 
-	public static string string_4 = "upgrade_notification_dialog_tips_yes";
+	public static string FLURRY_UPGRADE_NOTIFICATION_TIPS_YES = "upgrade_notification_dialog_tips_yes";
 
-	public static string string_5 = "jump_weapon_import_click";
+	public static string FLURRY_JUMP_WEAPON_IMPORT_CLICK = "jump_weapon_import_click";
 
-	public static string string_6 = "jump_weapon_import_ok";
+	public static string FLURRY_JUMP_WEAPON_IMPORT_OK = "jump_weapon_import_ok";
 
-	public static string string_7 = "AchievementEvent";
+	public static string FLURRY_ACHIEVEMENT_EVENT = "AchievementEvent";
 
-	public static string string_8 = "LimitTimeOfferEvents";
+	public static string FLURRY_LIMIT_TIME_OFFER_EVENTS = "LimitTimeOfferEvents";
 
-	public static string string_9 = "XPEvents";
+	public static string FLURRY_XP_EVENTS = "XPEvents";
 
-	public static string string_10 = "PropUseEvents";
+	public static string FLURRY_PROP_USE_EVENTS = "PropUseEvents";
 
-	public static string string_11 = "battery_use";
+	public static string FLURRY_BATTERY_USE = "battery_use";
 
-	public static string string_12 = "battery_buy";
+	public static string FLURRY_BATTERY_BUY = "battery_buy";
 
-	public static string string_13 = "drink_use";
+	public static string FLURRY_DRINK_USE = "drink_use";
 
-	public static string string_14 = "drink_buy";
+	public static string FLURRY_DRINK_BUY = "drink_buy";
 
-	public static string string_15 = "summoner_use";
+	public static string FLURRY_SUMMONER_USE = "summoner_use";
 
-	public static string string_16 = "summoner_buy";
+	public static string FLURRY_SUMMONER_BUY = "summoner_buy";
 
-	public static string string_17 = "EnergyEvents";
+	public static string FLURRY_ENERGY_EVENTS = "EnergyEvents";
 
-	public static string string_18 = "energy_notification_dialog_tips";
+	public static string FLURRY_ENERGY_NOTIFICATION_TIPS = "energy_notification_dialog_tips";
 
-	public static string string_19 = "energy_notification_dialog_tips_yes";
+	public static string FLURRY_ENERGY_NOTIFICATION_TIPS_YES = "energy_notification_dialog_tips_yes";
 
-	public static string string_20 = "energy_empty_tips";
+	public static string FLURRY_ENERGY_EMPTY_TIPS = "energy_empty_tips";
 
-	public static string string_21 = "jump_energy_buy";
+	public static string FLURRY_JUMP_ENERGY_BUY = "jump_energy_buy";
 
-	public static string string_22 = "energy_buy_Click";
+	public static string FLURRY_ENERGY_BUY_CLICK = "energy_buy_Click";
 
-	public static string string_23 = "energy_buy_ok";
+	public static string FLURRY_ENERGY_BUY_OK = "energy_buy_ok";
 
-	public static string string_24 = "IapEvents";
+	public static string FLURRY_IAP_EVENTS = "IapEvents";
 
-	public static string string_25 = "jump_diamond_direct";
+	public static string FLURRY_JUMP_DIAMOND_DIRECT = "jump_diamond_direct";
 
-	public static string string_26 = "jump_money_direct";
+	public static string FLURRY_JUMP_MONEY_DIRECT = "jump_money_direct";
 
-	public static string string_27 = "jump_diamond_weapon";
+	public static string FLURRY_JUMP_DIAMOND_WEAPON = "jump_diamond_weapon";
 
-	public static string string_28 = "jump_diamond_upgrade";
+	public static string FLURRY_JUMP_DIAMOND_UPGRADE = "jump_diamond_upgrade";
 
-	public static string string_29 = "jump_money_weapon";
+	public static string FLURRY_JUMP_MONEY_WEAPON = "jump_money_weapon";
 
-	public static string string_30 = "jump_money_upgrade";
+	public static string FLURRY_JUMP_MONEY_UPGRADE = "jump_money_upgrade";
 
-	public static string string_31 = "iap_buy_ok";
+	public static string FLURRY_IAP_BUY_OK = "iap_buy_ok";
 
-	public static string string_32 = "iap_buy_click";
+	public static string FLURRY_IAP_BUY_CLICK = "iap_buy_click";
 
-	public static string string_33 = "rate_tips";
+	public static string FLURRY_RATE_TIPS = "rate_tips";
 
-	public static string string_34 = "rate_click";
+	public static string FLURRY_RATE_CLICK = "rate_click";
 
-	public static string string_35 = "more_game_click";
+	public static string FLURRY_MORE_GAME_CLICK = "more_game_click";
 
-	public static string string_36 = "Wild Hunter";
+	public static string NOTIFICATION_TITLE = "Wild Hunter";
 
 	public MenuUIManager.UIState NeedState;
 
@@ -401,14 +401,14 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				}
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager.LevelData_0.missionMode.ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(FLURRY_LEVEL_EVENTS, "level_fail", LevelManager.LevelData_0.missionMode.ToString());
 			}
 			else
 			{
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1, 0.5f, 0f);
 				PlayerDataManager.RemoveGameFaiure();
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager.LevelData_0.missionMode.ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(FLURRY_LEVEL_EVENTS, "level_success", LevelManager.LevelData_0.missionMode.ToString());
 				if (LevelManager.LevelData_0.missionMode == LevelData.MissionMode.CampaignMode || LevelManager.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode || LevelManager.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode)
 				{
 					if (PlayerDataManager.OrderedMissions)
@@ -501,7 +501,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	private void onPurcaseSuccess(string productId)
 	{
-		FlurrySend(string_24, string_31, productId);
+		FlurrySend(FLURRY_IAP_EVENTS, FLURRY_IAP_BUY_OK, productId);
 		for (int i = 0; i < PlayerDataManager.ProductIds.Length; i++)
 		{
 			if (!productId.Equals(PlayerDataManager.ProductIds[i]))
@@ -553,7 +553,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		long num = PlayerDataManager.GetEnergyFullTimes() * 1000L;
 		if (num > 0)
 		{
-			SetNotification(nextNotificationId++, num, string_36, "Your Hunting Pass is completely full.It's time to hunt!");
+			SetNotification(nextNotificationId++, num, NOTIFICATION_TITLE, "Your Hunting Pass is completely full.It's time to hunt!");
 		}
 	}
 
@@ -563,7 +563,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		long num = Singleton<ImportUpdateManager>.Instance.AlramManagerRegister(out updi) * 1000L;
 		if (num > 0)
 		{
-			SetNotification(nextNotificationId++, num, string_36, "Your hunting gear upgrade is finished.");
+			SetNotification(nextNotificationId++, num, NOTIFICATION_TITLE, "Your hunting gear upgrade is finished.");
 		}
 	}
 
@@ -591,7 +591,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		long num = (long)(dateTime2 - DateTime.Now).TotalSeconds * 1000L;
 		if (num > 0)
 		{
-			SetNotification(nextNotificationId++, num, string_36, "Come back, more quests wait you to finish!");
+			SetNotification(nextNotificationId++, num, NOTIFICATION_TITLE, "Come back, more quests wait you to finish!");
 		}
 	}
 

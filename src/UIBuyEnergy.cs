@@ -22,21 +22,21 @@ public class UIBuyEnergy : MonoBehaviour {
     public void ClickBuyEnergy()
     {
         // flurry
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_17, GameManger.string_22, PlayerDataManager.GetPlayerLevel().ToString());
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_ENERGY_EVENTS, GameManger.FLURRY_ENERGY_BUY_CLICK, PlayerDataManager.GetPlayerLevel().ToString());
         int lackPrice = PlayerDataManager.UseCoinsTwo(15);
         // A negative result is the shortfall, so the buy dialog receives it as a positive amount.
         if (lackPrice < 0)
         {
             SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -lackPrice);
             // flurry
-            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_17, GameManger.string_21, PlayerDataManager.GetPlayerLevel().ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_ENERGY_EVENTS, GameManger.FLURRY_JUMP_ENERGY_BUY, PlayerDataManager.GetPlayerLevel().ToString());
         }
         else
         {
             PlayerDataManager.AddFullEnergy();
             SingletonUnity<UITopMenu>.Instance.CloseDialog();
             // flurry
-            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_17, GameManger.string_23, PlayerDataManager.GetPlayerLevel().ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_ENERGY_EVENTS, GameManger.FLURRY_ENERGY_BUY_OK, PlayerDataManager.GetPlayerLevel().ToString());
         }
     }
 

@@ -13,7 +13,7 @@ public class UIFiveStarDialog : MonoBehaviour
         // The rating is recorded before leaving for the store.
         PlayerDataManager.SetShowFiveStarState(1);
         SingletonDontDestoryUnity<GameManger>.Instance.DirectToMarket();
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_34);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_RATE_CLICK);
     }
 
     public void CloseDialog()

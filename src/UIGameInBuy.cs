@@ -28,13 +28,13 @@ public class UIGameInBuy : MonoBehaviour {
                 // One item is added and then used at once through the in-game UI message.
                 PlayerDataManager.AddDrink(1);
                 SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseDrink");
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_10, GameManger.string_14, curData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_PROP_USE_EVENTS, GameManger.FLURRY_DRINK_BUY, curData.LevelName);
             }
             else
             {
                 PlayerDataManager.AddBattery(1);
                 SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseBattery");
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_10, GameManger.string_12, curData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_PROP_USE_EVENTS, GameManger.FLURRY_BATTERY_BUY, curData.LevelName);
             }
         }
     }

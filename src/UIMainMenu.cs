@@ -97,7 +97,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         PlayerDataManager.SetMoreGameTips();
         this.showMoreGameTips();
         SingletonDontDestoryUnity<GameManger>.Instance.DirectToMoreGame();
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_35);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_MORE_GAME_CLICK);
     }
 
     public void ClickOpenSpecialOffer()

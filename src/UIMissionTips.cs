@@ -29,7 +29,7 @@ public class UIMissionTips : MonoBehaviour
         {
             this.CancleClick();
             SingletonUnity<UITopMenu>.Instance.ClickEnergy();
-            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_17, GameManger.string_20, PlayerDataManager.GetPlayerLevel().ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_ENERGY_EVENTS, GameManger.FLURRY_ENERGY_EMPTY_TIPS, PlayerDataManager.GetPlayerLevel().ToString());
             return;
         }
         SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(false);

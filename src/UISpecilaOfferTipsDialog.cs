@@ -25,10 +25,10 @@ public class UISpecilaOfferTipsDialog : MonoBehaviour
 	{
 		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(12);
 
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, pd.packageName, "ClickBuy");
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_LIMIT_TIME_OFFER_EVENTS, pd.packageName, "ClickBuy");
 		if (hasLimitTime)
 		{
-			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, pd.packageName, "Time_" + limitLeftTimeSpan.TotalHours.ToString());
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_LIMIT_TIME_OFFER_EVENTS, pd.packageName, "Time_" + limitLeftTimeSpan.TotalHours.ToString());
 		}
 	}
 
@@ -50,7 +50,7 @@ public class UISpecilaOfferTipsDialog : MonoBehaviour
 
 		// packageData is dereferenced here, so a null argument throws even though the check above
 		// allows it.
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, packageData.packageName, "Open");
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_LIMIT_TIME_OFFER_EVENTS, packageData.packageName, "Open");
 	}
 
 	private void Start()

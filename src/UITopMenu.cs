@@ -126,7 +126,7 @@ public class UITopMenu : SingletonUnity<UITopMenu>
             this.fiveStarDialog = UnityEngine.Object.Instantiate(Resources.Load("UIFiveStarDialog")) as GameObject;
             this.fiveStarDialog.transform.parent = base.transform;
             this.fiveStarDialog.transform.localScale = Vector3.one;
-            game.FlurrySend(GameManger.string_33);
+            game.FlurrySend(GameManger.FLURRY_RATE_TIPS);
         }
     }
 

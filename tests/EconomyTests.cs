@@ -251,7 +251,7 @@ public class EconomyTests : GameTest
         EngineHost.Frame();
         Call("UICloseDialog", "ClickYes");
         Assert.Contains("internalMoreGames()", AndroidJavaObject.Calls);
-        Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("SetNotification(") && c.Contains(", 599000, " + GameManger.string_36 + ", Your Hunting Pass is completely full."));
+        Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("SetNotification(") && c.Contains(", 599000, " + GameManger.NOTIFICATION_TITLE + ", Your Hunting Pass is completely full."));
         Assert.Equal(4, AndroidJavaObject.Calls.FindAll(c => c.StartsWith("SetNotification(")).Count);
         Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Exceptions);
