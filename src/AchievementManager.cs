@@ -30,7 +30,7 @@ public class AchievementManager : Singleton<AchievementManager>
 	private string achievementPlayerPrefsTipsTag = "_tips";
 	
 	//达到某种条件添加对应成就
-	public void AddAchievement(AnimalData animalData_0, LevelData levelData_0, WeaponData weaponData_0, string strData)
+	public void AddAchievement(AnimalData animalData, LevelData levelData, WeaponData weaponData, string strData)
 	{
 		List<AchievementData> dataList = DataManager.GetAchievementList();
 		for (int i = 0; i < dataList.Count; i++)
@@ -38,7 +38,7 @@ public class AchievementManager : Singleton<AchievementManager>
             // SaveAchievementCount sits last in each condition, so the count only grows when type
             // and requirement match. An empty strData means a kill. A non-empty one is an organ
             // hit, which counts only for ANIMAL_ORGAN_COUNT.
-            if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL) && (animalData_0.AnimalName.Contains(dataList[i].achievementRequire1))
+            if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL) && (animalData.AnimalName.Contains(dataList[i].achievementRequire1))
 				 && string.IsNullOrEmpty(strData) && SaveAchievementCount(dataList[i], 1))
             {
                 if (gettingList == null)
@@ -47,7 +47,7 @@ public class AchievementManager : Singleton<AchievementManager>
             }
             // Scene achievements need a non-empty requirement contained in the scene name.
             if (((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_ENVIRONMENT_COUNT) && (string.IsNullOrEmpty(strData)
-				&& (!string.IsNullOrEmpty(dataList[i].achievementRequire1) && levelData_0.ScenceName.Contains(dataList[i].achievementRequire1))
+				&& (!string.IsNullOrEmpty(dataList[i].achievementRequire1) && levelData.ScenceName.Contains(dataList[i].achievementRequire1))
 				&& SaveAchievementCount(dataList[i], 1))))
             {
                 if (gettingList == null)
@@ -55,7 +55,7 @@ public class AchievementManager : Singleton<AchievementManager>
                 gettingList.Add(dataList[i]);
             }
             if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_WEAPON_COUNT) && (string.IsNullOrEmpty(strData)
-				&& (dataList[i].achievementRequire1 == weaponData_0.weaponType.ToString()) && SaveAchievementCount(dataList[i], 1)))
+				&& (dataList[i].achievementRequire1 == weaponData.weaponType.ToString()) && SaveAchievementCount(dataList[i], 1)))
             {
                 if (gettingList == null)
                     gettingList = new List<AchievementData>();
@@ -63,7 +63,7 @@ public class AchievementManager : Singleton<AchievementManager>
             }
 			// Counts only when both the weapon type matches and the animal is a bird.
 			if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_WEAPON_BIRD) && (string.IsNullOrEmpty(strData)
-				&& (dataList[i].achievementRequire1 == weaponData_0.weaponType.ToString()) && (animalData_0.animalType == AnimalType.BIRD) && SaveAchievementCount(dataList[i], 1)))
+				&& (dataList[i].achievementRequire1 == weaponData.weaponType.ToString()) && (animalData.animalType == AnimalType.BIRD) && SaveAchievementCount(dataList[i], 1)))
             {
                 if (gettingList == null)
                     gettingList = new List<AchievementData>();
@@ -79,7 +79,7 @@ public class AchievementManager : Singleton<AchievementManager>
 		}
 	}
 	
-	public void AddAchievementBuyWeapon(WeaponTableData weaponTableData_0)
+	public void AddAchievementBuyWeapon(WeaponTableData weaponTableData)
     {
         // Purchases toast at once instead of queueing.
         List<AchievementData> dataList = DataManager.GetAchievementList();
@@ -92,7 +92,7 @@ public class AchievementManager : Singleton<AchievementManager>
 
             // Counts weapon types at or after Pistol in enum order, so reordering WeaponType
             // changes which purchases count.
-            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_BUY_SPEC) && (weaponTableData_0.WeaponData_0.weaponType >= WeaponData.WeaponType.Pistol)
+            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_BUY_SPEC) && (weaponTableData.WeaponData_0.weaponType >= WeaponData.WeaponType.Pistol)
                 && SaveAchievementCount(dataList[i], 1))
             {
                 showAchievementTips(dataList[i]);
@@ -100,7 +100,7 @@ public class AchievementManager : Singleton<AchievementManager>
         }
     }
 	
-	public void AddAchievementUpgradeWeapon(WeaponTableData weaponTableData_0)
+	public void AddAchievementUpgradeWeapon(WeaponTableData weaponTableData)
     {
         List<AchievementData> dataList = DataManager.GetAchievementList();
         for (int i = 0; i < dataList.Count; i++)
@@ -111,7 +111,7 @@ public class AchievementManager : Singleton<AchievementManager>
             }
 
             // Counts only upgrades for which IsUpgradeFinishData holds.
-            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_UPGRADE_FINISH_COUNT) && weaponTableData_0.IsUpgradeFinishData() 
+            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_UPGRADE_FINISH_COUNT) && weaponTableData.IsUpgradeFinishData() 
                 && SaveAchievementCount(dataList[i], 1))
             {
                 showAchievementTips(dataList[i]);
@@ -119,14 +119,14 @@ public class AchievementManager : Singleton<AchievementManager>
         }
     }
 	
-	public void AddChievementRegionFinish(LevelData levelData_0)
+	public void AddChievementRegionFinish(LevelData levelData)
     {
         List<AchievementData> dataList = DataManager.GetAchievementList();
         for (int i = 0; i < dataList.Count; i++)
         {
             // Here the requirement string contains the region name, the reverse of the animal and
             // scene checks.
-            if ((dataList[i].achievementType == AchievementData.AchievementType.REGION_FINISH) && dataList[i].achievementRequire1.Contains(levelData_0.RegionName)
+            if ((dataList[i].achievementType == AchievementData.AchievementType.REGION_FINISH) && dataList[i].achievementRequire1.Contains(levelData.RegionName)
                 && SaveAchievementCount(dataList[i], 1))
             {
                 showAchievementTips(dataList[i]);
@@ -207,70 +207,70 @@ public class AchievementManager : Singleton<AchievementManager>
         }
     }
 	
-    private void showAchievementTips(AchievementData achievementData_0)
+    private void showAchievementTips(AchievementData achievementData)
     {
         // When this check fails, the tips index is neither set nor saved. A tier already tipped is
         // not tipped again.
-        if (SingletonUnity<UITopMenu>.Exists && SingletonUnity<UITopMenu>.Instance.gameObject.active && achievementData_0.isTips
-            && achievementData_0.currentTipsIndex < achievementData_0.currentGrade)
+        if (SingletonUnity<UITopMenu>.Exists && SingletonUnity<UITopMenu>.Instance.gameObject.active && achievementData.isTips
+            && achievementData.currentTipsIndex < achievementData.currentGrade)
         {
-            SingletonUnity<UITopMenu>.Instance.Toast(achievementData_0, 2f);
-            achievementData_0.currentTipsIndex = achievementData_0.currentGrade;
-            PlayerPrefs.SetInt(achievementData_0.achievementName + achievementPlayerPrefsTipsTag, achievementData_0.currentTipsIndex);
+            SingletonUnity<UITopMenu>.Instance.Toast(achievementData, 2f);
+            achievementData.currentTipsIndex = achievementData.currentGrade;
+            PlayerPrefs.SetInt(achievementData.achievementName + achievementPlayerPrefsTipsTag, achievementData.currentTipsIndex);
         }
     }
 	
 	//保存成就阶段
-	public bool SaveAchievementCount(AchievementData achievementData_0, int addCount)
+	public bool SaveAchievementCount(AchievementData achievementData, int addCount)
     {
-        int num = PlayerPrefs.GetInt(achievementData_0.achievementName, 0) + addCount;
+        int num = PlayerPrefs.GetInt(achievementData.achievementName, 0) + addCount;
         // The stored count stops at the third tier's value.
-        if (num > achievementData_0.gradeThirdValue)
+        if (num > achievementData.gradeThirdValue)
         {
-            num = achievementData_0.gradeThirdValue;
+            num = achievementData.gradeThirdValue;
         }
-        PlayerPrefs.SetInt(achievementData_0.achievementName, num);
-        achievementData_0.count = num;
-        achievementData_0.getGrade = PlayerPrefs.GetInt(achievementData_0.achievementName + achievementPlayerPrefsGradeTag, -1);
-        achievementData_0.currentTipsIndex = PlayerPrefs.GetInt(achievementData_0.achievementName + achievementPlayerPrefsTipsTag, -1);
-        achievementData_0.currentGrade = -1;
+        PlayerPrefs.SetInt(achievementData.achievementName, num);
+        achievementData.count = num;
+        achievementData.getGrade = PlayerPrefs.GetInt(achievementData.achievementName + achievementPlayerPrefsGradeTag, -1);
+        achievementData.currentTipsIndex = PlayerPrefs.GetInt(achievementData.achievementName + achievementPlayerPrefsTipsTag, -1);
+        achievementData.currentGrade = -1;
         // Scans from the top tier down for the highest threshold reached. With GradeValue {10, 50,
         // 100}, a count of 55 gives currentGrade 1. Below 10 it stays -1.
-        for (int i = achievementData_0.achievementGradeCount - 1; i > -1; i--)
+        for (int i = achievementData.achievementGradeCount - 1; i > -1; i--)
         {
-            if (num >= achievementData_0.GradeValue[i])
+            if (num >= achievementData.GradeValue[i])
             {
-                achievementData_0.currentGrade = i;
+                achievementData.currentGrade = i;
                 break;
             }
         }
         // True whenever a reached tier is still unclaimed, not only on the call that crosses it.
         // Each such call sends the analytics event.
-        if (achievementData_0.getGrade < achievementData_0.currentGrade)
+        if (achievementData.getGrade < achievementData.currentGrade)
         {
-            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_ACHIEVEMENT_EVENT, achievementData_0.achievementName, achievementData_0.currentGrade.ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_ACHIEVEMENT_EVENT, achievementData.achievementName, achievementData.currentGrade.ToString());
             return true;
         }
         return false;
     }
 	
 	//得到成就阶段
-	public int GetAchievement(AchievementData achievementData_0)
+	public int GetAchievement(AchievementData achievementData)
     {
-        return Mathf.Max(achievementData_0.currentGrade, achievementData_0.getGrade);
+        return Mathf.Max(achievementData.currentGrade, achievementData.getGrade);
     }
 	
     //得到成就奖励
-    public int GetAchievementReward(AchievementData achievementData_0)
+    public int GetAchievementReward(AchievementData achievementData)
     {
         // Claims one tier. getGrade advances only for a positive reward, yet the grade key is
         // written either way.
-        int num = GetReward(achievementData_0);
+        int num = GetReward(achievementData);
         if (num > 0)
         {
-            achievementData_0.getGrade++;
+            achievementData.getGrade++;
         }
-        PlayerPrefs.SetInt(achievementData_0.achievementName + achievementPlayerPrefsGradeTag, achievementData_0.getGrade);
+        PlayerPrefs.SetInt(achievementData.achievementName + achievementPlayerPrefsGradeTag, achievementData.getGrade);
         return num;
     }
 	
@@ -290,14 +290,14 @@ public class AchievementManager : Singleton<AchievementManager>
         return num;
     }
 	
-	public AchievementState GetAchievementState(AchievementData achievementData_0)
+	public AchievementState GetAchievementState(AchievementData achievementData)
     {
         // WAIT_GET wins over FINISH. FINISH means the last tier index has been claimed.
-        if (achievementData_0.getGrade < achievementData_0.currentGrade)
+        if (achievementData.getGrade < achievementData.currentGrade)
         {
             return AchievementState.WAIT_GET;
         }
-        if (achievementData_0.getGrade >= achievementData_0.achievementGradeCount - 1)
+        if (achievementData.getGrade >= achievementData.achievementGradeCount - 1)
         {
             return AchievementState.FINISH;
         }
@@ -328,29 +328,29 @@ public class AchievementManager : Singleton<AchievementManager>
         return -1;
     }
 	//得到奖励
-	public int GetReward(AchievementData achievementData_0)
+	public int GetReward(AchievementData achievementData)
     {
         // A getGrade of -1 reads RewardValue[0]. After the third tier is claimed the index stays
         // at 2, so RewardValue needs at least three entries.
-        int num = Mathf.Clamp(achievementData_0.getGrade + 1, 0, 2);
-        return achievementData_0.RewardValue[num];
+        int num = Mathf.Clamp(achievementData.getGrade + 1, 0, 2);
+        return achievementData.RewardValue[num];
     }
 	
 	//二进制取出三位成就阶段
-	public static int GetValue(int int_0, int int_1)
+	public static int GetValue(int value, int index)
 	{
 	    // Each field is three bits holding 0 to 7, with field n starting at bit n*3. Example:
 	    // GetValue(43, 1) = (43 >> 3) & 7 = 5.
-	    return (int_0 >> (int_1 * 3)) & 7;
+	    return (value >> (index * 3)) & 7;
 	}
 	
 	//二进制写入三位成就阶段
-	public static int SetValue(int int_0, int int_1, int int_2)
+	public static int SetValue(int value, int index, int grade)
 	{
-	    // int_2 is not masked, so it must be 0 to 7 or it spills into higher fields. Example:
+	    // grade is not masked, so it must be 0 to 7 or it spills into higher fields. Example:
 	    // SetValue(0, 2, 5) = 5 << 6 = 320.
-	    int mask = ~(7 << (int_1 * 3));
-	    return (int_2 << (int_1 * 3)) | (int_0 & mask);
+	    int mask = ~(7 << (index * 3));
+	    return (grade << (index * 3)) | (value & mask);
 	}
 	
 	public void InitAchievement()

@@ -4,11 +4,11 @@ public class DepthTe : MonoBehaviour {
 
 	public Material mat;
 
-	void OnRenderImage(RenderTexture renderTexture_0, RenderTexture renderTexture_1){  
+	void OnRenderImage(RenderTexture source, RenderTexture destination){  
 
 		// Copies the source to the destination through the material; with no material set, the
 		// effect is not applied.
-		Graphics.Blit(renderTexture_0,renderTexture_1,mat);
+		Graphics.Blit(source,destination,mat);
 
 	} 
 

@@ -5,7 +5,7 @@ public class hha : MonoBehaviour
     /// <summary>
     /// Empty hook: nothing is written to the destination texture.
     /// </summary>
-    private void OnRenderImage(RenderTexture renderTexture_0, RenderTexture renderTexture_1)
+    private void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
 
     }
