@@ -184,7 +184,7 @@ public class AchievementManager : Singleton<AchievementManager>
         if (SingletonUnity<UITopMenu>.Exists && SingletonUnity<UITopMenu>.Instance.gameObject.active)
         {
             List<AchievementData> gettingAchievementData = GetGetingAchievementList();
-            int num = -1;
+            int tipIndex = -1;
             if (gettingAchievementData != null)
             {
                 // Every queued entry is marked as tipped at its current tier, but only the last
@@ -193,14 +193,14 @@ public class AchievementManager : Singleton<AchievementManager>
                 {
                     if (gettingAchievementData[i].isTips && gettingAchievementData[i].currentTipsIndex < gettingAchievementData[i].currentGrade)
                     {
-                        num = i;
+                        tipIndex = i;
                     }
                     gettingAchievementData[i].currentTipsIndex = gettingAchievementData[i].currentGrade;
                     PlayerPrefs.SetInt(gettingAchievementData[i].achievementName + achievementPlayerPrefsTipsTag, gettingAchievementData[i].currentTipsIndex);
                 }
-                if (num > -1)
+                if (tipIndex > -1)
                 {
-                    SingletonUnity<UITopMenu>.Instance.Toast(gettingAchievementData[num], 2f);
+                    SingletonUnity<UITopMenu>.Instance.Toast(gettingAchievementData[tipIndex], 2f);
                 }
                 ClearGetingAchievementList();
             }
@@ -223,14 +223,14 @@ public class AchievementManager : Singleton<AchievementManager>
 	//保存成就阶段
 	public bool SaveAchievementCount(AchievementData achievementData, int addCount)
     {
-        int num = PlayerPrefs.GetInt(achievementData.achievementName, 0) + addCount;
+        int count = PlayerPrefs.GetInt(achievementData.achievementName, 0) + addCount;
         // The stored count stops at the third tier's value.
-        if (num > achievementData.gradeThirdValue)
+        if (count > achievementData.gradeThirdValue)
         {
-            num = achievementData.gradeThirdValue;
+            count = achievementData.gradeThirdValue;
         }
-        PlayerPrefs.SetInt(achievementData.achievementName, num);
-        achievementData.count = num;
+        PlayerPrefs.SetInt(achievementData.achievementName, count);
+        achievementData.count = count;
         achievementData.getGrade = PlayerPrefs.GetInt(achievementData.achievementName + achievementPlayerPrefsGradeTag, -1);
         achievementData.currentTipsIndex = PlayerPrefs.GetInt(achievementData.achievementName + achievementPlayerPrefsTipsTag, -1);
         achievementData.currentGrade = -1;
@@ -238,7 +238,7 @@ public class AchievementManager : Singleton<AchievementManager>
         // 100}, a count of 55 gives currentGrade 1. Below 10 it stays -1.
         for (int i = achievementData.achievementGradeCount - 1; i > -1; i--)
         {
-            if (num >= achievementData.GradeValue[i])
+            if (count >= achievementData.GradeValue[i])
             {
                 achievementData.currentGrade = i;
                 break;
@@ -265,29 +265,29 @@ public class AchievementManager : Singleton<AchievementManager>
     {
         // Claims one tier. getGrade advances only for a positive reward, yet the grade key is
         // written either way.
-        int num = GetReward(achievementData);
-        if (num > 0)
+        int reward = GetReward(achievementData);
+        if (reward > 0)
         {
             achievementData.getGrade++;
         }
         PlayerPrefs.SetInt(achievementData.achievementName + achievementPlayerPrefsGradeTag, achievementData.getGrade);
-        return num;
+        return reward;
     }
 	
 	//得到玩得成就，未领取的
 	public int GetAchievementState()
     {
         // Number of achievements with a reached but unclaimed tier.
-        int num = 0;
+        int count = 0;
         List<AchievementData> dataList = DataManager.GetAchievementList();
         for (int i = 0; i < dataList.Count; i++)
         {
             if (GetAchievementState(dataList[i]) == AchievementState.WAIT_GET)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 	
 	public AchievementState GetAchievementState(AchievementData achievementData)
@@ -332,8 +332,8 @@ public class AchievementManager : Singleton<AchievementManager>
     {
         // A getGrade of -1 reads RewardValue[0]. After the third tier is claimed the index stays
         // at 2, so RewardValue needs at least three entries.
-        int num = Mathf.Clamp(achievementData.getGrade + 1, 0, 2);
-        return achievementData.RewardValue[num];
+        int index = Mathf.Clamp(achievementData.getGrade + 1, 0, 2);
+        return achievementData.RewardValue[index];
     }
 	
 	//二进制取出三位成就阶段

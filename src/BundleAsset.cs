@@ -39,10 +39,10 @@ public class BundleAsset : AssetBase
 			this.mName = Path.GetFileNameWithoutExtension(this.mPath);
 			// Path.GetFileNameWithoutExtension does not split on backslashes where they are not
 			// separators, so a leftover directory is cut here.
-			int num = this.mName.LastIndexOf('\\');
-			if (num != -1)
+			int mark = this.mName.LastIndexOf('\\');
+			if (mark != -1)
 			{
-				this.mName = this.mName.Substring(num + 1);
+				this.mName = this.mName.Substring(mark + 1);
 			}
 			if (this.mName.Contains(this.ZipPrefix))
 			{

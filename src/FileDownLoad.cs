@@ -25,7 +25,7 @@ public class FileDownLoad
     private string errorMessage;
     private WebRequest request;
     private WebResponse response;
-    private int timeout = 30000;
+    private int timeout = DefaultTimeout;
 
     public FileDownLoad()
     {

@@ -428,19 +428,19 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 					{
 						List<RegionData> regionDataList = DataManager.GetRegionDataList();
 						string currentRegionName = PlayerDataManager.GetCurrentRegionName();
-						int num = -1;
+						int regionIndex = -1;
 						for (int i = 0; i < regionDataList.Count; i++)
 						{
 							if (regionDataList[i].RegionName == currentRegionName)
 							{
-								num = i;
+								regionIndex = i;
 								break;
 							}
 						}
-						num++;
-						if (num < regionDataList.Count)
+						regionIndex++;
+						if (regionIndex < regionDataList.Count)
 						{
-							PlayerDataManager.SetCurrentRegionState(regionDataList[num].RegionName);
+							PlayerDataManager.SetCurrentRegionState(regionDataList[regionIndex].RegionName);
 						}
 					}
 				}
@@ -515,15 +515,14 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			}
 			if (!productId.Contains("money") && !productId.Contains("diamond"))
 			{
-				string empty = string.Empty;
-				empty = ((!productId.Contains("_499")) ? "Legdary Hunter Pack" : "Newbie Pack");
+				string packageName = ((!productId.Contains("_499")) ? "Legdary Hunter Pack" : "Newbie Pack");
 				if (SingletonUnity<MenuUIManager>.Exists)
 				{
-					SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(empty);
+					SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(packageName);
 				}
 				else
 				{
-					AddBuyPackage(empty);
+					AddBuyPackage(packageName);
 				}
 				continue;
 			}
@@ -550,20 +549,20 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void RegisterEnergyNotification()
 	{
-		long num = PlayerDataManager.GetEnergyFullTimes() * 1000L;
-		if (num > 0)
+		long delayMillis = PlayerDataManager.GetEnergyFullTimes() * 1000L;
+		if (delayMillis > 0)
 		{
-			SetNotification(nextNotificationId++, num, NOTIFICATION_TITLE, "Your Hunting Pass is completely full.It's time to hunt!");
+			SetNotification(nextNotificationId++, delayMillis, NOTIFICATION_TITLE, "Your Hunting Pass is completely full.It's time to hunt!");
 		}
 	}
 
 	public void RegisterImportTimeNotification()
 	{
-		ImportUpdateManager.UpdateWeaponInfo updi = null;
-		long num = Singleton<ImportUpdateManager>.Instance.AlramManagerRegister(out updi) * 1000L;
-		if (num > 0)
+		ImportUpdateManager.UpdateWeaponInfo info = null;
+		long delayMillis = Singleton<ImportUpdateManager>.Instance.AlramManagerRegister(out info) * 1000L;
+		if (delayMillis > 0)
 		{
-			SetNotification(nextNotificationId++, num, NOTIFICATION_TITLE, "Your hunting gear upgrade is finished.");
+			SetNotification(nextNotificationId++, delayMillis, NOTIFICATION_TITLE, "Your hunting gear upgrade is finished.");
 		}
 	}
 
@@ -586,12 +585,12 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void RegisterReturnGameNotification(int days)
 	{
 		DateTime now = DateTime.Now;
-		DateTime dateTime = now.AddDays(days);
-		DateTime dateTime2 = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, 13, 0, 0);
-		long num = (long)(dateTime2 - DateTime.Now).TotalSeconds * 1000L;
-		if (num > 0)
+		DateTime day = now.AddDays(days);
+		DateTime notifyTime = new DateTime(day.Year, day.Month, day.Day, 13, 0, 0);
+		long delayMillis = (long)(notifyTime - DateTime.Now).TotalSeconds * 1000L;
+		if (delayMillis > 0)
 		{
-			SetNotification(nextNotificationId++, num, NOTIFICATION_TITLE, "Come back, more quests wait you to finish!");
+			SetNotification(nextNotificationId++, delayMillis, NOTIFICATION_TITLE, "Come back, more quests wait you to finish!");
 		}
 	}
 
@@ -788,8 +787,8 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			float num = (5000f - currentActivity.Call<float>("internalGetLeftTime")) / 1000f;
-			return (!(num <= 0f)) ? num : 0f;
+			float waitSeconds = (5000f - currentActivity.Call<float>("internalGetLeftTime")) / 1000f;
+			return (!(waitSeconds <= 0f)) ? waitSeconds : 0f;
 		}
 		return 0f;
 	}

@@ -63,7 +63,7 @@ public class TestBackGroundWorker : MonoBehaviour
                     try
                     {
                         long _totalDownLoadData = 0;
-                        byte[] _num = new byte[1024];
+                        byte[] _buffer = new byte[1024];
                         TotalLength = _httpWebResponse.ContentLength;
 
                         // The loop is driven by Content-Length, or runs to the stream's end when
@@ -77,7 +77,7 @@ public class TestBackGroundWorker : MonoBehaviour
                                 break;
                             }
 
-                            int _onceRead = _stream.Read(_num, 0, 1024);
+                            int _onceRead = _stream.Read(_buffer, 0, 1024);
                             // A read of 0 is the stream's end: the whole file without a length,
                             // else the connection closed early, which fails this try.
                             if (_onceRead <= 0)
@@ -88,7 +88,7 @@ public class TestBackGroundWorker : MonoBehaviour
                                 }
                                 throw new IOException("The response ended after " + _totalDownLoadData + " of " + TotalLength + " bytes.");
                             }
-                            _fs.Write(_num, 0, _onceRead);
+                            _fs.Write(_buffer, 0, _onceRead);
                             _totalDownLoadData = _totalDownLoadData + _onceRead;
 
                             int _process = 0;

@@ -8,11 +8,11 @@ public class TestGo : MonoBehaviour
     /// </summary>
     public void Go()
     {
-        LevelData _leve =
+        LevelData levelData =
             SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(
                 "Desert",
                 LevelData.MissionMode.LevelMode);
-        SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(_leve);
+        SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(levelData);
 
         SingletonDontDestoryUnity<GameManger>.Instance.ScenceName = "desert_day1";
         Application.LoadLevel("Empty");
