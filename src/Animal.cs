@@ -346,7 +346,7 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public static bool isCanStartAttack(Animal animal)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState != LevelManager.LevelState.Playing)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState != LevelManager.LevelState.Playing)
         {
             return false;
         }
@@ -594,7 +594,7 @@ public class Animal : ListedUnity<Animal>
     /// </summary>
     public void InitAttackPlayer()
     {
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLevelData;
         mAttackPlayer = false;
         if (levelData.attackPlayerValue > -1 && mAnimalData.attackChance > -1)
         {
@@ -654,7 +654,7 @@ public class Animal : ListedUnity<Animal>
         mHitPending = true;
         if (mHealth <= 0f && !isHasShadowEyeList)
         {
-            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+            LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
             if (levelManager.isNeedStartLastCamera(new LevelManager.AllShotInfo(this)))
             {
                 isHasShadowEyeList = true;
@@ -767,7 +767,7 @@ public class Animal : ListedUnity<Animal>
     public void SetAnimalData(AnimalData animalData)
     {
         mAnimalData = animalData;
-        mIsTarget = animalData.AnimalName == SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLevelData.target;
+        mIsTarget = animalData.AnimalName == SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLevelData.target;
     }
 
     /// <summary>

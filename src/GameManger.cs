@@ -11,79 +11,79 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		PLAYING
 	}
 
-	public static string string_0 = "LevelEvents";
+	public static string FLURRY_LEVEL_EVENTS = "LevelEvents";
 
-	public static string string_1 = "WeaponStoreEvents";
+	public static string FLURRY_WEAPON_STORE_EVENTS = "WeaponStoreEvents";
 
-	public static string string_2 = "WeaponUpgradeEvents";
+	public static string FLURRY_WEAPON_UPGRADE_EVENTS = "WeaponUpgradeEvents";
 
-	public static string string_3 = "upgrade_notification_dialog_tips";
+	public static string FLURRY_UPGRADE_NOTIFICATION_TIPS = "upgrade_notification_dialog_tips";
 
-	public static string string_4 = "upgrade_notification_dialog_tips_yes";
+	public static string FLURRY_UPGRADE_NOTIFICATION_TIPS_YES = "upgrade_notification_dialog_tips_yes";
 
-	public static string string_5 = "jump_weapon_import_click";
+	public static string FLURRY_JUMP_WEAPON_IMPORT_CLICK = "jump_weapon_import_click";
 
-	public static string string_6 = "jump_weapon_import_ok";
+	public static string FLURRY_JUMP_WEAPON_IMPORT_OK = "jump_weapon_import_ok";
 
-	public static string string_7 = "AchievementEvent";
+	public static string FLURRY_ACHIEVEMENT_EVENT = "AchievementEvent";
 
-	public static string string_8 = "LimitTimeOfferEvents";
+	public static string FLURRY_LIMIT_TIME_OFFER_EVENTS = "LimitTimeOfferEvents";
 
-	public static string string_9 = "XPEvents";
+	public static string FLURRY_XP_EVENTS = "XPEvents";
 
-	public static string string_10 = "PropUseEvents";
+	public static string FLURRY_PROP_USE_EVENTS = "PropUseEvents";
 
-	public static string string_11 = "battery_use";
+	public static string FLURRY_BATTERY_USE = "battery_use";
 
-	public static string string_12 = "battery_buy";
+	public static string FLURRY_BATTERY_BUY = "battery_buy";
 
-	public static string string_13 = "drink_use";
+	public static string FLURRY_DRINK_USE = "drink_use";
 
-	public static string string_14 = "drink_buy";
+	public static string FLURRY_DRINK_BUY = "drink_buy";
 
-	public static string string_15 = "summoner_use";
+	public static string FLURRY_SUMMONER_USE = "summoner_use";
 
-	public static string string_16 = "summoner_buy";
+	public static string FLURRY_SUMMONER_BUY = "summoner_buy";
 
-	public static string string_17 = "EnergyEvents";
+	public static string FLURRY_ENERGY_EVENTS = "EnergyEvents";
 
-	public static string string_18 = "energy_notification_dialog_tips";
+	public static string FLURRY_ENERGY_NOTIFICATION_TIPS = "energy_notification_dialog_tips";
 
-	public static string string_19 = "energy_notification_dialog_tips_yes";
+	public static string FLURRY_ENERGY_NOTIFICATION_TIPS_YES = "energy_notification_dialog_tips_yes";
 
-	public static string string_20 = "energy_empty_tips";
+	public static string FLURRY_ENERGY_EMPTY_TIPS = "energy_empty_tips";
 
-	public static string string_21 = "jump_energy_buy";
+	public static string FLURRY_JUMP_ENERGY_BUY = "jump_energy_buy";
 
-	public static string string_22 = "energy_buy_Click";
+	public static string FLURRY_ENERGY_BUY_CLICK = "energy_buy_Click";
 
-	public static string string_23 = "energy_buy_ok";
+	public static string FLURRY_ENERGY_BUY_OK = "energy_buy_ok";
 
-	public static string string_24 = "IapEvents";
+	public static string FLURRY_IAP_EVENTS = "IapEvents";
 
-	public static string string_25 = "jump_diamond_direct";
+	public static string FLURRY_JUMP_DIAMOND_DIRECT = "jump_diamond_direct";
 
-	public static string string_26 = "jump_money_direct";
+	public static string FLURRY_JUMP_MONEY_DIRECT = "jump_money_direct";
 
-	public static string string_27 = "jump_diamond_weapon";
+	public static string FLURRY_JUMP_DIAMOND_WEAPON = "jump_diamond_weapon";
 
-	public static string string_28 = "jump_diamond_upgrade";
+	public static string FLURRY_JUMP_DIAMOND_UPGRADE = "jump_diamond_upgrade";
 
-	public static string string_29 = "jump_money_weapon";
+	public static string FLURRY_JUMP_MONEY_WEAPON = "jump_money_weapon";
 
-	public static string string_30 = "jump_money_upgrade";
+	public static string FLURRY_JUMP_MONEY_UPGRADE = "jump_money_upgrade";
 
-	public static string string_31 = "iap_buy_ok";
+	public static string FLURRY_IAP_BUY_OK = "iap_buy_ok";
 
-	public static string string_32 = "iap_buy_click";
+	public static string FLURRY_IAP_BUY_CLICK = "iap_buy_click";
 
-	public static string string_33 = "rate_tips";
+	public static string FLURRY_RATE_TIPS = "rate_tips";
 
-	public static string string_34 = "rate_click";
+	public static string FLURRY_RATE_CLICK = "rate_click";
 
-	public static string string_35 = "more_game_click";
+	public static string FLURRY_MORE_GAME_CLICK = "more_game_click";
 
-	public static string string_36 = "Wild Hunter";
+	public static string NOTIFICATION_TITLE = "Wild Hunter";
 
 	public MenuUIManager.UIState NeedState;
 
@@ -102,15 +102,15 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	private Player player;
 
-	public static AndroidJavaObject androidJavaObject_0;
+	public static AndroidJavaObject currentActivity;
 
 	public static bool bool_0;
 
-	public static AndroidJavaClass androidJavaClass_0;
+	public static AndroidJavaClass unityPlayerClass;
 
 	private static int nextNotificationId;
 
-	public LevelManager LevelManager_0
+	public LevelManager LevelManager
 	{
 		get
 		{
@@ -118,7 +118,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		}
 	}
 
-	public Player Player_0
+	public Player Player
 	{
 		get
 		{
@@ -126,7 +126,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		}
 	}
 
-	public string String_0
+	public string NextSceneName
 	{
 		get
 		{
@@ -215,18 +215,18 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void ClearNotification(int id)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[1] { id };
-			androidJavaObject_0.Call("CancelNotification", args);
+			currentActivity.Call("CancelNotification", args);
 		}
 	}
 
 	public void CreateBilling()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalStartBilling");
+			currentActivity.Call("internalStartBilling");
 		}
 	}
 
@@ -244,33 +244,33 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void DirectToMarket()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalDirectToMarket");
+			currentActivity.Call("internalDirectToMarket");
 		}
 	}
 
 	public void DirectToMoreGame()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalMoreGames");
+			currentActivity.Call("internalMoreGames");
 		}
 	}
 
 	public void DisableFeatureView()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalHideFeatureView");
+			currentActivity.Call("internalHideFeatureView");
 		}
 	}
 
 	public void DisableFullScreenExit()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalHideFullScreenSmall");
+			currentActivity.Call("internalHideFullScreenSmall");
 		}
 	}
 
@@ -283,13 +283,13 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		gameState = GameState.NONE;
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
-		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
+		if (LevelManager.CurrentLeveState == LevelManager.LevelState.Won)
 		{
-			LevelManager_0.CurrentLevelData = LevelManager_0.GetNextLevelData(LevelManager_0.CurrentLevelData);
+			LevelManager.CurrentLevelData = LevelManager.GetNextLevelData(LevelManager.CurrentLevelData);
 		}
 		NeedState = MenuUIManager.UIState.ShowMissionState;
 		UnloadResources();
-		String_0 = "Main";
+		NextSceneName = "Main";
 		Application.LoadLevel("Empty");
 	}
 
@@ -297,48 +297,48 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		gameState = GameState.NONE;
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
-		if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.Won)
+		if (LevelManager.CurrentLeveState == LevelManager.LevelState.Won)
 		{
-			LevelManager_0.CurrentLevelData = LevelManager_0.GetNextLevelData(LevelManager_0.CurrentLevelData);
+			LevelManager.CurrentLevelData = LevelManager.GetNextLevelData(LevelManager.CurrentLevelData);
 		}
 		NeedState = uiState;
 		UnloadResources();
-		String_0 = "Main";
+		NextSceneName = "Main";
 		Application.LoadLevel("Empty");
 	}
 
 	public void FlurrySend(string eventName)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[1] { eventName };
-			androidJavaObject_0.Call("flurrySend", args);
+			currentActivity.Call("flurrySend", args);
 		}
 	}
 
 	public void FlurrySend(string eventName, string paramName, string paramValue)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[3] { eventName, paramName, paramValue };
-			androidJavaObject_0.Call("flurrySendMap", args);
+			currentActivity.Call("flurrySendMap", args);
 		}
 	}
 
 	public long GetElapsedRealTime()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			return androidJavaObject_0.Call<long>("getElapsedRealTime");
+			return currentActivity.Call<long>("getElapsedRealTime");
 		}
 		return -1L;
 	}
 
 	public long GetServerTime()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			return androidJavaObject_0.Call<long>("getServerTime");
+			return currentActivity.Call<long>("getServerTime");
 		}
 		return -1L;
 	}
@@ -350,24 +350,24 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void InitPlatform()
 	{
-		androidJavaClass_0 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		androidJavaObject_0 = androidJavaClass_0.GetStatic<AndroidJavaObject>("currentActivity");
+		unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 	}
 
 	public bool IsFullScreenSmallShowing()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			return androidJavaObject_0.Call<bool>("internalIsFullScreenSmallShowing");
+			return currentActivity.Call<bool>("internalIsFullScreenSmallShowing");
 		}
 		return false;
 	}
 
 	public bool IsFulScreenSmallReady()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			return androidJavaObject_0.Call<bool>("internalIsFulScreenSmallReady");
+			return currentActivity.Call<bool>("internalIsFulScreenSmallReady");
 		}
 		return false;
 	}
@@ -376,7 +376,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		if (PlayerDataManager.GetGameHelper() > 2)
 		{
-			PlayerDataManager.int_16++;
+			PlayerDataManager.EndedMissionCount++;
 		}
 		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_15, 0.5f);
 		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_16, 0.5f);
@@ -387,11 +387,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			if (levelState != LevelManager.LevelState.Won)
 			{
 				PlayerDataManager.AddGameFaiure();
-				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.CurrentLevelData.LevelName == PlayerDataManager.string_43 || LevelManager_0.CurrentLevelData.LevelName == PlayerDataManager.string_44 || LevelManager_0.CurrentLevelData.LevelName == PlayerDataManager.string_45))
+				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager.CurrentLevelData.LevelName == PlayerDataManager.TutorialTruckLevel || LevelManager.CurrentLevelData.LevelName == PlayerDataManager.TutorialShotLevel || LevelManager.CurrentLevelData.LevelName == PlayerDataManager.TutorialThermalLevel))
 				{
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameHelpOverState);
 				}
-				else if (LevelManager_0.CurrentLevelData.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+				else if (LevelManager.CurrentLevelData.goal != 1 && LevelManager.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 				{
 					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePreOverState);
@@ -401,53 +401,53 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				}
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager_0.CurrentLevelData.missionMode.ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(FLURRY_LEVEL_EVENTS, "level_fail", LevelManager.CurrentLevelData.missionMode.ToString());
 			}
 			else
 			{
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1, 0.5f, 0f);
 				PlayerDataManager.RemoveGameFaiure();
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager_0.CurrentLevelData.missionMode.ToString());
-				if (LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.CampaignMode || LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.SpecialMode || LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.ChallengeMode)
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(FLURRY_LEVEL_EVENTS, "level_success", LevelManager.CurrentLevelData.missionMode.ToString());
+				if (LevelManager.CurrentLevelData.missionMode == LevelData.MissionMode.CampaignMode || LevelManager.CurrentLevelData.missionMode == LevelData.MissionMode.SpecialMode || LevelManager.CurrentLevelData.missionMode == LevelData.MissionMode.ChallengeMode)
 				{
-					if (PlayerDataManager.bool_6)
+					if (PlayerDataManager.OrderedMissions)
 					{
-						PlayerDataManager.AddRegionLevelName(LevelManager_0.CurrentLevelData.RegionName + LevelManager_0.CurrentLevelData.missionMode);
+						PlayerDataManager.AddRegionLevelName(LevelManager.CurrentLevelData.RegionName + LevelManager.CurrentLevelData.missionMode);
 					}
 					else
 					{
-						LevelManager_0.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager_0.CurrentLevelData);
+						LevelManager.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager.CurrentLevelData);
 					}
 				}
-				else if (LevelManager_0.CurrentLevelData.missionMode == LevelData.MissionMode.LevelMode)
+				else if (LevelManager.CurrentLevelData.missionMode == LevelData.MissionMode.LevelMode)
 				{
-					PlayerDataManager.AddRegionLevelName(LevelManager_0.CurrentLevelData.RegionName + LevelManager_0.CurrentLevelData.missionMode);
-					Singleton<AchievementManager>.Instance.AddChievementRegionFinish(LevelManager_0.CurrentLevelData);
-					if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.CurrentLevelData.RegionName, LevelData.MissionMode.LevelMode) == null)
+					PlayerDataManager.AddRegionLevelName(LevelManager.CurrentLevelData.RegionName + LevelManager.CurrentLevelData.missionMode);
+					Singleton<AchievementManager>.Instance.AddChievementRegionFinish(LevelManager.CurrentLevelData);
+					if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(LevelManager.CurrentLevelData.RegionName, LevelData.MissionMode.LevelMode) == null)
 					{
 						List<RegionData> regionDataList = DataManager.GetRegionDataList();
 						string currentRegionName = PlayerDataManager.GetCurrentRegionName();
-						int num = -1;
+						int regionIndex = -1;
 						for (int i = 0; i < regionDataList.Count; i++)
 						{
 							if (regionDataList[i].RegionName == currentRegionName)
 							{
-								num = i;
+								regionIndex = i;
 								break;
 							}
 						}
-						num++;
-						if (num < regionDataList.Count)
+						regionIndex++;
+						if (regionIndex < regionDataList.Count)
 						{
-							PlayerDataManager.SetCurrentRegionState(regionDataList[num].RegionName);
+							PlayerDataManager.SetCurrentRegionState(regionDataList[regionIndex].RegionName);
 						}
 					}
 				}
 			}
-			if (Player_0 != null)
+			if (Player != null)
 			{
-				Player_0.LevelEnd();
+				Player.LevelEnd();
 			}
 		}
 		SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
@@ -501,10 +501,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	private void onPurcaseSuccess(string productId)
 	{
-		FlurrySend(string_24, string_31, productId);
-		for (int i = 0; i < PlayerDataManager.string_46.Length; i++)
+		FlurrySend(FLURRY_IAP_EVENTS, FLURRY_IAP_BUY_OK, productId);
+		for (int i = 0; i < PlayerDataManager.ProductIds.Length; i++)
 		{
-			if (!productId.Equals(PlayerDataManager.string_46[i]))
+			if (!productId.Equals(PlayerDataManager.ProductIds[i]))
 			{
 				continue;
 			}
@@ -515,25 +515,24 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			}
 			if (!productId.Contains("money") && !productId.Contains("diamond"))
 			{
-				string empty = string.Empty;
-				empty = ((!productId.Contains("_499")) ? "Legdary Hunter Pack" : "Newbie Pack");
+				string packageName = ((!productId.Contains("_499")) ? "Legdary Hunter Pack" : "Newbie Pack");
 				if (SingletonUnity<MenuUIManager>.Exists)
 				{
-					SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(empty);
+					SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(packageName);
 				}
 				else
 				{
-					AddBuyPackage(empty);
+					AddBuyPackage(packageName);
 				}
 				continue;
 			}
 			if (productId.Contains("money"))
 			{
-				PlayerDataManager.AddCoinsOne(PlayerDataManager.int_23[i]);
+				PlayerDataManager.AddCoinsOne(PlayerDataManager.CoinPriceLevel[i]);
 			}
 			else
 			{
-				PlayerDataManager.AddConisTwo(PlayerDataManager.int_22[i - 6]);
+				PlayerDataManager.AddConisTwo(PlayerDataManager.DiamondPriceLevel[i - 6]);
 			}
 			PlayerDataManager.Save();
 		}
@@ -541,29 +540,29 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void Purchase(int productIndex)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			object[] args = new object[1] { PlayerDataManager.string_46[productIndex] };
-			androidJavaObject_0.Call("internalPurchase", args);
+			object[] args = new object[1] { PlayerDataManager.ProductIds[productIndex] };
+			currentActivity.Call("internalPurchase", args);
 		}
 	}
 
 	public void RegisterEnergyNotification()
 	{
-		long num = PlayerDataManager.GetEnergyFullTimes() * 1000L;
-		if (num > 0)
+		long delayMillis = PlayerDataManager.GetEnergyFullTimes() * 1000L;
+		if (delayMillis > 0)
 		{
-			SetNotification(nextNotificationId++, num, string_36, "Your Hunting Pass is completely full.It's time to hunt!");
+			SetNotification(nextNotificationId++, delayMillis, NOTIFICATION_TITLE, "Your Hunting Pass is completely full.It's time to hunt!");
 		}
 	}
 
 	public void RegisterImportTimeNotification()
 	{
-		ImportUpdateManager.UpdateWeaponInfo updi = null;
-		long num = Singleton<ImportUpdateManager>.Instance.AlramManagerRegister(out updi) * 1000L;
-		if (num > 0)
+		ImportUpdateManager.UpdateWeaponInfo info = null;
+		long delayMillis = Singleton<ImportUpdateManager>.Instance.AlramManagerRegister(out info) * 1000L;
+		if (delayMillis > 0)
 		{
-			SetNotification(nextNotificationId++, num, string_36, "Your hunting gear upgrade is finished.");
+			SetNotification(nextNotificationId++, delayMillis, NOTIFICATION_TITLE, "Your hunting gear upgrade is finished.");
 		}
 	}
 
@@ -586,12 +585,12 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void RegisterReturnGameNotification(int days)
 	{
 		DateTime now = DateTime.Now;
-		DateTime dateTime = now.AddDays(days);
-		DateTime dateTime2 = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, 13, 0, 0);
-		long num = (long)(dateTime2 - DateTime.Now).TotalSeconds * 1000L;
-		if (num > 0)
+		DateTime day = now.AddDays(days);
+		DateTime notifyTime = new DateTime(day.Year, day.Month, day.Day, 13, 0, 0);
+		long delayMillis = (long)(notifyTime - DateTime.Now).TotalSeconds * 1000L;
+		if (delayMillis > 0)
 		{
-			SetNotification(nextNotificationId++, num, string_36, "Come back, more quests wait you to finish!");
+			SetNotification(nextNotificationId++, delayMillis, NOTIFICATION_TITLE, "Come back, more quests wait you to finish!");
 		}
 	}
 
@@ -618,10 +617,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		NeedState = MenuUIManager.UIState.MainMenuState;
-		LevelManager_0.CurrentLevelData = levelData;
+		LevelManager.CurrentLevelData = levelData;
 		PlayerDataManager.UsePlayerEnergy(levelData.energyCost, false);
-		String_0 = LevelManager_0.CurrentLevelData.ScenceName;
-		PlayerDataManager.string_40 = string.Empty;
+		NextSceneName = LevelManager.CurrentLevelData.ScenceName;
+		PlayerDataManager.UseAgainLevelName = string.Empty;
 		if (SingletonUnity<MenuUIManager>.Exists)
 		{
 			SingletonUnity<MenuUIManager>.Instance.SetEventDisEnable();
@@ -636,56 +635,56 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void SetNext()
 	{
 		SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
-		LevelManager_0.CurrentLevelData = LevelManager_0.GetNextLevelData(LevelManager_0.CurrentLevelData);
+		LevelManager.CurrentLevelData = LevelManager.GetNextLevelData(LevelManager.CurrentLevelData);
 		NeedState = MenuUIManager.UIState.ShowWeaponState;
-		String_0 = "Main";
+		NextSceneName = "Main";
 		UnloadResources();
 		Application.LoadLevel("Empty");
 	}
 
 	public void SetNotification(int id, long delayMillis, string title, string message)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[4] { id, delayMillis, title, message };
-			androidJavaObject_0.Call("SetNotification", args);
+			currentActivity.Call("SetNotification", args);
 		}
 	}
 
 	public void showFeatureView(int position)
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
 			object[] args = new object[1] { position };
-			androidJavaObject_0.Call("internalShowFeatureView", args);
+			currentActivity.Call("internalShowFeatureView", args);
 		}
 	}
 
 	public void ShowFullScreen()
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
-			androidJavaObject_0.Call("internalHideFakeLoading");
+			currentActivity.Call("internalHideFakeLoading");
 		}
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			androidJavaObject_0.Call("interalShowFullScreen");
+			currentActivity.Call("interalShowFullScreen");
 		}
 	}
 
 	public void ShowFullScreenExit()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			androidJavaObject_0.Call("interalShowFullScreenExit");
+			currentActivity.Call("interalShowFullScreenExit");
 		}
 	}
 
 	public void ShowGameInFullScreen()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			androidJavaObject_0.Call("interalShowFullScreen");
+			currentActivity.Call("interalShowFullScreen");
 		}
 	}
 
@@ -711,7 +710,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		EndCaseCamera();
 		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
-		LevelManager_0.StartLevel();
+		LevelManager.StartLevel();
 		gameState = GameState.PLAYING;
 		player.SetWeaponIn();
 	}
@@ -730,10 +729,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void Toatast(string text)
 	{
-		if (androidJavaObject_0 != null)
+		if (currentActivity != null)
 		{
 			object[] args = new object[1] { text };
-			androidJavaObject_0.Call("internalShowTotal", args);
+			currentActivity.Call("internalShowTotal", args);
 		}
 	}
 
@@ -770,7 +769,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	{
 		if (gameState == GameState.PLAYING)
 		{
-			LevelManager_0.Update();
+			LevelManager.Update();
 		}
 	}
 
@@ -786,10 +785,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public float WaitTime()
 	{
-		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
 		{
-			float num = (5000f - androidJavaObject_0.Call<float>("internalGetLeftTime")) / 1000f;
-			return (!(num <= 0f)) ? num : 0f;
+			float waitSeconds = (5000f - currentActivity.Call<float>("internalGetLeftTime")) / 1000f;
+			return (!(waitSeconds <= 0f)) ? waitSeconds : 0f;
 		}
 		return 0f;
 	}

@@ -8,11 +8,11 @@ public class TestGo : MonoBehaviour
     /// </summary>
     public void Go()
     {
-        LevelData _leve =
-            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(
+        LevelData levelData =
+            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(
                 "Desert",
                 LevelData.MissionMode.LevelMode);
-        SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(_leve);
+        SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(levelData);
 
         SingletonDontDestoryUnity<GameManger>.Instance.ScenceName = "desert_day1";
         Application.LoadLevel("Empty");

@@ -96,7 +96,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         PlayerDataManager.SetMoreGameTips();
         this.showMoreGameTips();
         SingletonDontDestoryUnity<GameManger>.Instance.DirectToMoreGame();
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_35);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FLURRY_MORE_GAME_CLICK);
     }
 
     public void ClickOpenSpecialOffer()
@@ -123,7 +123,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
-            LevelData currentMissionByMode = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
+            LevelData currentMissionByMode = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(), LevelData.MissionMode.LevelMode);
             SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(currentMissionByMode, 0.001f);
         }
         else
