@@ -102,7 +102,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	private Player player;
 
-	public static AndroidJavaObject currentActivity;
+	public static AndroidJavaObject androidJavaObject_0;
 
 	public static bool bool_0;
 
@@ -215,18 +215,18 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void ClearNotification(int id)
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
 			object[] args = new object[1] { id };
-			currentActivity.Call("CancelNotification", args);
+			androidJavaObject_0.Call("CancelNotification", args);
 		}
 	}
 
 	public void CreateBilling()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			currentActivity.Call("internalStartBilling");
+			androidJavaObject_0.Call("internalStartBilling");
 		}
 	}
 
@@ -244,33 +244,33 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void DirectToMarket()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			currentActivity.Call("internalDirectToMarket");
+			androidJavaObject_0.Call("internalDirectToMarket");
 		}
 	}
 
 	public void DirectToMoreGame()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			currentActivity.Call("internalMoreGames");
+			androidJavaObject_0.Call("internalMoreGames");
 		}
 	}
 
 	public void DisableFeatureView()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			currentActivity.Call("internalHideFeatureView");
+			androidJavaObject_0.Call("internalHideFeatureView");
 		}
 	}
 
 	public void DisableFullScreenExit()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			currentActivity.Call("internalHideFullScreenSmall");
+			androidJavaObject_0.Call("internalHideFullScreenSmall");
 		}
 	}
 
@@ -309,36 +309,36 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void FlurrySend(string eventName)
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
 			object[] args = new object[1] { eventName };
-			currentActivity.Call("flurrySend", args);
+			androidJavaObject_0.Call("flurrySend", args);
 		}
 	}
 
 	public void FlurrySend(string eventName, string paramName, string paramValue)
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
 			object[] args = new object[3] { eventName, paramName, paramValue };
-			currentActivity.Call("flurrySendMap", args);
+			androidJavaObject_0.Call("flurrySendMap", args);
 		}
 	}
 
 	public long GetElapsedRealTime()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			return currentActivity.Call<long>("getElapsedRealTime");
+			return androidJavaObject_0.Call<long>("getElapsedRealTime");
 		}
 		return -1L;
 	}
 
 	public long GetServerTime()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			return currentActivity.Call<long>("getServerTime");
+			return androidJavaObject_0.Call<long>("getServerTime");
 		}
 		return -1L;
 	}
@@ -351,23 +351,23 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	public void InitPlatform()
 	{
 		unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+		androidJavaObject_0 = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 	}
 
 	public bool IsFullScreenSmallShowing()
 	{
-		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
+		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
 		{
-			return currentActivity.Call<bool>("internalIsFullScreenSmallShowing");
+			return androidJavaObject_0.Call<bool>("internalIsFullScreenSmallShowing");
 		}
 		return false;
 	}
 
 	public bool IsFulScreenSmallReady()
 	{
-		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
+		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
 		{
-			return currentActivity.Call<bool>("internalIsFulScreenSmallReady");
+			return androidJavaObject_0.Call<bool>("internalIsFulScreenSmallReady");
 		}
 		return false;
 	}
@@ -502,9 +502,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 	private void onPurcaseSuccess(string productId)
 	{
 		FlurrySend(FLURRY_IAP_EVENTS, FLURRY_IAP_BUY_OK, productId);
-		for (int i = 0; i < PlayerDataManager.ProductIds.Length; i++)
+		for (int i = 0; i < PlayerDataManager.string_46.Length; i++)
 		{
-			if (!productId.Equals(PlayerDataManager.ProductIds[i]))
+			if (!productId.Equals(PlayerDataManager.string_46[i]))
 			{
 				continue;
 			}
@@ -515,24 +515,25 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			}
 			if (!productId.Contains("money") && !productId.Contains("diamond"))
 			{
-				string packageName = ((!productId.Contains("_499")) ? "Legdary Hunter Pack" : "Newbie Pack");
+				string empty = string.Empty;
+				empty = ((!productId.Contains("_499")) ? "Legdary Hunter Pack" : "Newbie Pack");
 				if (SingletonUnity<MenuUIManager>.Exists)
 				{
-					SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(packageName);
+					SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(empty);
 				}
 				else
 				{
-					AddBuyPackage(packageName);
+					AddBuyPackage(empty);
 				}
 				continue;
 			}
 			if (productId.Contains("money"))
 			{
-				PlayerDataManager.AddCoinsOne(PlayerDataManager.CoinPriceLevel[i]);
+				PlayerDataManager.AddCoinsOne(PlayerDataManager.int_23[i]);
 			}
 			else
 			{
-				PlayerDataManager.AddConisTwo(PlayerDataManager.DiamondPriceLevel[i - 6]);
+				PlayerDataManager.AddConisTwo(PlayerDataManager.int_22[i - 6]);
 			}
 			PlayerDataManager.Save();
 		}
@@ -540,10 +541,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void Purchase(int productIndex)
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			object[] args = new object[1] { PlayerDataManager.ProductIds[productIndex] };
-			currentActivity.Call("internalPurchase", args);
+			object[] args = new object[1] { PlayerDataManager.string_46[productIndex] };
+			androidJavaObject_0.Call("internalPurchase", args);
 		}
 	}
 
@@ -644,47 +645,47 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void SetNotification(int id, long delayMillis, string title, string message)
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
 			object[] args = new object[4] { id, delayMillis, title, message };
-			currentActivity.Call("SetNotification", args);
+			androidJavaObject_0.Call("SetNotification", args);
 		}
 	}
 
 	public void showFeatureView(int position)
 	{
-		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
+		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
 		{
 			object[] args = new object[1] { position };
-			currentActivity.Call("internalShowFeatureView", args);
+			androidJavaObject_0.Call("internalShowFeatureView", args);
 		}
 	}
 
 	public void ShowFullScreen()
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
-			currentActivity.Call("internalHideFakeLoading");
+			androidJavaObject_0.Call("internalHideFakeLoading");
 		}
-		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
+		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
 		{
-			currentActivity.Call("interalShowFullScreen");
+			androidJavaObject_0.Call("interalShowFullScreen");
 		}
 	}
 
 	public void ShowFullScreenExit()
 	{
-		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
+		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
 		{
-			currentActivity.Call("interalShowFullScreenExit");
+			androidJavaObject_0.Call("interalShowFullScreenExit");
 		}
 	}
 
 	public void ShowGameInFullScreen()
 	{
-		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
+		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
 		{
-			currentActivity.Call("interalShowFullScreen");
+			androidJavaObject_0.Call("interalShowFullScreen");
 		}
 	}
 
@@ -729,10 +730,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public void Toatast(string text)
 	{
-		if (currentActivity != null)
+		if (androidJavaObject_0 != null)
 		{
 			object[] args = new object[1] { text };
-			currentActivity.Call("internalShowTotal", args);
+			androidJavaObject_0.Call("internalShowTotal", args);
 		}
 	}
 
@@ -785,9 +786,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 
 	public float WaitTime()
 	{
-		if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
+		if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
 		{
-			float waitSeconds = (5000f - currentActivity.Call<float>("internalGetLeftTime")) / 1000f;
+			float waitSeconds = (5000f - androidJavaObject_0.Call<float>("internalGetLeftTime")) / 1000f;
 			return (!(waitSeconds <= 0f)) ? waitSeconds : 0f;
 		}
 		return 0f;

@@ -17,7 +17,9 @@ public static class PlayerDataManager
     /// Product ids: 0..5 cash packs, 6..11 diamond packs, 12 the Newbie Pack ("_499"), 13 the
     /// Legendary Hunter Pack.
     /// </summary>
-    public static string[] ProductIds = { "money_199", "money_499", "money_999", "money_1999", "money_4999", "money_9999", "diamond_199", "diamond_499", "diamond_999", "diamond_1999", "diamond_4999", "diamond_9999", "newbie_pack_499", "legendary_pack_999" };
+    public static string[] string_46 = { "money_199", "money_499", "money_999", "money_1999", "money_4999", "money_9999", "diamond_199", "diamond_499", "diamond_999", "diamond_1999", "diamond_4999", "diamond_9999", "newbie_pack_499", "legendary_pack_999" };
+    public static int[] int_23 = CoinPriceLevel;
+    public static int[] int_22 = DiamondPriceLevel;
 
     /// <summary>
     /// The tutorial missions: truck, shot and thermal lessons.
