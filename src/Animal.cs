@@ -657,9 +657,9 @@ public class Animal : ListedUnity<Animal>
     public void NotifyHit(Weapon.WeaponShotInfo info, List<Animal> shootList, ref bool isHasShadowEyeList)
     {
         mLastShotInfo = new ShotInfo();
-        mLastShotInfo.list_0 = info.list_0;
-        mLastShotInfo.bodyData = GetBodyData(info.list_0);
-        mHealth -= info.float_0 * mLastShotInfo.bodyData.DamgeMultiple;
+        mLastShotInfo.list_0 = info.hitResults;
+        mLastShotInfo.bodyData = GetBodyData(info.hitResults);
+        mHealth -= info.damage * mLastShotInfo.bodyData.DamgeMultiple;
         mHitPending = true;
         if (mHealth <= 0f && !isHasShadowEyeList)
         {

@@ -137,7 +137,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         {
             if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() >= PerformanceManager.PerformanceLevel.Medium)
             {
-                string effectName = "WeaponFire/" + weapon.WeaponData_0.weaponfireName;
+                string effectName = "WeaponFire/" + weapon.WeaponData.weaponfireName;
                 if (firstPerson)
                 {
                     // In first person the previous muzzle effect is returned at once and no new
@@ -147,7 +147,7 @@ public class EffectManager : SingletonUnity<EffectManager>
                     LastWeaponEffect = null;
                     return;
                 }
-                if (weapon.Boolean_0 && weapon.SightType_0 != Sight.SightType.Normal)//没回复原状前不会开枪
+                if (weapon.IgnoreReticle && weapon.SightType != Sight.SightType.Normal)//没回复原状前不会开枪
                 {
                     return;
                 }

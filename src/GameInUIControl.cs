@@ -207,7 +207,7 @@ public class GameInUIControl : MonoBehaviour
 
             UIBatteryInfoAlpha.PlayForward();
 
-            player.Weapon.Sight_0.UserBatterLife = true;
+            player.Weapon.Sight.UserBatterLife = true;
 
             bBatteryIsShow = true;
             ShowBatteryInfo(false);
@@ -613,7 +613,7 @@ public class GameInUIControl : MonoBehaviour
             // the in-sight flag is left unchanged.
             if (PlayerCamera.Instance.IsDoingLastShow())
             {
-                player.Weapon.SightReticle_0.CurrentLenght = 0;
+                player.Weapon.SightReticle.CurrentLenght = 0;
                 return;
             }
             Camera cam = PlayerCamera.Instance.camera;
@@ -635,7 +635,7 @@ public class GameInUIControl : MonoBehaviour
                 float tempfloat = temp.sqrMagnitude;//求出距离
 
                 Vector3 t = cam.transform.position - lists[i].Position;
-                float tempRu = t.magnitude * Mathf.Tan(player.Weapon.SightReticle_0.DiffusionAngle);
+                float tempRu = t.magnitude * Mathf.Tan(player.Weapon.SightReticle.DiffusionAngle);
 
 
                 if (tempfloat < tempDis && tempfloat < tempRu * tempRu)
@@ -646,7 +646,7 @@ public class GameInUIControl : MonoBehaviour
 
             }
 
-            player.Weapon.SightReticle_0.TargetInSight(retAnimal != null);
+            player.Weapon.SightReticle.TargetInSight(retAnimal != null);
         }
     }
     #endregion 
@@ -681,7 +681,7 @@ public class GameInUIControl : MonoBehaviour
         if (helpState == GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS)
         {
             UIInfraredGameObject.SetActive(true);
-            player.Weapon.Sight_0.UserBatterLife = true;
+            player.Weapon.Sight.UserBatterLife = true;
 
             GameHelperManager.Instance.AddPanel(UIInfraredGameObject, 14);
             GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
@@ -792,7 +792,7 @@ public class GameInUIControl : MonoBehaviour
             // magazine; for other type-2 pistols it keeps its current enabled state.
             if (player.Weapon.CurWeaponType == 2)
             {
-                if (player.Weapon.MagazineType_0 == WeaponData.MagazineType.External
+                if (player.Weapon.MagazineType == WeaponData.MagazineType.External
                     && buttonShotButton.enabled)
                     buttonShotButton.enabled = false;
             }
@@ -803,7 +803,7 @@ public class GameInUIControl : MonoBehaviour
             if (UIReloadButton.enabled)
                 UIReloadButton.enabled = false;
 
-            player.Weapon.SightReticle_0.SetVisual(false);
+            player.Weapon.SightReticle.SetVisual(false);
         }
         else
         {
@@ -814,7 +814,7 @@ public class GameInUIControl : MonoBehaviour
             if (!UIReloadButton.enabled)
                 UIReloadButton.enabled = true;
 
-            player.Weapon.SightReticle_0.SetVisual(true);
+            player.Weapon.SightReticle.SetVisual(true);
         }
     }
     #endregion
@@ -826,7 +826,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void UpdateShotButton()
     {
-        if (bIsShot && player.Weapon.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
+        if (bIsShot && player.Weapon.WeaponData.weaponAction == WeaponData.WeaponAction.Auto)
         {
              GameManger.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
         }
@@ -1040,11 +1040,11 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void ShowBulletInfo()
     {
-        if (currentBullet != player.Weapon.Int32_2)
+        if (currentBullet != player.Weapon.MagazineBulletNum)
         {
-            currentBullet = player.Weapon.Int32_2;
-            UIMaxBulletLabel.text = player.Weapon.Int32_1.ToString();
-            UICurrentBulletLabel.text = player.Weapon.Int32_2.ToString();
+            currentBullet = player.Weapon.MagazineBulletNum;
+            UIMaxBulletLabel.text = player.Weapon.MagazineCapacity.ToString();
+            UICurrentBulletLabel.text = player.Weapon.MagazineBulletNum.ToString();
         }
     }
     #endregion
@@ -1102,7 +1102,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void InfraredUpdate()
     {
-        Sight temp = player.Weapon.Sight_0;
+        Sight temp = player.Weapon.Sight;
         if(temp != null)
         {
             if (temp.SightEnable == false && temp.UserBatterLife == false)

@@ -22,14 +22,14 @@ public class Load : FSMState<Weapon>
 	public override void Enter (int preId)
 	{
 		mReason = 0;
-		isInternal = (Owner.MagazineType_0 == WeaponData.MagazineType.Internal);
+		isInternal = (Owner.MagazineType == WeaponData.MagazineType.Internal);
 		
 		float speed = Owner.GetLoadSpeed ();
 		// Zero or negative speed falls back to 1 so the divisions below never divide by zero.
 		if (speed <= 0f)
 			speed = 1f;
 
-		float remainTime = isInternal ? Owner.Single_1 / speed : Owner.Single_2 / speed;
+		float remainTime = isInternal ? Owner.LoadStartTime / speed : Owner.LoadLoopTime / speed;
 
 		if (isInternal )
 		{
@@ -44,7 +44,7 @@ public class Load : FSMState<Weapon>
 		}
 		Owner.SetAnimSpeed (speed);
 		
-		mNeedLoadBulletCount = Owner.Int32_1 - Owner.Int32_2;
+		mNeedLoadBulletCount = Owner.MagazineCapacity - Owner.MagazineBulletNum;
 		mStepFlag = 0;
 
 
@@ -55,13 +55,13 @@ public class Load : FSMState<Weapon>
 	{
 		// paramList[0] must be a boxed int.
 		mReason = (int)paramList [0];
-		isInternal = (Owner.MagazineType_0 == WeaponData.MagazineType.Internal);
+		isInternal = (Owner.MagazineType == WeaponData.MagazineType.Internal);
 		
 		float speed = Owner.GetLoadSpeed ();
 		if (speed <= 0f)
 			speed = 1f;
 
-		float remainTime = isInternal ? Owner.Single_1 / speed : Owner.Single_2 / speed;
+		float remainTime = isInternal ? Owner.LoadStartTime / speed : Owner.LoadLoopTime / speed;
 		
 		if (isInternal)
 		{
@@ -75,7 +75,7 @@ public class Load : FSMState<Weapon>
 		}
 		Owner.SetAnimSpeed (speed);
 		
-		mNeedLoadBulletCount = Owner.Int32_1 - Owner.Int32_2;
+		mNeedLoadBulletCount = Owner.MagazineCapacity - Owner.MagazineBulletNum;
 		mStepFlag = 0;
 		
 		
@@ -89,7 +89,7 @@ public class Load : FSMState<Weapon>
 		{
 			// With a bullet in the magazine and the shoot event raised, loading skips to the end
 			// clip. The flag check stops it restarting every frame.
-			if (!Owner.Boolean_3 && Owner.EventState_0 == Weapon.EventState.Shoot && mStepFlag != 2)
+			if (!Owner.IsMagazineEmpty && Owner.CurrentEventState == Weapon.EventState.Shoot && mStepFlag != 2)
 			{
 				mStepFlag = 2;
 				

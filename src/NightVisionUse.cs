@@ -116,7 +116,7 @@ public class NightVisionUse : FSMState<Weapon>
         {
             object[] objArray = new object[] { m_curSceneIndex, m_visionFadeTime };
             SetState(6, objArray);
-            Owner.Sight_0.SightInfraredEnable(true);
+            Owner.Sight.SightInfraredEnable(true);
             SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(false);
             if (m_sightVisObject != null)
             {
@@ -127,7 +127,7 @@ public class NightVisionUse : FSMState<Weapon>
         {
             AttachNightVision();
         }
-        else if (Owner.AnimationState_0 != null && Owner.AnimationState_0.normalizedTime > 0.6f && this.m_time == 0f)
+        else if (Owner.CurrentAnimationState != null && Owner.CurrentAnimationState.normalizedTime > 0.6f && this.m_time == 0f)
         {
             this.m_time = 1; //归一化时间大于0.6显示黑屏
             SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(true);

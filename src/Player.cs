@@ -208,7 +208,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return Weapon_0.Int32_0 == Weapon.THROW_GRENADE_STATE || Weapon_0.Int32_0 == Weapon.NIGHT_VISION_USE;
+            return Weapon_0.CurrentStateId == Weapon.THROW_GRENADE_STATE || Weapon_0.CurrentStateId == Weapon.NIGHT_VISION_USE;
         }
     }
 
@@ -255,11 +255,11 @@ public class Player : MonoBehaviour
     /// </summary>
     public void AttackChangeSightTurnState(float delay)
     {
-        if (Weapon_0.Boolean_0 && mSightState != 2)
+        if (Weapon_0.IgnoreReticle && mSightState != 2)
         {
             SightToIdle(delay);
         }
-        else if (Weapon_0.Boolean_0)
+        else if (Weapon_0.IgnoreReticle)
         {
             mTransitionDuration = delay;
         }
@@ -358,7 +358,7 @@ public class Player : MonoBehaviour
             mWeapon = gameObject.AddComponent<Weapon>();
         }
         UpdatePart(gameObject, weaponData.tableName);
-        mWeapon.Player_0 = this;
+        mWeapon.Player = this;
         mWeapon.InitWeapon(weaponData);
         WeaponLocalEuler1 = new Vector3(weaponData.oneEulerX, weaponData.oneEulerY, weaponData.oneEulerZ);
         WeaponLocalPosition1 = new Vector3(weaponData.onePosX, weaponData.onePosY, weaponData.onePosZ);
@@ -417,17 +417,17 @@ public class Player : MonoBehaviour
         mTransitionDuration = delay;
         if (delay < 0f)
         {
-            mTransitionDuration = Weapon_0.WeaponData_0.animTime;
+            mTransitionDuration = Weapon_0.WeaponData.animTime;
         }
         if (IsUseProp(PropType.Drink))
         {
             mTransitionDuration /= 2f;
         }
-        Weapon_0.Boolean_0 = true;
+        Weapon_0.IgnoreReticle = true;
         Weapon_0.StopAnim();
         mSightScale = 1f;
         // Sight power is capped at 1.5 whatever the sight reports.
-        mSightPower = Mathf.Min(mWeapon.Sight_0.CurrentPower, 1.5f);
+        mSightPower = Mathf.Min(mWeapon.Sight.CurrentPower, 1.5f);
         mSightState = 2;
         mLerpFrom = 0f;
         mLerpTo = 1f;
@@ -453,7 +453,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public bool isCanUseProp()
     {
-        return Weapon_0.Int32_0 != 6 && Weapon_0.Int32_0 != 8 && Weapon_0.Int32_0 != 9 && Weapon_0.Int32_0 != 10 && !Boolean_0;
+        return Weapon_0.CurrentStateId != 6 && Weapon_0.CurrentStateId != 8 && Weapon_0.CurrentStateId != 9 && Weapon_0.CurrentStateId != 10 && !Boolean_0;
     }
 
     public bool IsUseProp(PropType propType)
@@ -469,7 +469,7 @@ public class Player : MonoBehaviour
 
     public void LastShowStart()
     {
-        mWeapon.SightReticle_0.Alpha = 0f;
+        mWeapon.SightReticle.Alpha = 0f;
         GameObject_0.SetActiveRecursively(false);
         SetWeaponVisual(true);
         Weapon_0.SetWeaponOriginPosition();
@@ -477,7 +477,7 @@ public class Player : MonoBehaviour
 
     public void LevelEnd()
     {
-        mWeapon.SightReticle_0.Alpha = 0f;
+        mWeapon.SightReticle.Alpha = 0f;
         SetWeaponVisual(false);
         SetNearWeaponVisual(false);
         mSightState = -1;
@@ -544,8 +544,8 @@ public class Player : MonoBehaviour
     {
         SetWeaponVisual(true);
         mSightState = 0;
-        Weapon_0.SightReticle_0.Alpha = 1f;
-        Weapon_0.Boolean_0 = false;
+        Weapon_0.SightReticle.Alpha = 1f;
+        Weapon_0.IgnoreReticle = false;
         Weapon_0.SetCurrentState(Weapon.EventState.WeaponIn);
     }
 
@@ -565,7 +565,7 @@ public class Player : MonoBehaviour
         {
             SetWeaponVisual(false);
             UseNearWeapon();
-            mWeapon.SightReticle_0.Alpha = 0f;
+            mWeapon.SightReticle.Alpha = 0f;
             UseNightVision(false);
         }
         else
@@ -573,7 +573,7 @@ public class Player : MonoBehaviour
             SetNearWeaponVisual(false);
             InitPlayer();
             Weapon_0.SetState(6);
-            mWeapon.SightReticle_0.Alpha = 1f;
+            mWeapon.SightReticle.Alpha = 1f;
         }
     }
 
@@ -591,7 +591,7 @@ public class Player : MonoBehaviour
         mTransitionDuration = duration;
         if (duration < 0f)
         {
-            mTransitionDuration = Weapon_0.WeaponData_0.animTime;
+            mTransitionDuration = Weapon_0.WeaponData.animTime;
         }
         if (mTransitionDuration <= 0f)
         {
@@ -602,8 +602,8 @@ public class Player : MonoBehaviour
         {
             mTransitionDuration /= 2f;
         }
-        Weapon_0.Sight_0.SetToIdle();
-        if (Weapon_0.SightType_0 == Sight.SightType.Scope)
+        Weapon_0.Sight.SetToIdle();
+        if (Weapon_0.SightType == Sight.SightType.Scope)
         {
             GameObject_0.SetActiveRecursively(false);
             SetWeaponVisual(true);
@@ -643,7 +643,7 @@ public class Player : MonoBehaviour
 				1
             };
             Weapon_0.SetState(8, array2);
-            float idleTime = Mathf.Max(Weapon_0.WeaponData_0.animTime * 0.5f, 0.1f);
+            float idleTime = Mathf.Max(Weapon_0.WeaponData.animTime * 0.5f, 0.1f);
             SightToIdle(idleTime);
         }
     }
@@ -664,7 +664,7 @@ public class Player : MonoBehaviour
                         Weapon_0.SetCurrentState(Weapon.EventState.Shoot);
                         break;
                     case TouchEvent.Sight:
-                        if (Weapon_0.Boolean_1)
+                        if (Weapon_0.IsIdle)
                         {
                             IdleToSight(-1f);
                         }
@@ -697,7 +697,7 @@ public class Player : MonoBehaviour
                         Weapon_0.SetCurrentState(Weapon.EventState.Shoot);
                         break;
                     case TouchEvent.Sight:
-                        if (Weapon_0.Boolean_1)
+                        if (Weapon_0.IsIdle)
                         {
                             SightToIdle(-1f);
                         }
@@ -763,13 +763,13 @@ public class Player : MonoBehaviour
             mZoomAmount = MathUtil.SmoothLerpTo(mLerpFrom, mLerpTo, mTransitionTimer / mTransitionDuration);
             mWeapon.transform.localPosition = Vector3.Lerp(WeaponLocalPosition1, WeaponLocalPosition2, mZoomAmount);
             mWeapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), mZoomAmount);
-            Weapon_0.Sight_0.SetZoomAmount(mZoomAmount, Weapon_0.SightType_0 != Sight.SightType.Scope);
+            Weapon_0.Sight.SetZoomAmount(mZoomAmount, Weapon_0.SightType != Sight.SightType.Scope);
             // The hip reticle fades out as zoom rises, reaching 0 at full zoom.
-            Weapon_0.SightReticle_0.Alpha = 1f - mZoomAmount;
+            Weapon_0.SightReticle.Alpha = 1f - mZoomAmount;
             if (mTransitionTimer >= mTransitionDuration)
             {
                 mReverseCount = 0;
-                if (Weapon_0.SightType_0 == Sight.SightType.Scope)
+                if (Weapon_0.SightType == Sight.SightType.Scope)
                 {
                     // A scope overlay replaces the 3D rifle only once the transition has finished.
                     // Other sight types keep the model visible.
@@ -780,10 +780,10 @@ public class Player : MonoBehaviour
                 // the sway.
                 if (!IsUseProp(PropType.Drink))
                 {
-                    SingletonUnity<PlayerCamera>.Instance.Single_5 = Weapon_0.WeaponData_0.Shake;
+                    SingletonUnity<PlayerCamera>.Instance.Single_5 = Weapon_0.WeaponData.Shake;
                 }
                 mSightState = 1;
-                Weapon_0.Sight_0.SetToSight();
+                Weapon_0.Sight.SetToSight();
             }
         }
     }
@@ -880,8 +880,8 @@ public class Player : MonoBehaviour
             mZoomAmount = 1f - MathUtil.SmoothLerpTo(mLerpFrom, mLerpTo, mTransitionTimer / mTransitionDuration);
             mWeapon.transform.localPosition = Vector3.Lerp(WeaponLocalPosition1, WeaponLocalPosition2, mZoomAmount);
             mWeapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), mZoomAmount);
-            Weapon_0.Sight_0.SetZoomAmount(mZoomAmount, Weapon_0.SightType_0 != Sight.SightType.Scope);
-            Weapon_0.SightReticle_0.Alpha = 1f - mZoomAmount;
+            Weapon_0.Sight.SetZoomAmount(mZoomAmount, Weapon_0.SightType != Sight.SightType.Scope);
+            Weapon_0.SightReticle.Alpha = 1f - mZoomAmount;
             if (mTransitionTimer >= mTransitionDuration)
             {
                 mReverseCount = 0;
@@ -890,7 +890,7 @@ public class Player : MonoBehaviour
             }
             // The weapon's sighting flag is cleared on every frame of the outward move, not only
             // when it ends.
-            Weapon_0.Boolean_0 = false;
+            Weapon_0.IgnoreReticle = false;
         }
     }
 
@@ -913,7 +913,7 @@ public class Player : MonoBehaviour
         float num = 0.2f;
         if (enable)
         {
-            if (Weapon_0.Sight_0.HasPower)
+            if (Weapon_0.Sight.HasPower)
             {
                 if (mSightState != 1 && mSightState != 2)
                 {
@@ -934,7 +934,7 @@ public class Player : MonoBehaviour
 						1
                     };
                     Weapon_0.SetState(8, array2);
-                    float idleTime = Mathf.Max(Weapon_0.WeaponData_0.animTime * 0.5f, 0.15f);
+                    float idleTime = Mathf.Max(Weapon_0.WeaponData.animTime * 0.5f, 0.15f);
                     SightToIdle(idleTime);
                 }
                 mNightVisionUsed = true;
@@ -946,7 +946,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            Weapon_0.Sight_0.SightInfraredEnable(false);
+            Weapon_0.Sight.SightInfraredEnable(false);
         }
     }
 

@@ -343,7 +343,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		// The chase ends 1.5 animal sizes short of the hit point along the shot line.
 		this.bulletCameraEnd = hitPoint - this.bulletDirection * cameraDistance;
 		this.bulletSpinSpeed = 300f;
-		WeaponData.WeaponType weaponType = this.currentWeapon.WeaponType_0 ;
+		WeaponData.WeaponType weaponType = this.currentWeapon.WeaponType ;
 		if (weaponType != WeaponData.WeaponType.Shotgun)
 		{
 			if (weaponType != WeaponData.WeaponType.Pistol)
@@ -630,7 +630,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		cameraEnd.y = hitPoint.y - this.bulletDirection.y * cameraDistance;
 		cameraEnd.z = hitPoint.z - this.bulletDirection.z * cameraDistance;
 		this.bulletCameraEnd = cameraEnd;
-		switch (this.currentWeapon.WeaponType_0)
+		switch (this.currentWeapon.WeaponType)
 		{
 		case WeaponData.WeaponType.Shotgun:
 			this.bulletStart = this.bulletTransform.position;

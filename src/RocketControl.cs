@@ -37,7 +37,7 @@ public class RocketControl : MonoBehaviour
         origin = from;
         target = to;
 
-        speed = weaponData.WeaponData_0.velocity;
+        speed = weaponData.WeaponData.velocity;
 
         moveTime = Vector3.Distance(to, from) / speed;
 

@@ -67,7 +67,7 @@ public class Weapon : MonoBehaviour
     public bool isNeedStopShot = false;
 
     public string mCurrentAnimationName;
-    public AnimationState AnimationState_0
+    public AnimationState CurrentAnimationState
     {
         get { return animationState; }
     }
@@ -135,28 +135,28 @@ public class Weapon : MonoBehaviour
         transform.localEulerAngles = shootLocalRotation;
     }
 
-	public WeaponData.WeaponType WeaponType_0
+	public WeaponData.WeaponType WeaponType
 	{
-		get { return WeaponData_0.weaponType; }
+		get { return WeaponData.weaponType; }
 	}
 
-	public Sight.SightType SightType_0
+	public Sight.SightType SightType
 	{
-		get { return WeaponData_0.sightType; }
+		get { return WeaponData.sightType; }
 	}
 
-	public bool Boolean_0
+	public bool IgnoreReticle
 	{
 		get { return ignoreReticle; }
 		set { ignoreReticle = value; }
 	}
 
-	public bool Boolean_1
+	public bool IsIdle
 	{
-		get { return Int32_0 == 1; }
+		get { return CurrentStateId == 1; }
 	}
 
-	public bool Boolean_2 
+	public bool IsNoAuto 
 	{
 		get
 		{
@@ -164,15 +164,15 @@ public class Weapon : MonoBehaviour
         }
 	}
 
-    public WeaponData.MagazineType MagazineType_0
+    public WeaponData.MagazineType MagazineType
     {
         get
         {
-            return WeaponData_0.magazinType;
+            return WeaponData.magazinType;
         }
     }
 
-	public bool Boolean_3 
+	public bool IsMagazineEmpty 
 	{
 		get
 		{ 
@@ -180,7 +180,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 	
-	public bool Boolean_4 
+	public bool IsMagazineFull 
 	{
 		get
 		{ 
@@ -188,7 +188,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public int Int32_0 
+	public int CurrentStateId 
 	{
 		get 
 		{
@@ -200,7 +200,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public int Int32_1
+	public int MagazineCapacity
 	{
 		get 
 		{ 
@@ -208,7 +208,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public int Int32_2 
+	public int MagazineBulletNum 
 	{
 		get 
 		{
@@ -216,24 +216,24 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public WeaponData WeaponData_0
+	public WeaponData WeaponData
 	{
 		get { return weaponData; }
 	}
 
-    public WeaponData WeaponData_1
+    public WeaponData VisionWeaponData
     {
         get { return visionWeaponData; }
         set { visionWeaponData = value; }
     }
 
-    public WeaponData WeaponData_2
+    public WeaponData TruckWeaponData
     {
         get { return truckWeaponData; }
         set { truckWeaponData = value; }
     }
 
-    public WeaponAudioData WeaponAudioData_0
+    public WeaponAudioData AudioData
 	{
 		get { return weaponAudioData; }
 		set { weaponAudioData = value; }
@@ -241,30 +241,30 @@ public class Weapon : MonoBehaviour
 
 	public WeaponAudioData WeaponAudioData
 	{
-		get { return WeaponAudioData_0; }
+		get { return AudioData; }
 	}
 
 	public int CurWeaponType
 	{
-		get { return Int32_0; }
+		get { return CurrentStateId; }
 	}
 
 	public bool IsBusy
 	{
-		get { return Int32_0 != IDLE_STATE && Int32_0 != WEAPON_WALK_STATE; }
+		get { return CurrentStateId != IDLE_STATE && CurrentStateId != WEAPON_WALK_STATE; }
 	}
 
-	public Sight Sight_0
+	public Sight Sight
 	{
 		get { return sight; }
 	}
 
-	public SightReticle SightReticle_0 
+	public SightReticle SightReticle 
 	{
 		get { return sightReticle; }	
 	}
 
-    public float Single_0
+    public float RechamberTime
     {
         get
         {
@@ -272,7 +272,7 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    public float Single_1
+    public float LoadStartTime
     {
         get
         {
@@ -280,7 +280,7 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    public float Single_2
+    public float LoadLoopTime
     {
         get
         {
@@ -288,7 +288,7 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    public float Single_3
+    public float LoadEndTime
     {
         get
         {
@@ -296,13 +296,13 @@ public class Weapon : MonoBehaviour
         }
     }
 
-	public Player Player_0 
+	public Player Player 
 	{
 		get{return player;}
 		set{player = value;}
 	}
 		    
-	public EventState EventState_0 
+	public EventState CurrentEventState 
 	{
 		get
 		{ 
@@ -480,9 +480,9 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public float GetIdleSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
+        float speed = WeaponData.loadSpeed;
         // The drink prop speeds idle by 1.5x and loading and rechambering by 2x.
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 1.5f;
         }
@@ -494,8 +494,8 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public float GetLoadSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        float speed = WeaponData.loadSpeed;
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 2f;
         }
@@ -507,8 +507,8 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public float GetRechamberSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        float speed = WeaponData.loadSpeed;
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 2f;
         }
@@ -713,7 +713,7 @@ public class Weapon : MonoBehaviour
 	/// </summary>
 	public void UseBullet()
 	{
-        // No lower bound here; callers check Boolean_3 first.
+        // No lower bound here; callers check IsMagazineEmpty first.
         currentMagazineBulletNum--;
 	}
 
@@ -744,12 +744,12 @@ public class Weapon : MonoBehaviour
     {
         // Fires only while in a shooting state and with a round in the magazine; the round is used
         // up before any ray is cast.
-        if ((this.Int32_0 != Weapon.ONESHOT_STATE) && (this.Int32_0 != Weapon.MORESHOT_STATE))
+        if ((this.CurrentStateId != Weapon.ONESHOT_STATE) && (this.CurrentStateId != Weapon.MORESHOT_STATE))
         {
             return;
         }
 
-		if (this.Boolean_3)
+		if (this.IsMagazineEmpty)
 		{
 			return;
 		}
@@ -848,9 +848,9 @@ public class Weapon : MonoBehaviour
                     }
 
                     Weapon.WeaponShotInfo info = new WeaponShotInfo();
-                    info.animal_0 = component;
-                    info.float_0 = this.damage;
-                    info.list_0 = lstHitPoint;
+                    info.animal = component;
+                    info.damage = this.damage;
+                    info.hitResults = lstHitPoint;
                     shootList.Add(component);
                     // shootList is passed in so the animal can see who has already been hit this
                     // shot; the callee may set isHasShadowEyeList.
@@ -912,9 +912,9 @@ public class Weapon : MonoBehaviour
 
     public class WeaponShotInfo
     {
-        public Animal animal_0;
-        public List<Animal.HitResult> list_0;
-        public float float_0;
+        public Animal animal;
+        public List<Animal.HitResult> hitResults;
+        public float damage;
     }
 
 	/// <summary>
@@ -922,12 +922,12 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public void SpecialShoot()
     {
-        if ((this.Int32_0 != Weapon.ONESHOT_STATE) && (this.Int32_0 != Weapon.MORESHOT_STATE))
+        if ((this.CurrentStateId != Weapon.ONESHOT_STATE) && (this.CurrentStateId != Weapon.MORESHOT_STATE))
         {
             return;
         }
 
-        if (this.Boolean_3)
+        if (this.IsMagazineEmpty)
         {
             return;
         }
@@ -1011,7 +1011,7 @@ public class Weapon : MonoBehaviour
 	private float GetReticleRadius()
 	{
         // With the reticle ignored, spread is zero, so Shoot fires one centred pellet.
-        if (Boolean_0)
+        if (IgnoreReticle)
 		{
 			return 0f;
 		}

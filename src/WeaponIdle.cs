@@ -14,7 +14,7 @@ public class WeaponIdle : FSMState<Weapon>
     public override void Enter(int stateId)
     {
         // In the sight the weapon keeps the pose the player set.
-        if (!Owner.Boolean_0)
+        if (!Owner.IgnoreReticle)
         {
             Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop);
             Owner.SetAnimSpeed(Owner.GetIdleSpeed());
@@ -23,14 +23,14 @@ public class WeaponIdle : FSMState<Weapon>
 
     public override void Update()
     {
-        switch (Owner.EventState_0)
+        switch (Owner.CurrentEventState)
         {
             case Weapon.EventState.Shoot:
-                if (Owner.Boolean_3)
+                if (Owner.IsMagazineEmpty)
                 {
                     SetState(Weapon.LOAD_STATE, LeaveSight(Owner));
                 }
-                else if (Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
+                else if (Owner.WeaponData.weaponAction == WeaponData.WeaponAction.Auto)
                 {
                     SetState(Weapon.MORESHOT_STATE);
                 }
@@ -40,7 +40,7 @@ public class WeaponIdle : FSMState<Weapon>
                 }
                 break;
             case Weapon.EventState.Load:
-                if (!Owner.Boolean_4)
+                if (!Owner.IsMagazineFull)
                 {
                     SetState(Weapon.LOAD_STATE, LeaveSight(Owner));
                 }
@@ -48,7 +48,7 @@ public class WeaponIdle : FSMState<Weapon>
             case Weapon.EventState.WalkOne:
             case Weapon.EventState.WalkTwo:
                 // WeaponWalk is entered only with arguments; it gets the walk's event.
-                SetState(Weapon.WEAPON_WALK_STATE, Owner.EventState_0);
+                SetState(Weapon.WEAPON_WALK_STATE, Owner.CurrentEventState);
                 break;
         }
     }
@@ -59,11 +59,11 @@ public class WeaponIdle : FSMState<Weapon>
     /// </summary>
     public static int LeaveSight(Weapon weapon)
     {
-        if (!weapon.Boolean_0)
+        if (!weapon.IgnoreReticle)
         {
             return 0;
         }
-        weapon.Player_0.ChangeSightTurnState();
+        weapon.Player.ChangeSightTurnState();
         return 1;
     }
 }

@@ -33,7 +33,7 @@ public class WeaponIn : FSMState<Weapon>
             SetState(Weapon.IDLE_STATE);
             if (mSighted == 1)
             {
-                Owner.Player_0.ReturnToSight(mSightTime);
+                Owner.Player.ReturnToSight(mSightTime);
             }
         }
     }

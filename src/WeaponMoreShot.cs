@@ -18,17 +18,17 @@ public class WeaponMoreShot : FSMState<Weapon>
     {
         mEnding = false;
         Owner.PlayAnim(Weapon.WeaponAnimType.DartlenStart, WrapMode.ClampForever, 0f);
-        Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotStartTime, Weapon.WeaponAnimType.DartlenStart));
+        Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData.shotStartTime, Weapon.WeaponAnimType.DartlenStart));
         Owner.Shoot();
     }
 
     public override void Update()
     {
-        if (!mEnding && (Owner.EventState_0 != Weapon.EventState.Shoot || Owner.Boolean_3 || Owner.isNeedStopShot))
+        if (!mEnding && (Owner.CurrentEventState != Weapon.EventState.Shoot || Owner.IsMagazineEmpty || Owner.isNeedStopShot))
         {
             mEnding = true;
             Owner.PlayAnim(Weapon.WeaponAnimType.DartleEnd);
-            Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotEndTime, Weapon.WeaponAnimType.DartleEnd));
+            Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData.shotEndTime, Weapon.WeaponAnimType.DartleEnd));
             SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData.shotEndAudio);
         }
         if (!Owner.IsAnimDone())
@@ -38,16 +38,16 @@ public class WeaponMoreShot : FSMState<Weapon>
         if (!mEnding)
         {
             Owner.PlayAnim(Weapon.WeaponAnimType.Dartle, WrapMode.ClampForever, 0f);
-            Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotloopTime, Weapon.WeaponAnimType.Dartle));
+            Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData.shotloopTime, Weapon.WeaponAnimType.Dartle));
             Owner.Shoot();
         }
-        else if (Owner.Boolean_3)
+        else if (Owner.IsMagazineEmpty)
         {
             SetState(Weapon.LOAD_STATE, WeaponIdle.LeaveSight(Owner));
         }
-        else if (Owner.EventState_0 == Weapon.EventState.WalkOne || Owner.EventState_0 == Weapon.EventState.WalkTwo)
+        else if (Owner.CurrentEventState == Weapon.EventState.WalkOne || Owner.CurrentEventState == Weapon.EventState.WalkTwo)
         {
-            SetState(Weapon.WEAPON_WALK_STATE, Owner.EventState_0);
+            SetState(Weapon.WEAPON_WALK_STATE, Owner.CurrentEventState);
         }
         else
         {

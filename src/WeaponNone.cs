@@ -10,7 +10,7 @@ public class WeaponNone : FSMState<Weapon>
 
     public override void Update()
     {
-        if (Owner.EventState_0 == Weapon.EventState.WeaponIn)
+        if (Owner.CurrentEventState == Weapon.EventState.WeaponIn)
         {
             SetState(Weapon.WEAPON_IN_STATE);
         }

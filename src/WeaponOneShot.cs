@@ -14,8 +14,8 @@ public class WeaponOneShot : FSMState<Weapon>
     public override void Enter(int stateId)
     {
         Owner.PlayAnim(Weapon.WeaponAnimType.Shoot, WrapMode.ClampForever, 0f);
-        Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData_0.shotfireTime, Weapon.WeaponAnimType.Shoot));
-        if (Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
+        Owner.SetAnimLength(Owner.GetAnimTime(Owner.WeaponData.shotfireTime, Weapon.WeaponAnimType.Shoot));
+        if (Owner.WeaponType == WeaponData.WeaponType.Rocket)
         {
             Owner.SpecialShoot();
         }
@@ -31,13 +31,13 @@ public class WeaponOneShot : FSMState<Weapon>
         {
             return;
         }
-        if (Owner.Boolean_3 || Owner.Boolean_2)
+        if (Owner.IsMagazineEmpty || Owner.IsNoAuto)
         {
-            SetState(Owner.Boolean_3 ? Weapon.LOAD_STATE : Weapon.RECHAMBER_STATE, WeaponIdle.LeaveSight(Owner));
+            SetState(Owner.IsMagazineEmpty ? Weapon.LOAD_STATE : Weapon.RECHAMBER_STATE, WeaponIdle.LeaveSight(Owner));
         }
-        else if (Owner.EventState_0 == Weapon.EventState.WalkOne || Owner.EventState_0 == Weapon.EventState.WalkTwo)
+        else if (Owner.CurrentEventState == Weapon.EventState.WalkOne || Owner.CurrentEventState == Weapon.EventState.WalkTwo)
         {
-            SetState(Weapon.WEAPON_WALK_STATE, Owner.EventState_0);
+            SetState(Weapon.WEAPON_WALK_STATE, Owner.CurrentEventState);
         }
         else
         {

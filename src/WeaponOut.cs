@@ -43,7 +43,7 @@ public class WeaponOut : FSMState<Weapon>
         }
         else if (mNext == 2)
         {
-            SetState(Weapon.NIGHT_VISION_USE, mSighted, Owner.WeaponData_1.animTime, mDelayTime);
+            SetState(Weapon.NIGHT_VISION_USE, mSighted, Owner.VisionWeaponData.animTime, mDelayTime);
         }
         else
         {

@@ -44,7 +44,7 @@ public class WeaponRechamber : FSMState<Weapon>
             SetState(Weapon.IDLE_STATE);
             if (mReason == 1)
             {
-                Owner.Player_0.ReturnToSight();
+                Owner.Player.ReturnToSight();
             }
         }
     }

@@ -44,7 +44,7 @@ public class WeaponWalk : FSMState<Weapon>
 
     public override void Update()
     {
-        bool eventMove = Owner.EventState_0 == Weapon.EventState.WalkOne || Owner.EventState_0 == Weapon.EventState.WalkTwo;
+        bool eventMove = Owner.CurrentEventState == Weapon.EventState.WalkOne || Owner.CurrentEventState == Weapon.EventState.WalkTwo;
         bool isAnimDone = Owner.IsAnimDone();
 
         switch (walkPhase)

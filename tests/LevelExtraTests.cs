@@ -97,7 +97,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Frame();
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
         Assert.Equal(0, PlayerDataManager.GetCoinsOne());
-        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player_0.Weapon_0.Int32_0);
+        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player_0.Weapon_0.CurrentStateId);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -192,7 +192,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(0.1f);
         // Two frames into the half-second way out, the reticle (clear in the sight) barely shows; turned
         // back, the rifle goes on from where it is.
-        UISprite reticle = player.Weapon_0.SightReticle_0.ReticleSprite[0];
+        UISprite reticle = player.Weapon_0.SightReticle.ReticleSprite[0];
         float alpha = reticle.alpha;
         ui.ClickSightButton();
         EngineHost.Frame();
