@@ -74,7 +74,7 @@ public class GameInAttackControl : MonoBehaviour
     public void AttackFailure()
     {
         Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
-        player.NearWeapon_0.SetState(2);
+        player.NearWeapon.SetState(2);
         player.PlayCameraAnim(animal.AnimalData_0);
         SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, 2f);
     }
@@ -90,7 +90,7 @@ public class GameInAttackControl : MonoBehaviour
             ShowRing();
             return;
         }
-        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.NearWeapon_0.SetState(1);
+        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.NearWeapon.SetState(1);
         animal.NotifyHit();
         animal.SpecialProcessingHit(false);
     }

@@ -528,7 +528,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     Animal GetNearAnimal()
     {
-        if (!player.Boolean_4)
+        if (!player.IsInSight)
         {
             InSightChange();
             return null;
@@ -607,7 +607,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void InSightChange()
     {
-        if (player.Boolean_5)
+        if (player.IsAtHip)
         {
             // While the camera plays its last show, the reticle is collapsed to zero length and
             // the in-sight flag is left unchanged.
@@ -698,23 +698,23 @@ public class GameInUIControl : MonoBehaviour
     {
         if (PlayerCamera.Instance)
         { 
-            // Int32_0 is reset every frame, so it is non-zero only while exactly one of the two
+            // MoveDirection is reset every frame, so it is non-zero only while exactly one of the two
             // walk toggles is held; both held or neither held leaves the player still.
-            player.Int32_0 = 0;
+            player.MoveDirection = 0;
             if (fMoveLeft == 1.0f && fMoveRight == 1.0f)
             {
-                player.Int32_0 = 0;
+                player.MoveDirection = 0;
             }
             else if (fMoveLeft == 0.0f && fMoveRight == 1.0f)
             {
-                player.Int32_0 = 1;
+                player.MoveDirection = 1;
 
                 player.SetTouchEvent(Player.TouchEvent.WalkOne);
 
             }
             else if (fMoveLeft == 1.0f && fMoveRight == 0.0f)
             {
-                player.Int32_0 = -1;
+                player.MoveDirection = -1;
                 player.SetTouchEvent(Player.TouchEvent.WalkTwo);
             }
         }
@@ -742,7 +742,7 @@ public class GameInUIControl : MonoBehaviour
         // comes back.
         if (!player.Weapon.IsBusy && !player.isShowReloadAndSight)
         {
-            if (player.Boolean_7)
+            if (player.CanMoveLeft)
             {
                 if (!LeftGoGameObject.active)
                     LeftGoGameObject.active = true;
@@ -753,7 +753,7 @@ public class GameInUIControl : MonoBehaviour
                     LeftGoGameObject.active = false;
                 fMoveLeft = 0;
             }
-            if (player.Boolean_8)
+            if (player.CanMoveRight)
             {
                 if (!RightGoGameObject.active)
                     RightGoGameObject.active = true;
@@ -1139,7 +1139,7 @@ public class GameInUIControl : MonoBehaviour
     void Start()
     {
         player = GameManger.Instance.Player_0;
-        player.GameObject_0 = ScopeSight;
+        player.SightObject = ScopeSight;
     }
 
     #endregion

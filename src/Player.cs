@@ -56,7 +56,7 @@ public class Player : MonoBehaviour
     private Vector3 mNearWeaponLocalPosition = new Vector3(0.04027037f, -0.1027838f, 0.6672522f);
     private Vector3 mNearWeaponLocalEuler = new Vector3(355f, 352.6f, 359.84f);
 
-    public bool Boolean_0
+    public bool IsAttacking
     {
         get
         {
@@ -68,7 +68,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public bool Boolean_1
+    public bool IsLocked
     {
         get
         {
@@ -80,7 +80,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public bool Boolean_2
+    public bool CanMove
     {
         get
         {
@@ -92,7 +92,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public bool Boolean_3
+    public bool IsSightMoving
     {
         get
         {
@@ -100,7 +100,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public bool Boolean_4
+    public bool IsInSight
     {
         get
         {
@@ -108,7 +108,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public bool Boolean_5
+    public bool IsAtHip
     {
         get
         {
@@ -116,7 +116,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public bool Boolean_6
+    public bool IsMotionMode
     {
         get
         {
@@ -124,23 +124,23 @@ public class Player : MonoBehaviour
         }
     }
 
-    public bool Boolean_7
+    public bool CanMoveLeft
     {
         get
         {
-            return mPlayerCamera != null && mPlayerCamera.Boolean_2 && Boolean_2;
+            return mPlayerCamera != null && mPlayerCamera.Boolean_2 && CanMove;
         }
     }
 
-    public bool Boolean_8
+    public bool CanMoveRight
     {
         get
         {
-            return mPlayerCamera != null && mPlayerCamera.Boolean_3 && Boolean_2;
+            return mPlayerCamera != null && mPlayerCamera.Boolean_3 && CanMove;
         }
     }
 
-    public GameObject GameObject_0
+    public GameObject SightObject
     {
         get
         {
@@ -152,7 +152,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public int Int32_0
+    public int MoveDirection
     {
         get
         {
@@ -164,7 +164,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public NearWeapon NearWeapon_0
+    public NearWeapon NearWeapon
     {
         get
         {
@@ -172,7 +172,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public TouchEvent TouchEvent_0
+    public TouchEvent CurrentTouchEvent
     {
         get
         {
@@ -180,7 +180,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    public Weapon Weapon_0
+    public Weapon CurrentWeapon
     {
         get
         {
@@ -192,7 +192,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return Weapon_0;
+            return CurrentWeapon;
         }
     }
 
@@ -208,7 +208,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return Weapon_0.CurrentStateId == Weapon.THROW_GRENADE_STATE || Weapon_0.CurrentStateId == Weapon.NIGHT_VISION_USE;
+            return CurrentWeapon.CurrentStateId == Weapon.THROW_GRENADE_STATE || CurrentWeapon.CurrentStateId == Weapon.NIGHT_VISION_USE;
         }
     }
 
@@ -255,15 +255,15 @@ public class Player : MonoBehaviour
     /// </summary>
     public void AttackChangeSightTurnState(float delay)
     {
-        if (Weapon_0.IgnoreReticle && mSightState != 2)
+        if (CurrentWeapon.IgnoreReticle && mSightState != 2)
         {
             SightToIdle(delay);
         }
-        else if (Weapon_0.IgnoreReticle)
+        else if (CurrentWeapon.IgnoreReticle)
         {
             mTransitionDuration = delay;
         }
-        Boolean_0 = true;
+        IsAttacking = true;
     }
 
     /// <summary>
@@ -294,7 +294,7 @@ public class Player : MonoBehaviour
         mHandComponent.AttachToWeapon(mWeapon.gameObject);
         SetWeaponVisual(false);
         CreateNearWeapon();
-        Boolean_1 = false;
+        IsLocked = false;
     }
 
     public void ChangeSightTurnState()
@@ -308,7 +308,7 @@ public class Player : MonoBehaviour
         {
             delayTime
         };
-        Weapon_0.SetState(8, array);
+        CurrentWeapon.SetState(8, array);
     }
 
     /// <summary>
@@ -403,7 +403,7 @@ public class Player : MonoBehaviour
 
     public void FinishAttackState()
     {
-        Boolean_0 = false;
+        IsAttacking = false;
     }
 
     /// <summary>
@@ -417,14 +417,14 @@ public class Player : MonoBehaviour
         mTransitionDuration = delay;
         if (delay < 0f)
         {
-            mTransitionDuration = Weapon_0.WeaponData.animTime;
+            mTransitionDuration = CurrentWeapon.WeaponData.animTime;
         }
         if (IsUseProp(PropType.Drink))
         {
             mTransitionDuration /= 2f;
         }
-        Weapon_0.IgnoreReticle = true;
-        Weapon_0.StopAnim();
+        CurrentWeapon.IgnoreReticle = true;
+        CurrentWeapon.StopAnim();
         mSightScale = 1f;
         // Sight power is capped at 1.5 whatever the sight reports.
         mSightPower = Mathf.Min(mWeapon.Sight.CurrentPower, 1.5f);
@@ -453,7 +453,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public bool isCanUseProp()
     {
-        return Weapon_0.CurrentStateId != 6 && Weapon_0.CurrentStateId != 8 && Weapon_0.CurrentStateId != 9 && Weapon_0.CurrentStateId != 10 && !Boolean_0;
+        return CurrentWeapon.CurrentStateId != 6 && CurrentWeapon.CurrentStateId != 8 && CurrentWeapon.CurrentStateId != 9 && CurrentWeapon.CurrentStateId != 10 && !IsAttacking;
     }
 
     public bool IsUseProp(PropType propType)
@@ -470,9 +470,9 @@ public class Player : MonoBehaviour
     public void LastShowStart()
     {
         mWeapon.SightReticle.Alpha = 0f;
-        GameObject_0.SetActiveRecursively(false);
+        SightObject.SetActiveRecursively(false);
         SetWeaponVisual(true);
-        Weapon_0.SetWeaponOriginPosition();
+        CurrentWeapon.SetWeaponOriginPosition();
     }
 
     public void LevelEnd()
@@ -481,7 +481,7 @@ public class Player : MonoBehaviour
         SetWeaponVisual(false);
         SetNearWeaponVisual(false);
         mSightState = -1;
-        GameObject_0.SetActiveRecursively(false);
+        SightObject.SetActiveRecursively(false);
     }
 
     /// <summary>
@@ -496,7 +496,7 @@ public class Player : MonoBehaviour
 
     public void ReturnToSight()
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !IsAttacking)
         {
             IdleToSight(-1f);
         }
@@ -504,7 +504,7 @@ public class Player : MonoBehaviour
 
     public void ReturnToSight(float idleTime)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !IsAttacking)
         {
             IdleToSight(idleTime);
         }
@@ -537,16 +537,16 @@ public class Player : MonoBehaviour
 
     public void SetWeaponAnimStop()
     {
-        Weapon_0.SetPlayAnimSpeed(0f);
+        CurrentWeapon.SetPlayAnimSpeed(0f);
     }
 
     public void SetWeaponIn()
     {
         SetWeaponVisual(true);
         mSightState = 0;
-        Weapon_0.SightReticle.Alpha = 1f;
-        Weapon_0.IgnoreReticle = false;
-        Weapon_0.SetCurrentState(Weapon.EventState.WeaponIn);
+        CurrentWeapon.SightReticle.Alpha = 1f;
+        CurrentWeapon.IgnoreReticle = false;
+        CurrentWeapon.SetCurrentState(Weapon.EventState.WeaponIn);
     }
 
     public void SetWeaponVisual(bool visible)
@@ -572,7 +572,7 @@ public class Player : MonoBehaviour
         {
             SetNearWeaponVisual(false);
             InitPlayer();
-            Weapon_0.SetState(6);
+            CurrentWeapon.SetState(6);
             mWeapon.SightReticle.Alpha = 1f;
         }
     }
@@ -591,7 +591,7 @@ public class Player : MonoBehaviour
         mTransitionDuration = duration;
         if (duration < 0f)
         {
-            mTransitionDuration = Weapon_0.WeaponData.animTime;
+            mTransitionDuration = CurrentWeapon.WeaponData.animTime;
         }
         if (mTransitionDuration <= 0f)
         {
@@ -602,10 +602,10 @@ public class Player : MonoBehaviour
         {
             mTransitionDuration /= 2f;
         }
-        Weapon_0.Sight.SetToIdle();
-        if (Weapon_0.SightType == Sight.SightType.Scope)
+        CurrentWeapon.Sight.SetToIdle();
+        if (CurrentWeapon.SightType == Sight.SightType.Scope)
         {
-            GameObject_0.SetActiveRecursively(false);
+            SightObject.SetActiveRecursively(false);
             SetWeaponVisual(true);
             SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(1f);
         }
@@ -615,7 +615,7 @@ public class Player : MonoBehaviour
 
     public void StartAttack()
     {
-        Boolean_0 = true;
+        IsAttacking = true;
     }
 
     /// <summary>
@@ -632,7 +632,7 @@ public class Player : MonoBehaviour
 				1,
 				0
             };
-            Weapon_0.SetState(8, array);
+            CurrentWeapon.SetState(8, array);
         }
         else
         {
@@ -642,8 +642,8 @@ public class Player : MonoBehaviour
 				1,
 				1
             };
-            Weapon_0.SetState(8, array2);
-            float idleTime = Mathf.Max(Weapon_0.WeaponData.animTime * 0.5f, 0.1f);
+            CurrentWeapon.SetState(8, array2);
+            float idleTime = Mathf.Max(CurrentWeapon.WeaponData.animTime * 0.5f, 0.1f);
             SightToIdle(idleTime);
         }
     }
@@ -658,52 +658,52 @@ public class Player : MonoBehaviour
         switch (mSightState)
         {
             case 0:
-                switch (TouchEvent_0)
+                switch (CurrentTouchEvent)
                 {
                     case TouchEvent.Shoot:
-                        Weapon_0.SetCurrentState(Weapon.EventState.Shoot);
+                        CurrentWeapon.SetCurrentState(Weapon.EventState.Shoot);
                         break;
                     case TouchEvent.Sight:
-                        if (Weapon_0.IsIdle)
+                        if (CurrentWeapon.IsIdle)
                         {
                             IdleToSight(-1f);
                         }
                         break;
                     case TouchEvent.Load:
-                        Weapon_0.SetCurrentState(Weapon.EventState.Load);
+                        CurrentWeapon.SetCurrentState(Weapon.EventState.Load);
                         break;
                     case TouchEvent.WalkOne:
-                        if (!Boolean_6)
+                        if (!IsMotionMode)
                         {
-                            Weapon_0.SetCurrentState(Weapon.EventState.WalkOne);
+                            CurrentWeapon.SetCurrentState(Weapon.EventState.WalkOne);
                         }
                         break;
                     case TouchEvent.WalkTwo:
-                        if (!Boolean_6)
+                        if (!IsMotionMode)
                         {
-                            Weapon_0.SetCurrentState(Weapon.EventState.WalkTwo);
+                            CurrentWeapon.SetCurrentState(Weapon.EventState.WalkTwo);
                         }
                         break;
                 }
-                if (Boolean_2 && !Boolean_6)
+                if (CanMove && !IsMotionMode)
                 {
-                    SingletonUnity<PlayerCamera>.Instance.Move(Int32_0);
+                    SingletonUnity<PlayerCamera>.Instance.Move(MoveDirection);
                 }
                 break;
             case 1:
-                switch (TouchEvent_0)
+                switch (CurrentTouchEvent)
                 {
                     case TouchEvent.Shoot:
-                        Weapon_0.SetCurrentState(Weapon.EventState.Shoot);
+                        CurrentWeapon.SetCurrentState(Weapon.EventState.Shoot);
                         break;
                     case TouchEvent.Sight:
-                        if (Weapon_0.IsIdle)
+                        if (CurrentWeapon.IsIdle)
                         {
                             SightToIdle(-1f);
                         }
                         break;
                     case TouchEvent.Load:
-                        Weapon_0.SetCurrentState(Weapon.EventState.Load);
+                        CurrentWeapon.SetCurrentState(Weapon.EventState.Load);
                         break;
                 }
                 break;
@@ -727,7 +727,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void UpdateIdleToSight()
     {
-        if (Boolean_0 && mReverseCount == 0)
+        if (IsAttacking && mReverseCount == 0)
         {
             mReverseCount++;
             mSightState = 3;
@@ -738,7 +738,7 @@ public class Player : MonoBehaviour
             mLerpTo = 1f;
             mTransitionTimer = 0f;
         }
-        else if (TouchEvent_0 == TouchEvent.Sight && mReverseCount == 0)
+        else if (CurrentTouchEvent == TouchEvent.Sight && mReverseCount == 0)
         {
             mReverseCount++;
             mSightState = 3;
@@ -763,27 +763,27 @@ public class Player : MonoBehaviour
             mZoomAmount = MathUtil.SmoothLerpTo(mLerpFrom, mLerpTo, mTransitionTimer / mTransitionDuration);
             mWeapon.transform.localPosition = Vector3.Lerp(WeaponLocalPosition1, WeaponLocalPosition2, mZoomAmount);
             mWeapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), mZoomAmount);
-            Weapon_0.Sight.SetZoomAmount(mZoomAmount, Weapon_0.SightType != Sight.SightType.Scope);
+            CurrentWeapon.Sight.SetZoomAmount(mZoomAmount, CurrentWeapon.SightType != Sight.SightType.Scope);
             // The hip reticle fades out as zoom rises, reaching 0 at full zoom.
-            Weapon_0.SightReticle.Alpha = 1f - mZoomAmount;
+            CurrentWeapon.SightReticle.Alpha = 1f - mZoomAmount;
             if (mTransitionTimer >= mTransitionDuration)
             {
                 mReverseCount = 0;
-                if (Weapon_0.SightType == Sight.SightType.Scope)
+                if (CurrentWeapon.SightType == Sight.SightType.Scope)
                 {
                     // A scope overlay replaces the 3D rifle only once the transition has finished.
                     // Other sight types keep the model visible.
-                    NGUITools.SetActive(GameObject_0, true);
+                    NGUITools.SetActive(SightObject, true);
                     SetWeaponVisual(false);
                 }
                 // Scope shake is applied only when no Drink prop has been used, so a Drink removes
                 // the sway.
                 if (!IsUseProp(PropType.Drink))
                 {
-                    SingletonUnity<PlayerCamera>.Instance.Single_5 = Weapon_0.WeaponData.Shake;
+                    SingletonUnity<PlayerCamera>.Instance.Single_5 = CurrentWeapon.WeaponData.Shake;
                 }
                 mSightState = 1;
-                Weapon_0.Sight.SetToSight();
+                CurrentWeapon.Sight.SetToSight();
             }
         }
     }
@@ -859,7 +859,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void UpdateSightToIdle()
     {
-        if (TouchEvent_0 == TouchEvent.Sight && mReverseCount == 0)
+        if (CurrentTouchEvent == TouchEvent.Sight && mReverseCount == 0)
         {
             mReverseCount++;
             mSightState = 2;
@@ -880,8 +880,8 @@ public class Player : MonoBehaviour
             mZoomAmount = 1f - MathUtil.SmoothLerpTo(mLerpFrom, mLerpTo, mTransitionTimer / mTransitionDuration);
             mWeapon.transform.localPosition = Vector3.Lerp(WeaponLocalPosition1, WeaponLocalPosition2, mZoomAmount);
             mWeapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), mZoomAmount);
-            Weapon_0.Sight.SetZoomAmount(mZoomAmount, Weapon_0.SightType != Sight.SightType.Scope);
-            Weapon_0.SightReticle.Alpha = 1f - mZoomAmount;
+            CurrentWeapon.Sight.SetZoomAmount(mZoomAmount, CurrentWeapon.SightType != Sight.SightType.Scope);
+            CurrentWeapon.SightReticle.Alpha = 1f - mZoomAmount;
             if (mTransitionTimer >= mTransitionDuration)
             {
                 mReverseCount = 0;
@@ -890,7 +890,7 @@ public class Player : MonoBehaviour
             }
             // The weapon's sighting flag is cleared on every frame of the outward move, not only
             // when it ends.
-            Weapon_0.IgnoreReticle = false;
+            CurrentWeapon.IgnoreReticle = false;
         }
     }
 
@@ -913,7 +913,7 @@ public class Player : MonoBehaviour
         float num = 0.2f;
         if (enable)
         {
-            if (Weapon_0.Sight.HasPower)
+            if (CurrentWeapon.Sight.HasPower)
             {
                 if (mSightState != 1 && mSightState != 2)
                 {
@@ -923,7 +923,7 @@ public class Player : MonoBehaviour
 						2,
 						0
                     };
-                    Weapon_0.SetState(8, array);
+                    CurrentWeapon.SetState(8, array);
                 }
                 else
                 {
@@ -933,8 +933,8 @@ public class Player : MonoBehaviour
 						2,
 						1
                     };
-                    Weapon_0.SetState(8, array2);
-                    float idleTime = Mathf.Max(Weapon_0.WeaponData.animTime * 0.5f, 0.15f);
+                    CurrentWeapon.SetState(8, array2);
+                    float idleTime = Mathf.Max(CurrentWeapon.WeaponData.animTime * 0.5f, 0.15f);
                     SightToIdle(idleTime);
                 }
                 mNightVisionUsed = true;
@@ -946,7 +946,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            Weapon_0.Sight.SightInfraredEnable(false);
+            CurrentWeapon.Sight.SightInfraredEnable(false);
         }
     }
 

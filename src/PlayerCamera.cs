@@ -319,7 +319,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.bulletElapsed = 0f;
 		this.bulletProgress = 0f;
 		this.smoothBulletProgress = 0f;
-		this.currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0;
+		this.currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.CurrentWeapon;
 		this.bulletTransform = this.currentWeapon.BulletTransform;
 		// The direction is taken once to aim the weapon and again after the rotation, because
 		// rotating the weapon moves the bullet transform.

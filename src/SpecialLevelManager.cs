@@ -134,10 +134,10 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_16, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Wave_Mode:
-				shock *= player.Weapon_0.TruckWeaponData.shock;
+				shock *= player.CurrentWeapon.TruckWeaponData.shock;
 				// Weapon frequency 1 gives 100 frames between jolts and 0 gives 600. For example,
 				// 0.5 gives 350.
-				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.Weapon_0.TruckWeaponData.frequency);
+				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.CurrentWeapon.TruckWeaponData.frequency);
 				moveMaxFrame = Mathf.CeilToInt(attackPlayerTime);
 				SingletonUnity<ViewManager>.Instance.DisableShadowsBeforeRegister();
 				StartCoroutine(levelManager.WaveSpwanAnim(regionIndex));
@@ -148,8 +148,8 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Hunt_Mode:
-				shock *= player.Weapon_0.TruckWeaponData.shock;
-				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.Weapon_0.TruckWeaponData.frequency);
+				shock *= player.CurrentWeapon.TruckWeaponData.shock;
+				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.CurrentWeapon.TruckWeaponData.frequency);
 				moveMaxFrame = Mathf.CeilToInt(attackPlayerTime);
 				SingletonUnity<ViewManager>.Instance.DisableShadowsBeforeRegister();
 				levelManager.MotionSpwanAnim(levelManager.LevelData_0.regionIndex);

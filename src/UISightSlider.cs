@@ -90,7 +90,7 @@ public class UISightSlider : MonoBehaviour
 		v3.y = value;
 		transform.position = v3;
 		// The scope's zoom follows the slider.
-		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0.Sight.SetZoomAmount(Single_0, true);
+		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.CurrentWeapon.Sight.SetZoomAmount(Single_0, true);
 	}
 
 	/// <summary>

@@ -79,7 +79,7 @@ public abstract class GameTest : IDisposable
             // The shot waits for a second frame in a row on target, so the view turns with the animal.
             bool steady = error.magnitude < 3f && onTarget;
             onTarget = error.magnitude < 3f;
-            if (steady && GameManger.Instance.Player_0.Weapon_0.CurrentStateId == Weapon.IDLE_STATE)
+            if (steady && GameManger.Instance.Player_0.CurrentWeapon.CurrentStateId == Weapon.IDLE_STATE)
             {
                 Ray ray = cam.ScreenPointToRay(centre);
                 foreach (Animal other in ListedUnity<Animal>.List.Where(a => a != animal && Vector3.Cross(ray.direction, a.MiddlePoint - ray.origin).magnitude < 2.5f))

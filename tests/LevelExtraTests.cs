@@ -97,7 +97,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Frame();
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
         Assert.Equal(0, PlayerDataManager.GetCoinsOne());
-        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player_0.Weapon_0.CurrentStateId);
+        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player_0.CurrentWeapon.CurrentStateId);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -192,14 +192,14 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(0.1f);
         // Two frames into the half-second way out, the reticle (clear in the sight) barely shows; turned
         // back, the rifle goes on from where it is.
-        UISprite reticle = player.Weapon_0.SightReticle.ReticleSprite[0];
+        UISprite reticle = player.CurrentWeapon.SightReticle.ReticleSprite[0];
         float alpha = reticle.alpha;
         ui.ClickSightButton();
         EngineHost.Frame();
         EngineHost.Frame();
         Assert.InRange(reticle.alpha, alpha - 0.1f, alpha);
         EngineHost.Run(1f);
-        Assert.True(player.Boolean_4);
+        Assert.True(player.IsInSight);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -51,7 +51,7 @@ public class LevelTests : GameTest
         Assert.Equal(4, ListedUnity<Animal>.List.Count);
         Assert.True(ListedUnity<Animal>.List.Count(a => a.Boolean_6) >= 2);
         Assert.DoesNotContain(ListedUnity<Animal>.List, a => a.isShowCaseAnimal);
-        Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player_0.Weapon_0.CurrentStateId);
+        Assert.Equal(Weapon.IDLE_STATE, GameManger.Instance.Player_0.CurrentWeapon.CurrentStateId);
         Assert.Equal(58f, GameManger.Instance.LevelManager_0.LeftTime, 0);
         Assert.Equal("00:58", Object.FindObjectOfType<GameInUIControl>().UIGameProggressTime.text.Substring(0, 5));
         Assert.Empty(EngineHost.Exceptions);
@@ -68,11 +68,11 @@ public class LevelTests : GameTest
         ui.ClickRightGoButton();
         EngineHost.Run(1f);
         Assert.True(PlayerCamera.Instance.transform.position.x > start.x + 1f);
-        Assert.Equal(Weapon.IDLE_STATE, player.Weapon_0.CurrentStateId);
+        Assert.Equal(Weapon.IDLE_STATE, player.CurrentWeapon.CurrentStateId);
 
         ui.ClickSightButton();
         EngineHost.Run(1f);
-        Assert.True(player.Boolean_4);
+        Assert.True(player.IsInSight);
         // A drag down the scope's slider, at the screen's right, zooms in to the weapon's top power.
         Input.FeedTouch(new Vector2(1200f, 360f), Vector2.zero, TouchPhase.Began);
         EngineHost.Frame();
@@ -87,15 +87,15 @@ public class LevelTests : GameTest
         ShootDown(deer, ui);
         Assert.True(deer.IsDie);
         Assert.Equal("Lung", deer.GetLastShotInfo(false).bodyData.BodyName);
-        Assert.True(player.Weapon_0.MagazineBulletNum < 5);
+        Assert.True(player.CurrentWeapon.MagazineBulletNum < 5);
         Assert.Equal(1, GameManger.Instance.LevelManager_0.MaxKills);
 
         // The bolt is worked out of the sight, then the player is back in it and may reload.
         EngineHost.Run(3f);
-        Assert.True(player.Boolean_4);
+        Assert.True(player.IsInSight);
         ui.ClickLoadButton();
         EngineHost.Run(4f);
-        Assert.Equal(5, player.Weapon_0.MagazineBulletNum);
+        Assert.Equal(5, player.CurrentWeapon.MagazineBulletNum);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -356,7 +356,7 @@ public class LevelTests : GameTest
         StartHunt(2);
         Player player = GameManger.Instance.Player_0;
         player.UseStunGrenade();
-        for (int i = 0; i < 30 && player.Weapon_0.CurrentStateId != Weapon.THROW_GRENADE_STATE; i++)
+        for (int i = 0; i < 30 && player.CurrentWeapon.CurrentStateId != Weapon.THROW_GRENADE_STATE; i++)
         {
             EngineHost.Frame();
         }
