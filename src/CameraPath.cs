@@ -62,8 +62,8 @@ public class CameraPath : MonoBehaviour
 			LookNode lookNode = this.list_0[j];
 			lookNode.time = lookNode.time / single;
 		}
-		// Single_0 keeps the unnormalised length in world units.
-		this.Single_0 = single;
+		// PathLength keeps the unnormalised length in world units.
+		this.PathLength = single;
 		this._curves = null;
 		this._curves = new AnimationCurve[9];
 		for (int k = 0; k < 9; k++)
@@ -143,7 +143,7 @@ public class CameraPath : MonoBehaviour
 		}
 		this._curves[curveIndex] = animationCurve;
 	}
-	public float Single_0
+	public float PathLength
 	{
 		get
 		{

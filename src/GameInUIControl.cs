@@ -786,7 +786,7 @@ public class GameInUIControl : MonoBehaviour
             || (player.Weapon.CurWeaponType == 7 && !player.isShowReloadAndSight)
             || player.Weapon.CurWeaponType == 6
             || player.isUsingProp
-            || !PlayerCamera.Instance.Boolean_1)
+            || !PlayerCamera.Instance.IsPlaying)
         {
             // For type 2 the fire button is turned off only when the pistol uses an external
             // magazine; for other type-2 pistols it keeps its current enabled state.

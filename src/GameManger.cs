@@ -450,7 +450,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 				Player_0.LevelEnd();
 			}
 		}
-		SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
+		SingletonUnity<PlayerCamera>.Instance.ShakeAmount = 0f;
 		SingletonUnity<PlayerCamera>.Instance.transform.parent = null;
 		SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
 		SingletonUnity<ViewManager>.Instance.SetDefaultMode();

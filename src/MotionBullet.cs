@@ -18,7 +18,7 @@ public class MotionBullet : MonoBehaviour {
         dist = fa.magnitude;
         dir = fa.normalized;
 
-        fov = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
+        fov = SingletonUnity<PlayerCamera>.Instance.Velocity;
         fov.y = 0; 
 	}
 	

@@ -128,7 +128,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return mPlayerCamera != null && mPlayerCamera.Boolean_2 && CanMove;
+            return mPlayerCamera != null && mPlayerCamera.CanMoveLeft && CanMove;
         }
     }
 
@@ -136,7 +136,7 @@ public class Player : MonoBehaviour
     {
         get
         {
-            return mPlayerCamera != null && mPlayerCamera.Boolean_3 && CanMove;
+            return mPlayerCamera != null && mPlayerCamera.CanMoveRight && CanMove;
         }
     }
 
@@ -609,7 +609,7 @@ public class Player : MonoBehaviour
             SetWeaponVisual(true);
             SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(1f);
         }
-        SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
+        SingletonUnity<PlayerCamera>.Instance.ShakeAmount = 0f;
         mSightState = 3;
     }
 
@@ -780,7 +780,7 @@ public class Player : MonoBehaviour
                 // the sway.
                 if (!IsUseProp(PropType.Drink))
                 {
-                    SingletonUnity<PlayerCamera>.Instance.Single_5 = CurrentWeapon.WeaponData.Shake;
+                    SingletonUnity<PlayerCamera>.Instance.ShakeAmount = CurrentWeapon.WeaponData.Shake;
                 }
                 mSightState = 1;
                 CurrentWeapon.Sight.SetToSight();

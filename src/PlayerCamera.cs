@@ -237,9 +237,9 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 				this.moveVelocity = Mathf.Lerp(this.moveVelocity, -1f, Time.deltaTime * blendSpeed);
 			}
 		}
-		// The speed is divided by the path's Single_0 so movement along the 0..1 parameter runs at
+		// The speed is divided by the path's PathLength so movement along the 0..1 parameter runs at
 		// a steady rate. Position is clamped to the ends.
-		float step = this.pathMoveSpeed / this.cameraPath_0.Single_0;
+		float step = this.pathMoveSpeed / this.cameraPath_0.PathLength;
 		this.pathPosition += this.moveVelocity * step * Time.deltaTime;
 		this.pathPosition = Mathf.Clamp(this.pathPosition, 0f, 1f);
 		// The direction is consumed, so movement continues only while Move keeps being called.
@@ -306,7 +306,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.SetGameSpeed(0.05f);
 		this.bloodHitPoint = Animal.GetShowBloodHitPoint(info.list_0);
 		this.InitBullet(this.bloodHitPoint);
-		this.currentShowFov = this.Single_0;
+		this.currentShowFov = this.DefaultFov;
 		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameLastShowState);
 		this.StartBlur();
 	}
@@ -382,7 +382,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.defaultFov = fov;
 		this.minFov = minValue;
 		this.maxFov = maxValue;
-		this.Single_3 = fov;
+		this.CurrentFov = fov;
 		this.SetCameraNearClipPlane(0.3f);
 		this.currentWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1;
 		GameObject cameraObject = UnityEngine.Object.Instantiate(Resources.Load("WeaponBullets/Camera")) as GameObject;
@@ -720,7 +720,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	}
 	public void SetDefaultFov()
 	{
-		this.Single_3 = this.defaultFov;
+		this.CurrentFov = this.defaultFov;
 	}
 	private void SetFlee()
 	{
@@ -733,7 +733,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	public void SetFovFromPower(float power)
 	{
 		this.currentFov = this.CalcFovFromPower(power);
-		this.Single_3 = this.currentFov;
+		this.CurrentFov = this.currentFov;
 	}
 	private void SetGameSpeed(float value)
 	{
@@ -806,8 +806,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			// The view point sits two animal sizes back from the animal along the flat
 			// spawn-to-view direction, at the animal's ground height.
 			viewPoint = groundPoint - direction * showAnimal.Single_8 * 2f;
-			this.GameObject_0 = showAnimal.gameObject;
-			this.showCaseTarget = this.GameObject_0.transform.position + showAnimal.Single_7 * Vector3.up * 0.62f;
+			this.ShowCaseObject = showAnimal.gameObject;
+			this.showCaseTarget = this.ShowCaseObject.transform.position + showAnimal.Single_7 * Vector3.up * 0.62f;
 			Vector3 offset;
 			offset.x = viewPoint.x - this.showCaseTarget.x;
 			offset.y = viewPoint.y - this.showCaseTarget.y;
@@ -827,7 +827,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 	{
 		// Velocity is derived from the frame's displacement before any movement this frame. A zero
 		// delta time, as when paused, divides by zero.
-		this.Vector3_0 = (base.transform.position - this.lastPosition) / Time.deltaTime;
+		this.Velocity = (base.transform.position - this.lastPosition) / Time.deltaTime;
 		this.lastPosition = base.transform.position;
 		PlayerCamera.State state = this.currentCameraState ;
 		switch (state)
@@ -973,7 +973,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		float sensitivity = MathUtil.ClampScale(this.touchDelta.magnitude, this.rotateInputMin, this.rotateInputMax, this.rotateScaleMin, this.rotateScaleMax);
 		// When zoomed, current over default field of view lowers turn speed. For example, 25/50
 		// halves it, with a floor of 0.1.
-		float fovScale = Mathf.Clamp(this.Single_3 / this.Single_0, 0.1f, 1f);
+		float fovScale = Mathf.Clamp(this.CurrentFov / this.DefaultFov, 0.1f, 1f);
 		this.rotateSensitivity = Mathf.SmoothStep(this.rotateSensitivity, sensitivity, Time.deltaTime * 1.5f);
 		this.touchDelta.x *= MyGlobalDefine.GetScreenScaleRec().x;
 		this.touchDelta.y *= MyGlobalDefine.GetScreenScaleRec().y;
@@ -991,7 +991,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			return;
 		}
 		// Sway slows with zoom but never below half speed.
-		float speedScale = Mathf.Clamp(this.Single_3 / this.Single_0, 0.5f, 1f);
+		float speedScale = Mathf.Clamp(this.CurrentFov / this.DefaultFov, 0.5f, 1f);
 		this.shakeAngleX += this.float_10 * Time.deltaTime * speedScale;
 		// The angles wrap at 360 so the float does not grow without bound. One subtraction is
 		// enough while a frame adds less than 360.
@@ -1066,21 +1066,21 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		}
 		yield return null;
 	}
-	public bool Boolean_1
+	public bool IsPlaying
 	{
 		get
 		{
 			return this.currentCameraState == PlayerCamera.State.Play;
 		}
 	}
-	public bool Boolean_2
+	public bool CanMoveLeft
 	{
 		get
 		{
 			return !(this.cameraPath_0 == null) && this.pathPosition > 0f;
 		}
 	}
-	public bool Boolean_3
+	public bool CanMoveRight
 	{
 		get
 		{
@@ -1094,14 +1094,14 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.moveVelocity = value;
 		}
 	}
-	public Camera Camera_0
+	public Camera MainCamera
 	{
 		get
 		{
 			return this.mainCamera;
 		}
 	}
-	public GameObject GameObject_0
+	public GameObject ShowCaseObject
 	{
 		get
 		{
@@ -1112,28 +1112,28 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.showCaseObject = value;
 		}
 	}
-	public float Single_0
+	public float DefaultFov
 	{
 		get
 		{
 			return this.defaultFov;
 		}
 	}
-	public float Single_1
+	public float MinFov
 	{
 		get
 		{
 			return this.minFov;
 		}
 	}
-	public float Single_2
+	public float MaxFov
 	{
 		get
 		{
 			return this.maxFov;
 		}
 	}
-	public float Single_3
+	public float CurrentFov
 	{
 		get
 		{
@@ -1147,7 +1147,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.UpdateCameraFov();
 		}
 	}
-	public float Single_4
+	public float ZoomFactor
 	{
 		get
 		{
@@ -1159,7 +1159,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.UpdateCameraFov();
 		}
 	}
-	public float Single_5
+	public float ShakeAmount
 	{
 		get
 		{
@@ -1170,7 +1170,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.float_14 = Mathf.Clamp01(value);
 		}
 	}
-	public Vector2 Vector2_0
+	public Vector2 ScreenCenter
 	{
 		get
 		{
@@ -1181,7 +1181,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			return result;
 		}
 	}
-	public Vector3 Vector3_0
+	public Vector3 Velocity
 	{
 		get
 		{
@@ -1192,7 +1192,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 			this.velocity = value;
 		}
 	}
-	public Vector3 Vector3_1
+	public Vector3 ViewPosition
 	{
 		get
 		{

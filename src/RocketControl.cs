@@ -28,7 +28,7 @@ public class RocketControl : MonoBehaviour
     public void Init(Weapon weaponData, Vector3 from, Vector3 to)
     {
         // The camera vector, flattened to the ground plane, is added to every step as drift.
-        selfVec3Position = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
+        selfVec3Position = SingletonUnity<PlayerCamera>.Instance.Velocity;
         selfVec3Position.y = 0;
 
         thisTransform = transform;

@@ -30,12 +30,12 @@ public class SightReticle : MonoBehaviour
     {
         PlayerCamera camera = SingletonUnity<PlayerCamera>.Instance;
         // mDistance is a fraction of half the screen height. For example, 0.1 on a 1080-pixel
-        // screen is 54 pixels right of camera.Vector2_0.
+        // screen is 54 pixels right of camera.ScreenCenter.
         float distance = this.mDistance * Screen.height / 2;
         Vector2 fix = new Vector2(distance, 0);
-        Vector2 end = camera.Vector2_0 + fix;
+        Vector2 end = camera.ScreenCenter + fix;
         Vector3 offsetD = camera.camera.ScreenPointToRay(end).direction;
-        Vector3 oriD = camera.camera.ScreenPointToRay(camera.Vector2_0).direction;
+        Vector3 oriD = camera.camera.ScreenPointToRay(camera.ScreenCenter).direction;
         // Both ray directions are unit vectors, so Acos of their dot is the angle between them in
         // radians.
         this.mDiffusionAngle = Mathf.Acos(Vector3.Dot(offsetD, oriD));

@@ -360,7 +360,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         this.cameraPath.InitCurve(false);
         // Scales the tour speed by path length so the camera moves at a steady pace whatever the
         // path size.
-        this.timeLine = this.cameraPath_timeCosntant / this.cameraPath.Single_0;
+        this.timeLine = this.cameraPath_timeCosntant / this.cameraPath.PathLength;
     }
 
     /// <summary>

@@ -796,7 +796,7 @@ public class Weapon : MonoBehaviour
             if (reticleRadius > 0)
             {
                 Vector2 offset = UnityEngine.Random.insideUnitCircle * reticleRadius;
-                Vector2 screenPos = (cameraInstance.Vector2_0 + offset);
+                Vector2 screenPos = (cameraInstance.ScreenCenter + offset);
                 Ray ray = cameraInstance.camera.ScreenPointToRay(screenPos);
                 direction = ray.direction;
             }
@@ -881,9 +881,9 @@ public class Weapon : MonoBehaviour
 
         Animal.SettingBoundEnable(false);
 
-        // Recoil scales with camera Single_3 / Single_0, kept within 0.1 to 1, so it never drops
+        // Recoil scales with camera CurrentFov / DefaultFov, kept within 0.1 to 1, so it never drops
         // below a tenth of maxRecoil.
-        float velocityScale = SingletonUnity<PlayerCamera>.Instance.Single_3 / SingletonUnity<PlayerCamera>.Instance.Single_0;
+        float velocityScale = SingletonUnity<PlayerCamera>.Instance.CurrentFov / SingletonUnity<PlayerCamera>.Instance.DefaultFov;
         velocityScale = Mathf.Clamp(velocityScale, 0.1f,1f);
         SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
@@ -957,7 +957,7 @@ public class Weapon : MonoBehaviour
             if (reticleRadius > 0f)
             {
                 Vector2 offset = UnityEngine.Random.insideUnitCircle * reticleRadius;
-                Vector2 screenPos = (cameraInstance.Vector2_0 + offset);
+                Vector2 screenPos = (cameraInstance.ScreenCenter + offset);
                 Ray ray = cameraInstance.camera.ScreenPointToRay(screenPos);
                 direction = ray.direction;
             }
@@ -976,7 +976,7 @@ public class Weapon : MonoBehaviour
 
         Animal.SettingBoundEnable(false);
 
-        float velocityScale = SingletonUnity<PlayerCamera>.Instance.Single_3 / SingletonUnity<PlayerCamera>.Instance.Single_0;
+        float velocityScale = SingletonUnity<PlayerCamera>.Instance.CurrentFov / SingletonUnity<PlayerCamera>.Instance.DefaultFov;
         velocityScale = Mathf.Clamp(velocityScale, 0.1f,1f);
         SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);

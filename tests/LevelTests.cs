@@ -80,7 +80,7 @@ public class LevelTests : GameTest
         EngineHost.Frame();
         Input.FeedTouch(new Vector2(1200f, 60f), Vector2.zero, TouchPhase.Ended);
         EngineHost.Frame();
-        Assert.Equal(50f / 8f, PlayerCamera.Instance.Single_3, 3);
+        Assert.Equal(50f / 8f, PlayerCamera.Instance.CurrentFov, 3);
 
         // The deer followed until it falls: a first shot that misses does not fail the kill.
         Animal deer = Target();
