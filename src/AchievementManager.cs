@@ -92,7 +92,7 @@ public class AchievementManager : Singleton<AchievementManager>
 
             // Counts weapon types at or after Pistol in enum order, so reordering WeaponType
             // changes which purchases count.
-            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_BUY_SPEC) && (weaponTableData_0.WeaponData_0.weaponType >= WeaponData.WeaponType.Pistol)
+            if ((dataList[i].achievementType == AchievementData.AchievementType.WEAPON_BUY_SPEC) && (weaponTableData_0.BaseData.weaponType >= WeaponData.WeaponType.Pistol)
                 && SaveAchievementCount(dataList[i], 1))
             {
                 showAchievementTips(dataList[i]);

@@ -16,18 +16,16 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
     public static string AUDIO_CLOCK = "Sounds/clock";
     public static string GrenadeTouch = "Sounds/grenade_explosion";
     public static string HandedWeapon_Boom = "Sounds/rocket_launch";
-    public static string string_0 = "Sounds/music_menu";
-    public static string string_1 = "Sounds/game_win";
-    public static string string_2 = "Sounds/game_lose";
-    public static string string_9 = "Sounds/thermal_on";
-    public static string string_12 = "Sounds/stungrenade_explosion";
-    public static string string_14 = "Sounds/music_motion";
-    public static string string_15 = "Sounds/music_attack";
-    public static string string_16 = "Sounds/music_wave";
-    public static string string_22 = "Sounds/bullet_shot";
-    public static string string_23 = "Sounds/bullet_fly";
-    public static string string_25 = "Sounds/level_up";
-    public static string string_26 = "Sounds/upgrade_finished";
+    public static string SOUND_GAME_LOSE = "Sounds/game_lose";
+    public static string SOUND_THERMAL_ON = "Sounds/thermal_on";
+    public static string SOUND_STUNGRENADE_EXPLOSION = "Sounds/stungrenade_explosion";
+    public static string MUSIC_MOTION = "Sounds/music_motion";
+    public static string MUSIC_ATTACK = "Sounds/music_attack";
+    public static string MUSIC_WAVE = "Sounds/music_wave";
+    public static string SOUND_BULLET_SHOT = "Sounds/bullet_shot";
+    public static string SOUND_BULLET_FLY = "Sounds/bullet_fly";
+    public static string SOUND_LEVEL_UP = "Sounds/level_up";
+    public static string SOUND_UPGRADE_FINISHED = "Sounds/upgrade_finished";
 
     private Dictionary<string, AudioSource> sources = new Dictionary<string, AudioSource>();
 

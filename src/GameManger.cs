@@ -378,9 +378,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		{
 			PlayerDataManager.int_16++;
 		}
-		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_15, 0.5f);
-		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_16, 0.5f);
-		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_14, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.MUSIC_ATTACK, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.MUSIC_WAVE, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.MUSIC_MOTION, 0.5f);
 		gameState = GameState.NONE;
 		if (SingletonUnity<GameInUIManager>.Exists)
 		{
@@ -393,12 +393,12 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 				}
 				else if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 				{
-					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
+					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_GAME_LOSE, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePreOverState);
 				}
 				else
 				{
-					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
+					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_GAME_LOSE, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				}
 				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.missionMode.ToString());
@@ -406,7 +406,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			else
 			{
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1, 0.5f, 0f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Const_GameWinSound, 0.5f, 0f);
 				PlayerDataManager.RemoveGameFaiure();
 				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.missionMode.ToString());
 				if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.CampaignMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode || LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode)

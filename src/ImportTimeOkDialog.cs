@@ -21,7 +21,7 @@ public class ImportTimeOkDialog : UiDialog
     {
         base.InitDialog(onYes, onNo, args);
         LabelTitlel.text = (string)args[1];
-        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_26);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_UPGRADE_FINISHED);
       
     }
 

@@ -17,7 +17,7 @@ public class ItemClick : MonoBehaviour
         this.packageData = packageData;
         if (string.IsNullOrEmpty(packageData.packageName))
         {
-            NameLabel.text = DataManager.GetWeaponTableData(packageData.weaponName).WeaponData_1.weaponDisplayName;
+            NameLabel.text = DataManager.GetWeaponTableData(packageData.weaponName).CurrentData.weaponDisplayName;
         }
         else
         {

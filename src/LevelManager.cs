@@ -1151,7 +1151,7 @@ public class LevelManager
             MaxKills = 0;
         }
 
-        currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.mWeaponTableData.WeaponData_1;
+        currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.mWeaponTableData.CurrentData;
         CurrentLeveState = LevelState.Playing;
         currentProgress = 0.0f;
         clearLevelDelayTime = -1.0f;

@@ -152,13 +152,13 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 		if (!string.IsNullOrEmpty(levelData.requireTypeOne))
 		{
 			WeaponData.WeaponType weaponType = WeaponData.GetWeaonType(levelData.requireTypeOne);
-			if (levelData.requireTypeOneValue > tableData.WeaponData_1.damage ||
-			    !isMatchingWeapon(weaponType, tableData.WeaponData_1))//与表示不符
+			if (levelData.requireTypeOneValue > tableData.CurrentData.damage ||
+			    !isMatchingWeapon(weaponType, tableData.CurrentData))//与表示不符
 			{
 				hasErrorInfo = true;
 				errorMask |= 2;
 				// A type mismatch sets 32 together with 2. Low damage alone sets only 2.
-				if(!isMatchingWeapon(weaponType, tableData.WeaponData_1))
+				if(!isMatchingWeapon(weaponType, tableData.CurrentData))
 				{
 					errorMask |= 32;
 				}
@@ -168,7 +168,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 		if (!string.IsNullOrEmpty(levelData.requireTypeTwo))
 		{
 			// Here the level value is an upper bound: recoil above it fails.
-			if (levelData.requireTypeTwoValue < tableData.WeaponData_1.Shake)//后坐力较小
+			if (levelData.requireTypeTwoValue < tableData.CurrentData.Shake)//后坐力较小
 			{
 				errorMask |= 4;
 				if(!hasErrorInfo)
@@ -184,7 +184,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 			// both.
 			if(levelData.isMagazineRequire)
 			{
-				if(levelData.requireTypeThirdValue > tableData.WeaponData_1.magazineCapacity)//弹容量
+				if(levelData.requireTypeThirdValue > tableData.CurrentData.magazineCapacity)//弹容量
 				{
 					errorMask |= 64;
 					if(!hasErrorInfo)
@@ -195,7 +195,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 			}
 			else
 			{
-				if(levelData.requireTypeThirdValue > tableData.WeaponData_1.maxPower)//子弹量
+				if(levelData.requireTypeThirdValue > tableData.CurrentData.maxPower)//子弹量
 				{
 					errorMask |= 8;
 					if(!hasErrorInfo)
@@ -225,7 +225,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 		{
 			if (levelData.isTruckDamperRequire)//减震器
 			{
-				data = DataManager.GetWeaponTableData (PlayerDataManager.GetCurrentUseTruck ()).WeaponData_1;
+				data = DataManager.GetWeaponTableData (PlayerDataManager.GetCurrentUseTruck ()).CurrentData;
 				if (levelData.requireTypeFourValue < data.shock)
 				{
 					error = 128;
@@ -238,7 +238,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 			}
 			else if(levelData.isTruckSpringRequire)//弹簧
 			{
-				data = DataManager.GetWeaponTableData (PlayerDataManager.GetCurrentUseTruck ()).WeaponData_1;
+				data = DataManager.GetWeaponTableData (PlayerDataManager.GetCurrentUseTruck ()).CurrentData;
 				if (levelData.requireTypeFourValue < data.frequency)
 				{
 					error = 256;
@@ -251,7 +251,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 			}
 			else //夜视
 			{
-				data = DataManager.GetWeaponTableData (PlayerDataManager.GetCurrentUseVision ()).WeaponData_1;
+				data = DataManager.GetWeaponTableData (PlayerDataManager.GetCurrentUseVision ()).CurrentData;
 				if (levelData.requireTypeFourValue > data.batteryLife)
 				{
 					error = 16;

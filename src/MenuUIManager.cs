@@ -277,7 +277,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     public void CreateWeapon(WeaponTableData tableData, Vector3 position, Vector3 eulerAngles, float scale, bool animateParts)
     {
         this.currentWeaponData = tableData;
-        if ((this.weaponObject != null) && (this.currentWeaponTableName != tableData.WeaponData_1.tableName))
+        if ((this.weaponObject != null) && (this.currentWeaponTableName != tableData.CurrentData.tableName))
         {
             UnityEngine.Object.Destroy(this.weaponObject);
             if (this.defaultMuzzlePart != null)
@@ -296,7 +296,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.defaultMagazinePart = null;
             this.defaultSightPart = null;
             this.weaponObject = null;
-            this.currentWeaponTableName = tableData.WeaponData_1.tableName;
+            this.currentWeaponTableName = tableData.CurrentData.tableName;
         }
         // A freshly built weapon starts at part level 0, so UpdatePart will attach every upgraded
         // part again. The part anchors must be looked up on the new instance.
@@ -305,7 +305,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             this.muzzleLevel = 0;
             this.sightLevel = 0;
             this.magazineLevel = 0;
-            string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
+            string weaponName = this.currentWeaponData.CurrentData.weaponName;
             GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
             this.weaponObject = UnityEngine.Object.Instantiate(obj2, position, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
             this.UpdateWeaponPartTransfrom();
@@ -317,12 +317,12 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
         // The name is stored on both the reuse and the rebuild path, so the next call can compare
         // against it.
-        this.currentWeaponTableName = tableData.WeaponData_1.tableName;
+        this.currentWeaponTableName = tableData.CurrentData.tableName;
         this.weaponObject.transform.localScale = new Vector3(scale, scale, scale);
         this.weaponObject.SetActive(true);
         // Part upgrades are reapplied on each call. Only parts whose stored level changed are
         // rebuilt.
-        this.UpdatePart(tableData.WeaponData_1.tableName, animateParts);
+        this.UpdatePart(tableData.CurrentData.tableName, animateParts);
     }
 
     /// <summary>
@@ -1398,7 +1398,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
         else
         {
-            if ((this.weaponObject != null) && (this.currentWeaponTableName != tableData.WeaponData_1.tableName))
+            if ((this.weaponObject != null) && (this.currentWeaponTableName != tableData.CurrentData.tableName))
             {
                 UnityEngine.Object.Destroy(this.weaponObject);
                 if (this.defaultMuzzlePart != null)
@@ -1417,14 +1417,14 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 this.defaultMagazinePart = null;
                 this.defaultSightPart = null;
                 this.weaponObject = null;
-                this.currentWeaponTableName = tableData.WeaponData_1.tableName;
+                this.currentWeaponTableName = tableData.CurrentData.tableName;
             }
             if (this.weaponObject == null)
             {
                 this.muzzleLevel = 0;
                 this.sightLevel = 0;
                 this.magazineLevel = 0;
-                string weaponName = this.currentWeaponData.WeaponData_1.weaponName;
+                string weaponName = this.currentWeaponData.CurrentData.weaponName;
                 GameObject obj2 = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
                 this.weaponObject = UnityEngine.Object.Instantiate(obj2, endValue, Quaternion.Euler(eulerAngles)) as UnityEngine.GameObject;
                 this.UpdateWeaponPartTransfrom();
@@ -1434,10 +1434,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
                 this.weaponObject.transform.position = endValue;
                 this.weaponObject.transform.eulerAngles = eulerAngles;
             }
-            this.currentWeaponTableName = tableData.WeaponData_1.tableName;
+            this.currentWeaponTableName = tableData.CurrentData.tableName;
             this.weaponObject.transform.localScale = new UnityEngine.Vector3(scale, scale, scale);
             this.weaponObject.SetActive(true);
-            this.UpdatePart(tableData.WeaponData_1.tableName, false);
+            this.UpdatePart(tableData.CurrentData.tableName, false);
             Hashtable table = new Hashtable();
             table.Add("time", 0.6f);
             table.Add("position", position);
@@ -1473,7 +1473,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             SingletonUnity<MenuUIManager>.Instance.CreateWeapon(weaponTableData, this.menuWeaponPosition, this.menuWeaponRotation, 1f);
             SingletonUnity<MenuUIManager>.Instance.LevelData_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
-            SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f, 0f, 1f);
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_MAIN_MENU, true, 1f, 0f, 1f);
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             // Starting from NONE makes the upgrade screen place its camera instantly. The level
             // data goes in as param1, and 0 as param2, which selects the current weapon.

@@ -155,14 +155,14 @@ public class MissionRequireManager : MonoBehaviour
         Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeaponNoUpgrade(levelData, lastWeaponData);  //result cached for reuse
 
         // This is empty when no better weapon was found, which leads to the shop.
-        string weaponType = Singleton<WeaponIntelligenceCheckManager>.Instance.String_0;
+        string weaponType = Singleton<WeaponIntelligenceCheckManager>.Instance.TableName;
 
         bool needToUpgrade = true;
 
         // The weapon must be owned (state above 0) and its asset loadable before it is equipped.
         if (!string.IsNullOrEmpty(weaponType) && PlayerDataManager.GetWeaponState(weaponType)>0)
         {
-            string assetname = DataManager.GetWeaponTableData(weaponType).WeaponData_1.weaponName;
+            string assetname = DataManager.GetWeaponTableData(weaponType).CurrentData.weaponName;
 
             if (SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(assetname))
             {
@@ -182,8 +182,8 @@ public class MissionRequireManager : MonoBehaviour
         if (needToUpgrade)
         {
             // Both values come from the check run above and select what the shop shows.
-            int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
-            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
+            int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopClass;
+            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopIndex;
 
             SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
         }
@@ -403,8 +403,8 @@ public class MissionRequireManager : MonoBehaviour
 
             Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeapon(levelData, lastWeaponData);  //result cached for reuse
 
-            int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
-            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
+            int itemId = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopClass;
+            int reachPoint = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopIndex;
 
             SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, itemId, reachPoint);
         }

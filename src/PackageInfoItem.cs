@@ -82,7 +82,7 @@ public class PackageInfoItem : MonoBehaviour
 		this.data = packageData;
 		this.packageInfoType = infoType;
 		if (this.packageInfoType == 0) {
-			WeaponData curWeaponData = DataManager.GetWeaponTableData(packageData.weaponName).WeaponData_1;
+			WeaponData curWeaponData = DataManager.GetWeaponTableData(packageData.weaponName).CurrentData;
 			this.InfoNameLabel.text = curWeaponData.weaponDisplayName;
 			NGUITools.SetActive(this.InfoValueLabel.gameObject, false);
 			// The weapon row replaces the sprite with a prefab loaded by the name

@@ -278,7 +278,7 @@ public class Player : MonoBehaviour
         mWeaponTableData = DataManager.GetWeaponTableData(currentUseWeapon);
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         mLevelData = levelManager.LevelData_0;
-        WeaponData weaponData = mWeaponTableData.WeaponData_1;
+        WeaponData weaponData = mWeaponTableData.CurrentData;
         if (mHandComponent == null)
         {
             mHandComponent = gameObject.AddComponent<Hand>();

@@ -384,7 +384,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.maxFov = maxValue;
 		this.CurrentFov = fov;
 		this.SetCameraNearClipPlane(0.3f);
-		this.currentWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1;
+		this.currentWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).CurrentData;
 		GameObject cameraObject = UnityEngine.Object.Instantiate(Resources.Load("WeaponBullets/Camera")) as GameObject;
 		this.bulletCamera = cameraObject.GetComponent<Camera>();
 		cameraObject.transform.parent = base.transform;
@@ -565,7 +565,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 				this.bulletCameraDistance = (this.bulletCameraStartDistance = this.bulletCameraOffset.magnitude);
 				this.bulletLookRotation = Quaternion.LookRotation(this.bulletObject.transform.position - base.transform.position);
 				base.transform.rotation = Quaternion.Slerp(base.transform.rotation, this.bulletLookRotation, this.realDeltaTime * 0.3f);
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_23);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_BULLET_FLY);
 			}
 			else
 			{
@@ -661,7 +661,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 		this.muzzleParticles = this.muzzleObject.GetComponentsInChildren<ParticleSystem>();
 		base.StartCoroutine(this.WaitForPlay(this.muzzleParticles));
 		this.UpdateCamera(this.bulletDirection, muzzlePoint);
-		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_22);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_BULLET_SHOT);
 		this.lastShowStep = 0;
 	}
 	public void NotifyAnimalEndLastShow()

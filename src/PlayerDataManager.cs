@@ -326,7 +326,7 @@ public static class PlayerDataManager
     /// </summary>
     public static void SetCurrentUseWeapon(string tableName)
     {
-        WeaponData.WeaponType weaponType = DataManager.GetWeaponTableData(tableName).WeaponData_0.weaponType;
+        WeaponData.WeaponType weaponType = DataManager.GetWeaponTableData(tableName).BaseData.weaponType;
         if (weaponType == WeaponData.WeaponType.TVG)
         {
             PlayerPrefs.SetString("CurrentVision", tableName);

@@ -216,7 +216,7 @@ public class PoolManager : SingletonUnity<PoolManager>
     /// </summary>
     public void InitLoad()
     {
-        WeaponData weaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1;
+        WeaponData weaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).CurrentData;
         string weaponFire = "WeaponFire/" + weaponData.weaponfireName;
 
         switch (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel())

@@ -87,7 +87,7 @@ public class Sight
             this.SightEnable = true;
             if (this.SightPowerFull > 0f)
             {
-                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_9);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_THERMAL_ON);
             }
         }
     }

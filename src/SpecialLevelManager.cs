@@ -131,7 +131,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 			case LevelData.GameMode.Wave_Mode:
 				isStart = false;
 				StartCoroutine(WaveGenerate());
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_16, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_WAVE, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Wave_Mode:
 				shock *= player.CurrentWeapon.TruckWeaponData.shock;
@@ -145,7 +145,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				// MaxRegionIndex is exclusive: start 2 with regionCount 3 covers regions 2, 3 and
 				// 4.
 				MaxRegionIndex = regionIndex + levelManager.LevelData_0.regionCount;
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_MOTION, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Hunt_Mode:
 				shock *= player.CurrentWeapon.TruckWeaponData.shock;
@@ -155,7 +155,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				levelManager.MotionSpwanAnim(levelManager.LevelData_0.regionIndex);
 				isStart = true;
 				MaxRegionIndex = regionIndex + levelManager.LevelData_0.regionCount;
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_MOTION, true, 1f, 0f, 1f);
 				break;
 		}
 	}

@@ -59,7 +59,7 @@ public class StungrenadeControl : MonoBehaviour
 			gameObject.SetActiveRecursively(true);
 			// The explosion effect returns to the pool after 2 seconds.
 			SingletonUnity<PoolManager>.Instance.Destory(gameObject, ExplosionPoolPath, 2f);
-			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_12);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_STUNGRENADE_EXPLOSION);
 		}
 		SingletonUnity<PoolManager>.Instance.Destory(base.gameObject, BodyPoolPath, -1f);
 		// Disarming stops Update from exploding the grenade a second time.

@@ -34,7 +34,7 @@ public class UIBuyPackageOk : MonoBehaviour {
         if (String.IsNullOrEmpty(packageName))
         {
             packageName = curData.weaponName;
-            WeaponData weaponData = DataManager.GetWeaponTableData(packageName).WeaponData_1;
+            WeaponData weaponData = DataManager.GetWeaponTableData(packageName).CurrentData;
             NameLabel.text = weaponData.weaponDisplayName;
         }
         else

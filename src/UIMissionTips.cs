@@ -60,8 +60,8 @@ public class UIMissionTips : MonoBehaviour
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             if (Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeapon(this.Data, weaponTableData))
             {
-                int int32_ = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
-                int int32_2 = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
+                int int32_ = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopClass;
+                int int32_2 = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopIndex;
                 SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, int32_, int32_2);
             }
             else

@@ -26,7 +26,7 @@ public class UIPlayerLevelUp : MonoBehaviour
 		base.animation.Play();
 		this.ShowInfo.text = PlayerDataManager.GetPlayerLevel().ToString();
 		this.ShowRewardInfo.text = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
-		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_25);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_LEVEL_UP);
 		base.Invoke("ClickoK", 2.5f);
 	}
 }

@@ -61,7 +61,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
         }
         for (int i = 0; i < this.weaponList.Count; i++)
         {
-            WeaponData weaponData = DataManager.GetWeaponTableData(this.weaponList[i]).WeaponData_0;
+            WeaponData weaponData = DataManager.GetWeaponTableData(this.weaponList[i]).BaseData;
             GameObject item = NGUITools.AddMyChild(this.uiGrid.gameObject, this.itemPool.GetItem("WeaponItem"));
             item.name = weaponData.tableName;
             item.transform.FindChild("NameLabel").GetComponent<UILabel>().text = weaponData.weaponDisplayName;
@@ -120,7 +120,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     {
         this.tableName = name;
         WeaponTableData tableData = DataManager.GetWeaponTableData(name);
-        WeaponData weaponData = tableData.WeaponData_1;
+        WeaponData weaponData = tableData.CurrentData;
         // A model that is not here yet is fetched (as a weapon change does) and shown once it is.
         if (SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(weaponData.weaponName))
         {
@@ -147,7 +147,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     public void ClickBuy()
     {
         WeaponTableData tableData = DataManager.GetWeaponTableData(this.tableName);
-        if (!Pay(tableData.WeaponData_0))
+        if (!Pay(tableData.BaseData))
         {
             return;
         }
@@ -168,7 +168,7 @@ public class UIShopWeaponShowMenu : MonoBehaviour
     /// </summary>
     public void ClickEquip()
     {
-        if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(DataManager.GetWeaponTableData(this.tableName).WeaponData_0.weaponName))
+        if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(DataManager.GetWeaponTableData(this.tableName).BaseData.weaponName))
         {
             return;
         }

@@ -79,14 +79,14 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
             this.listPart.Add(i);
         }
         this.uiGrid.Reposition();
-        this.WeaponLabel.text = this.tableData.WeaponData_0.weaponDisplayName;
+        this.WeaponLabel.text = this.tableData.BaseData.weaponDisplayName;
         this.part = this.listPart[0];
         this.ShowLevels();
     }
 
     private void ShowLevels()
     {
-        long weaponState = PlayerDataManager.GetWeaponState(this.tableData.WeaponData_0.tableName);
+        long weaponState = PlayerDataManager.GetWeaponState(this.tableData.BaseData.tableName);
         for (int i = 0; i < this.listItem.Count; i++)
         {
             int count = this.tableData.GetUpdateWeaponList(this.listPart[i]).Count;
@@ -114,7 +114,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
     /// </summary>
     private WeaponData NextLevel(int part)
     {
-        string tableName = this.tableData.WeaponData_0.tableName;
+        string tableName = this.tableData.BaseData.tableName;
         if (Singleton<ImportUpdateManager>.Instance.IsUpdating(tableName, part))
         {
             return null;
@@ -152,8 +152,8 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
             this.Upgrade(part);
             return;
         }
-        string tableName = this.tableData.WeaponData_0.tableName;
-        string title = this.tableData.WeaponData_0.weaponDisplayName + " " + this.PartName(part);
+        string tableName = this.tableData.BaseData.tableName;
+        string title = this.tableData.BaseData.weaponDisplayName + " " + this.PartName(part);
         SingletonUnity<UITopMenu>.Instance.ImportTipsDialog.GetComponent<ImportTipsDialog>().OpenDialog(result => this.Upgrade(part), result =>
         {
             Singleton<ImportUpdateManager>.Instance.AddWeaponInfo(tableName, part, title, next.importTime);
@@ -163,7 +163,7 @@ public class UIShopWeaponUpgradeMenu : MonoBehaviour
 
     private void Upgrade(int part)
     {
-        string tableName = this.tableData.WeaponData_0.tableName;
+        string tableName = this.tableData.BaseData.tableName;
         long weaponState = PlayerDataManager.GetWeaponState(tableName);
         PlayerDataManager.SaveWeaponState(tableName, PlayerDataManager.SetUpgrade(weaponState, part, PlayerDataManager.GetUpgrade(weaponState, part) + 1));
         SingletonUnity<MenuUIManager>.Instance.UpdatePart(tableName, true);

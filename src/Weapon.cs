@@ -399,10 +399,10 @@ public class Weapon : MonoBehaviour
         // Both the vision and the truck data come from the player's current picks; a missing table
         // entry throws here.
         var viiswapon = DataManager.GetWeaponTableData(currentvision);
-        visionWeaponData = viiswapon.WeaponData_1;
+        visionWeaponData = viiswapon.CurrentData;
         currentvision = PlayerDataManager.GetCurrentUseTruck();
         var truckweapon = DataManager.GetWeaponTableData(currentvision);
-        truckWeaponData = truckweapon.WeaponData_1;
+        truckWeaponData = truckweapon.CurrentData;
         sight = new Sight(weaponData, visionWeaponData);
 
         meshRenderers = GetComponentsInChildren<MeshRenderer>();
@@ -1046,7 +1046,7 @@ public class Weapon : MonoBehaviour
             return;
         }  
 
-        string cSightUseName = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseVision()).WeaponData_0.weaponName;
+        string cSightUseName = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseVision()).BaseData.weaponName;
         AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(cSightUseName);
 
         // The bundle is loaded only when needed, and after the instance is made it is released

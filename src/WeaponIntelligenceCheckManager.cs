@@ -3,17 +3,17 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Finds the weapon or upgrade that meets a level's requirements, for the shop to show. The last
-/// check's result stays in String_0 (the weapon's table name, empty when none is found), Int32_0
-/// (the shop class, a WeaponType as UIShopMenu opens it) and Int32_1 (the weapon's place in that
+/// check's result stays in TableName (the weapon's table name, empty when none is found), ShopClass
+/// (the shop class, a WeaponType as UIShopMenu opens it) and ShopIndex (the weapon's place in that
 /// class).
 /// </summary>
 public class WeaponIntelligenceCheckManager
 {
-    public string String_0 { get; private set; }
+    public string TableName { get; private set; }
 
-    public int Int32_0 { get; private set; }
+    public int ShopClass { get; private set; }
 
-    public int Int32_1 { get; private set; }
+    public int ShopIndex { get; private set; }
 
     /// <summary>
     /// True when no upgrade of the current weapon meets the level; the shop then points at the
@@ -21,7 +21,7 @@ public class WeaponIntelligenceCheckManager
     /// </summary>
     public bool CheckNeedChangeWeapon(LevelData levelData, WeaponTableData currentWeapon)
     {
-        this.String_0 = string.Empty;
+        this.TableName = string.Empty;
         if (this.IsEnough(levelData, currentWeapon.GetMaxData()))
         {
             return false;
@@ -31,31 +31,31 @@ public class WeaponIntelligenceCheckManager
     }
 
     /// <summary>
-    /// String_0 gets the owned weapon that meets the level as it is now, the most damaging one, and
+    /// TableName gets the owned weapon that meets the level as it is now, the most damaging one, and
     /// the shop points at it. Without one, the shop points at the first weapon that meets it
     /// without upgrades.
     /// </summary>
     public void CheckNeedChangeWeaponNoUpgrade(LevelData levelData, WeaponTableData currentWeapon)
     {
-        this.String_0 = string.Empty;
+        this.TableName = string.Empty;
         float damage = -1f;
         List<string> weapons = this.GetMatchingWeapons(levelData);
         for (int i = 0; i < weapons.Count; i++)
         {
-            WeaponData weaponData = DataManager.GetWeaponTableData(weapons[i]).WeaponData_1;
+            WeaponData weaponData = DataManager.GetWeaponTableData(weapons[i]).CurrentData;
             if (PlayerDataManager.GetWeaponState(weapons[i]) > 0 && this.IsEnough(levelData, weaponData) && weaponData.damage > damage)
             {
                 damage = weaponData.damage;
-                this.String_0 = weapons[i];
+                this.TableName = weapons[i];
             }
         }
-        if (string.IsNullOrEmpty(this.String_0))
+        if (string.IsNullOrEmpty(this.TableName))
         {
             this.PointShop(levelData, false);
         }
         else
         {
-            this.PointShop(this.String_0);
+            this.PointShop(this.TableName);
         }
     }
 
@@ -80,7 +80,7 @@ public class WeaponIntelligenceCheckManager
             List<string> list = DataManager.GetWeaponTypeList(shopClass);
             for (int i = 0; list != null && i < list.Count; i++)
             {
-                if (Singleton<LevelRequireManager>.Instance.isMatchingWeapon(weaponType, DataManager.GetWeaponTableData(list[i]).WeaponData_0))
+                if (Singleton<LevelRequireManager>.Instance.isMatchingWeapon(weaponType, DataManager.GetWeaponTableData(list[i]).BaseData))
                 {
                     weapons.Add(list[i]);
                 }
@@ -104,7 +104,7 @@ public class WeaponIntelligenceCheckManager
         for (int i = 0; i < weapons.Count; i++)
         {
             WeaponTableData tableData = DataManager.GetWeaponTableData(weapons[i]);
-            if (this.IsEnough(levelData, upgraded ? tableData.GetMaxData() : tableData.WeaponData_0))
+            if (this.IsEnough(levelData, upgraded ? tableData.GetMaxData() : tableData.BaseData))
             {
                 found = weapons[i];
                 break;
@@ -118,8 +118,8 @@ public class WeaponIntelligenceCheckManager
     /// </summary>
     private void PointShop(string weapon)
     {
-        WeaponData.WeaponType shopClass = WeaponData.GetType(DataManager.GetWeaponTableData(weapon).WeaponData_0.weaponType);
-        this.Int32_0 = (int)shopClass;
-        this.Int32_1 = DataManager.GetWeaponTypeList(shopClass).IndexOf(weapon);
+        WeaponData.WeaponType shopClass = WeaponData.GetType(DataManager.GetWeaponTableData(weapon).BaseData.weaponType);
+        this.ShopClass = (int)shopClass;
+        this.ShopIndex = DataManager.GetWeaponTypeList(shopClass).IndexOf(weapon);
     }
 }

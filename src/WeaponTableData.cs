@@ -25,7 +25,7 @@ public class WeaponTableData
 
     private WeaponData currentData;
 
-    public WeaponData WeaponData_0
+    public WeaponData BaseData
     {
         get
         {
@@ -33,7 +33,7 @@ public class WeaponTableData
         }
     }
 
-    public WeaponData WeaponData_1
+    public WeaponData CurrentData
     {
         get
         {

@@ -40,7 +40,7 @@ public class DataTests : GameTest
         Assert.Equal(2, PlayerDataManager.GetUpgrade(state, 0));
         Assert.Equal(0, PlayerDataManager.GetUpgrade(state, 3));
         Assert.Equal(1, PlayerDataManager.GetUpgrade(state, 5));
-        WeaponData data = DataManager.GetWeaponTableData("Rifle01").WeaponData_1;
+        WeaponData data = DataManager.GetWeaponTableData("Rifle01").CurrentData;
         Assert.Equal(150f, data.damage);
         Assert.Equal(0.1f, data.Quality, 3);
     }

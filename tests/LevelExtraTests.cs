@@ -25,7 +25,7 @@ public class LevelExtraTests : GameTest
         {
             PlayerDataManager.SaveWeaponState(weapon, 1L);
             PlayerDataManager.SetCurrentUseWeapon(weapon);
-            string model = DataManager.GetWeaponTableData(weapon).WeaponData_1.weaponName;
+            string model = DataManager.GetWeaponTableData(weapon).CurrentData.weaponName;
             for (int i = 0; i < 500 && !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(model); i++)
             {
                 EngineHost.Frame();

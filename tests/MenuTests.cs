@@ -245,7 +245,7 @@ public class MenuTests : GameTest
         Assert.Equal("Weapon Change", require.UIRequireshowLabel[0].text);
         Call("MissionRequireManager", "ClickGunButton");
         Assert.Equal(MenuUIManager.UIState.ShopShowWeaponState, Menu.UIState_0);
-        Assert.Equal((int)WeaponData.WeaponType.Shotgun, Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0);
+        Assert.Equal((int)WeaponData.WeaponType.Shotgun, Singleton<WeaponIntelligenceCheckManager>.Instance.ShopClass);
         Assert.Equal("Rifle01", PlayerDataManager.GetCurrentUseWeapon());
         PlayerDataManager.SaveWeaponState("Shotgun01", 1L);
         Menu.SetState1(MenuUIManager.UIState.ShowWeaponState);
