@@ -7,13 +7,13 @@ public class WeaponTableData
 {
     private const int ReservedValue = 3;
 
-    public List<WeaponData>[] list_0 = new List<WeaponData>[12];
+    public List<WeaponData>[] updateWeaponLists = new List<WeaponData>[12];
 
     private WeaponTableData()
     {
         for (int i = 0; i < 12; i++)
         {
-            list_0[i] = new List<WeaponData>();
+            updateWeaponLists[i] = new List<WeaponData>();
         }
 
         lastWeaponState = -1;
@@ -51,7 +51,7 @@ public class WeaponTableData
         // Upgrade rows go to slot (weaponDataType - 1), because Base is never stored here; a Base
         // row would index -1 and throw. Rows are appended in arrival order, so position 0 is level
         // 1.
-        list_0[(int)data.weaponDataType - 1].Add(data);
+        updateWeaponLists[(int)data.weaponDataType - 1].Add(data);
     }
 
     public void Combine(WeaponData upgrade)
@@ -337,7 +337,7 @@ public class WeaponTableData
     public bool GetUpdatePartState(int partIndex)
     {
         // Only the first row's isNeedUpdatePart flag counts for the whole part.
-        return this.list_0[partIndex].Count > 0 && this.list_0[partIndex][0].isNeedUpdatePart;
+        return this.updateWeaponLists[partIndex].Count > 0 && this.updateWeaponLists[partIndex][0].isNeedUpdatePart;
     }
 
     /// <summary>
@@ -350,16 +350,16 @@ public class WeaponTableData
     {
         // Levels are 1-based. Level 0, or a level past the row count, returns null.
         level--;
-        if (level >= 0 && level < this.list_0[partIndex].Count)
+        if (level >= 0 && level < this.updateWeaponLists[partIndex].Count)
         {
-            return this.list_0[partIndex][level];
+            return this.updateWeaponLists[partIndex][level];
         }
         return null;
     }
 
     public List<WeaponData> GetUpdateWeaponList(int partIndex)
     {
-        return this.list_0[partIndex];
+        return this.updateWeaponLists[partIndex];
     }
 
     /// <summary>
