@@ -23,11 +23,11 @@ public class Sight
     private float mBatteryDeccSpeed = 1f;
     private bool mUserBatterLife;
 
-    public Sight(WeaponData weaponData_0, WeaponData weaponData_1)
+    public Sight(WeaponData weaponData, WeaponData visionData)
     {
-        this.mSightType = weaponData_0.sightType;
-        this.mMaxPower = weaponData_0.maxPower;
-        this.mMinPower = weaponData_0.minPower;
+        this.mSightType = weaponData.sightType;
+        this.mMaxPower = weaponData.maxPower;
+        this.mMinPower = weaponData.minPower;
         // Non-scope sights are capped at mTimeMax and start at 1. For example, maxPower 4 becomes
         // 1.5.
         if (this.mSightType != SightType.Scope)
@@ -35,7 +35,7 @@ public class Sight
             this.mMaxPower = Mathf.Clamp(this.mMaxPower, 0f, this.mTimeMax);
             this.mMinPower = 1f;
         }
-        this.mSightBatteryLife = weaponData_1.batteryLife;
+        this.mSightBatteryLife = visionData.batteryLife;
         // The warning window is 20% of battery life, kept within 1 to 4 seconds. Life 10 gives 2,
         // life 50 gives 4, and life 2 gives 1.
         this.mSightBatteryWarningVoltage = Mathf.Clamp(this.mSightBatteryLife * 0.2f, 1f, 4f);

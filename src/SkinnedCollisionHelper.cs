@@ -197,12 +197,12 @@ public class SkinnedCollisionHelper : MonoBehaviour
 			int num = _trianlge[i].Length;
 			for (int j = 0; j < num; j += 3)
 			{
-				int num2 = _trianlge[i][j];
-				int num3 = _trianlge[i][j + 1];
-				int num4 = _trianlge[i][j + 2];
-				Vector3 vector = _skinnVertices[num2];
-				Vector3 vector2 = _skinnVertices[num3];
-				Vector3 vector3 = _skinnVertices[num4];
+				int index0 = _trianlge[i][j];
+				int index1 = _trianlge[i][j + 1];
+				int index2 = _trianlge[i][j + 2];
+				Vector3 vector = _skinnVertices[index0];
+				Vector3 vector2 = _skinnVertices[index1];
+				Vector3 vector3 = _skinnVertices[index2];
 				Vector3 lhs = vector2 - vector;
 				Vector3 rhs = vector3 - vector;
 				Vector3 vector4 = Vector3.Cross(lhs, rhs);
@@ -212,51 +212,51 @@ public class SkinnedCollisionHelper : MonoBehaviour
 					continue;
 				}
 				// Only triangles whose unnormalised normal faces against the ray are tested.
-				float num5 = Vector3.Dot(direction, vector4);
-				if (!(num5 < 0f))
+				float facing = Vector3.Dot(direction, vector4);
+				if (!(facing < 0f))
 				{
 					continue;
 				}
 				Vector3 lhs2;
 				Vector3 vector5 = Vector3.Cross(direction, rhs);
-				float num6 = Vector3.Dot(lhs, vector5);
-				if (num6 > 0f)
+				float det = Vector3.Dot(lhs, vector5);
+				if (det > 0f)
 				{
 					lhs2 = origin - vector;
 				}
 				else
 				{
 					lhs2 = vector - origin;
-					num6 -= num6;
+					det -= det;
 				}
 				// Rejects a ray nearly parallel to the triangle plane, where dividing by the
 				// determinant would blow up.
-				if (num6 < 0.00001f)
+				if (det < 0.00001f)
 				{
 					continue;
 				}
-				float num7 = Vector3.Dot(lhs2, vector5);
+				float u = Vector3.Dot(lhs2, vector5);
 				// Barycentric bounds are checked before dividing: u in [0, det], v >= 0, and u + v
 				// <= det.
-				if (!(num7 < 0f) && !(num7 > num6))
+				if (!(u < 0f) && !(u > det))
 				{
 					Vector3 vector6 = Vector3.Cross(lhs2, lhs);
-					float num8 = Vector3.Dot(direction, vector6);
-					if (!(num8 < 0f) && !(num8 + num7 > num6))
+					float v = Vector3.Dot(direction, vector6);
+					if (!(v < 0f) && !(v + u > det))
 					{
-						// After scaling by 1/det, num9 is the distance along direction, and num7
-						// and num8 are the weights of the second and third vertices.
-						float num9 = Vector3.Dot(rhs, vector6);
+						// After scaling by 1/det, distance is the distance along direction, and u
+						// and v are the weights of the second and third vertices.
+						float distance = Vector3.Dot(rhs, vector6);
 						// A triangle met behind the ray's origin is no hit.
-						if (num9 < 0f)
+						if (distance < 0f)
 						{
 							continue;
 						}
-						float num10 = 1f / num6;
-						num9 *= num10;
-						num7 *= num10;
-						num8 *= num10;
-						Vector3 vector7 = origin + num9 * direction;
+						float invDet = 1f / det;
+						distance *= invDet;
+						u *= invDet;
+						v *= invDet;
+						Vector3 vector7 = origin + distance * direction;
 						HitInfo item = default(HitInfo);
 						item.m_Distance = Vector3.Distance(vector7, origin);
 						// The normal is left unnormalised, so its length is twice the triangle
@@ -265,8 +265,8 @@ public class SkinnedCollisionHelper : MonoBehaviour
 						item.m_Point = vector7;
 						// For example, weights 0.25 and 0.5 give uv0 + 0.25*(uv1 - uv0) + 0.5*(uv2
 						// - uv0).
-						item.texCoord.x = _uvs[num2].x + (_uvs[num3].x - _uvs[num2].x) * num7 + (_uvs[num4].x - _uvs[num2].x) * num8;
-						item.texCoord.y = _uvs[num2].y + (_uvs[num3].y - _uvs[num2].y) * num7 + (_uvs[num4].y - _uvs[num2].y) * num8;
+						item.texCoord.x = _uvs[index0].x + (_uvs[index1].x - _uvs[index0].x) * u + (_uvs[index2].x - _uvs[index0].x) * v;
+						item.texCoord.y = _uvs[index0].y + (_uvs[index1].y - _uvs[index0].y) * u + (_uvs[index2].y - _uvs[index0].y) * v;
 						list.Add(item);
 					}
 				}

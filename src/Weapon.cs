@@ -444,9 +444,9 @@ public class Weapon : MonoBehaviour
 		return this.animationState.length / Mathf.Abs(this.animationState.speed);
 	}
 
-	public float GetAnimLength(WeaponAnimType weaponAnimType_0)
+	public float GetAnimLength(WeaponAnimType animType)
 	{
-		string name = animationNames[(int)weaponAnimType_0];
+		string name = animationNames[(int)animType];
 		if (this.animation == null || string.IsNullOrEmpty (name))
 		{
 			return 0f;
@@ -466,11 +466,11 @@ public class Weapon : MonoBehaviour
     /// <summary>
     /// A table time of zero or less (the -1 default) means "use the clip's own length".
     /// </summary>
-    public float GetAnimTime(float time, WeaponAnimType weaponAnimType_0)
+    public float GetAnimTime(float time, WeaponAnimType animType)
     {
         if (time <= 0)
         {
-            return GetAnimLength(weaponAnimType_0);
+            return GetAnimLength(animType);
         }
         return time;
     }
@@ -558,12 +558,12 @@ public class Weapon : MonoBehaviour
 	///播放动画
 	/// </summary>
 	/// <returns>The animation.</returns>
-	/// <param name="weaponAnimType_0">Weapon animatino type_0.</param>
-	/// <param name="wrapMode_0">Wrap mode_0.</param>
+	/// <param name="animType">Weapon animation type.</param>
+	/// <param name="wrapMode">Wrap mode.</param>
 	/// <param name="fadelength">Fade length.</param>
-	public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, WrapMode wrapMode_0, float fadelength)
+	public AnimationState PlayAnim(WeaponAnimType animType, WrapMode wrapMode, float fadelength)
 	{
-		string name = animationNames[(int)weaponAnimType_0];
+		string name = animationNames[(int)animType];
 
 		if(this.animation == null ||  string.IsNullOrEmpty(name))
 		{
@@ -584,7 +584,7 @@ public class Weapon : MonoBehaviour
             }
             // Speed and time are reset on every play because RewindAnim and the pose setters leave
             // speed at -1 or 0.
-            animStat.wrapMode = wrapMode_0;
+            animStat.wrapMode = wrapMode;
             animStat.speed = 1f;
             animStat.time = 0f;
 		}
@@ -598,19 +598,19 @@ public class Weapon : MonoBehaviour
 		return animStat;
 	}
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0)
+    public AnimationState PlayAnim(WeaponAnimType animType)
     {
-        return PlayAnim(weaponAnimType_0, WrapMode.ClampForever,0.25f);
+        return PlayAnim(animType, WrapMode.ClampForever,0.25f);
     }
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, float fadelength)
+    public AnimationState PlayAnim(WeaponAnimType animType, float fadelength)
     {
-        return PlayAnim(weaponAnimType_0, WrapMode.ClampForever, fadelength);
+        return PlayAnim(animType, WrapMode.ClampForever, fadelength);
     }
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, WrapMode wrapMode_0)
+    public AnimationState PlayAnim(WeaponAnimType animType, WrapMode wrapMode)
     {
-        return PlayAnim(weaponAnimType_0, wrapMode_0, 0.25f);
+        return PlayAnim(animType, wrapMode, 0.25f);
     }
 
 
@@ -618,13 +618,13 @@ public class Weapon : MonoBehaviour
     /// <summary>
     /// 播放动画
     /// </summary>
-    /// <param name="weaponAnimType_0">Weapon animatino type_0.</param>
+    /// <param name="animType">Weapon animation type.</param>
     /// <returns></returns>
-    public AnimationState RewindAnim(WeaponAnimType weaponAnimType_0)
+    public AnimationState RewindAnim(WeaponAnimType animType)
 	{
 		// Plays from the end at speed -1; pair it with IsReWindAnimDone, which waits for
 		// normalizedTime to reach 0.
-		string name = animationNames[(int)weaponAnimType_0];
+		string name = animationNames[(int)animType];
         if (this.animation == null || string.IsNullOrEmpty(name))
         {
             return null;
