@@ -308,7 +308,7 @@ public class Player : MonoBehaviour
         {
             delayTime
         };
-        CurrentWeapon.SetState(8, array);
+        CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array);
     }
 
     /// <summary>
@@ -453,7 +453,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public bool isCanUseProp()
     {
-        return CurrentWeapon.CurrentStateId != 6 && CurrentWeapon.CurrentStateId != 8 && CurrentWeapon.CurrentStateId != 9 && CurrentWeapon.CurrentStateId != 10 && !IsAttacking;
+        return CurrentWeapon.CurrentStateId != Weapon.WEAPON_IN_STATE && CurrentWeapon.CurrentStateId != Weapon.WEAPON_OUT_STATE && CurrentWeapon.CurrentStateId != Weapon.THROW_GRENADE_STATE && CurrentWeapon.CurrentStateId != Weapon.NIGHT_VISION_USE && !IsAttacking;
     }
 
     public bool IsUseProp(PropType propType)
@@ -572,7 +572,7 @@ public class Player : MonoBehaviour
         {
             SetNearWeaponVisual(false);
             InitPlayer();
-            CurrentWeapon.SetState(6);
+            CurrentWeapon.SetState(Weapon.WEAPON_IN_STATE);
             mWeapon.SightReticle.Alpha = 1f;
         }
     }
@@ -632,7 +632,7 @@ public class Player : MonoBehaviour
 				1,
 				0
             };
-            CurrentWeapon.SetState(8, array);
+            CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array);
         }
         else
         {
@@ -642,7 +642,7 @@ public class Player : MonoBehaviour
 				1,
 				1
             };
-            CurrentWeapon.SetState(8, array2);
+            CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array2);
             float idleTime = Mathf.Max(CurrentWeapon.WeaponData.animTime * 0.5f, 0.1f);
             SightToIdle(idleTime);
         }
@@ -923,7 +923,7 @@ public class Player : MonoBehaviour
 						2,
 						0
                     };
-                    CurrentWeapon.SetState(8, array);
+                    CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array);
                 }
                 else
                 {
@@ -933,7 +933,7 @@ public class Player : MonoBehaviour
 						2,
 						1
                     };
-                    CurrentWeapon.SetState(8, array2);
+                    CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array2);
                     float idleTime = Mathf.Max(CurrentWeapon.WeaponData.animTime * 0.5f, 0.15f);
                     SightToIdle(idleTime);
                 }

@@ -153,7 +153,7 @@ public class Weapon : MonoBehaviour
 
 	public bool IsIdle
 	{
-		get { return CurrentStateId == 1; }
+		get { return CurrentStateId == IDLE_STATE; }
 	}
 
 	public bool IsNoAuto 
