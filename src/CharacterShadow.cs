@@ -92,47 +92,47 @@ public class CharacterShadow : SingletonUnity<CharacterShadow>
         int num = renderList.Count;
 		bool result = false;
 		// Start the box inverted at the float limits so that the first renderer sets both corners.
-		Vector3 result2 = new Vector3(3.40282347E+38f, 3.40282347E+38f, 3.40282347E+38f);
-		Vector3 result3 = new Vector3(-3.40282347E+38f, -3.40282347E+38f, -3.40282347E+38f);
+		Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+		Vector3 max = new Vector3(-float.MaxValue, -float.MaxValue, -float.MaxValue);
 		for (int i = 0; i < num; i++) {
             Renderer renderer = renderList[i];
 			if (renderer != null) {
 				Bounds bounds = renderer.bounds;
 				Vector3 center2 = bounds.center;
 				Vector3 extents = bounds.extents;
-				float num2 = center2.x - extents.x;
-				if (num2 < result2.x) {
-					result2.x = num2;
+				float minX = center2.x - extents.x;
+				if (minX < min.x) {
+					min.x = minX;
 				}
-				float num3 = center2.x + extents.x;
-				if (num3 > result3.x) {
-					result3.x = num3;
+				float maxX = center2.x + extents.x;
+				if (maxX > max.x) {
+					max.x = maxX;
 				}
-				float num4 = center2.y - extents.y;
-				if (num4 < result2.y) {
-					result2.y = num4;
+				float minY = center2.y - extents.y;
+				if (minY < min.y) {
+					min.y = minY;
 				}
-				float num5 = center2.y + extents.y;
-				if (num5 > result3.y) {
-					result3.y = num5;
+				float maxY = center2.y + extents.y;
+				if (maxY > max.y) {
+					max.y = maxY;
 				}
-				float num6 = center2.z + extents.z;
-				if (num6 > result3.z) {
-					result3.z = num6;
+				float maxZ = center2.z + extents.z;
+				if (maxZ > max.z) {
+					max.z = maxZ;
 				}
-				float num7 = center2.z - extents.z;
-				if (num7 < result2.z) {
-					result2.z = num7;
+				float minZ = center2.z - extents.z;
+				if (minZ < min.z) {
+					min.z = minZ;
 				}
 				result = true;
 			}
 		}
-		center.x = 0.5f * (result3.x + result2.x);
-		center.y = 0.5f * (result3.y + result2.y);
-		center.z = 0.5f * (result3.z + result2.z);
-		extend.x = 0.6f * (result3.x - result2.x);
-		extend.y = 0.6f * (result3.y - result2.y);
-		extend.z = 0.6f * (result3.z - result2.z);
+		center.x = 0.5f * (max.x + min.x);
+		center.y = 0.5f * (max.y + min.y);
+		center.z = 0.5f * (max.z + min.z);
+		extend.x = 0.6f * (max.x - min.x);
+		extend.y = 0.6f * (max.y - min.y);
+		extend.z = 0.6f * (max.z - min.z);
 		return result;
 	}
 

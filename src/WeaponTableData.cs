@@ -271,24 +271,24 @@ public class WeaponTableData
     private void GetCurrentData()
     {
         
-        long num = PlayerDataManager.GetWeaponState(baseData.tableName);  
+        long weaponState = PlayerDataManager.GetWeaponState(baseData.tableName);  
         
         // Rebuilding is skipped while the saved state value is unchanged. The -1 set in the
         // constructor forces the first build.
-        if (num != lastWeaponState)
+        if (weaponState != lastWeaponState)
         {
             currentData = baseData.Copy();
             foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
             {
                 if (weaponDataType != WeaponData.WeaponDataType.BaseData)
                 {
-                    int num2 = (int)weaponDataType - 1;
-                    long num3 = PlayerDataManager.GetUpgrade(num, num2);
+                    int partIndex = (int)weaponDataType - 1;
+                    long partLevel = PlayerDataManager.GetUpgrade(weaponState, partIndex);
                     // Levels run from 1 to the saved count. Example: a count of 2 applies rows 0
                     // and 1 of that part.
-                    for (int j = 1; j < num3 + 1; j++)
+                    for (int j = 1; j < partLevel + 1; j++)
                     {
-                        WeaponData updateWeaponData = GetUpdateWeaponData(num2, j);
+                        WeaponData updateWeaponData = GetUpdateWeaponData(partIndex, j);
                         if (updateWeaponData != null)
                         {
                             Combine(updateWeaponData);
@@ -296,7 +296,7 @@ public class WeaponTableData
                     }
                 }
             }
-            lastWeaponState = num;
+            lastWeaponState = weaponState;
         }
     }
 
@@ -375,13 +375,13 @@ public class WeaponTableData
         {
             if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
-                int num = (int)weaponDataType - 1;
+                int partIndex = (int)weaponDataType - 1;
                 // Caps each part at the given level. Example: level 3 on a part with 2 rows
                 // applies 2.
-                int num2 = Mathf.Min(this.GetUpdateWeaponList(num).Count, level);
-                for (int j = 1; j < num2 + 1; j++)
+                int partLevel = Mathf.Min(this.GetUpdateWeaponList(partIndex).Count, level);
+                for (int j = 1; j < partLevel + 1; j++)
                 {
-                    WeaponData updateWeaponData = this.GetUpdateWeaponData(num, j);
+                    WeaponData updateWeaponData = this.GetUpdateWeaponData(partIndex, j);
                     if (updateWeaponData != null)
                     {
                         this.Combine(weaponData, updateWeaponData);
@@ -398,16 +398,16 @@ public class WeaponTableData
     /// <returns></returns>
     public bool IsUpgradeFinishData()
     {
-        long num = PlayerDataManager.GetWeaponState(this.baseData.tableName);
+        long weaponState = PlayerDataManager.GetWeaponState(this.baseData.tableName);
         foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
         {
             if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
-                int num2 = (int)weaponDataType - 1;
-                long num3 = PlayerDataManager.GetUpgrade(num, num2);
+                int partIndex = (int)weaponDataType - 1;
+                long partLevel = PlayerDataManager.GetUpgrade(weaponState, partIndex);
                 // Any part whose saved level is below its row count means the weapon is still
                 // upgradable; a part with no rows never blocks.
-                if (num3 < this.GetUpdateWeaponList(num2).Count)
+                if (partLevel < this.GetUpdateWeaponList(partIndex).Count)
                 {
                     return false;
                 }
