@@ -648,9 +648,9 @@ public class Animal : ListedUnity<Animal>
     public void NotifyHit(Weapon.WeaponShotInfo info, List<Animal> shootList, ref bool isHasShadowEyeList)
     {
         mLastShotInfo = new ShotInfo();
-        mLastShotInfo.hitResults = info.list_0;
-        mLastShotInfo.bodyData = GetBodyData(info.list_0);
-        mHealth -= info.float_0 * mLastShotInfo.bodyData.DamgeMultiple;
+        mLastShotInfo.hitResults = info.hitResults;
+        mLastShotInfo.bodyData = GetBodyData(info.hitResults);
+        mHealth -= info.damage * mLastShotInfo.bodyData.DamgeMultiple;
         mHitPending = true;
         if (mHealth <= 0f && !isHasShadowEyeList)
         {

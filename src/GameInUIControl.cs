@@ -207,7 +207,7 @@ public class GameInUIControl : MonoBehaviour
 
             UIBatteryInfoAlpha.PlayForward();
 
-            player.Weapon.Sight_0.UserBatterLife = true;
+            player.Weapon.Sight.UserBatterLife = true;
 
             bBatteryIsShow = true;
             ShowBatteryInfo(false);
@@ -528,7 +528,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     Animal GetNearAnimal()
     {
-        if (!player.Boolean_4)
+        if (!player.IsInSight)
         {
             InSightChange();
             return null;
@@ -607,13 +607,13 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void InSightChange()
     {
-        if (player.Boolean_5)
+        if (player.IsAtHip)
         {
             // While the camera plays its last show, the reticle is collapsed to zero length and
             // the in-sight flag is left unchanged.
             if (PlayerCamera.Instance.IsDoingLastShow())
             {
-                player.Weapon.SightReticle_0.CurrentLenght = 0;
+                player.Weapon.SightReticle.CurrentLenght = 0;
                 return;
             }
             Camera cam = PlayerCamera.Instance.camera;
@@ -635,7 +635,7 @@ public class GameInUIControl : MonoBehaviour
                 float tempfloat = temp.sqrMagnitude;//求出距离
 
                 Vector3 t = cam.transform.position - lists[i].Position;
-                float tempRu = t.magnitude * Mathf.Tan(player.Weapon.SightReticle_0.DiffusionAngle);
+                float tempRu = t.magnitude * Mathf.Tan(player.Weapon.SightReticle.DiffusionAngle);
 
 
                 if (tempfloat < tempDis && tempfloat < tempRu * tempRu)
@@ -646,7 +646,7 @@ public class GameInUIControl : MonoBehaviour
 
             }
 
-            player.Weapon.SightReticle_0.TargetInSight(retAnimal != null);
+            player.Weapon.SightReticle.TargetInSight(retAnimal != null);
         }
     }
     #endregion 
@@ -681,7 +681,7 @@ public class GameInUIControl : MonoBehaviour
         if (helpState == GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS)
         {
             UIInfraredGameObject.SetActive(true);
-            player.Weapon.Sight_0.UserBatterLife = true;
+            player.Weapon.Sight.UserBatterLife = true;
 
             GameHelperManager.Instance.AddPanel(UIInfraredGameObject, 14);
             GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
@@ -698,23 +698,23 @@ public class GameInUIControl : MonoBehaviour
     {
         if (PlayerCamera.Instance)
         { 
-            // Int32_0 is reset every frame, so it is non-zero only while exactly one of the two
+            // MoveDirection is reset every frame, so it is non-zero only while exactly one of the two
             // walk toggles is held; both held or neither held leaves the player still.
-            player.Int32_0 = 0;
+            player.MoveDirection = 0;
             if (fMoveLeft == 1.0f && fMoveRight == 1.0f)
             {
-                player.Int32_0 = 0;
+                player.MoveDirection = 0;
             }
             else if (fMoveLeft == 0.0f && fMoveRight == 1.0f)
             {
-                player.Int32_0 = 1;
+                player.MoveDirection = 1;
 
                 player.SetTouchEvent(Player.TouchEvent.WalkOne);
 
             }
             else if (fMoveLeft == 1.0f && fMoveRight == 0.0f)
             {
-                player.Int32_0 = -1;
+                player.MoveDirection = -1;
                 player.SetTouchEvent(Player.TouchEvent.WalkTwo);
             }
         }
@@ -742,7 +742,7 @@ public class GameInUIControl : MonoBehaviour
         // comes back.
         if (!player.Weapon.IsBusy && !player.isShowReloadAndSight)
         {
-            if (player.Boolean_7)
+            if (player.CanMoveLeft)
             {
                 if (!LeftGoGameObject.active)
                     LeftGoGameObject.active = true;
@@ -753,7 +753,7 @@ public class GameInUIControl : MonoBehaviour
                     LeftGoGameObject.active = false;
                 fMoveLeft = 0;
             }
-            if (player.Boolean_8)
+            if (player.CanMoveRight)
             {
                 if (!RightGoGameObject.active)
                     RightGoGameObject.active = true;
@@ -786,13 +786,13 @@ public class GameInUIControl : MonoBehaviour
             || (player.Weapon.CurWeaponType == Weapon.WEAPON_WALK_STATE && !player.isShowReloadAndSight)
             || player.Weapon.CurWeaponType == Weapon.WEAPON_IN_STATE
             || player.isUsingProp
-            || !PlayerCamera.Instance.Boolean_1)
+            || !PlayerCamera.Instance.IsPlaying)
         {
             // While loading, the fire button is turned off only when the weapon uses an external
             // magazine; otherwise it keeps its current enabled state.
             if (player.Weapon.CurWeaponType == Weapon.LOAD_STATE)
             {
-                if (player.Weapon.MagazineType_0 == WeaponData.MagazineType.External
+                if (player.Weapon.MagazineType == WeaponData.MagazineType.External
                     && buttonShotButton.enabled)
                     buttonShotButton.enabled = false;
             }
@@ -803,7 +803,7 @@ public class GameInUIControl : MonoBehaviour
             if (UIReloadButton.enabled)
                 UIReloadButton.enabled = false;
 
-            player.Weapon.SightReticle_0.SetVisual(false);
+            player.Weapon.SightReticle.SetVisual(false);
         }
         else
         {
@@ -814,7 +814,7 @@ public class GameInUIControl : MonoBehaviour
             if (!UIReloadButton.enabled)
                 UIReloadButton.enabled = true;
 
-            player.Weapon.SightReticle_0.SetVisual(true);
+            player.Weapon.SightReticle.SetVisual(true);
         }
     }
     #endregion
@@ -826,7 +826,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void UpdateShotButton()
     {
-        if (bIsShot && player.Weapon.WeaponData_0.weaponAction == WeaponData.WeaponAction.Auto)
+        if (bIsShot && player.Weapon.WeaponData.weaponAction == WeaponData.WeaponAction.Auto)
         {
              GameManger.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
         }
@@ -1040,11 +1040,11 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void ShowBulletInfo()
     {
-        if (currentBullet != player.Weapon.Int32_2)
+        if (currentBullet != player.Weapon.MagazineBulletNum)
         {
-            currentBullet = player.Weapon.Int32_2;
-            UIMaxBulletLabel.text = player.Weapon.Int32_1.ToString();
-            UICurrentBulletLabel.text = player.Weapon.Int32_2.ToString();
+            currentBullet = player.Weapon.MagazineBulletNum;
+            UIMaxBulletLabel.text = player.Weapon.MagazineCapacity.ToString();
+            UICurrentBulletLabel.text = player.Weapon.MagazineBulletNum.ToString();
         }
     }
     #endregion
@@ -1102,7 +1102,7 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void InfraredUpdate()
     {
-        Sight temp = player.Weapon.Sight_0;
+        Sight temp = player.Weapon.Sight;
         if(temp != null)
         {
             if (temp.SightEnable == false && temp.UserBatterLife == false)
@@ -1139,7 +1139,7 @@ public class GameInUIControl : MonoBehaviour
     void Start()
     {
         player = GameManger.Instance.Player;
-        player.GameObject_0 = ScopeSight;
+        player.SightObject = ScopeSight;
     }
 
     #endregion

@@ -378,9 +378,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 		{
 			PlayerDataManager.EndedMissionCount++;
 		}
-		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_15, 0.5f);
-		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_16, 0.5f);
-		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_14, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.MUSIC_ATTACK, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.MUSIC_WAVE, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.MUSIC_MOTION, 0.5f);
 		gameState = GameState.NONE;
 		if (SingletonUnity<GameInUIManager>.Exists)
 		{
@@ -393,12 +393,12 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 				}
 				else if (LevelManager.CurrentLevelData.goal != 1 && LevelManager.MaxKills != 0 && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 				{
-					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
+					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_GAME_LOSE, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePreOverState);
 				}
 				else
 				{
-					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
+					SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_GAME_LOSE, 0.5f, 0f);
 					SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 				}
 				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(FLURRY_LEVEL_EVENTS, "level_fail", LevelManager.CurrentLevelData.missionMode.ToString());
@@ -406,7 +406,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 			else
 			{
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1, 0.5f, 0f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Const_GameWinSound, 0.5f, 0f);
 				PlayerDataManager.RemoveGameFaiure();
 				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(FLURRY_LEVEL_EVENTS, "level_success", LevelManager.CurrentLevelData.missionMode.ToString());
 				if (LevelManager.CurrentLevelData.missionMode == LevelData.MissionMode.CampaignMode || LevelManager.CurrentLevelData.missionMode == LevelData.MissionMode.SpecialMode || LevelManager.CurrentLevelData.missionMode == LevelData.MissionMode.ChallengeMode)
@@ -450,7 +450,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
 				Player.LevelEnd();
 			}
 		}
-		SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
+		SingletonUnity<PlayerCamera>.Instance.ShakeAmount = 0f;
 		SingletonUnity<PlayerCamera>.Instance.transform.parent = null;
 		SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
 		SingletonUnity<ViewManager>.Instance.SetDefaultMode();

@@ -1145,7 +1145,7 @@ public class LevelManager
             MaxKills = 0;
         }
 
-        currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.mWeaponTableData.WeaponData_1;
+        currentWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.mWeaponTableData.CurrentData;
         CurrentLeveState = LevelState.Playing;
         currentProgress = 0.0f;
         clearLevelDelayTime = -1.0f;

@@ -131,13 +131,13 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 			case LevelData.GameMode.Wave_Mode:
 				isStart = false;
 				StartCoroutine(WaveGenerate());
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_16, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_WAVE, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Wave_Mode:
-				shock *= player.Weapon_0.WeaponData_2.shock;
+				shock *= player.CurrentWeapon.TruckWeaponData.shock;
 				// Weapon frequency 1 gives 100 frames between jolts and 0 gives 600. For example,
 				// 0.5 gives 350.
-				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.Weapon_0.WeaponData_2.frequency);
+				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.CurrentWeapon.TruckWeaponData.frequency);
 				moveMaxFrame = Mathf.CeilToInt(attackPlayerTime);
 				SingletonUnity<ViewManager>.Instance.DisableShadowsBeforeRegister();
 				StartCoroutine(levelManager.WaveSpwanAnim(regionIndex));
@@ -145,17 +145,17 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
 				// MaxRegionIndex is exclusive: start 2 with regionCount 3 covers regions 2, 3 and
 				// 4.
 				MaxRegionIndex = regionIndex + levelManager.CurrentLevelData.regionCount;
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_MOTION, true, 1f, 0f, 1f);
 				break;
 			case LevelData.GameMode.Motion_Hunt_Mode:
-				shock *= player.Weapon_0.WeaponData_2.shock;
-				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.Weapon_0.WeaponData_2.frequency);
+				shock *= player.CurrentWeapon.TruckWeaponData.shock;
+				attackPlayerTime = Mathf.Lerp(100.0f, 600.0f, 1.0f - player.CurrentWeapon.TruckWeaponData.frequency);
 				moveMaxFrame = Mathf.CeilToInt(attackPlayerTime);
 				SingletonUnity<ViewManager>.Instance.DisableShadowsBeforeRegister();
 				levelManager.MotionSpwanAnim(levelManager.CurrentLevelData.regionIndex);
 				isStart = true;
 				MaxRegionIndex = regionIndex + levelManager.CurrentLevelData.regionCount;
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1f, 0f, 1f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.MUSIC_MOTION, true, 1f, 0f, 1f);
 				break;
 		}
 	}

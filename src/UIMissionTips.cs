@@ -60,8 +60,8 @@ public class UIMissionTips : MonoBehaviour
             WeaponTableData weaponTableData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
             if (Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeapon(this.Data, weaponTableData))
             {
-                int shopClass = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_0;
-                int weaponIndex = Singleton<WeaponIntelligenceCheckManager>.Instance.Int32_1;
+                int shopClass = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopClass;
+                int weaponIndex = Singleton<WeaponIntelligenceCheckManager>.Instance.ShopIndex;
                 SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, shopClass, weaponIndex);
             }
             else

@@ -90,7 +90,7 @@ public class UISightSlider : MonoBehaviour
 		v3.y = value;
 		transform.position = v3;
 		// The scope's zoom follows the slider.
-		SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0.Sight_0.SetZoomAmount(Progress, true);
+		SingletonDontDestoryUnity<GameManger>.Instance.Player.CurrentWeapon.Sight.SetZoomAmount(Progress, true);
 	}
 
 	/// <summary>

@@ -67,7 +67,7 @@ public class Weapon : MonoBehaviour
     public bool isNeedStopShot = false;
 
     public string mCurrentAnimationName;
-    public AnimationState AnimationState_0
+    public AnimationState CurrentAnimationState
     {
         get { return animationState; }
     }
@@ -135,28 +135,28 @@ public class Weapon : MonoBehaviour
         transform.localEulerAngles = shootLocalRotation;
     }
 
-	public WeaponData.WeaponType WeaponType_0
+	public WeaponData.WeaponType WeaponType
 	{
-		get { return WeaponData_0.weaponType; }
+		get { return WeaponData.weaponType; }
 	}
 
-	public Sight.SightType SightType_0
+	public Sight.SightType SightType
 	{
-		get { return WeaponData_0.sightType; }
+		get { return WeaponData.sightType; }
 	}
 
-	public bool Boolean_0
+	public bool IgnoreReticle
 	{
 		get { return ignoreReticle; }
 		set { ignoreReticle = value; }
 	}
 
-	public bool Boolean_1
+	public bool IsIdle
 	{
-		get { return Int32_0 == 1; }
+		get { return CurrentStateId == IDLE_STATE; }
 	}
 
-	public bool Boolean_2 
+	public bool IsNoAuto 
 	{
 		get
 		{
@@ -164,15 +164,15 @@ public class Weapon : MonoBehaviour
         }
 	}
 
-    public WeaponData.MagazineType MagazineType_0
+    public WeaponData.MagazineType MagazineType
     {
         get
         {
-            return WeaponData_0.magazinType;
+            return WeaponData.magazinType;
         }
     }
 
-	public bool Boolean_3 
+	public bool IsMagazineEmpty 
 	{
 		get
 		{ 
@@ -180,7 +180,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 	
-	public bool Boolean_4 
+	public bool IsMagazineFull 
 	{
 		get
 		{ 
@@ -188,7 +188,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public int Int32_0 
+	public int CurrentStateId 
 	{
 		get 
 		{
@@ -200,7 +200,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public int Int32_1
+	public int MagazineCapacity
 	{
 		get 
 		{ 
@@ -208,7 +208,7 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public int Int32_2 
+	public int MagazineBulletNum 
 	{
 		get 
 		{
@@ -216,24 +216,24 @@ public class Weapon : MonoBehaviour
 		}
 	}
 
-	public WeaponData WeaponData_0
+	public WeaponData WeaponData
 	{
 		get { return weaponData; }
 	}
 
-    public WeaponData WeaponData_1
+    public WeaponData VisionWeaponData
     {
         get { return visionWeaponData; }
         set { visionWeaponData = value; }
     }
 
-    public WeaponData WeaponData_2
+    public WeaponData TruckWeaponData
     {
         get { return truckWeaponData; }
         set { truckWeaponData = value; }
     }
 
-    public WeaponAudioData WeaponAudioData_0
+    public WeaponAudioData AudioData
 	{
 		get { return weaponAudioData; }
 		set { weaponAudioData = value; }
@@ -241,30 +241,30 @@ public class Weapon : MonoBehaviour
 
 	public WeaponAudioData WeaponAudioData
 	{
-		get { return WeaponAudioData_0; }
+		get { return AudioData; }
 	}
 
 	public int CurWeaponType
 	{
-		get { return Int32_0; }
+		get { return CurrentStateId; }
 	}
 
 	public bool IsBusy
 	{
-		get { return Int32_0 != IDLE_STATE && Int32_0 != WEAPON_WALK_STATE; }
+		get { return CurrentStateId != IDLE_STATE && CurrentStateId != WEAPON_WALK_STATE; }
 	}
 
-	public Sight Sight_0
+	public Sight Sight
 	{
 		get { return sight; }
 	}
 
-	public SightReticle SightReticle_0 
+	public SightReticle SightReticle 
 	{
 		get { return sightReticle; }	
 	}
 
-    public float Single_0
+    public float RechamberTime
     {
         get
         {
@@ -272,7 +272,7 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    public float Single_1
+    public float LoadStartTime
     {
         get
         {
@@ -280,7 +280,7 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    public float Single_2
+    public float LoadLoopTime
     {
         get
         {
@@ -288,7 +288,7 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    public float Single_3
+    public float LoadEndTime
     {
         get
         {
@@ -296,13 +296,13 @@ public class Weapon : MonoBehaviour
         }
     }
 
-	public Player Player_0 
+	public Player Player 
 	{
 		get{return player;}
 		set{player = value;}
 	}
 		    
-	public EventState EventState_0 
+	public EventState CurrentEventState 
 	{
 		get
 		{ 
@@ -399,10 +399,10 @@ public class Weapon : MonoBehaviour
         // Both the vision and the truck data come from the player's current picks; a missing table
         // entry throws here.
         var viiswapon = DataManager.GetWeaponTableData(currentvision);
-        visionWeaponData = viiswapon.WeaponData_1;
+        visionWeaponData = viiswapon.CurrentData;
         currentvision = PlayerDataManager.GetCurrentUseTruck();
         var truckweapon = DataManager.GetWeaponTableData(currentvision);
-        truckWeaponData = truckweapon.WeaponData_1;
+        truckWeaponData = truckweapon.CurrentData;
         sight = new Sight(weaponData, visionWeaponData);
 
         meshRenderers = GetComponentsInChildren<MeshRenderer>();
@@ -444,9 +444,9 @@ public class Weapon : MonoBehaviour
 		return this.animationState.length / Mathf.Abs(this.animationState.speed);
 	}
 
-	public float GetAnimLength(WeaponAnimType weaponAnimType_0)
+	public float GetAnimLength(WeaponAnimType animType)
 	{
-		string name = animationNames[(int)weaponAnimType_0];
+		string name = animationNames[(int)animType];
 		if (this.animation == null || string.IsNullOrEmpty (name))
 		{
 			return 0f;
@@ -466,11 +466,11 @@ public class Weapon : MonoBehaviour
     /// <summary>
     /// A table time of zero or less (the -1 default) means "use the clip's own length".
     /// </summary>
-    public float GetAnimTime(float time, WeaponAnimType weaponAnimType_0)
+    public float GetAnimTime(float time, WeaponAnimType animType)
     {
         if (time <= 0)
         {
-            return GetAnimLength(weaponAnimType_0);
+            return GetAnimLength(animType);
         }
         return time;
     }
@@ -480,9 +480,9 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public float GetIdleSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
+        float speed = WeaponData.loadSpeed;
         // The drink prop speeds idle by 1.5x and loading and rechambering by 2x.
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 1.5f;
         }
@@ -494,8 +494,8 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public float GetLoadSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        float speed = WeaponData.loadSpeed;
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 2f;
         }
@@ -507,8 +507,8 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public float GetRechamberSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        float speed = WeaponData.loadSpeed;
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 2f;
         }
@@ -558,12 +558,12 @@ public class Weapon : MonoBehaviour
 	///播放动画
 	/// </summary>
 	/// <returns>The animation.</returns>
-	/// <param name="weaponAnimType_0">Weapon animatino type_0.</param>
-	/// <param name="wrapMode_0">Wrap mode_0.</param>
+	/// <param name="animType">Weapon animation type.</param>
+	/// <param name="wrapMode">Wrap mode.</param>
 	/// <param name="fadelength">Fade length.</param>
-	public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, WrapMode wrapMode_0, float fadelength)
+	public AnimationState PlayAnim(WeaponAnimType animType, WrapMode wrapMode, float fadelength)
 	{
-		string name = animationNames[(int)weaponAnimType_0];
+		string name = animationNames[(int)animType];
 
 		if(this.animation == null ||  string.IsNullOrEmpty(name))
 		{
@@ -584,7 +584,7 @@ public class Weapon : MonoBehaviour
             }
             // Speed and time are reset on every play because RewindAnim and the pose setters leave
             // speed at -1 or 0.
-            animStat.wrapMode = wrapMode_0;
+            animStat.wrapMode = wrapMode;
             animStat.speed = 1f;
             animStat.time = 0f;
 		}
@@ -598,19 +598,19 @@ public class Weapon : MonoBehaviour
 		return animStat;
 	}
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0)
+    public AnimationState PlayAnim(WeaponAnimType animType)
     {
-        return PlayAnim(weaponAnimType_0, WrapMode.ClampForever,0.25f);
+        return PlayAnim(animType, WrapMode.ClampForever,0.25f);
     }
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, float fadelength)
+    public AnimationState PlayAnim(WeaponAnimType animType, float fadelength)
     {
-        return PlayAnim(weaponAnimType_0, WrapMode.ClampForever, fadelength);
+        return PlayAnim(animType, WrapMode.ClampForever, fadelength);
     }
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, WrapMode wrapMode_0)
+    public AnimationState PlayAnim(WeaponAnimType animType, WrapMode wrapMode)
     {
-        return PlayAnim(weaponAnimType_0, wrapMode_0, 0.25f);
+        return PlayAnim(animType, wrapMode, 0.25f);
     }
 
 
@@ -618,13 +618,13 @@ public class Weapon : MonoBehaviour
     /// <summary>
     /// 播放动画
     /// </summary>
-    /// <param name="weaponAnimType_0">Weapon animatino type_0.</param>
+    /// <param name="animType">Weapon animation type.</param>
     /// <returns></returns>
-    public AnimationState RewindAnim(WeaponAnimType weaponAnimType_0)
+    public AnimationState RewindAnim(WeaponAnimType animType)
 	{
 		// Plays from the end at speed -1; pair it with IsReWindAnimDone, which waits for
 		// normalizedTime to reach 0.
-		string name = animationNames[(int)weaponAnimType_0];
+		string name = animationNames[(int)animType];
         if (this.animation == null || string.IsNullOrEmpty(name))
         {
             return null;
@@ -713,7 +713,7 @@ public class Weapon : MonoBehaviour
 	/// </summary>
 	public void UseBullet()
 	{
-        // No lower bound here; callers check Boolean_3 first.
+        // No lower bound here; callers check IsMagazineEmpty first.
         currentMagazineBulletNum--;
 	}
 
@@ -744,12 +744,12 @@ public class Weapon : MonoBehaviour
     {
         // Fires only while in a shooting state and with a round in the magazine; the round is used
         // up before any ray is cast.
-        if ((this.Int32_0 != Weapon.ONESHOT_STATE) && (this.Int32_0 != Weapon.MORESHOT_STATE))
+        if ((this.CurrentStateId != Weapon.ONESHOT_STATE) && (this.CurrentStateId != Weapon.MORESHOT_STATE))
         {
             return;
         }
 
-		if (this.Boolean_3)
+		if (this.IsMagazineEmpty)
 		{
 			return;
 		}
@@ -796,7 +796,7 @@ public class Weapon : MonoBehaviour
             if (reticleRadius > 0)
             {
                 Vector2 offset = UnityEngine.Random.insideUnitCircle * reticleRadius;
-                Vector2 screenPos = (cameraInstance.Vector2_0 + offset);
+                Vector2 screenPos = (cameraInstance.ScreenCenter + offset);
                 Ray ray = cameraInstance.camera.ScreenPointToRay(screenPos);
                 direction = ray.direction;
             }
@@ -848,9 +848,9 @@ public class Weapon : MonoBehaviour
                     }
 
                     Weapon.WeaponShotInfo info = new WeaponShotInfo();
-                    info.animal_0 = component;
-                    info.float_0 = this.damage;
-                    info.list_0 = lstHitPoint;
+                    info.animal = component;
+                    info.damage = this.damage;
+                    info.hitResults = lstHitPoint;
                     shootList.Add(component);
                     // shootList is passed in so the animal can see who has already been hit this
                     // shot; the callee may set isHasShadowEyeList.
@@ -881,9 +881,9 @@ public class Weapon : MonoBehaviour
 
         Animal.SettingBoundEnable(false);
 
-        // Recoil scales with camera Single_3 / Single_0, kept within 0.1 to 1, so it never drops
+        // Recoil scales with camera CurrentFov / DefaultFov, kept within 0.1 to 1, so it never drops
         // below a tenth of maxRecoil.
-        float velocityScale = SingletonUnity<PlayerCamera>.Instance.Single_3 / SingletonUnity<PlayerCamera>.Instance.Single_0;
+        float velocityScale = SingletonUnity<PlayerCamera>.Instance.CurrentFov / SingletonUnity<PlayerCamera>.Instance.DefaultFov;
         velocityScale = Mathf.Clamp(velocityScale, 0.1f,1f);
         SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
@@ -912,9 +912,9 @@ public class Weapon : MonoBehaviour
 
     public class WeaponShotInfo
     {
-        public Animal animal_0;
-        public List<Animal.HitResult> list_0;
-        public float float_0;
+        public Animal animal;
+        public List<Animal.HitResult> hitResults;
+        public float damage;
     }
 
 	/// <summary>
@@ -922,12 +922,12 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public void SpecialShoot()
     {
-        if ((this.Int32_0 != Weapon.ONESHOT_STATE) && (this.Int32_0 != Weapon.MORESHOT_STATE))
+        if ((this.CurrentStateId != Weapon.ONESHOT_STATE) && (this.CurrentStateId != Weapon.MORESHOT_STATE))
         {
             return;
         }
 
-        if (this.Boolean_3)
+        if (this.IsMagazineEmpty)
         {
             return;
         }
@@ -957,7 +957,7 @@ public class Weapon : MonoBehaviour
             if (reticleRadius > 0f)
             {
                 Vector2 offset = UnityEngine.Random.insideUnitCircle * reticleRadius;
-                Vector2 screenPos = (cameraInstance.Vector2_0 + offset);
+                Vector2 screenPos = (cameraInstance.ScreenCenter + offset);
                 Ray ray = cameraInstance.camera.ScreenPointToRay(screenPos);
                 direction = ray.direction;
             }
@@ -976,7 +976,7 @@ public class Weapon : MonoBehaviour
 
         Animal.SettingBoundEnable(false);
 
-        float velocityScale = SingletonUnity<PlayerCamera>.Instance.Single_3 / SingletonUnity<PlayerCamera>.Instance.Single_0;
+        float velocityScale = SingletonUnity<PlayerCamera>.Instance.CurrentFov / SingletonUnity<PlayerCamera>.Instance.DefaultFov;
         velocityScale = Mathf.Clamp(velocityScale, 0.1f,1f);
         SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * velocityScale);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
@@ -1011,7 +1011,7 @@ public class Weapon : MonoBehaviour
 	private float GetReticleRadius()
 	{
         // With the reticle ignored, spread is zero, so Shoot fires one centred pellet.
-        if (Boolean_0)
+        if (IgnoreReticle)
 		{
 			return 0f;
 		}
@@ -1046,7 +1046,7 @@ public class Weapon : MonoBehaviour
             return;
         }  
 
-        string cSightUseName = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseVision()).WeaponData_0.weaponName;
+        string cSightUseName = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseVision()).BaseData.weaponName;
         AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(cSightUseName);
 
         // The bundle is loaded only when needed, and after the instance is made it is released

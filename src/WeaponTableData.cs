@@ -7,13 +7,13 @@ public class WeaponTableData
 {
     private const int ReservedValue = 3;
 
-    public List<WeaponData>[] list_0 = new List<WeaponData>[12];
+    public List<WeaponData>[] updateWeaponLists = new List<WeaponData>[12];
 
     private WeaponTableData()
     {
         for (int i = 0; i < 12; i++)
         {
-            list_0[i] = new List<WeaponData>();
+            updateWeaponLists[i] = new List<WeaponData>();
         }
 
         lastWeaponState = -1;
@@ -25,7 +25,7 @@ public class WeaponTableData
 
     private WeaponData currentData;
 
-    public WeaponData WeaponData_0
+    public WeaponData BaseData
     {
         get
         {
@@ -33,7 +33,7 @@ public class WeaponTableData
         }
     }
 
-    public WeaponData WeaponData_1
+    public WeaponData CurrentData
     {
         get
         {
@@ -51,7 +51,7 @@ public class WeaponTableData
         // Upgrade rows go to slot (weaponDataType - 1), because Base is never stored here; a Base
         // row would index -1 and throw. Rows are appended in arrival order, so position 0 is level
         // 1.
-        list_0[(int)data.weaponDataType - 1].Add(data);
+        updateWeaponLists[(int)data.weaponDataType - 1].Add(data);
     }
 
     public void Combine(WeaponData upgrade)
@@ -271,24 +271,24 @@ public class WeaponTableData
     private void GetCurrentData()
     {
         
-        long num = PlayerDataManager.GetWeaponState(baseData.tableName);  
+        long weaponState = PlayerDataManager.GetWeaponState(baseData.tableName);  
         
         // Rebuilding is skipped while the saved state value is unchanged. The -1 set in the
         // constructor forces the first build.
-        if (num != lastWeaponState)
+        if (weaponState != lastWeaponState)
         {
             currentData = baseData.Copy();
             foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
             {
                 if (weaponDataType != WeaponData.WeaponDataType.BaseData)
                 {
-                    int num2 = (int)weaponDataType - 1;
-                    long num3 = PlayerDataManager.GetUpgrade(num, num2);
+                    int partIndex = (int)weaponDataType - 1;
+                    long partLevel = PlayerDataManager.GetUpgrade(weaponState, partIndex);
                     // Levels run from 1 to the saved count. Example: a count of 2 applies rows 0
                     // and 1 of that part.
-                    for (int j = 1; j < num3 + 1; j++)
+                    for (int j = 1; j < partLevel + 1; j++)
                     {
-                        WeaponData updateWeaponData = GetUpdateWeaponData(num2, j);
+                        WeaponData updateWeaponData = GetUpdateWeaponData(partIndex, j);
                         if (updateWeaponData != null)
                         {
                             Combine(updateWeaponData);
@@ -296,7 +296,7 @@ public class WeaponTableData
                     }
                 }
             }
-            lastWeaponState = num;
+            lastWeaponState = weaponState;
         }
     }
 
@@ -337,7 +337,7 @@ public class WeaponTableData
     public bool GetUpdatePartState(int partIndex)
     {
         // Only the first row's isNeedUpdatePart flag counts for the whole part.
-        return this.list_0[partIndex].Count > 0 && this.list_0[partIndex][0].isNeedUpdatePart;
+        return this.updateWeaponLists[partIndex].Count > 0 && this.updateWeaponLists[partIndex][0].isNeedUpdatePart;
     }
 
     /// <summary>
@@ -350,16 +350,16 @@ public class WeaponTableData
     {
         // Levels are 1-based. Level 0, or a level past the row count, returns null.
         level--;
-        if (level >= 0 && level < this.list_0[partIndex].Count)
+        if (level >= 0 && level < this.updateWeaponLists[partIndex].Count)
         {
-            return this.list_0[partIndex][level];
+            return this.updateWeaponLists[partIndex][level];
         }
         return null;
     }
 
     public List<WeaponData> GetUpdateWeaponList(int partIndex)
     {
-        return this.list_0[partIndex];
+        return this.updateWeaponLists[partIndex];
     }
 
     /// <summary>
@@ -375,13 +375,13 @@ public class WeaponTableData
         {
             if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
-                int num = (int)weaponDataType - 1;
+                int partIndex = (int)weaponDataType - 1;
                 // Caps each part at the given level. Example: level 3 on a part with 2 rows
                 // applies 2.
-                int num2 = Mathf.Min(this.GetUpdateWeaponList(num).Count, level);
-                for (int j = 1; j < num2 + 1; j++)
+                int partLevel = Mathf.Min(this.GetUpdateWeaponList(partIndex).Count, level);
+                for (int j = 1; j < partLevel + 1; j++)
                 {
-                    WeaponData updateWeaponData = this.GetUpdateWeaponData(num, j);
+                    WeaponData updateWeaponData = this.GetUpdateWeaponData(partIndex, j);
                     if (updateWeaponData != null)
                     {
                         this.Combine(weaponData, updateWeaponData);
@@ -398,16 +398,16 @@ public class WeaponTableData
     /// <returns></returns>
     public bool IsUpgradeFinishData()
     {
-        long num = PlayerDataManager.GetWeaponState(this.baseData.tableName);
+        long weaponState = PlayerDataManager.GetWeaponState(this.baseData.tableName);
         foreach (WeaponData.WeaponDataType weaponDataType in Enum.GetValues(typeof(WeaponData.WeaponDataType)))
         {
             if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
-                int num2 = (int)weaponDataType - 1;
-                long num3 = PlayerDataManager.GetUpgrade(num, num2);
+                int partIndex = (int)weaponDataType - 1;
+                long partLevel = PlayerDataManager.GetUpgrade(weaponState, partIndex);
                 // Any part whose saved level is below its row count means the weapon is still
                 // upgradable; a part with no rows never blocks.
-                if (num3 < this.GetUpdateWeaponList(num2).Count)
+                if (partLevel < this.GetUpdateWeaponList(partIndex).Count)
                 {
                     return false;
                 }

@@ -25,7 +25,7 @@ public class LevelExtraTests : GameTest
         {
             PlayerDataManager.SaveWeaponState(weapon, 1L);
             PlayerDataManager.SetCurrentUseWeapon(weapon);
-            string model = DataManager.GetWeaponTableData(weapon).WeaponData_1.weaponName;
+            string model = DataManager.GetWeaponTableData(weapon).CurrentData.weaponName;
             for (int i = 0; i < 500 && !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(model); i++)
             {
                 EngineHost.Frame();
@@ -97,7 +97,7 @@ public class LevelExtraTests : GameTest
         EngineHost.Frame();
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.CurrentState);
         Assert.Equal(0, PlayerDataManager.GetCoinsOne());
-        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player.Weapon_0.Int32_0);
+        Assert.Equal(Weapon.WEAPON_OUT_STATE, GameManger.Instance.Player.CurrentWeapon.CurrentStateId);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -192,14 +192,14 @@ public class LevelExtraTests : GameTest
         EngineHost.Run(0.1f);
         // Two frames into the half-second way out, the reticle (clear in the sight) barely shows; turned
         // back, the rifle goes on from where it is.
-        UISprite reticle = player.Weapon_0.SightReticle_0.ReticleSprite[0];
+        UISprite reticle = player.CurrentWeapon.SightReticle.ReticleSprite[0];
         float alpha = reticle.alpha;
         ui.ClickSightButton();
         EngineHost.Frame();
         EngineHost.Frame();
         Assert.InRange(reticle.alpha, alpha - 0.1f, alpha);
         EngineHost.Run(1f);
-        Assert.True(player.Boolean_4);
+        Assert.True(player.IsInSight);
         Assert.Empty(EngineHost.Exceptions);
     }
 
