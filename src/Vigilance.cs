@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Alert state. Idles for a random time, then holds the Vigilance pose and lets it finish.
-/// Non-attackers then go to state 3. Attackers turn toward the camera and poll for an attack.
+/// Non-attackers then go to Flee. Attackers turn toward the camera and poll for an attack.
 /// </summary>
 public class Vigilance : FSMState<Animal>
 {
@@ -53,12 +53,12 @@ public class Vigilance : FSMState<Animal>
     {
         switch (message)
         {
-            case 1:
-                base.SetState(4, new object[0]);
+            case (int)Animal.MessageID.BeAttack:
+                base.SetState((int)Animal.AnimalState.Hit, new object[0]);
                 break;
 
-            case 2:
-                base.SetState(10, new object[0]);
+            case (int)Animal.MessageID.HitByWeapon:
+                base.SetState((int)Animal.AnimalState.Stun, new object[0]);
                 break;
         }
     }
@@ -111,7 +111,7 @@ public class Vigilance : FSMState<Animal>
             case 2:
                 if (base.Owner.IsAnimDone())
                 {
-                    // Non-attackers leave through state 3 on the next update. Attackers begin the
+                    // Non-attackers leave through Flee on the next update. Attackers begin the
                     // turn at step 4.
                     if (!base.Owner.AttackPlayer)
                     {
@@ -126,7 +126,7 @@ public class Vigilance : FSMState<Animal>
                 break;
 
             case 3:
-                base.SetState(3, new object[0]);
+                base.SetState((int)Animal.AnimalState.Flee, new object[0]);
                 break;
 
             case 4:
@@ -192,7 +192,7 @@ public class Vigilance : FSMState<Animal>
                     this.attackCheckTimer = UnityEngine.Random.Range(0.1f, 0.25f);
                     if (Animal.isCanStartAttack(base.Owner))
                     {
-                        base.SetState(6, new object[0]);
+                        base.SetState((int)Animal.AnimalState.AttackRun, new object[0]);
                     }
                 }
                 break;

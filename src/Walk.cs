@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Walk state. Optional IdleToWalk, then looping Walk until the target is passed or a 3–5 s timer
-/// ends. The current walk cycle is finished first, then WalkToIdle leads back to state 0.
+/// ends. The current walk cycle is finished first, then WalkToIdle leads back to Idle.
 /// </summary>
 public class Walk : FSMState<Animal>
 {
@@ -77,16 +77,16 @@ public class Walk : FSMState<Animal>
     {
         switch (message)
         {
-            case 0:
-                base.SetState(2, new object[0]);
+            case (int)Animal.MessageID.EventID_Flee:
+                base.SetState((int)Animal.AnimalState.Alert, new object[0]);
                 break;
 
-            case 1:
-                base.SetState(4, new object[0]);
+            case (int)Animal.MessageID.BeAttack:
+                base.SetState((int)Animal.AnimalState.Hit, new object[0]);
                 break;
 
-            case 2:
-                base.SetState(10, new object[0]);
+            case (int)Animal.MessageID.HitByWeapon:
+                base.SetState((int)Animal.AnimalState.Stun, new object[0]);
                 break;
         }
     }
@@ -129,7 +129,7 @@ public class Walk : FSMState<Animal>
                     else
                     {
                         // Without a WalkToIdle clip the state ends as soon as the cycle completes.
-                        base.SetState(0, new object[0]);
+                        base.SetState((int)Animal.AnimalState.Idle, new object[0]);
                         base.Owner.IsMoveStopped = true;
                     }
                 }
@@ -138,7 +138,7 @@ public class Walk : FSMState<Animal>
             case 2:
                 if (base.Owner.IsAnimDone())
                 {
-                    base.SetState(0, new object[0]);
+                    base.SetState((int)Animal.AnimalState.Idle, new object[0]);
                     base.Owner.IsMoveStopped = true;
                 }
                 break;
