@@ -10,14 +10,14 @@ public class Die : FSMState<Animal>
         this.Owner = animal;
     }
 
-	public override void Enter(int param)
+	public override void Enter(int fromState)
     {
         mRecyleLeft = false;
         Owner.IsDie = true;
 
-        // param is the state the animal was in when it died, and it chooses the animation family
+        // fromState is the state the animal was in when it died, and it chooses the animation family
         // below.
-        Animal.AnimalState state = (Animal.AnimalState)param;
+        Animal.AnimalState state = (Animal.AnimalState)fromState;
         switch(state)
         {
             case Animal.AnimalState.Idle:

@@ -956,52 +956,52 @@ public class LevelManager
     /// Weighted roulette over the least-filled nodes. After each spawn the candidates and the total
     /// weight are rebuilt, so the next animal goes to a node that is now among the emptiest.
     /// </summary>
-    private void RandomSpwanAnim(Node[] allnodes, AnimalData data, int num, int regionIndex)
+    private void RandomSpwanAnim(Node[] allnodes, AnimalData data, int count, int regionIndex)
     {
 
-        List<Node> temp1;
-        float allTime = GetLowestAnimalNodes(allnodes, 1, out temp1);
+        List<Node> candidates;
+        float totalWeight = GetLowestAnimalNodes(allnodes, 1, out candidates);
 
 
         // The level passed to CreateAnim is the larger of the fill-table value and the number
         // requested.
-        int level = Mathf.Max(GetAnimalFillCount(CurrentLevelData.CurrentAnimalLevel), num);
-        for (int loop = 0; loop < num; loop++)
+        int level = Mathf.Max(GetAnimalFillCount(CurrentLevelData.CurrentAnimalLevel), count);
+        for (int loop = 0; loop < count; loop++)
         {
-            float random1 = UnityEngine.Random.Range(0.0f, allTime);
+            float draw = UnityEngine.Random.Range(0.0f, totalWeight);
             int j = 0;
-            for (j = 0; j < temp1.Count; j++)
+            for (j = 0; j < candidates.Count; j++)
             {
                 // The walk subtracts each node's weight until the draw falls inside one. The last
                 // node takes any remainder, so rounding can never run past the end.
-                if (random1 < priority[temp1[j].Region])
+                if (draw < priority[candidates[j].Region])
                 {
                     break;
                 }
-                else if (j == temp1.Count - 1)
+                else if (j == candidates.Count - 1)
                 {
                     break;
                 }
                 else
                 {
-                    random1 -= priority[temp1[j].Region];
+                    draw -= priority[candidates[j].Region];
                 }
             }
 
             // This is reached only when the candidate list is empty. The attempt is skipped
             // without spawning.
-            if (j == temp1.Count)
+            if (j == candidates.Count)
             {
                 continue;
             }
 
             // A failed creation stops the whole batch, and the remaining count is not retried.
-            if (Singleton<AnimalFactroy>.Instance.CreateAnim(data, temp1[j], regionIndex, level) == null)
+            if (Singleton<AnimalFactroy>.Instance.CreateAnim(data, candidates[j], regionIndex, level) == null)
             {
                 return;
             }
 
-            allTime = GetLowestAnimalNodes(allnodes, 1, out temp1);
+            totalWeight = GetLowestAnimalNodes(allnodes, 1, out candidates);
         }
     }
 
@@ -1009,47 +1009,47 @@ public class LevelManager
     /// Same roulette as the overload above, but each animal's data comes from func, so the species
     /// can differ per spawn.
     /// </summary>
-    private void RandomSpwanAnim(Node[] allnodes, Func<AnimalData> func, int num, int regionIndex)
+    private void RandomSpwanAnim(Node[] allnodes, Func<AnimalData> func, int count, int regionIndex)
     {
-        List<Node> temp1;
-        float allTime = GetLowestAnimalNodes(allnodes, 1, out temp1);
+        List<Node> candidates;
+        float totalWeight = GetLowestAnimalNodes(allnodes, 1, out candidates);
 
 
         int i = 0;
-        int informationLevel = Mathf.Max(GetAnimalFillCount(CurrentLevelData.CurrentAnimalLevel), num);
-        for (i = 0; i < num; i++)
+        int level = Mathf.Max(GetAnimalFillCount(CurrentLevelData.CurrentAnimalLevel), count);
+        for (i = 0; i < count; i++)
         {
 
-            float random1 = UnityEngine.Random.Range(0.0f, allTime);
+            float draw = UnityEngine.Random.Range(0.0f, totalWeight);
             int j = 0;
 
-            for (j = 0; j < temp1.Count; j++)
+            for (j = 0; j < candidates.Count; j++)
             {
-                if (random1 < priority[temp1[j].Region])
+                if (draw < priority[candidates[j].Region])
                 {
                     break;
                 }
-                else if (j == temp1.Count - 1)
+                else if (j == candidates.Count - 1)
                 {
                     break;
                 }
                 else
                 {
-                    random1 -= priority[temp1[j].Region];
+                    draw -= priority[candidates[j].Region];
                 }
             }
 
-            if (j == temp1.Count)
+            if (j == candidates.Count)
             {
                 continue;
             }
 
-            if (Singleton<AnimalFactroy>.Instance.CreateAnim(func.Invoke(), temp1[j], regionIndex, informationLevel) == null)
+            if (Singleton<AnimalFactroy>.Instance.CreateAnim(func.Invoke(), candidates[j], regionIndex, level) == null)
             {
                 return;
             }
 
-            allTime = GetLowestAnimalNodes(allnodes, 1, out temp1);
+            totalWeight = GetLowestAnimalNodes(allnodes, 1, out candidates);
         }
     }
 

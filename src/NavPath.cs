@@ -118,7 +118,7 @@ public static class NavPath
         // Each pass settles one node, so nodes.Count - 1 passes cover every node but start.
         for ( int index = 1; index < nodes.Count; ++index )
         {
-            NavPath.PathNode pathNode2 = null;
+            NavPath.PathNode nearest = null;
             float min = float.MaxValue;
             int flag = -1;
 
@@ -129,16 +129,16 @@ public static class NavPath
                     && pathNodes[index2].cost <= min)
                 {
                     min = pathNodes[index2].cost;
-                    pathNode2 = pathNodes[index2];
+                    nearest = pathNodes[index2];
                 }
             }
 
-            dictionary[pathNode2.node] = 1;
+            dictionary[nearest.node] = 1;
 
             // A target still at float.MaxValue is unreachable, so no path is built for it.
-            if (pathNode2.node.Region == targetIndex && pathNode2.cost < float.MaxValue)
+            if (nearest.node.Region == targetIndex && nearest.cost < float.MaxValue)
             {
-                return NavPath.BulidPath(pathNode2);
+                return NavPath.BulidPath(nearest);
             }
 
             // Relaxes the edges out of the node just settled. Edges at float.MaxValue are skipped,
@@ -146,10 +146,10 @@ public static class NavPath
             for ( int index2 = 0; index2 < nodes.Count; ++index2 )
             {
                 if (dictionary.TryGetValue(nodes[index2], out flag) && flag == 0
-                    && pathNode2.cost < float.MaxValue
-                    && pathNode2.node.GetTraverseCost(nodes[index2]) < float.MaxValue)
+                    && nearest.cost < float.MaxValue
+                    && nearest.node.GetTraverseCost(nodes[index2]) < float.MaxValue)
                 {
-                    float cost = pathNode2.cost + pathNode2.node.GetTraverseCost(nodes[index2]);
+                    float cost = nearest.cost + nearest.node.GetTraverseCost(nodes[index2]);
                     int pos = IsInclude(pathNodes, nodes[index2]);
                     NavPath.PathNode nodepath = pathNodes[pos];
 
@@ -158,7 +158,7 @@ public static class NavPath
                     if (cost < nodepath.cost)
                     {
                         nodepath.cost = cost;
-                        nodepath.parent = pathNode2;
+                        nodepath.parent = nearest;
 						
                         pathNodes.RemoveAt(pos);
                         pathNodes.Add(nodepath);
@@ -223,7 +223,7 @@ public static class NavPath
 
         for ( int index = 1; index < nodes.Count; ++index )
         {
-            NavPath.PathNode pathNode2 = null;
+            NavPath.PathNode nearest = null;
             float min = float.MaxValue;
             int flag = -1;
 
@@ -233,30 +233,30 @@ public static class NavPath
                     && pathNodes[index2].cost <= min)
                 {
                     min = pathNodes[index2].cost;
-                    pathNode2 = pathNodes[index2];
+                    nearest = pathNodes[index2];
                 }
             }
 
-            dictionary[pathNode2.node] = 1;
-            if (pathNode2.node == target && pathNode2.cost < float.MaxValue)
+            dictionary[nearest.node] = 1;
+            if (nearest.node == target && nearest.cost < float.MaxValue)
             {
-                return NavPath.BulidPath(pathNode2);
+                return NavPath.BulidPath(nearest);
             }
 
             for ( int index2 = 0; index2 < nodes.Count; ++index2 )
             {
                 if (dictionary.TryGetValue(nodes[index2], out flag) && flag == 0
-                    && pathNode2.cost < float.MaxValue
-                    && pathNode2.node.GetTraverseCost(nodes[index2]) < float.MaxValue)
+                    && nearest.cost < float.MaxValue
+                    && nearest.node.GetTraverseCost(nodes[index2]) < float.MaxValue)
                 {
-                    float cost = pathNode2.cost + pathNode2.node.GetTraverseCost(nodes[index2]);
+                    float cost = nearest.cost + nearest.node.GetTraverseCost(nodes[index2]);
                     int pos = IsInclude(pathNodes, nodes[index2]);
                     NavPath.PathNode nodepath = pathNodes[pos];
 
                     if (cost < nodepath.cost)
                     {
                         nodepath.cost = cost;
-                        nodepath.parent = pathNode2;
+                        nodepath.parent = nearest;
 						
                         pathNodes.RemoveAt(pos);
                         pathNodes.Add(nodepath);

@@ -120,15 +120,15 @@ public class NodeNavigation : Navigation
         }
 
 
-        VectorXZ value = firstCorner - new VectorXZ(animal.Position.x, animal.Position.z);
-        VectorXZ value2 = firstCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
+        VectorXZ animalToFirst = firstCorner - new VectorXZ(animal.Position.x, animal.Position.z);
+        VectorXZ nextToFirst = firstCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
         // Each corner is scored by the distance from the animal to the corner plus the corner to
         // the next node, and the shorter total wins.
-        float firstDistance = value.magnitude + value2.magnitude;
+        float firstDistance = animalToFirst.magnitude + nextToFirst.magnitude;
 
-        VectorXZ value3 = secondCorner - new VectorXZ(animal.Position.x, animal.Position.z);
-        VectorXZ value4 = secondCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
-        float secondDistance = value3.magnitude + value4.magnitude;
+        VectorXZ animalToSecond = secondCorner - new VectorXZ(animal.Position.x, animal.Position.z);
+        VectorXZ nextToSecond = secondCorner - new VectorXZ(m_nextNodePosition.x, m_nextNodePosition.z);
+        float secondDistance = animalToSecond.magnitude + nextToSecond.magnitude;
 
         VectorXZ point = firstDistance < secondDistance ? firstCorner : secondCorner;  // 返回2个偏移点坐标
         // When the pick equals the current target, the other corner is used so the animal does not
