@@ -78,16 +78,16 @@ public class SkinnedCollisionHelper : MonoBehaviour
 	private int FindRegionByColorMask(Color color, System.Collections.Generic.List<Reigon> lis)
 	{
 		int result = -1;
-		float num = float.MaxValue;
-		Vector3 zero = Vector3.zero;
+		float minSqrDistance = float.MaxValue;
+		Vector3 difference = Vector3.zero;
 		for (int i = 0; i < lis.Count; i++)
 		{
-			zero.x = lis[i].ColorMask.r - color.r;
-			zero.y = lis[i].ColorMask.g - color.g;
-			zero.z = lis[i].ColorMask.b - color.b;
-			if (zero.sqrMagnitude < num)
+			difference.x = lis[i].ColorMask.r - color.r;
+			difference.y = lis[i].ColorMask.g - color.g;
+			difference.z = lis[i].ColorMask.b - color.b;
+			if (difference.sqrMagnitude < minSqrDistance)
 			{
-				num = zero.sqrMagnitude;
+				minSqrDistance = difference.sqrMagnitude;
 				result = i;
 			}
 		}
@@ -101,10 +101,10 @@ public class SkinnedCollisionHelper : MonoBehaviour
 	public string FindRegionByTextureCoordinate(Vector2 texCoord)
 	{
 		Color pixelBilinear = mMapTexture.GetPixelBilinear(texCoord.x, texCoord.y);
-		int num = FindRegionByColorMask(pixelBilinear, m_ListReigon);
-		if (num != -1)
+		int regionIndex = FindRegionByColorMask(pixelBilinear, m_ListReigon);
+		if (regionIndex != -1)
 		{
-			return m_ListReigon[num].nameBody;
+			return m_ListReigon[regionIndex].nameBody;
 		}
 		return "Body";
 	}
@@ -194,39 +194,39 @@ public class SkinnedCollisionHelper : MonoBehaviour
 		Vector3 direction = ray.direction;
 		for (int i = 0; i < _subMeshCount; i++)
 		{
-			int num = _trianlge[i].Length;
-			for (int j = 0; j < num; j += 3)
+			int indexCount = _trianlge[i].Length;
+			for (int j = 0; j < indexCount; j += 3)
 			{
 				int index0 = _trianlge[i][j];
 				int index1 = _trianlge[i][j + 1];
 				int index2 = _trianlge[i][j + 2];
-				Vector3 vector = _skinnVertices[index0];
-				Vector3 vector2 = _skinnVertices[index1];
-				Vector3 vector3 = _skinnVertices[index2];
-				Vector3 lhs = vector2 - vector;
-				Vector3 rhs = vector3 - vector;
-				Vector3 vector4 = Vector3.Cross(lhs, rhs);
+				Vector3 v0 = _skinnVertices[index0];
+				Vector3 v1 = _skinnVertices[index1];
+				Vector3 v2 = _skinnVertices[index2];
+				Vector3 edge1 = v1 - v0;
+				Vector3 edge2 = v2 - v0;
+				Vector3 normal = Vector3.Cross(edge1, edge2);
 				// A zero cross product means a degenerate triangle with no plane to hit.
-				if (vector4.x == 0f && vector4.y == 0f && vector4.z == 0f)
+				if (normal.x == 0f && normal.y == 0f && normal.z == 0f)
 				{
 					continue;
 				}
 				// Only triangles whose unnormalised normal faces against the ray are tested.
-				float facing = Vector3.Dot(direction, vector4);
+				float facing = Vector3.Dot(direction, normal);
 				if (!(facing < 0f))
 				{
 					continue;
 				}
-				Vector3 lhs2;
-				Vector3 vector5 = Vector3.Cross(direction, rhs);
-				float det = Vector3.Dot(lhs, vector5);
+				Vector3 tvec;
+				Vector3 pvec = Vector3.Cross(direction, edge2);
+				float det = Vector3.Dot(edge1, pvec);
 				if (det > 0f)
 				{
-					lhs2 = origin - vector;
+					tvec = origin - v0;
 				}
 				else
 				{
-					lhs2 = vector - origin;
+					tvec = v0 - origin;
 					det -= det;
 				}
 				// Rejects a ray nearly parallel to the triangle plane, where dividing by the
@@ -235,18 +235,18 @@ public class SkinnedCollisionHelper : MonoBehaviour
 				{
 					continue;
 				}
-				float u = Vector3.Dot(lhs2, vector5);
+				float u = Vector3.Dot(tvec, pvec);
 				// Barycentric bounds are checked before dividing: u in [0, det], v >= 0, and u + v
 				// <= det.
 				if (!(u < 0f) && !(u > det))
 				{
-					Vector3 vector6 = Vector3.Cross(lhs2, lhs);
-					float v = Vector3.Dot(direction, vector6);
+					Vector3 qvec = Vector3.Cross(tvec, edge1);
+					float v = Vector3.Dot(direction, qvec);
 					if (!(v < 0f) && !(v + u > det))
 					{
 						// After scaling by 1/det, distance is the distance along direction, and u
 						// and v are the weights of the second and third vertices.
-						float distance = Vector3.Dot(rhs, vector6);
+						float distance = Vector3.Dot(edge2, qvec);
 						// A triangle met behind the ray's origin is no hit.
 						if (distance < 0f)
 						{
@@ -256,13 +256,13 @@ public class SkinnedCollisionHelper : MonoBehaviour
 						distance *= invDet;
 						u *= invDet;
 						v *= invDet;
-						Vector3 vector7 = origin + distance * direction;
+						Vector3 point = origin + distance * direction;
 						HitInfo item = default(HitInfo);
-						item.m_Distance = Vector3.Distance(vector7, origin);
+						item.m_Distance = Vector3.Distance(point, origin);
 						// The normal is left unnormalised, so its length is twice the triangle
 						// area.
-						item.m_Normal = vector4;
-						item.m_Point = vector7;
+						item.m_Normal = normal;
+						item.m_Point = point;
 						// For example, weights 0.25 and 0.5 give uv0 + 0.25*(uv1 - uv0) + 0.5*(uv2
 						// - uv0).
 						item.texCoord.x = _uvs[index0].x + (_uvs[index1].x - _uvs[index0].x) * u + (_uvs[index2].x - _uvs[index0].x) * v;
@@ -301,26 +301,26 @@ public class SkinnedCollisionHelper : MonoBehaviour
 			if (Mathf.Abs(boneWeight.weight0) > 0.00001f)
 			{
 				position = _bindposes[boneWeight.boneIndex0].MultiplyPoint3x4(_vertices[i]);
-				Vector3 vector = _bounds[boneWeight.boneIndex0].transform.localToWorldMatrix.MultiplyPoint3x4(position);
-				_skinnVertices[i] += vector * boneWeight.weight0;
+				Vector3 worldPosition = _bounds[boneWeight.boneIndex0].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += worldPosition * boneWeight.weight0;
 			}
 			if (Mathf.Abs(boneWeight.weight1) > 0.00001f)
 			{
 				position = _bindposes[boneWeight.boneIndex1].MultiplyPoint3x4(_vertices[i]);
-				Vector3 vector2 = _bounds[boneWeight.boneIndex1].transform.localToWorldMatrix.MultiplyPoint3x4(position);
-				_skinnVertices[i] += vector2 * boneWeight.weight1;
+				Vector3 worldPosition = _bounds[boneWeight.boneIndex1].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += worldPosition * boneWeight.weight1;
 			}
 			if (Mathf.Abs(boneWeight.weight2) > 0.00001f)
 			{
 				position = _bindposes[boneWeight.boneIndex2].MultiplyPoint3x4(_vertices[i]);
-				Vector3 vector3 = _bounds[boneWeight.boneIndex2].transform.localToWorldMatrix.MultiplyPoint3x4(position);
-				_skinnVertices[i] += vector3 * boneWeight.weight2;
+				Vector3 worldPosition = _bounds[boneWeight.boneIndex2].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += worldPosition * boneWeight.weight2;
 			}
 			if (Mathf.Abs(boneWeight.weight3) > 0.00001f)
 			{
 				position = _bindposes[boneWeight.boneIndex3].MultiplyPoint3x4(_vertices[i]);
-				Vector3 vector4 = _bounds[boneWeight.boneIndex3].transform.localToWorldMatrix.MultiplyPoint3x4(position);
-				_skinnVertices[i] += vector4 * boneWeight.weight3;
+				Vector3 worldPosition = _bounds[boneWeight.boneIndex3].transform.localToWorldMatrix.MultiplyPoint3x4(position);
+				_skinnVertices[i] += worldPosition * boneWeight.weight3;
 			}
 		}
 		m_UpdateFrame = Time.frameCount;
