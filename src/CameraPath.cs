@@ -44,15 +44,15 @@ public class CameraPath : MonoBehaviour
 
 	public void InitCurve(bool wrapYaw)
 	{
-		float single = 0f;
+		float pathLength = 0f;
 		// A node's time is the cumulative straight-line distance from the first node. For example,
 		// segments of 3 and 5 give times 0, 3 and 8.
 		for (int i = 1; i < this.list_0.Count; i++)
 		{
-			Vector3 vector3 = this.list_0[i].transform.position - this.list_0[i - 1].transform.position;
-			float single1 = vector3.magnitude;
-			single = single + single1;
-			this.list_0[i].time = single;
+			Vector3 segment = this.list_0[i].transform.position - this.list_0[i - 1].transform.position;
+			float segmentLength = segment.magnitude;
+			pathLength = pathLength + segmentLength;
+			this.list_0[i].time = pathLength;
 		}
 		this.list_0[0].time = 0f;
 		// Dividing by the total maps times onto 0..1, for example 0, 0.375 and 1. The list must
@@ -60,10 +60,10 @@ public class CameraPath : MonoBehaviour
 		for (int j = 1; j < this.list_0.Count; j++)
 		{
 			LookNode lookNode = this.list_0[j];
-			lookNode.time = lookNode.time / single;
+			lookNode.time = lookNode.time / pathLength;
 		}
 		// PathLength keeps the unnormalised length in world units.
-		this.PathLength = single;
+		this.PathLength = pathLength;
 		this._curves = null;
 		this._curves = new AnimationCurve[9];
 		for (int k = 0; k < 9; k++)

@@ -89,38 +89,38 @@ public class CharacterShadow : SingletonUnity<CharacterShadow>
 	/// </summary>
 	private bool GetAllRendereBounds(out Vector3 center, out Vector3 extend)
 	{
-        int num = renderList.Count;
+        int count = renderList.Count;
 		bool result = false;
 		// Start the box inverted at the float limits so that the first renderer sets both corners.
 		Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 		Vector3 max = new Vector3(-float.MaxValue, -float.MaxValue, -float.MaxValue);
-		for (int i = 0; i < num; i++) {
+		for (int i = 0; i < count; i++) {
             Renderer renderer = renderList[i];
 			if (renderer != null) {
 				Bounds bounds = renderer.bounds;
-				Vector3 center2 = bounds.center;
+				Vector3 rendererCenter = bounds.center;
 				Vector3 extents = bounds.extents;
-				float minX = center2.x - extents.x;
+				float minX = rendererCenter.x - extents.x;
 				if (minX < min.x) {
 					min.x = minX;
 				}
-				float maxX = center2.x + extents.x;
+				float maxX = rendererCenter.x + extents.x;
 				if (maxX > max.x) {
 					max.x = maxX;
 				}
-				float minY = center2.y - extents.y;
+				float minY = rendererCenter.y - extents.y;
 				if (minY < min.y) {
 					min.y = minY;
 				}
-				float maxY = center2.y + extents.y;
+				float maxY = rendererCenter.y + extents.y;
 				if (maxY > max.y) {
 					max.y = maxY;
 				}
-				float maxZ = center2.z + extents.z;
+				float maxZ = rendererCenter.z + extents.z;
 				if (maxZ > max.z) {
 					max.z = maxZ;
 				}
-				float minZ = center2.z - extents.z;
+				float minZ = rendererCenter.z - extents.z;
 				if (minZ < min.z) {
 					min.z = minZ;
 				}
@@ -213,33 +213,33 @@ public class CharacterShadow : SingletonUnity<CharacterShadow>
 
 	private void LateUpdate()
 	{
-		Vector3 vector;
-		Vector3 vector2;
+		Vector3 center;
+		Vector3 extend;
 		if (isUASelfSMap) { 
-			if (GetAllRendereBounds(out vector, out vector2)) { 
+			if (GetAllRendereBounds(out center, out extend)) { 
 				// The largest axis sets a square ortho size, so the whole character fits in the
 				// square shadow map.
-				float num = vector2.x;
-				if (vector2.y > num) {
-					num = vector2.y;
+				float size = extend.x;
+				if (extend.y > size) {
+					size = extend.y;
 				}
-				if (vector2.z > num) {
-					num = vector2.z;
+				if (extend.z > size) {
+					size = extend.z;
 				}
-				projectorTransform.position = vector;
+				projectorTransform.position = center;
 				if (needTarget != null)
 				{
 					projectorTransform.rotation = needTarget.rotation;
 				}
-				shadowCamera.orthographicSize = num;
+				shadowCamera.orthographicSize = size;
 				// A negative near plane lets the camera capture geometry on both sides of the
 				// bounds centre.
-				shadowCamera.nearClipPlane = -num;
-				shadowCamera.farClipPlane = num;
-				shadowProjector.orthographicSize = num;
+				shadowCamera.nearClipPlane = -size;
+				shadowCamera.farClipPlane = size;
+				shadowProjector.orthographicSize = size;
 				// The projector starts a little behind the centre (18 percent of the size) and
 				// reaches projectorDepth beyond that, so it covers the ground under the character.
-				shadowProjector.nearClipPlane = -num * 0.18f;
+				shadowProjector.nearClipPlane = -size * 0.18f;
 				shadowProjector.farClipPlane = shadowProjector.nearClipPlane + projectorDepth;
             }
 		}

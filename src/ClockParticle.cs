@@ -22,8 +22,8 @@ public class ClockParticle : MonoBehaviour {
     {
         if (particleSystems != null)
         {
-            int num = particleSystems.Length;
-            for (int i = 0; i < num; i++)
+            int count = particleSystems.Length;
+            for (int i = 0; i < count; i++)
             {
                 particleSystems[i].Play();
             }

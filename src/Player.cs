@@ -225,15 +225,15 @@ public class Player : MonoBehaviour
             if (gameObject != null)
             {
                 AnimationClip clip = gameObject.animation.clip;
-                GameObject gameObject2 = SingletonUnity<PlayerCamera>.Instance.gameObject;
-                if (gameObject2.GetComponent<Animation>() == null)
+                GameObject cameraObject = SingletonUnity<PlayerCamera>.Instance.gameObject;
+                if (cameraObject.GetComponent<Animation>() == null)
                 {
-                    gameObject2.AddComponent<Animation>();
+                    cameraObject.AddComponent<Animation>();
                 }
                 // The clip name must match the one built in PlayCameraAnim, "attackCamera_" plus
                 // resName.
-                gameObject2.animation.AddClip(clip, "attackCamera_" + animalData.resName);
-                gameObject2.animation.playAutomatically = false;
+                cameraObject.animation.AddClip(clip, "attackCamera_" + animalData.resName);
+                cameraObject.animation.playAutomatically = false;
                 mCameraClipAnimal = animalData.resName;
             }
         }
@@ -636,13 +636,13 @@ public class Player : MonoBehaviour
         }
         else
         {
-            object[] array2 = new object[3]
+            object[] array = new object[3]
             {
 				delayTime,
 				1,
 				1
             };
-            CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array2);
+            CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array);
             float idleTime = Mathf.Max(CurrentWeapon.WeaponData.animTime * 0.5f, 0.1f);
             SightToIdle(idleTime);
         }
@@ -806,24 +806,24 @@ public class Player : MonoBehaviour
         }
         if (updateWeaponData != null && updatePartState)
         {
-            GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
+            GameObject muzzlePart = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
             DestoryChild(gameObject);
-            gameObject2.transform.parent = gameObject.transform;
-            gameObject2.transform.localPosition = Vector3.zero;
-            gameObject2.transform.localEulerAngles = Vector3.zero;
-            gameObject2.transform.localScale = updateWeaponData.muzzleScale;
-            Mesh sharedMesh = gameObject2.GetComponent<MeshFilter>().sharedMesh;
+            muzzlePart.transform.parent = gameObject.transform;
+            muzzlePart.transform.localPosition = Vector3.zero;
+            muzzlePart.transform.localEulerAngles = Vector3.zero;
+            muzzlePart.transform.localScale = updateWeaponData.muzzleScale;
+            Mesh sharedMesh = muzzlePart.GetComponent<MeshFilter>().sharedMesh;
             // With a new muzzle, bullets leave from a new empty object placed the mesh's z-length
             // ahead along the muzzle's forward direction. For example, a muzzle 0.2 long moves the
             // origin 0.2 forward.
             if (sharedMesh != null)
             {
                 float z = sharedMesh.bounds.size.z;
-                GameObject gameObject3 = new GameObject();
-                gameObject3.transform.position = gameObject.transform.position + gameObject.transform.forward * z;
-                gameObject3.transform.rotation = gameObject.transform.rotation;
-                gameObject3.transform.parent = gameObject.transform.parent;
-                mWeapon.SetBulletTransform(gameObject3.transform);
+                GameObject bulletOrigin = new GameObject();
+                bulletOrigin.transform.position = gameObject.transform.position + gameObject.transform.forward * z;
+                bulletOrigin.transform.rotation = gameObject.transform.rotation;
+                bulletOrigin.transform.parent = gameObject.transform.parent;
+                mWeapon.SetBulletTransform(bulletOrigin.transform);
             }
         }
 
@@ -832,24 +832,24 @@ public class Player : MonoBehaviour
         updatePartState = mWeaponTableData.GetUpdatePartState(3);
         if (updateWeaponData != null && updatePartState)
         {
-            GameObject gameObject4 = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
+            GameObject magazinePart = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
             gameObject = TransformUtil.FindChildGameObject(weaponObject, "magazineParent");
             DestoryChild(gameObject);
-            gameObject4.transform.parent = gameObject.transform;
-            gameObject4.transform.localPosition = Vector3.zero;
-            gameObject4.transform.localEulerAngles = Vector3.zero;
+            magazinePart.transform.parent = gameObject.transform;
+            magazinePart.transform.localPosition = Vector3.zero;
+            magazinePart.transform.localEulerAngles = Vector3.zero;
         }
         upgrade = PlayerDataManager.GetUpgrade(weaponState, 2);
         updateWeaponData = mWeaponTableData.GetUpdateWeaponData(2, upgrade);
         updatePartState = mWeaponTableData.GetUpdatePartState(2);
         if (updateWeaponData != null && updatePartState)
         {
-            GameObject gameObject5 = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
+            GameObject sightPart = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
             gameObject = TransformUtil.FindChildGameObject(weaponObject, "sightParent");
             DestoryChild(gameObject);
-            gameObject5.transform.parent = gameObject.transform;
-            gameObject5.transform.localPosition = Vector3.zero;
-            gameObject5.transform.localEulerAngles = Vector3.zero;
+            sightPart.transform.parent = gameObject.transform;
+            sightPart.transform.localPosition = Vector3.zero;
+            sightPart.transform.localEulerAngles = Vector3.zero;
         }
     }
 
@@ -910,7 +910,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void UseNightVision(bool enable)
     {
-        float num = 0.2f;
+        float delayTime = 0.2f;
         if (enable)
         {
             if (CurrentWeapon.Sight.HasPower)
@@ -919,7 +919,7 @@ public class Player : MonoBehaviour
                 {
                     object[] array = new object[3]
                     {
-						num,
+						delayTime,
 						2,
 						0
                     };
@@ -927,13 +927,13 @@ public class Player : MonoBehaviour
                 }
                 else
                 {
-                    object[] array2 = new object[3]
+                    object[] array = new object[3]
                     {
-						num,
+						delayTime,
 						2,
 						1
                     };
-                    CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array2);
+                    CurrentWeapon.SetState(Weapon.WEAPON_OUT_STATE, array);
                     float idleTime = Mathf.Max(CurrentWeapon.WeaponData.animTime * 0.5f, 0.15f);
                     SightToIdle(idleTime);
                 }

@@ -154,9 +154,9 @@ public class Sight
 
     public void UpdatePower()
     {
-        float num = this.mMaxPower - this.mMinPower;
+        float powerRange = this.mMaxPower - this.mMinPower;
         // Power scales linearly with the ratio. With min 1, max 20 and ratio 0.5 it gives 10.5.
-        this.mCurrentPower = this.mMinPower + (num * this.mZoomRatio);
+        this.mCurrentPower = this.mMinPower + (powerRange * this.mZoomRatio);
         SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(this.mCurrentPower);
     }
 

@@ -18,9 +18,9 @@ public class SightReticle : MonoBehaviour
     private float mSpeed;
     private bool mVisual = true;
 
-    public void ApplyRecoil(float num)
+    public void ApplyRecoil(float recoil)
     {
-        this.mCurrentValue += num;
+        this.mCurrentValue += recoil;
         // Recoil can widen the spread up to mRecoilMax, but never below the current resting
         // distance.
         this.mCurrentValue = Mathf.Clamp(this.mCurrentValue, this.mDistance, this.mRecoilMax);
@@ -59,9 +59,9 @@ public class SightReticle : MonoBehaviour
         GameObject.Destroy(this.gameObject);
     }
 
-    public void SetDeccSpeed(float num)
+    public void SetDeccSpeed(float speed)
     {
-        this.mSpeed = num;
+        this.mSpeed = speed;
     }
 
     public void SetVisual(bool visible)

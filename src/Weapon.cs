@@ -791,7 +791,7 @@ public class Weapon : MonoBehaviour
         {
             direction = cameraInstance.transform.forward;
             RaycastHit hit;
-            Animal component;
+            Animal animal;
 
             if (reticleRadius > 0)
             {
@@ -817,8 +817,8 @@ public class Weapon : MonoBehaviour
                 for (int i = 0; i < results.Length; i++)
                 {
                     hit = results[i];
-                    component = hit.collider.gameObject.GetComponent<Animal>();
-                    if (component == null)
+                    animal = hit.collider.gameObject.GetComponent<Animal>();
+                    if (animal == null)
                     {
                         // Scenery stops the pellet. Only one pellet reports an environment hit and
                         // sets the effect point, so a spread shot does not spawn one impact per
@@ -842,19 +842,19 @@ public class Weapon : MonoBehaviour
 
                     // The collider only marks the animal's bounds; if the finer test misses, the
                     // pellet passes on to hits behind it.
-                    if (!component.DoMoreDetect(new Ray(pos, direction), out lstHitPoint))
+                    if (!animal.DoMoreDetect(new Ray(pos, direction), out lstHitPoint))
                     {
                         continue;
                     }
 
                     Weapon.WeaponShotInfo info = new WeaponShotInfo();
-                    info.animal = component;
+                    info.animal = animal;
                     info.damage = this.damage;
                     info.hitResults = lstHitPoint;
-                    shootList.Add(component);
+                    shootList.Add(animal);
                     // shootList is passed in so the animal can see who has already been hit this
                     // shot; the callee may set isHasShadowEyeList.
-                    component.NotifyHit(info, shootList, ref isHasShadowEyeList);
+                    animal.NotifyHit(info, shootList, ref isHasShadowEyeList);
                     // A pellet damages at most one animal.
                     break;
                 }
@@ -895,10 +895,10 @@ public class Weapon : MonoBehaviour
     /// </summary>
     void SortRaycastHit(RaycastHit[] raycastHits)
     {
-        int num = raycastHits.Length;
-        for (int i = 0; i < num - 1; ++i)
+        int count = raycastHits.Length;
+        for (int i = 0; i < count - 1; ++i)
         {
-            for (int j = i + 1; j < num; ++j)
+            for (int j = i + 1; j < count; ++j)
             {
                 if (raycastHits[i].distance > raycastHits[j].distance)
                 {

@@ -312,13 +312,13 @@ public class WeaponTableData
         {
             if (weaponDataType != WeaponData.WeaponDataType.BaseData)
             {
-                int num = (int)weaponDataType - 1;
-                int count = this.GetUpdateWeaponList(num).Count;
+                int partIndex = (int)weaponDataType - 1;
+                int count = this.GetUpdateWeaponList(partIndex).Count;
                 // Applies every row of every part, which gives fully upgraded stats. currentData
                 // is not touched.
                 for (int j = 1; j < count + 1; j++)
                 {
-                    WeaponData updateWeaponData = this.GetUpdateWeaponData(num, j);
+                    WeaponData updateWeaponData = this.GetUpdateWeaponData(partIndex, j);
                     if (updateWeaponData != null)
                     {
                         this.Combine(weaponData, updateWeaponData);
