@@ -93,7 +93,7 @@ public class Idle : FSMState<Animal>
     {
         // Runs every frame, so an overlapping animal keeps leaving idle until it is no longer near
         // another one.
-        if (isNearWithOther() == true)
+        if (isNearWithOther())
         {
             this.SetState((int)Animal.AnimalState.Walk, new WalkNavigation(Owner));
         }

@@ -189,8 +189,8 @@ public class Node : ListedUnity<Node>
     /// </summary>
     public VectorXZ GetRandomPosition(float radius)
     {
-        Vector2 vector = UnityEngine.Random.insideUnitCircle * Mathf.Max(this.m_radius - radius * 0.5f, 0.2f);
-        return Position + new VectorXZ(vector.x, vector.y);
+        Vector2 offset = UnityEngine.Random.insideUnitCircle * Mathf.Max(this.m_radius - radius * 0.5f, 0.2f);
+        return Position + new VectorXZ(offset.x, offset.y);
     }
 
     /// <summary>
@@ -198,14 +198,14 @@ public class Node : ListedUnity<Node>
     /// </summary>
     public float GetTraverseCost(Node node)
     {
-        VectorXZ vector = Position;
+        VectorXZ from = Position;
         // Nodes that are not linked cost float.MaxValue, so a path search never takes that edge.
         if (!m_connectDict.ContainsKey(node))
         {
             return float.MaxValue;
         }
-        VectorXZ vector2 = node.Position;
-        return (vector - vector2).magnitude;
+        VectorXZ to = node.Position;
+        return (from - to).magnitude;
     }
 
     /// <summary>
@@ -277,10 +277,10 @@ public class Node : ListedUnity<Node>
         {
             Animal animal = m_animals[i];
             Vector3 v1 = animal.transform.position;
-            VectorXZ vector = new VectorXZ(v1.x, v1.z);
+            VectorXZ animalPosition = new VectorXZ(v1.x, v1.z);
             // The offset is relative to this node, so the node centre is added back before
             // comparing.
-            VectorXZ vectorOffset = vector - offset - Position;
+            VectorXZ vectorOffset = animalPosition - offset - Position;
             float minDistance = radius + animal.Size;
             if (vectorOffset.sqrMagnitude < minDistance * minDistance)
             {

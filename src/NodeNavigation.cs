@@ -48,9 +48,9 @@ public class NodeNavigation : Navigation
     private Boolean DetectCollision(Animal animal)
     {
         RaycastHit hitInfo;
-        Vector3 vector = (Vector3)(m_nodes[m_index].Position - (VectorXZ)animal.Position + m_offset);
-        float maxDistance = vector.magnitude;
-        Ray ray = new Ray(animal.Position, vector);
+        Vector3 toTarget = (Vector3)(m_nodes[m_index].Position - (VectorXZ)animal.Position + m_offset);
+        float maxDistance = toTarget.magnitude;
+        Ray ray = new Ray(animal.Position, toTarget);
 
         // The sphere is 0.7 of the animal radius, so grazing an obstacle does not count as a hit.
         if (Physics.SphereCast(ray, animal.Radius * 0.7f, out hitInfo, maxDistance, m_layerMask))
@@ -61,7 +61,7 @@ public class NodeNavigation : Navigation
         }
         m_targetPoint = (Vector3)(m_nodes[m_index].Position + m_offset);
 
-        m_direction = (VectorXZ)vector;
+        m_direction = (VectorXZ)toTarget;
         return true;
     }
 
@@ -154,10 +154,10 @@ public class NodeNavigation : Navigation
     {
         Transform colliderTransform = boxCollider.transform;
         VectorXZ center = (VectorXZ)colliderTransform.TransformPoint(boxCollider.center);
-        Vector3 vector = Vector3.Scale(boxCollider.size, colliderTransform.localScale) * 0.5f + new Vector3(padding, 0f, padding);
-        Vector3 p = colliderTransform.TransformDirection(vector);
-        vector.x = -vector.x;
-        Vector3 p2 = colliderTransform.TransformDirection(vector);
+        Vector3 halfExtents = Vector3.Scale(boxCollider.size, colliderTransform.localScale) * 0.5f + new Vector3(padding, 0f, padding);
+        Vector3 p = colliderTransform.TransformDirection(halfExtents);
+        halfExtents.x = -halfExtents.x;
+        Vector3 p2 = colliderTransform.TransformDirection(halfExtents);
         return new VectorXZ[]
     {
         new VectorXZ(center.x + p.x, center.z + p.z),
