@@ -30,23 +30,23 @@ public class AchievementManager : Singleton<AchievementManager>
 	private string achievementPlayerPrefsTipsTag = "_tips";
 	
 	//达到某种条件添加对应成就
-	public void AddAchievement(AnimalData animalData, LevelData levelData, WeaponData weaponData, string strData)
+	public void AddAchievement(AnimalData animalData, LevelData levelData, WeaponData weaponData, string organName)
 	{
 		List<AchievementData> dataList = DataManager.GetAchievementList();
 		for (int i = 0; i < dataList.Count; i++)
         {
             // SaveAchievementCount sits last in each condition, so the count only grows when type
-            // and requirement match. An empty strData means a kill. A non-empty one is an organ
+            // and requirement match. An empty organName means a kill. A non-empty one is an organ
             // hit, which counts only for ANIMAL_ORGAN_COUNT.
             if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL) && (animalData.AnimalName.Contains(dataList[i].achievementRequire1))
-				 && string.IsNullOrEmpty(strData) && SaveAchievementCount(dataList[i], 1))
+				 && string.IsNullOrEmpty(organName) && SaveAchievementCount(dataList[i], 1))
             {
                 if (gettingList == null)
                     gettingList = new List<AchievementData>();
                 gettingList.Add(dataList[i]);
             }
             // Scene achievements need a non-empty requirement contained in the scene name.
-            if (((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_ENVIRONMENT_COUNT) && (string.IsNullOrEmpty(strData)
+            if (((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_ENVIRONMENT_COUNT) && (string.IsNullOrEmpty(organName)
 				&& (!string.IsNullOrEmpty(dataList[i].achievementRequire1) && levelData.ScenceName.Contains(dataList[i].achievementRequire1))
 				&& SaveAchievementCount(dataList[i], 1))))
             {
@@ -54,7 +54,7 @@ public class AchievementManager : Singleton<AchievementManager>
                     gettingList = new List<AchievementData>();
                 gettingList.Add(dataList[i]);
             }
-            if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_WEAPON_COUNT) && (string.IsNullOrEmpty(strData)
+            if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_WEAPON_COUNT) && (string.IsNullOrEmpty(organName)
 				&& (dataList[i].achievementRequire1 == weaponData.weaponType.ToString()) && SaveAchievementCount(dataList[i], 1)))
             {
                 if (gettingList == null)
@@ -62,15 +62,15 @@ public class AchievementManager : Singleton<AchievementManager>
                 gettingList.Add(dataList[i]);
             }
 			// Counts only when both the weapon type matches and the animal is a bird.
-			if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_WEAPON_BIRD) && (string.IsNullOrEmpty(strData)
+			if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_WEAPON_BIRD) && (string.IsNullOrEmpty(organName)
 				&& (dataList[i].achievementRequire1 == weaponData.weaponType.ToString()) && (animalData.animalType == AnimalType.BIRD) && SaveAchievementCount(dataList[i], 1)))
             {
                 if (gettingList == null)
                     gettingList = new List<AchievementData>();
                 gettingList.Add(dataList[i]);
             }
-			if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_ORGAN_COUNT) && (!string.IsNullOrEmpty(strData)
-                && (dataList[i].achievementRequire1 == strData) && SaveAchievementCount(dataList[i], 1)))
+			if ((dataList[i].achievementType == AchievementData.AchievementType.ANIMAL_ORGAN_COUNT) && (!string.IsNullOrEmpty(organName)
+                && (dataList[i].achievementRequire1 == organName) && SaveAchievementCount(dataList[i], 1)))
             {
                 if (gettingList == null)
                     gettingList = new List<AchievementData>();

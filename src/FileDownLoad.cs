@@ -106,7 +106,7 @@ public class FileDownLoad
                     if (contentLength > 0L)
                     {
                         // Float division, so 512000 of 1024000 bytes gives 50.
-                        percentProgress = (int) ((((float) downloadedLength) / ((float) contentLength)) * 100f);
+                        percentProgress = (int) ((((float) downloadedLength) / contentLength) * 100f);
                     }
                     backgroundWorker.ReportProgress(percentProgress);
                 }
@@ -186,7 +186,7 @@ public class FileDownLoad
             return;
         }
         // ProgressPercentage 37 becomes 0.37.
-        this.Progress = ((float) e.ProgressPercentage) * 0.01f;
+        this.Progress = e.ProgressPercentage * 0.01f;
     }
 
     public bool IsDownloading
