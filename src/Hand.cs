@@ -54,10 +54,10 @@ public class Hand : MonoBehaviour
 		for (int i = 0; i < bones.Length; i++)
 		{
 			string name = bones[i].name;
-			GameObject gameObject = TranformUtil.FindChildGameObject(weapon, name);
-			if (gameObject != null)
+			GameObject bone = TranformUtil.FindChildGameObject(weapon, name);
+			if (bone != null)
 			{
-				list.Add(gameObject.transform);
+				list.Add(bone.transform);
 			}
 		}
 		if (result = list.Count == bones.Length)

@@ -221,10 +221,10 @@ public class Player : MonoBehaviour
     {
         if (mCameraClipAnimal != animalData.resName && animalData.attackChance > -1)
         {
-            GameObject gameObject = Resources.Load("NeedRecord/Animal/" + animalData.resName + "_camera") as GameObject;
-            if (gameObject != null)
+            GameObject cameraAnimObject = Resources.Load("NeedRecord/Animal/" + animalData.resName + "_camera") as GameObject;
+            if (cameraAnimObject != null)
             {
-                AnimationClip clip = gameObject.animation.clip;
+                AnimationClip clip = cameraAnimObject.animation.clip;
                 GameObject cameraObject = SingletonUnity<PlayerCamera>.Instance.gameObject;
                 if (cameraObject.GetComponent<Animation>() == null)
                 {
@@ -798,17 +798,17 @@ public class Player : MonoBehaviour
         int upgrade = PlayerDataManager.GetUpgrade(weaponState, 5);
         WeaponData updateWeaponData = mWeaponTableData.GetUpdateWeaponData(5, upgrade);
         bool updatePartState = mWeaponTableData.GetUpdatePartState(5);
-        GameObject gameObject = TransformUtil.FindChildGameObject(weaponObject, "muzzleParent");
+        GameObject partParent = TransformUtil.FindChildGameObject(weaponObject, "muzzleParent");
         // The bullet origin defaults to the muzzle parent.
-        if (gameObject != null)
+        if (partParent != null)
         {
-            mWeapon.SetBulletTransform(gameObject.transform);
+            mWeapon.SetBulletTransform(partParent.transform);
         }
         if (updateWeaponData != null && updatePartState)
         {
             GameObject muzzlePart = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
-            DestoryChild(gameObject);
-            muzzlePart.transform.parent = gameObject.transform;
+            DestoryChild(partParent);
+            muzzlePart.transform.parent = partParent.transform;
             muzzlePart.transform.localPosition = Vector3.zero;
             muzzlePart.transform.localEulerAngles = Vector3.zero;
             muzzlePart.transform.localScale = updateWeaponData.muzzleScale;
@@ -820,9 +820,9 @@ public class Player : MonoBehaviour
             {
                 float z = sharedMesh.bounds.size.z;
                 GameObject bulletOrigin = new GameObject();
-                bulletOrigin.transform.position = gameObject.transform.position + gameObject.transform.forward * z;
-                bulletOrigin.transform.rotation = gameObject.transform.rotation;
-                bulletOrigin.transform.parent = gameObject.transform.parent;
+                bulletOrigin.transform.position = partParent.transform.position + partParent.transform.forward * z;
+                bulletOrigin.transform.rotation = partParent.transform.rotation;
+                bulletOrigin.transform.parent = partParent.transform.parent;
                 mWeapon.SetBulletTransform(bulletOrigin.transform);
             }
         }
@@ -833,9 +833,9 @@ public class Player : MonoBehaviour
         if (updateWeaponData != null && updatePartState)
         {
             GameObject magazinePart = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
-            gameObject = TransformUtil.FindChildGameObject(weaponObject, "magazineParent");
-            DestoryChild(gameObject);
-            magazinePart.transform.parent = gameObject.transform;
+            partParent = TransformUtil.FindChildGameObject(weaponObject, "magazineParent");
+            DestoryChild(partParent);
+            magazinePart.transform.parent = partParent.transform;
             magazinePart.transform.localPosition = Vector3.zero;
             magazinePart.transform.localEulerAngles = Vector3.zero;
         }
@@ -845,9 +845,9 @@ public class Player : MonoBehaviour
         if (updateWeaponData != null && updatePartState)
         {
             GameObject sightPart = UnityEngine.Object.Instantiate(Resources.Load("WeaponUpdate/" + updateWeaponData.weaponName)) as GameObject;
-            gameObject = TransformUtil.FindChildGameObject(weaponObject, "sightParent");
-            DestoryChild(gameObject);
-            sightPart.transform.parent = gameObject.transform;
+            partParent = TransformUtil.FindChildGameObject(weaponObject, "sightParent");
+            DestoryChild(partParent);
+            sightPart.transform.parent = partParent.transform;
             sightPart.transform.localPosition = Vector3.zero;
             sightPart.transform.localEulerAngles = Vector3.zero;
         }

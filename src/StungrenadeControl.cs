@@ -52,13 +52,13 @@ public class StungrenadeControl : MonoBehaviour
 		SingletonUnity<PoolManager>.Instance.Destory(base.gameObject, BodyPoolPath, -1f);
 		Object.Destroy(base.rigidbody);
 		Object.Destroy(base.collider);
-		GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(ExplosionPoolPath);
-		if (gameObject != null)
+		GameObject explosion = SingletonUnity<PoolManager>.Instance.ActiveGameObject(ExplosionPoolPath);
+		if (explosion != null)
 		{
-			gameObject.transform.position = base.gameObject.transform.position;
-			gameObject.SetActiveRecursively(true);
+			explosion.transform.position = base.gameObject.transform.position;
+			explosion.SetActiveRecursively(true);
 			// The explosion effect returns to the pool after 2 seconds.
-			SingletonUnity<PoolManager>.Instance.Destory(gameObject, ExplosionPoolPath, 2f);
+			SingletonUnity<PoolManager>.Instance.Destory(explosion, ExplosionPoolPath, 2f);
 			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.SOUND_STUNGRENADE_EXPLOSION);
 		}
 		SingletonUnity<PoolManager>.Instance.Destory(base.gameObject, BodyPoolPath, -1f);
