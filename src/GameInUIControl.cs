@@ -1102,22 +1102,22 @@ public class GameInUIControl : MonoBehaviour
     /// </summary>
     void InfraredUpdate()
     {
-        Sight temp = player.Weapon.Sight;
-        if(temp != null)
+        Sight sight = player.Weapon.Sight;
+        if(sight != null)
         {
-            if (temp.SightEnable == false && temp.UserBatterLife == false)
+            if (!sight.SightEnable && !sight.UserBatterLife)
             {
-                InfraredSlider.value = 1.0f - temp.SightPowerFull;
-                if (temp.bIsChaingetime)
+                InfraredSlider.value = 1.0f - sight.SightPowerFull;
+                if (sight.bIsChaingetime)
                 {
-                    SetBatteryState(temp.SightPowerFull > 0.0f);
+                    SetBatteryState(sight.SightPowerFull > 0.0f);
                 }
             }
             else
             {
-                InfraredSlider.value = 1.0f - temp.SightPowerFull;
+                InfraredSlider.value = 1.0f - sight.SightPowerFull;
 
-                if (temp.SightPowerFull <= 0.35f && PlayerDataManager.GetHelpUseBattery())
+                if (sight.SightPowerFull <= 0.35f && PlayerDataManager.GetHelpUseBattery())
                 {
                     GameHelperManager.Instance.SetTargetObject(UIBatteryGameObject);
                     GameHelperManager.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
@@ -1125,7 +1125,7 @@ public class GameInUIControl : MonoBehaviour
                     PlayerDataManager.SetHelpUseBattery();
                 }
 
-                SetBatteryState(temp.SightPowerFull > 0.0f);
+                SetBatteryState(sight.SightPowerFull > 0.0f);
             }
         }
     }

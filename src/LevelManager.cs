@@ -1122,8 +1122,8 @@ public class LevelManager
         int fillCount = GetAnimalFillCount(mLevelData.CurrentAnimalLevel);
         if (spawned < fillCount)
         {
-            Node[] nodeArray2 = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
-            RandomSpwanAnim(nodeArray2, new Func<AnimalData>(RandomAnimal), fillCount - spawned, regionIndex);
+            Node[] nodeArray = Singleton<NodeManager>.Instance.GetAnimPlaceNode(regionIndex);
+            RandomSpwanAnim(nodeArray, new Func<AnimalData>(RandomAnimal), fillCount - spawned, regionIndex);
         }
 
         InitAttack();
