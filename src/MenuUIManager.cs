@@ -1820,7 +1820,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         Singleton<ImportUpdateManager>.Instance.DeletaWeaponInfo(this.pendingUpdateWeaponInfo);
         long weaponState = PlayerDataManager.GetWeaponState(this.pendingUpdateWeaponInfo.TableName);
         int upgrade = PlayerDataManager.GetUpgrade(weaponState, this.pendingUpdateWeaponInfo.Part);
-        // The part slot given by int_0 goes up exactly one level from what is stored now. The new
+        // The part slot given by Part goes up exactly one level from what is stored now. The new
         // state is then saved under the same table name.
         long newState = PlayerDataManager.SetUpgrade(weaponState, this.pendingUpdateWeaponInfo.Part, upgrade + 1);
         PlayerDataManager.SaveWeaponState(this.pendingUpdateWeaponInfo.TableName, newState);
